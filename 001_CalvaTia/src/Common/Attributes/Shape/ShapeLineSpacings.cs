@@ -1,0 +1,17 @@
+using CalvaTia.Common.Attributes.TextRun;
+using CalvaTia.Common.Attributes.Base;
+using MelmeTor.Model;
+using MelmeTor.Model.Paragraph;
+
+namespace CalvaTia.Common.Attributes.Shape
+{
+    /// <summary>
+    /// Reports line spacing per paragraph by wrapping the text run attribute.
+    /// </summary>
+    public class ShapeLineSpacings : BaseAttributeShapeParagraph
+    {
+        public ShapeLineSpacings(Container container) : base(container, new TextRunLineSpacing(container))
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalvaTia.Common.Models
+{
+    public enum HyphenationLink
+    {
+        None,
+        WhiteSpace,
+        Hyphen
+    }
+}

@@ -1,0 +1,22 @@
+namespace CalvaTia.Common.Models
+{
+	public enum Icons
+	{
+		None,
+		Information,
+		InformationGray,
+		Tool,
+		ToolGray,
+		Warning,
+		WarningGray,
+		Checkmark,
+		CheckmarkGray,
+		Error,
+		ErrorGray,
+		DirectoryOpen,
+		DirectoryClosed,
+		AutoShape,
+		Pptx,
+		Hidden
+	}
+}

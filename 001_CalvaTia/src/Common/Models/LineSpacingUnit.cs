@@ -1,0 +1,8 @@
+namespace CalvaTia.Common.Models
+{
+	public enum LineSpacingUnit
+	{
+		Point,
+		Line
+	}
+}

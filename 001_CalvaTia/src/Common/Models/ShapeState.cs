@@ -1,0 +1,10 @@
+namespace CalvaTia.Common.Models
+{
+	public enum ShapeState
+	{
+		New,
+		Normal,
+		Dirty,
+		Deleted
+	}
+}

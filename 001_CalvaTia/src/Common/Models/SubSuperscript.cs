@@ -1,0 +1,9 @@
+namespace CalvaTia.Common.Models
+{
+	public enum SubSuperscript
+	{
+		None,
+		Subscript,
+		Superscript
+	}
+}

@@ -1,0 +1,8 @@
+namespace CalvaTia.Common.Navigators
+{
+    public enum NavigatorVisibility
+    {
+        None,
+        InPlace,
+    }
+}

@@ -1,0 +1,8 @@
+namespace CalvaTia.Common.Nodes
+{
+	public enum ReadState
+	{
+		Unread,
+		Read
+	}
+}

@@ -1,0 +1,9 @@
+namespace CalvaTia.Common.Nodes
+{
+	public enum TaskPhase
+	{
+        None,
+		Do,
+		Undo
+	}
+}

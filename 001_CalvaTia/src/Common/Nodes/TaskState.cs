@@ -1,0 +1,10 @@
+namespace CalvaTia.Common.Nodes
+{
+	public enum TaskState
+	{
+		New,
+		Processed,
+		Finalized,
+		Failed
+	}
+}

@@ -1,0 +1,82 @@
+using Microsoft.Office.Interop.PowerPoint;
+using MelmeTor.Model;
+using MelmeTor.Threading.Tasks;
+using CalvaTia.PptApi;
+using CalvaTia.PptApi.Extensions;
+
+namespace CalvaTia.Common.Tasks
+{
+    /// <summary>
+    /// Two steps: select the source, then copy and paste it into the target. The copy-paste step is
+    /// wrapped in Retry so a failed clipboard attempt can run again.
+    /// </summary>
+    public class TaskCopyPaste : MelmeTor.Threading.Tasks.CopyPaste
+    {
+        public TaskCopyPaste(Container container, Shape src, DocObj<ShapeRange> dst, Shapes target)
+            : base(container)
+        {
+            AddNode(new Invoke(Container, () =>
+            {
+                src.Select();
+                // Selects again at application level after selecting the source shape.
+                PowerPointFactory.Instance.Select();
+            }));
+            AddNode(new Retry(Container, () =>
+            {
+                // Copies whatever the application selection holds at this point, not src directly.
+                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                // The pasted shapes are written into dst for later steps to use.
+                target.PasteShapeAndPositionFromPpt(Container, dst);
+            }));
+        }
+
+        public TaskCopyPaste(Container container, DocObj<Shape> src, DocObj<ShapeRange> dst, Shapes target)
+            : base(container)
+        {
+            AddNode(new Invoke(Container, () =>
+            {
+                src.Value.Select();
+                PowerPointFactory.Instance.Select();
+            }));
+            AddNode(new Retry(Container, () =>
+            {
+                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                target.PasteShapeAndPositionFromPpt(Container, dst);
+            }));
+        }
+
+        public TaskCopyPaste(Container container, DocObj<ShapeRange> src, DocObj<ShapeRange> dst, Shapes target)
+            : base(container)
+        {
+            AddNode(new Invoke(Container, () =>
+            {
+                src.Value.Select();
+                PowerPointFactory.Instance.Select();
+            }));
+            AddNode(new Retry(Container, () =>
+            {
+                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                target.PasteShapeAndPositionFromPpt(Container, dst);
+            }));
+        }
+
+        /// <summary>
+        /// src, dst and target are resolved through Value only when the steps run, so they may be
+        /// filled in by earlier steps.
+        /// </summary>
+        public TaskCopyPaste(Container container, DocObj<ShapeRange> src, DocObj<ShapeRange> dst, DocObj<CustomLayout> target)
+            : base(container)
+        {
+            AddNode(new Invoke(Container, () =>
+            {
+                src.Value.Select();
+                PowerPointFactory.Instance.Select();
+            }));
+            AddNode(new Retry(Container, () =>
+            {
+                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                target.Value.Shapes.PasteShapeAndPositionFromPpt(Container, dst);
+            }));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalvaTia.Common.UI.Notifier
+{
+    public enum CalloutAnchor
+	{
+        Center,
+        Left,
+        Top,
+        Right,
+        Bottom
+    }
+}

@@ -1,0 +1,8 @@
+namespace CalvaTia.Library.Index
+{
+	public enum FilterMode
+	{
+		And,
+		Or
+	}
+}

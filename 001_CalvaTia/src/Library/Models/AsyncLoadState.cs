@@ -1,0 +1,9 @@
+namespace CalvaTia.Library.Models
+{
+	public enum AsyncLoadState
+	{
+		Initial,
+		Requested,
+		End
+	}
+}

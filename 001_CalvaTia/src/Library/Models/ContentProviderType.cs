@@ -1,0 +1,11 @@
+namespace CalvaTia.Library.Models
+{
+    public enum ContentProviderType
+    {
+        Default,
+		IconFinder,
+		Pexels,
+        TheNounProject,
+        Unsplash,
+    }
+}

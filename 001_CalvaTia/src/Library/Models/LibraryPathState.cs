@@ -1,0 +1,11 @@
+namespace CalvaTia.Library.Models
+{
+    public enum LibraryPathState
+    {
+        None,
+        Checking,
+        Online,
+        Offline,
+        Nested
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalvaTia.Library.Models
+{
+	public enum PartUninstallReason
+	{
+		DoNotUninstall,
+		PartHasNoPath,
+		FileDoesNotExist,
+		FileCasingChanged,
+		ForceReinstall
+	}
+}

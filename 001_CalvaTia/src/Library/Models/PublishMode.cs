@@ -1,0 +1,8 @@
+namespace CalvaTia.Library.Models
+{
+	public enum PublishMode
+	{
+		Presentation,
+		SelectedSlides
+	}
+}

@@ -1,0 +1,10 @@
+namespace CalvaTia.Library.Models
+{
+    public enum SelectionType
+    {
+        None,
+        SingleOrNone,
+        Single,
+        MultiOrNone
+    }
+}

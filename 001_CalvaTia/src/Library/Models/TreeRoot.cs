@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelmeTor.Model;
+using MelmeTor.Patterns;
+using MelmeTor.Extensions;
+using MelmeTor.Application.Localization;
+
+namespace CalvaTia.Library.Models
+{
+    public class TreeRoot:TreeNodeBase, IDocument
+    {
+
+        /// <summary>
+        /// Orders libraries so those with a LocalizedText name come before UnlocalizedText ones;
+        /// localized names follow their position in LibraryPaths.PATHS, unlocalized ones compare
+        /// with each other.
+        /// </summary>
+        public class TreeLibraryComparer:Singleton<TreeLibraryComparer>,IComparer<TreeNode>
+        {
+            public int Compare(TreeNode x, TreeNode y)
+            {
+                int ret = 0;
+                // Assumes both nodes are TreeLibrary; any other node fails here on a null
+                // reference.
+                var xType = (x as TreeLibrary).LibraryPath.Name;
+                var yType = (y as TreeLibrary).LibraryPath.Name;
+                //lokalisierte Elemente vorn
+                if (xType.GetType() == typeof(LocalizedText) && yType.GetType()== typeof(UnlocalizedText))
+                {
+                    ret = -1;
+                }
+                else if (xType.GetType() == typeof(UnlocalizedText) && yType.GetType() == typeof(LocalizedText))
+                {
+                    ret = 1;
+                }
+                else if (xType.GetType() == typeof(UnlocalizedText) && yType.GetType() == typeof(UnlocalizedText))
+                {
+                    ret = xType.CompareTo(yType);
+                }
+                else if (xType.GetType() == typeof(LocalizedText) && yType.GetType() == typeof(LocalizedText))
+                {
+                    var xRank = LibraryPaths.PATHS.IndexOf(xType);
+                    var yRank = LibraryPaths.PATHS.IndexOf(yType);
+                    return xRank.CompareTo(yRank);
+                }
+                else throw new NotSupportedException();
+                return ret;
+            }
+        }
+
+        private DocObj<TreeNodeBase> _selectedNode;
+
+        /// <summary>
+        /// The root has no path, so its Name is null and its search filter is null.
+        /// </summary>
+        public TreeRoot(Container container) : base(container, null)
+        {
+            SelectedNode = new DocObj<TreeNodeBase>(container);
+			// Replaces the comparer set by the base constructor, so top-level libraries use the
+			// library order.
+			SortingComparer = Singleton<TreeLibraryComparer>.Instance;
+        }
+
+
+        
+        public void Exit()
+        {
+            foreach (var lLibrary in AllChildren().OfType<TreeLibrary>())
+            {
+                lLibrary.Exit();
+            }
+        }
+
+        /// <summary>
+        /// Tracks selection from messages raised in the tree and clears it when the selected node,
+        /// or one of the nodes removed with it, is removed.
+        /// </summary>
+        public override void OnMessage(TreeNodeMessage message)
+        {
+            base.OnMessage(message);
+            if (message is TreeNodeSelectedMessage)
+            {
+                SelectedNode.Value = (message as TreeNodeSelectedMessage).Sender as TreeNodeBase;
+            }
+            else if (message is TreeNodeRemovedMessage && (message as TreeNodeRemovedMessage).AllNodes.Any(a=>SelectedNode.Value == a))
+            {
+                SelectedNode.Value = null;
+            }
+        }
+
+        public DocObj<TreeNodeBase> SelectedNode
+        {
+            get
+            {
+                return _selectedNode;
+            }
+
+            set
+            {
+                _selectedNode = value;
+            }
+        }
+    }
+}

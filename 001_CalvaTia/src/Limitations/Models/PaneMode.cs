@@ -1,0 +1,8 @@
+namespace CalvaTia.Limitations.Models
+{
+	public enum PaneMode
+	{
+		Normal,
+		Exclusive,
+	}
+}

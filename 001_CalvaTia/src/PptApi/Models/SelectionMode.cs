@@ -1,0 +1,8 @@
+namespace CalvaTia.PptApi.Models
+{
+	public enum SelectionMode
+	{
+		OneByOne,
+		Multiple
+	}
+}

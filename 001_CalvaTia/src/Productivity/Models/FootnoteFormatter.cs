@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using CalvaTia.PptApi.Extensions;
+using MelmeTor.Extensions;
+
+namespace CalvaTia.Productivity.Models
+{
+    public class FootnoteFormatter
+    {
+        public FootnoteFormatter()
+        {
+            Formatter = new FootnoteLabel();
+        }
+
+        /// <summary>
+        /// Finds text runs placed at or after the first label found in text. It blanks them and
+        /// pairs each with its description.
+        /// </summary>
+        public virtual IEnumerable<Footnote> Sync(Slide slide, string text)
+        {
+            var footnotes = slide
+                .Shapes.Cast<Shape>().SelectMany(a => a.ReplaceGroupWithChildren())
+                .Where(a => a.HasTextFrame.ToBool())
+                .SelectMany(a => a.TextFrame2.TextRange.Runs().ToEnumerable(false))
+                .Where(a => a.Start >= text.IndexOf(Formatter.RegexLabel.Match(a.Text.TrimStart()).Value, StringComparison.InvariantCultureIgnoreCase));
+
+            // Cleared from last to first, so emptying a run does not shift the offsets of runs not
+            // yet cleared.
+            foreach (var textru in footnotes.Where(a => a.Text.Any()).Reverse())
+            {
+                textru.Text = string.Empty;
+            }
+
+            return All(footnotes, text);
+        }
+
+        public virtual IEnumerable<Footnote> All(IEnumerable<TextRange2> footnotes, string text)
+        {
+            int position = 0;
+            var result = new List<Footnote>();
+
+            foreach (var note in footnotes)
+            {
+                // The description is the text after this label up to the next label. In "*a foo *b
+                // bar", *a gets "foo".
+                int length = text.IndexOf(note.Text.Trim(), position);
+                length += note.Text.Length;
+
+                var match = Formatter.RegexLabel.Match(text, length);
+
+                int next = match.Success ? match.Index : text.Length;
+                result.Add(new Footnote(note, text.Substring(length, next - length).Trim()));
+
+                // The search resumes here, so repeated label texts resolve in order.
+                position = length;
+            }
+
+            return result;
+        }
+
+        public virtual void FixNumbers(IEnumerable<Footnote> footnotes)
+        {
+            // Labels are reassigned in sequence, starting at the first label.
+            var label = Formatter.FirstLabel();
+
+            foreach (var note in footnotes)
+            {
+                note.Label.Text = label;
+                label = Formatter.NextLabel(label);
+            }
+        }
+
+        public virtual void SetFootnoteText(IEnumerable<Footnote> footnotes, Shape footnotePlaceholder)
+        {
+            // Text before the first label is kept. Then each footnote goes on its own line as
+            // label, space and description.
+            footnotePlaceholder.TextFrame2.TextRange.Text = ExtraFootnoteText(footnotes, footnotePlaceholder.TextFrame2.TextRange.Text) + string.Join(Environment.NewLine, footnotes.Select(a => string.Format("{0} {1}", a.Label.Text.Trim(), a.Description).Trim()));
+        }
+
+        public string ExtraFootnoteText(IEnumerable<Footnote> footnotes, string text)
+        {
+            string result = text;
+
+            var match = Formatter.RegexLabel.Match(text);
+
+            if (match.Success)
+            {
+                int position = match.Index;
+
+                while (text[position].IsWhitespace())
+                {
+                    position++;
+                }
+
+                result = text.Substring(0, position);
+            }
+
+            // A newline is added so the first footnote starts on its own line after the kept text.
+            if (!string.IsNullOrWhiteSpace(result) && !result.Last().IsWhitespace())
+            {
+                result += Environment.NewLine;
+            }
+
+            return result;
+        }
+
+        public FootnoteLabel Formatter { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalvaTia.Productivity.Models
+{
+	public enum GroupVisibility
+	{
+		None,
+		Ribbon,
+		Pane
+	}
+}

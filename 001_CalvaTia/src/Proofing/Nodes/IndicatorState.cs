@@ -1,0 +1,10 @@
+namespace CalvaTia.Proofing.Nodes
+{
+	public enum IndicatorState 
+	{
+		NonHighlighted,
+		NonHighlightedMaster,
+		HighlightedNonFixed,
+		HighlightedFixed,
+	}
+}

@@ -1,0 +1,12 @@
+namespace CalvaTia.Proofing.Nodes
+{
+	public enum WarningLevels
+	{
+		Undefined,
+		Level1,
+		Level2,
+		Level3,
+		Level4,
+		Persistent,
+	}
+}

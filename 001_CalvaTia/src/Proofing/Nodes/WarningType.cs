@@ -1,0 +1,11 @@
+namespace CalvaTia.Proofing.Nodes
+{
+	public enum WarningType
+	{
+		Undefined,
+		Debug,
+		Information,
+		Tool,
+		Warning,
+	} 
+}

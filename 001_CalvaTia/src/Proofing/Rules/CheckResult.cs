@@ -1,0 +1,9 @@
+namespace CalvaTia.Proofing.Rules
+{
+	public enum CheckResult
+	{
+		Valid,
+		InvalidButNoImpact,
+		Invalid
+	}
+}

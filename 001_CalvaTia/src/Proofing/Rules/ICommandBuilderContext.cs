@@ -1,0 +1,9 @@
+using MelmeTor.Model;
+
+namespace CalvaTia.Proofing.Rules
+{
+	public interface ICommandBuilderContext
+	{
+		Container Container { get; }
+	}
+}

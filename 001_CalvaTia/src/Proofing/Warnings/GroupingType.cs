@@ -1,0 +1,12 @@
+namespace CalvaTia.Proofing.Warnings
+{
+	public enum GroupingType
+	{
+		Undefined,
+		None,
+		Slide,
+		Category,
+		Persistent,
+		Tools
+	}
+}

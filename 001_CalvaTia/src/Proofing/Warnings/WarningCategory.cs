@@ -1,0 +1,13 @@
+namespace CalvaTia.Proofing.Warnings
+{
+	public enum WarningCategory
+	{
+		Undefined,
+		Content,
+		Finalization,
+		Formatting,
+		Layout,
+		Master,
+		Style,
+	}
+}

@@ -1,0 +1,15 @@
+using System.Drawing;
+using MelmeTor.Model;
+using MelmeTor.Model.CommandPath;
+
+namespace CalvaTia.Ribbon.Interfaces
+{
+	public interface IIconLoader
+	{
+		/// <summary>
+		/// Loads a bitmap either by a string ID or by an icon ID together with a size.
+		/// </summary>
+		Bitmap LoadBitmap(string id);
+		Bitmap LoadBitmapById(IconId id, IconSize size);
+	}
+}

@@ -1,0 +1,8 @@
+namespace CalvaTia.Ribbon.Models
+{
+	public enum RibbonStyle
+	{
+		Complete,
+		None
+	}
+}

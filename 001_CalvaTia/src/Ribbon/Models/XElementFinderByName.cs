@@ -1,0 +1,34 @@
+namespace CalvaTia.Ribbon.Models {
+    using System.Linq;
+    using System.Xml.Linq;
+
+    using CalvaTia.Ribbon.Interfaces;
+
+    using MelmeTor.Extensions;
+
+    /// <summary>
+    /// Finds the first descendant with the given qualified name that satisfies the filters.
+    /// </summary>
+    public class XElementFinderByName : IXElementFinder {
+        public XElementFinderByName(string localName, XNamespace @namespace, params XElementAttributePredicate[] filters) {
+            LocalName = localName;
+            Namespace = @namespace;
+            Filters = filters;
+        }
+
+        public XElement FirstOrDefault(XElement root) {
+            return root.Descendants(Namespace + LocalName)
+                       .FirstOrDefault(element => !Filters.Any() || Filters.All(attribute => attribute.Value == element.Value));
+        }
+
+        string LocalName { get; set; }
+        XNamespace Namespace { get; set; }
+
+        XElementAttributePredicate[] Filters { get; set; }
+
+        public override string ToString() {
+            // Lists the filters for logging, e.g. LocalName=group Filters=[a,b].
+            return $"{GetType().Name} LocalName={LocalName} Filters=[{Filters.Join(",")}]";
+        }
+    }
+}

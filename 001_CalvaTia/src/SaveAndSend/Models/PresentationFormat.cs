@@ -1,0 +1,8 @@
+namespace CalvaTia.SaveAndSend.Models
+{
+	public enum PresentationFormat
+	{
+		Pdf,
+		Pptx
+	}
+}

@@ -1,0 +1,8 @@
+namespace CalvaTia.SaveAndSend.Models
+{
+	public enum PresentationRange
+	{
+		Presentation,
+		Slides
+	}
+}

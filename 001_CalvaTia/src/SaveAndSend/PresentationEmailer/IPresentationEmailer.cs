@@ -1,0 +1,9 @@
+namespace CalvaTia.SaveAndSend.PresentationEmailer
+{
+	public interface IPresentationEmailer
+	{
+		void SendPresentation();
+		void SendSelectedSlides();
+		void SendCurrentSlide();
+	}
+}

@@ -1,0 +1,9 @@
+namespace CalvaTia.SaveAndSend.PresentationSaver
+{
+	public interface IPresentationSaver
+	{
+		void SavePresentation();
+		void SaveSelectedSlides();
+		void SaveCurrentSlide();
+	}
+}

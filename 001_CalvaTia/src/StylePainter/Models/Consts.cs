@@ -1,0 +1,21 @@
+using System.Windows.Forms;
+using System.Windows;
+using MelmeTor.IO;
+
+using CalvaTia.StylePainter.Creation;
+using MelmeTor.Application.Resources;
+using MelmeTor.Application.Events;
+using MelmeTor.Extensions;
+using MelmeTor.Services.Messaging;
+using MelmeTor.Graphics;
+
+namespace CalvaTia.StylePainter.Models
+{
+    public static class Consts
+    {
+        /// <summary>
+        /// Layout name that style layouts are expected to carry.
+        /// </summary>
+        public static readonly string LAYOUT_NAME_STYLES      = "Styles";    
+    }
+}

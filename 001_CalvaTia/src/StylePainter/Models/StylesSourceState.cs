@@ -1,0 +1,10 @@
+namespace CalvaTia.StylePainter.Models
+{
+	public enum StylesSourceState
+	{
+		None,
+		UpToDate,
+		Outdated,
+		Unresolved,
+	}
+}

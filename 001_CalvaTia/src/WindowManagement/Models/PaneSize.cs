@@ -1,0 +1,10 @@
+namespace CalvaTia.WindowManagement.Models
+{
+	// Needed for width/height in XML:
+	public enum PaneSize
+	{
+		Big,
+		Medium,
+		Small
+	}
+}

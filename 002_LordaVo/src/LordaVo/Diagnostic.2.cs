@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Win32;
+
+namespace LordaVo
+{
+    public partial class Diagnostic
+    {
+        private static IEnumerable<Tuple<RegistryKey, RegistryKey, RegistryKey, string>> EnumRegKeys(RegistryKey rootKey, string subKeyName)
+        {
+            using (RegistryKey parentKey = rootKey.OpenSubKey(subKeyName))
+            {
+                foreach (string name in parentKey.GetSubKeyNames())
+                {
+                    using (RegistryKey childKey = parentKey.OpenSubKey(name))
+                    {
+                        yield return Tuple.Create(rootKey, parentKey, childKey, name);
+                    }
+                }
+            }
+        }
+    }
+}

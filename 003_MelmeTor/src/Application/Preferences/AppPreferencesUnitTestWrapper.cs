@@ -1,0 +1,8 @@
+using MelmeTor.Application.Localization;
+
+namespace MelmeTor.Application.Preferences
+{
+    public class AppPreferencesUnitTestWrapper
+    {
+    }
+}
