@@ -10,7 +10,7 @@ using MelmeTor.Extensions;
 using MelmeTor.IO;
 namespace LordaVo
 {
-    public class Diagnostic
+    public partial class Diagnostic
     {
         public Diagnostic()
         {

@@ -68,7 +68,7 @@ namespace LordaVo
                 }
 
                 Context context = new Context(args);
-                Command command = _Commands.First(c => c.Type == context.CommandType);
+                Command command = _Commands.First(c => c.Type == context.Command);
 
                 if (command.NumArguments != context.Data.Length)
                 {

@@ -139,24 +139,24 @@ namespace LordaVo
 
         public void RegisterConnect()
         {
-            RegisterHKR("CalvaTia");
+            RegisterHKR("CalvaTia.Connect");
 
             // HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Office\Word\Addins
-            RegisterHKR("CalvaTia", @"Software\Microsoft\Office\Word\Addins");
+            RegisterHKR("CalvaTia.Connect", @"Software\Microsoft\Office\Word\Addins");
 
             // HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Office\Word\Addins
-            RegisterHKR("CalvaTia", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
+            RegisterHKR("CalvaTia.Connect", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
         }
 
         public void UnregisterConnect()
         {
-            UnregisterHKCU("CalvaTia");
+            UnregisterHKCU("CalvaTia.Connect");
 
             // HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Office\Word\Addins
-            UnregisterHKR("CalvaTia", @"Software\Microsoft\Office\Word\Addins");
+            UnregisterHKR("CalvaTia.Connect", @"Software\Microsoft\Office\Word\Addins");
 
             // HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Office\Word\Addins
-            UnregisterHKR("CalvaTia", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
+            UnregisterHKR("CalvaTia.Connect", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
         }
 
         /// <summary>
@@ -165,54 +165,54 @@ namespace LordaVo
         /// </summary>
         public void RegisterConnectShim()
         {
-            RegisterHKR("CalvaTia");
+            RegisterHKR("CalvaTia.Connect");
 
             if (Utils.Is64Bit())
             {
                 // HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Office\Word\Addins
-                RegisterHKR("CalvaTia", @"Software\Microsoft\Office\Word\Addins", Shim64);
+                RegisterHKR("CalvaTia.Connect", @"Software\Microsoft\Office\Word\Addins", Shim64);
 
                 // HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Office\Word\Addins
-                RegisterHKR("CalvaTia", @"SOFTWARE\Wow6432Node\Office\Word\Addins", Shim32);
+                RegisterHKR("CalvaTia.Connect", @"SOFTWARE\Wow6432Node\Office\Word\Addins", Shim32);
             }
             else
             {
                 // HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Office\Word\Addins
-                RegisterHKR("CalvaTia", @"Software\Microsoft\Office\Word\Addins", Shim32);
+                RegisterHKR("CalvaTia.Connect", @"Software\Microsoft\Office\Word\Addins", Shim32);
             }
         }
 
         public void UnregisterConnectShim()
         {
-            UnregisterHKCU("CalvaTia");
+            UnregisterHKCU("CalvaTia.Connect");
 
             if (Utils.Is64Bit())
             {
                 // HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Office\Word\Addins
-                UnregisterHKR("CalvaTia", @"Software\Microsoft\Office\Word\Addins");
+                UnregisterHKR("CalvaTia.Connect", @"Software\Microsoft\Office\Word\Addins");
 
                 // HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Office\Word\Addins
-                UnregisterHKR("CalvaTia", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
+                UnregisterHKR("CalvaTia.Connect", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
             }
             else
             {
                 // HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Office\Word\Addins
-                UnregisterHKR("CalvaTia", @"Software\Microsoft\Office\Word\Addins");
+                UnregisterHKR("CalvaTia.Connect", @"Software\Microsoft\Office\Word\Addins");
             }
         }
 
         public void RegisterTaskPane()
         {
-            RegisterHKR("SlideProofTaskPaneWPF");
-            RegisterHKR("SlideProofTaskPaneWPF", @"Software\Microsoft\Office\Word\Addins");
-            RegisterHKR("SlideProofTaskPaneWPF", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
+            RegisterHKR("CalvaTia.SlideProofTaskPane");
+            RegisterHKR("CalvaTia.SlideProofTaskPane", @"Software\Microsoft\Office\Word\Addins");
+            RegisterHKR("CalvaTia.SlideProofTaskPane", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
         }
 
         public void UnregisterTaskPane()
         {
-            UnregisterHKCU("SlideProofTaskPaneWPF");
-            UnregisterHKR("SlideProofTaskPaneWPF", @"Software\Microsoft\Office\Word\Addins");
-            UnregisterHKR("SlideProofTaskPaneWPF", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
+            UnregisterHKCU("CalvaTia.SlideProofTaskPane");
+            UnregisterHKR("CalvaTia.SlideProofTaskPane", @"Software\Microsoft\Office\Word\Addins");
+            UnregisterHKR("CalvaTia.SlideProofTaskPane", @"SOFTWARE\Wow6432Node\Office\Word\Addins");
         }
 
         private void RegisterHKR(string progId)

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace MelmeTor.Extensions
 {
-    public static class StringExtensions
+    public static partial class StringExtensions
     {
         /// <summary>
         /// Indexes the of all.

@@ -18,7 +18,7 @@ namespace MelmeTor.Extensions
     /// Extension helpers for text; most members treat a null receiver as empty or throw, as noted
     /// per method.
     /// </summary>
-    public static class StringExtensions
+    public static partial class StringExtensions
     {
         #region Fields
 

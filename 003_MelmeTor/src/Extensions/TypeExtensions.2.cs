@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace MelmeTor.Extensions
 {
-	public static class TypeExtensions
+	public static partial class TypeExtensions
 	{
 		/// <summary>
 		/// Bases the types.

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace MelmeTor.Extensions
 {
-    public static class TypeExtensions
+    public static partial class TypeExtensions
     {
         #region TypeAndBaseTypes
 

@@ -10,7 +10,7 @@ namespace MelmeTor.Logging
     /// <summary>
     /// Static front for the current ILogger; Instance starts as a SinkLogger and can be replaced.
     /// </summary>
-    public static class Logger
+    public static partial class Logger
     {
         static Logger()
         {

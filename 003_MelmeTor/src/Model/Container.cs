@@ -4,7 +4,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
-using MelmeTor.Events;
 using MelmeTor.Extensions;
 using MelmeTor.Model.Commands;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelmeTor.Application.Localization;
-using MelmeTor.Events;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Os;

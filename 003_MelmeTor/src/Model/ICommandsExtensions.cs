@@ -18,7 +18,7 @@ namespace MelmeTor.Model
 				yield return cmd;
 
 			// submenus commmands
-			foreach (ICommands commandsSubmenu in commands.CommandsSubmenus)
+			foreach (ICommands commandsSubmenu in commands.Commands.OfType<ICommands>())
 				foreach (CommandBase cmd in commandsSubmenu.AllCommands())
 					yield return cmd;
 		}
@@ -26,7 +26,7 @@ namespace MelmeTor.Model
 		public static CommandBase FindHotkeyHandler(this ICommands commands, Keys key)
 		{
 			// Returns the first command in that order bound to the key, or null if none is.
-			return commands.AllCommands().FirstOrDefault(x => x.HotkeyHandlerOrNull == key);
+			return commands.AllCommands().FirstOrDefault(x => x.HandlesHotkey(key));
 		}
 	}
 }

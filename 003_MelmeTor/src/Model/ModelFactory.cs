@@ -7,7 +7,7 @@ using MelmeTor.Serialization.Xml;
 
 namespace MelmeTor.Model
 {
-	public class ObjectCreatedEventArgs : EventArgs
+	public partial class ObjectCreatedEventArgs : EventArgs
 	{
 		public Object Object
 		{

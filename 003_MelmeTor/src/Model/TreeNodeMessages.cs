@@ -1,4 +1,3 @@
-using Evvotix.MVVM;
 using System.Collections.Generic;
 using MelmeTor.Model.Commands;
 

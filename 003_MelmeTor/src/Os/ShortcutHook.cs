@@ -56,7 +56,7 @@ namespace MelmeTor.Os
                 // the command.
                 var isKeyDown = ((long) lParam & -2147483648L) == 0;
 
-                var key = (System.Windows.Forms.Keys) (int) wParam;
+                var key = (Keys) (int) wParam;
 
                 if (isKeyDown && ModifiersMatch((long) lParam))
                     if (key == _hotkey.Key)

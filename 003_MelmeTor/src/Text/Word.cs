@@ -59,6 +59,7 @@ namespace MelmeTor.Text
 
         public string Text { get; internal set; }
         public Range<int> Range { get; internal set; }
+        public int FirstCharIndex { get { return Range.Start; } }
 
         public override bool Equals(object other)
         {

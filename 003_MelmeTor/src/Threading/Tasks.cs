@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using MelmeTor.Dialogs;
 using MelmeTor.Extensions;
 using MelmeTor.Logging;
 using MelmeTor.Model;

@@ -43,12 +43,12 @@ namespace MelmeTor.UI
         }
 
         /// <summary>
-        /// Default extension is FilesUtils.POT while the filter lists four PowerPoint types, so a
+        /// Default extension is FileUtils.POT while the filter lists four PowerPoint types, so a
         /// typed name without an extension gets that default.
         /// </summary>
         public virtual string ChooseReadPPTOrPOT()
         {
-            return ChooseRead("", FilesUtils.POT, "PPT / PPTX / POT / POTX files (*.ppt, *.pptx, *.pot, *.potx)|*.ppt; *.pptx; *.pot; *.potx|All files (*.*)|*.*", null);
+            return ChooseRead("", FileUtils.POT, "PPT / PPTX / POT / POTX files (*.ppt, *.pptx, *.pot, *.potx)|*.ppt; *.pptx; *.pot; *.potx|All files (*.*)|*.*", null);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace MelmeTor.UI
         /// </summary>
         public virtual string ChooseReadPPTX()
         {
-            return ChooseRead("", FilesUtils.POT, "PPT / PPTX / POT / POTX files (*.ppt, *.pptx, *.pot, *.potx)|*.ppt; *.pptx; *.pot; *.potx|All files (*.*)|*.*", null);
+            return ChooseRead("", FileUtils.POT, "PPT / PPTX / POT / POTX files (*.ppt, *.pptx, *.pot, *.potx)|*.ppt; *.pptx; *.pot; *.potx|All files (*.*)|*.*", null);
         }
 
         public virtual string ChooseReadCSV()
@@ -87,7 +87,7 @@ namespace MelmeTor.UI
 
         public virtual string ChooseWritePPTX(string recommendedName, string path)
         {
-            return ChooseWrite(recommendedName, FilesUtils.POT, "PPTX files (*.pptx)|*.pptx|All files (*.*)|*.*", path);
+            return ChooseWrite(recommendedName, FileUtils.POT, "PPTX files (*.pptx)|*.pptx|All files (*.*)|*.*", path);
         }
 
         /// <summary>

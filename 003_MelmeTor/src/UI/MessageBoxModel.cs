@@ -148,7 +148,9 @@ namespace MelmeTor.UI
             OK,
             Cancel,
             StartTrial,
-            Continue
+            Continue,
+            Yes,
+            No
         }
     }
 }

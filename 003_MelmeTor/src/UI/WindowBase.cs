@@ -5,7 +5,6 @@ using System.Windows.Input;
 using MelmeTor.UI.ViewManager;
 using MelmeTor.Math;
 using MelmeTor.Logging;
-using MelmeTor.Diagnostics;
 
 namespace MelmeTor.UI {
     /// <summary>

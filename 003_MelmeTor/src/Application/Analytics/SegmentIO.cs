@@ -42,7 +42,7 @@ namespace MelmeTor.Application.Analytics
             {
                 // Track entries keep the event's LogEntry flag as LogOnly. These are the only
                 // entries still sent when AnalyticsEnabled is false.
-                var entry = new SegmentIO.SegmentIOEntry(("https://api.segment.io/v1/track"), ("basic " + GetEncodedWriteKey()), e.Properties, e.NumTimesFailed, e.LogEntry);
+                var entry = new SegmentIO.SegmentIOEntry((ServiceUrl + "/v1/track"), ("basic " + GetEncodedWriteKey()), e.Properties, e.NumTimesFailed, e.LogEntry);
                 this.Entries.Add(entry);
 
                 SendEntries();
@@ -57,7 +57,7 @@ namespace MelmeTor.Application.Analytics
                 dict.Add(("previousId"), previousId);
                 dict.Add(("userId"), this.Context["userId"]);
 
-                var entry = new SegmentIO.SegmentIOEntry(("https://api.segment.io/v1/alias"), ("basic " + GetEncodedWriteKey()), dict, 0);
+                var entry = new SegmentIO.SegmentIOEntry((ServiceUrl + "/v1/alias"), ("basic " + GetEncodedWriteKey()), dict, 0);
                 this.Entries.Add(entry);
 
                 SendEntries();
@@ -76,7 +76,7 @@ namespace MelmeTor.Application.Analytics
                 // instance.
                 this.Context[("tags")] = e.Properties["tags"];
 
-                var entry = new SegmentIO.SegmentIOEntry(("https://api.segment.io/v1/identify"), ("basic " + this.GetEncodedWriteKey()), dict, 0);
+                var entry = new SegmentIO.SegmentIOEntry((ServiceUrl + "/v1/identify"), ("basic " + this.GetEncodedWriteKey()), dict, 0);
                 this.Entries.Add(entry);
 
                 SendEntries();
@@ -220,7 +220,7 @@ namespace MelmeTor.Application.Analytics
 
             public void Log()
             {
-                Logger.Debug(this.Url + (" (retry: ") + this.NumTimesFailed);
+                MelmeTor.Logging.Logger.Debug(this.Url + (" (retry: ") + this.NumTimesFailed);
                 if (Body != null)
                 {
                     foreach (var entry in Body)
@@ -232,12 +232,12 @@ namespace MelmeTor.Application.Analytics
                         {
                             foreach (var sub in entry.Value as Dictionary<String, String>)
                             {
-                                Logger.Debug(("\t\t") + sub.Key + (": ") + sub.Value);
+                                MelmeTor.Logging.Logger.Debug(("\t\t") + sub.Key + (": ") + sub.Value);
                             }
                         }
                         else
                         {
-                            Logger.Debug((" ") + entry.Key + (": ") + entry.Value);
+                            MelmeTor.Logging.Logger.Debug((" ") + entry.Key + (": ") + entry.Value);
                         }
                     }
                 }

@@ -5,6 +5,9 @@ using MelmeTor.Patterns;
 
 namespace MelmeTor.Application.Deployment
 {
+    // Math alone would name the namespace MelmeTor.Math here.
+    using Math = System.Math;
+
     /// <summary>
     /// Ordering depends on the injected comparer, while Equals always compares the full packed
     /// version and the tier.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MelmeTor.Patterns;
 using static MelmeTor.Utils;
-using MelmeTor.Interfaces;
 using MelmeTor.Collections;
 
 namespace MelmeTor.Application.Limitations

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Online;
 using MelmeTor.Model;
+using Container = MelmeTor.Model.Container;
 using static MelmeTor.Application.Limitations.Features;
 using static MelmeTor.Utils;
 
@@ -12,7 +13,7 @@ namespace MelmeTor.Application.Limitations
     /// Owns the current serial and its trial check, rebuilding the check whenever the serial
     /// changes and calling TrialExpiredFunc when a trial runs out.
     /// </summary>
-    public class LimitationControl
+    public partial class LimitationControl
     {
         private IUnlockServiceClient _unlockClient;
         private DocObj<Serial> _serial;

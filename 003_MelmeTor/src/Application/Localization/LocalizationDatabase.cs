@@ -17,6 +17,10 @@ namespace MelmeTor.Application.Localization
         /// Key of the fallback table that GetText uses for missing texts.
         /// </summary>
         public static readonly string LANGUAGE_EN  = @"en";
+        /// <summary>
+        /// Preference key of the chosen language.
+        /// </summary>
+        public static readonly string LANGUAGE     = @"language";
         private string m_language;
         
         private Dictionary<string, LocalizationTable> m_localizationDataBase = new Dictionary<string, LocalizationTable>();

@@ -5,6 +5,8 @@ namespace MelmeTor.Application.Vault
 	using System;
 	using System.IO;
 	using System.Linq;
+	// Math alone would name the namespace MelmeTor.Math here.
+	using Math = System.Math;
 
 	public class BlobUploader
 	{

@@ -85,7 +85,7 @@ namespace MelmeTor.IO.IPCEvents
         /// </summary>
         public virtual void HandleControlMessage(Message message)
         {
-            Logger.Instance.Debug("{target}.{function} - just pass to server", message.Target, message.Function);
+            MelmeTor.Logging.Logger.Instance.Debug("{target}.{function} - just pass to server", message.Target, message.Function);
             NamedPipeClient.SendMessage(new NamedPipes.Message(message.ToBytes()));
         }
 

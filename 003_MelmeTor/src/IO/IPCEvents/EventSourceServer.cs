@@ -128,7 +128,7 @@ namespace MelmeTor.IO.IPCEvents
         protected virtual void OnMessageReceived(object sender, MessageReceivedEventArgs e)
         {
             var message = new NamedPipes.Message(e.Data);
-            if (message.Type == NamedPipes.Message.MessageType.IpcControl)
+            if (message.Type == NamedPipes.MessageType.IpcControl)
             {
                 // Only IpcControl messages are handled; others are ignored. Exceptions from the
                 // source are logged, never passed on.

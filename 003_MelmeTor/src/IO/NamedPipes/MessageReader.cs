@@ -7,7 +7,7 @@ namespace MelmeTor.IO.NamedPipes
     /// Reads frames in the order MessageWriter sends them: type, sequence number, and for Data a
     /// length then the body. Each integer is four BitConverter bytes in this machine's byte order.
     /// </summary>
-    public class MessageReader
+    public partial class MessageReader
     {
         private Stream m_stream;
         private int m_nextMessageNumber = 0;

@@ -8,7 +8,7 @@ namespace MelmeTor.IO.NamedPipes
     /// Writes frames for MessageReader: type, sequence number, then for Data the length and the
     /// body.
     /// </summary>
-    public class MessageWriter
+    public partial class MessageWriter
     {
         private Stream m_stream;
         private int m_nextMessageNumber = 0;

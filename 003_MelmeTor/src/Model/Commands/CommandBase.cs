@@ -11,7 +11,7 @@ namespace MelmeTor.Model.Commands
 	/// Base for application commands. Hotkeys and execute conditions start empty, so a new command
 	/// has no hotkeys and may always run until conditions are assigned.
 	/// </summary>
-	public abstract class CommandBase : ModelBase, ICommand
+	public abstract partial class CommandBase : ModelBase, ICommand
 	{
 		public abstract void Execute(object parameter);
 

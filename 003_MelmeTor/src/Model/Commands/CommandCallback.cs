@@ -51,7 +51,7 @@ namespace MelmeTor.Model.Commands
         public override void Execute(object parameter)
         {
             string scopeName = string.Format("{0}.Execute", this.Title.Id);
-            using (new LogScope(Logger.Instance, scopeName))
+            using (new LogScope(Logging.Logger.Instance, scopeName))
             {
                 // The before and after hooks run inside the guarded call, so a throwing action
                 // skips the after hook.

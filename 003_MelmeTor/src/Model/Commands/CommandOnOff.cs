@@ -59,7 +59,7 @@ namespace MelmeTor.Model.Commands
         // The log scope name is made from the development type name and the title id, for example
         // "CommandOnOff.<title id>".
         string scopeName = string.Format("{0}.{1}", GetType().DevelopmentName(), Title.Id);
-        using(new LogScope(Logger.Instance, scopeName))
+        using(new LogScope(Logging.Logger.Instance, scopeName))
         {
           ExceptionHandler.Call(() => SetIsCheckedFunc(value));
         }

@@ -1,5 +1,4 @@
 using System;
-using MelmeTor.Container;
 
 namespace MelmeTor.Model.Commands
 {
@@ -10,7 +9,7 @@ namespace MelmeTor.Model.Commands
 
         }
 
-        public ExecuteConditionBase(Container.Container container) : base(container)
+        public ExecuteConditionBase(Container container) : base(container)
         {
             Container.ResolveDependencies(this);
         }

@@ -15,6 +15,12 @@ namespace MelmeTor.Serialization.Xml
         {
         }
 
+        public SerializeProperty(PropertyInfo property, SerializeBase serialize)
+        {
+            this.property = property;
+            this.serialize = serialize;
+        }
+
         #region Public Properties
 
         public PropertyInfo Property

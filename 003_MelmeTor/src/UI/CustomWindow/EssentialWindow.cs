@@ -10,6 +10,9 @@ using System.Windows.Interop;
 
 namespace MelmeTor.UI.CustomWindow
 {
+    // Math alone would name the namespace MelmeTor.Math here.
+    using Math = System.Math;
+
     /// <summary>
     /// 自定义的基础窗口，可以设置按钮等的自定义显示
     /// </summary>

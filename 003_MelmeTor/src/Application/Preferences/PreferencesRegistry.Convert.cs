@@ -1,0 +1,35 @@
+namespace MelmeTor.Application.Preferences
+{
+	using System.Globalization;
+	using MelmeTor.Patterns;
+	using MelmeTor.Serialization.Xml;
+
+	public partial class PreferencesRegistry
+	{
+		/// <summary>
+		/// Conversion between a value of FromType and its registry form of ToType: through
+		/// Converter when set, unchanged when both types are the same, otherwise as the text of
+		/// the PrimitiveSerializer (invariant en-US formats).
+		/// </summary>
+		private sealed partial class Type2Type
+		{
+			public object ToRegistry(object value)
+			{
+				if (Converter != null)
+					return Converter.Convert(value, ToType, null, CultureInfo.InvariantCulture);
+				if (FromType == ToType)
+					return value;
+				return Singleton<PrimitiveSerializer>.Instance.Write(FromType, value);
+			}
+
+			public object FromRegistry(object value)
+			{
+				if (value == null || FromType.IsInstanceOfType(value))
+					return value;
+				if (Converter != null)
+					return Converter.ConvertBack(value, FromType, null, CultureInfo.InvariantCulture);
+				return Singleton<PrimitiveSerializer>.Instance.Read(FromType, value.ToString());
+			}
+		}
+	}
+}

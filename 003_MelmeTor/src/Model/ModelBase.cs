@@ -1,0 +1,44 @@
+using System.ComponentModel;
+
+namespace MelmeTor.Model
+{
+    /// <summary>
+    /// Base of the observable model objects: raises PropertyChanged on the calling thread, with
+    /// ValueChangedEventArgs when the old and new values are known.
+    /// </summary>
+    public class ModelBase : Base, INotifyPropertyChanged
+    {
+        public ModelBase() { }
+        public ModelBase(Container container) : base(container) { }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Subscribes to PropertyChanged under another name; the handler is not called on
+        /// subscription, only on later changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChangedInit
+        {
+            add { PropertyChanged += value; }
+            remove { PropertyChanged -= value; }
+        }
+
+        protected virtual void InternalNotifyPropertyChanged(string propertyName)
+        {
+            RaisePropertyChanged(new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected virtual void InternalNotifyPropertyChanged(string propertyName, object valueOld, object valueNew)
+        {
+            RaisePropertyChanged(new ValueChangedEventArgs(propertyName, valueOld, valueNew));
+        }
+
+        void RaisePropertyChanged(PropertyChangedEventArgs args)
+        {
+            // Copied first, so a handler removed on another thread meanwhile cannot leave a null.
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, args);
+        }
+    }
+}

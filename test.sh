@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# Builds the whole solution and runs the tests under Mono.
+set -e
+cd "$(dirname "$0")"
+dotnet build SlideProof.sln -nologo -v q
+export MONO_IOMAP=all
+mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Debug/Tests.dll -parallel none
