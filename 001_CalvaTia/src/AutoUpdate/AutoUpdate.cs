@@ -11,6 +11,8 @@ using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using Component = MelmeTor.Model.Component;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.AutoUpdate
 {

@@ -5,7 +5,6 @@ using CalvaTia.Support.Models;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
-using MelmeTor.Utils;
 using CalvaTia.Settings.Models;
 using CalvaTia.Settings;
 using MelmeTor.Commands;

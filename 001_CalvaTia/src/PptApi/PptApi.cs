@@ -14,6 +14,7 @@ using CalvaTia.PptApi.Models;
 using CalvaTia.StylePainter.Models;
 using TextRange2 = Microsoft.Office.Core.TextRange2;
 using MelmeTor;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.PptApi
 {

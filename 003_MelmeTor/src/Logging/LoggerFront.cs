@@ -33,7 +33,7 @@ namespace MelmeTor.Logging
         /// </summary>
         public static string AppVersion
         {
-            get { return AppInfo.CurrentVersion != null ? AppInfo.CurrentVersion.ToString() : string.Empty; }
+            get { return ReferenceEquals(AppInfo.CurrentVersion, null) ? string.Empty : AppInfo.CurrentVersion.ToString(); }
         }
 
         /// <summary>

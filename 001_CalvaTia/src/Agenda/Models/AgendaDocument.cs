@@ -8,6 +8,7 @@ using CalvaTia.Support.Commands;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor.Model;
 using Microsoft.Office.Interop.PowerPoint;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Agenda.Models
 {

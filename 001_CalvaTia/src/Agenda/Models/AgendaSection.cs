@@ -2,6 +2,7 @@ using System;
 using MelmeTor.Model;
 using Microsoft.Office.Interop.PowerPoint;
 using System.ComponentModel;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Agenda.Models
 {

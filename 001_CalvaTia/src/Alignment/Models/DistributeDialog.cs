@@ -10,6 +10,7 @@ using MelmeTor.UI;
 using MelmeTor.Windows.Events;
 
 using CalvaTia.PptApi.Events;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Alignment.Models
 {

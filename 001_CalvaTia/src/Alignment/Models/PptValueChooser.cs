@@ -4,6 +4,7 @@ using System.Linq;
 using MelmeTor.Model;
 using CalvaTia.Common.Models;
 using MelmeTor.Model.Commands;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Alignment.Models
 {

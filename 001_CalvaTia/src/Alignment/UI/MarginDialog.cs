@@ -8,6 +8,7 @@ using CalvaTia.Common.Models;
 using MelmeTor.Model.Commands;
 using MelmeTor.UI;
 using PptApi = CalvaTia.PptApi;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Alignment.UI
 {

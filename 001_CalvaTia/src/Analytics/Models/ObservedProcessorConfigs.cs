@@ -8,6 +8,7 @@ using System.ComponentModel;
 using MelmeTor.Application.Info;
 using MelmeTor.Extensions;
 using MelmeTor;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Analytics.Models
 {

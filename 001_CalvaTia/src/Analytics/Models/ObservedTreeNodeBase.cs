@@ -4,6 +4,7 @@ using MelmeTor.Application.Analytics;
 using MelmeTor.Logging;
 using MelmeTor.Application.Info;
 using System;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Analytics.Models
 {

@@ -4,6 +4,7 @@ using MelmeTor.Model;
 using MelmeTor.Application.Info;
 using MelmeTor;
 using System.Collections.Generic;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Analytics.Models
 {

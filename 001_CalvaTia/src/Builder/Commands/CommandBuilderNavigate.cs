@@ -6,6 +6,7 @@ using MelmeTor.Model;
 using System.ComponentModel;
 using MelmeTor;
 using System.Linq;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Builder.Commands
 {

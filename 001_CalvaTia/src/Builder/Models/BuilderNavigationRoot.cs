@@ -6,6 +6,7 @@ using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using CalvaTia.Builder.Views;
 using MelmeTor;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Builder.Models
 {

@@ -6,6 +6,7 @@ using CalvaTia.Builder.Commands;
 using CalvaTia.SaveAndSend.Models;
 using System.IO;
 using MelmeTor;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Builder.Models
 {

@@ -6,6 +6,7 @@ using CalvaTia.Library.Models;
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Patterns;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Builder.Models {
 	/// <summary>

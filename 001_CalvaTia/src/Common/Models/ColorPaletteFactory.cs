@@ -14,6 +14,7 @@ using MelmeTor.Application.Preferences;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using Point = System.Windows.Point;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Common.Models
 {

@@ -11,6 +11,7 @@ using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Threading;
 using MelmeTor.UI.ViewManager;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Common.Models
 {

@@ -5,6 +5,7 @@ using CalvaTia.Common.Models;
 using CalvaTia.PptApi.Extensions;
 using MelmeTor;
 using MelmeTor.Model;
+using ShadowFormat = Microsoft.Office.Interop.PowerPoint.ShadowFormat;
 
 namespace CalvaTia.Common.Models {
     /// <summary>

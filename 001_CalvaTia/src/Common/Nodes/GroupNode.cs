@@ -8,6 +8,7 @@ namespace CalvaTia.Common.Nodes
     using MelmeTor.Application.Localization;
     using MelmeTor.Model;
     using MelmeTor.Patterns;
+    using Container = MelmeTor.Model.Container;
 
     /// <summary>
     /// An instance of this class represents a visual tree node, that is displayed in the tasks pane. A task node is a child node for one defined

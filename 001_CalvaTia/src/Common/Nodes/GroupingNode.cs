@@ -11,6 +11,7 @@ namespace CalvaTia.Common.Nodes
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;
     using MelmeTor.Patterns;
+    using Container = MelmeTor.Model.Container;
 
     /// <summary>
     /// An instance of this class represents a visual tree node, that is displayed in the tasks pane. The GroupingNode references a list containing TaskNodes

@@ -8,6 +8,7 @@ namespace CalvaTia.Common.Nodes
     using CalvaTia.Common.Navigators;
     using MelmeTor;
     using MelmeTor.Model;
+    using Container = MelmeTor.Model.Container;
 
     /// <summary>
     /// An instance of this class represents a visual tree node, that is displayed in the tasks pane. The OutputNode adds serveral misc functions to create ScreenIndicators, 

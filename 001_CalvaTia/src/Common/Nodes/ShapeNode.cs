@@ -10,6 +10,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Patterns;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Common.Nodes
 {

@@ -11,6 +11,7 @@ using MelmeTor.Extensions.NumericExtensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Util;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Common.Nodes
 {

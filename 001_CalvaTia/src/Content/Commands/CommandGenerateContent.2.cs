@@ -13,6 +13,7 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Model.Extensions;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Content.Commands
 {

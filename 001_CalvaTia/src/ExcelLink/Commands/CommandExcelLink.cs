@@ -9,6 +9,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Model.Commands;
 using MelmeTor.UI.ViewManager;
 using MelmeTor.Threading;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.ExcelLink.Commands
 {

@@ -7,6 +7,7 @@ using CalvaTia.PptApi;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using Container = MelmeTor.Model.Container;
 using static MelmeTor.Utils;
 
 

@@ -7,6 +7,7 @@ using CalvaTia.PptApi;
 using CalvaTia.StylePainter.Creation;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
+using Container = MelmeTor.Model.Container;
 using static MelmeTor.Utils;
 
 namespace CalvaTia.FormatPainter.Commands

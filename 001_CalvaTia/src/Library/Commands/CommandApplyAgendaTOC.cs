@@ -5,7 +5,7 @@ using CalvaTia.Agenda.Tasks;
 using CalvaTia.Library.Index;
 
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Library.Commands
 {

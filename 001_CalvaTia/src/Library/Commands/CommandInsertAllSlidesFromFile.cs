@@ -15,7 +15,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.UI.ViewManager;
 using GC = MelmeTor.Threading.Tasks.GC;
 

@@ -14,7 +14,7 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.UI.ViewManager;
 
 namespace CalvaTia.Library.Commands

@@ -17,7 +17,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using GC = MelmeTor.Threading.Tasks.GC;
 
 namespace CalvaTia.Library.Commands

@@ -11,7 +11,7 @@ namespace CalvaTia.Library.Commands
     /// <summary>
     /// Maps the set of selected entry types to the commands offered for them.
     /// </summary>
-    public class IndexEntryCommandFactory : Base
+    public partial class IndexEntryCommandFactory : Base
     {
         private HashSet<Type> m_suppressedCommands;
         /// <summary>

@@ -21,7 +21,6 @@ using MelmeTor.Extensions;
 using MelmeTor.Files;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Utils;
 
 namespace CalvaTia.Library.Index
 {

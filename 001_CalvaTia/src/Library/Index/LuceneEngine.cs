@@ -23,7 +23,7 @@ namespace CalvaTia.Library.Index
     /// Every read and write of the index runs under one lock. Writes close the cached reader
     /// objects first, and these are rebuilt lazily on the next search.
     /// </summary>
-    public class LuceneEngine : Base, IDisposable, ILuceneEngine
+    public partial class LuceneEngine : Base, IDisposable, ILuceneEngine
     {
         /// <summary>
         /// Constants

@@ -4,7 +4,6 @@ using CalvaTia.Properties;
 using CalvaTia.Settings.Models;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
-using MelmeTor.Utils;
 using static CalvaTia.Settings.Settings;
 using CalvaTia.WindowManagement.Models;
 

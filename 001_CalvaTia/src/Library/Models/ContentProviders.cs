@@ -12,11 +12,12 @@ namespace CalvaTia.Library.Models
     using MelmeTor.Patterns;
     using MelmeTor.Serialization.JSON;
     using MelmeTor.Web;
+    using Container = MelmeTor.Model.Container;
 
     /// <summary>
     /// Represents a group of ContentProviders.
     /// </summary>
-    public class ContentProviders : TreeNode
+    public partial class ContentProviders : TreeNode
     {
         /// <summary>
         /// Orders content by Id, then by preferred format.

@@ -11,6 +11,7 @@ using MelmeTor;
 using MelmeTor.IO;
 using MelmeTor.Model;
 using CalvaTia.Common.Extensions;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Library.Models
 {

@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging;
 using MelmeTor;
 using MelmeTor.Patterns;
 using MelmeTor.Model;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Library.Models
 {

@@ -10,7 +10,7 @@ using CalvaTia.Library.Index;
 using CalvaTia.Common.Controls;
 using CalvaTia.Common.Commands;
 using CalvaTia.Common.Models.Options;
-using MelmeTor.Utils;
+using Utils = MelmeTor.Utils;
 using MelmeTor.Extensions;
 using CalvaTia.Common;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using CalvaTia.Library.Index;
 using MelmeTor.Model;
 using MelmeTor.Patterns;
-using MelmeTor.Utils;
+using Utils = MelmeTor.Utils;
 
 namespace CalvaTia.Library.Models
 {

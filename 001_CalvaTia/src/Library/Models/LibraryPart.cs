@@ -7,7 +7,6 @@ using MelmeTor.Model;
 using MelmeTor.Extensions;
 using System.Collections.Generic;
 using System.Linq;
-using MelmeTor.Utils;
 using CalvaTia.Library.Interfaces;
 using CalvaTia.Common;
 using MelmeTor.Model.Serialization;

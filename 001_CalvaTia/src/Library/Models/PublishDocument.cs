@@ -13,6 +13,7 @@ using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Patterns.Hooks;
+using Container = MelmeTor.Model.Container;
 
 
 namespace CalvaTia.Library.Models

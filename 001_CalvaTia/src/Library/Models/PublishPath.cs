@@ -16,6 +16,7 @@ using CalvaTia.Library.Index;
 using CalvaTia.Library.IO;
 using Directory = CalvaTia.Common.IO.Directory;
 using Path = System.IO.Path;
+using Container = MelmeTor.Model.Container;
 
 
 namespace CalvaTia.Library.Models

@@ -5,6 +5,7 @@ using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Forms;
 using CalvaTia.Library.Index;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Library.Models
 {

@@ -6,7 +6,6 @@ using CalvaTia.Library.Interfaces;
 using MelmeTor.Model;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Settings;
-using MelmeTor.Utils;
 using MelmeTor.Extensions;
 using MelmeTor.Model.Commands;
 using MelmeTor.Takes;

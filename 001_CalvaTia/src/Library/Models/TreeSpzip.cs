@@ -13,7 +13,7 @@ namespace CalvaTia.Library.Models
     /// Leaf node for one package file inside a library; its data is looked up through its enclosing
     /// TreeLibrary.
     /// </summary>
-    public class TreeSpzip : TreeNodeBase
+    public partial class TreeSpzip : TreeNodeBase
     {
         public TreeSpzip(Container container, FileInfo file) : base(container, file)
         {

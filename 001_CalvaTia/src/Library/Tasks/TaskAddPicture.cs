@@ -4,7 +4,7 @@ namespace CalvaTia.Library.Tasks
     using MelmeTor;
     using MelmeTor.IO;
     using MelmeTor.Model;
-    using MelmeTor.Threading.Tasks;
+    using static MelmeTor.Threading.Tasks;
     using MelmeTor.Web;
     using CalvaTia.Library.Extensions.Office;
 

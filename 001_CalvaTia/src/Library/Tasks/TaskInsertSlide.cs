@@ -1,7 +1,7 @@
 namespace CalvaTia.Library.Tasks
 {
     using MelmeTor.Model;
-    using MelmeTor.Threading.Tasks;
+    using static MelmeTor.Threading.Tasks;
     using CalvaTia.Library.Index;
 
     using PPT = Microsoft.Office.Interop.PowerPoint;

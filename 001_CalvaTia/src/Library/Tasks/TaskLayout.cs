@@ -1,6 +1,6 @@
 namespace CalvaTia.Library.Tasks
 {
-    using MelmeTor.Threading.Tasks;
+    using static MelmeTor.Threading.Tasks;
     using CalvaTia.Library.Index;
     using CalvaTia.PptApi.Extensions;
     using MelmeTor.Extensions;

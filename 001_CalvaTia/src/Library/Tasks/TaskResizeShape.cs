@@ -3,7 +3,7 @@ namespace CalvaTia.Library.Tasks
     using MelmeTor;
     using MelmeTor.Math;
     using MelmeTor.Model;
-    using MelmeTor.Threading.Tasks;
+    using static MelmeTor.Threading.Tasks;
 
     using PPT = Microsoft.Office.Interop.PowerPoint;
 

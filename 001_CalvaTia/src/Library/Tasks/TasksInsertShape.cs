@@ -4,7 +4,7 @@ using System;
 namespace CalvaTia.Library.Tasks
 {
     using MelmeTor.Model;
-    using MelmeTor.Threading.Tasks;
+    using static MelmeTor.Threading.Tasks;
     using CalvaTia.PptApi.Extensions;
 
     using PPT = Microsoft.Office.Interop.PowerPoint;

@@ -18,6 +18,7 @@ namespace CalvaTia.Limitations.Commands
     using MelmeTor.Model.Validations;
     using MelmeTor.Os;
     using MelmeTor.Web;
+    using Container = MelmeTor.Model.Container;
 
     /// <summary>
     /// Stores the entered email in Limitations and closes the registration pane.

@@ -10,6 +10,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Extensions;
 using MelmeTor.Model.Commands;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Limitations.Models {
     /// <summary>

@@ -8,6 +8,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Threading.Tasks;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Placeholder.Commands
 {

@@ -22,6 +22,8 @@ using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Os;
 using MelmeTor.Threading.Tasks;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
 
 namespace CalvaTia.Placeholder.Commands
 {

@@ -17,6 +17,7 @@ using MelmeTor.Os;
 using MelmeTor.Threading.Tasks;
 using System;
 using System.Linq;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Placeholder.Commands
 {

@@ -13,6 +13,7 @@ using MelmeTor.Collections;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.PowerShapes.Commands
 {

@@ -13,6 +13,8 @@ using MelmeTor.Model;
 using MelmeTor.Threading.Tasks;
 using MelmeTor.Extensions;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
 
 namespace CalvaTia.PowerShapes.Tasks
 {

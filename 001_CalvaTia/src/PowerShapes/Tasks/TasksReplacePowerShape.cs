@@ -11,6 +11,7 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Threading.Tasks;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.PowerShapes.Tasks
 {

@@ -11,6 +11,8 @@ using MelmeTor.Patterns;
 using Presentation = Microsoft.Office.Interop.PowerPoint.Presentation;
 using TextFrame = Microsoft.Office.Interop.PowerPoint.TextFrame;
 using Version = MelmeTor.Application.Deployment.Version;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using TextFrame2 = Microsoft.Office.Interop.PowerPoint.TextFrame2;
 
 namespace CalvaTia.PptApi.Extensions
 {

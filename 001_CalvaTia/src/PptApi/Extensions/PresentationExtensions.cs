@@ -10,6 +10,7 @@ using CalvaTia.Library.Models;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using Table = Microsoft.Office.Interop.PowerPoint.Table;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.PptApi.Extensions
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using CalvaTia.PptApi.Utils;
 using MelmeTor.Extensions;
 using MelmeTor.Patterns.Enumeration;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 
 namespace CalvaTia.PptApi.Extensions

@@ -10,6 +10,8 @@ using CalvaTia.Common.Extensions;
 using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
 
 namespace CalvaTia.PptApi.Extensions
 {

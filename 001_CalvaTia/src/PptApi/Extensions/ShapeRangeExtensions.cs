@@ -10,6 +10,7 @@ using MelmeTor.Extensions;
 // This must be after the powerpoint interops. It will cause Shapes to not be found.
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using System.Collections.Generic;
+using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
 
 namespace CalvaTia.PptApi.Extensions
 {

@@ -7,6 +7,7 @@ namespace CalvaTia.PptApi.Extensions
     using Microsoft.Office.Core;
     using Microsoft.Office.Interop.PowerPoint;
     using Application = Microsoft.Office.Interop.PowerPoint.Application;
+    using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
     public static class SlideExtensions
     {

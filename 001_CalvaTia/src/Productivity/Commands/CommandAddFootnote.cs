@@ -17,6 +17,7 @@ using CalvaTia.WindowManagement;
 using CalvaTia.Alignment.Models;
 using CalvaTia.Common.Workspace;
 using MelmeTor;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Commands
 {

@@ -13,6 +13,7 @@ using MelmeTor.Model.Commands;
 using MelmeTor.Threading.Tasks;
 using MelmeTor.UI;
 using MelmeTor.UI.ViewManager;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Commands
 {

@@ -12,6 +12,7 @@ using MelmeTor.Model.Commands;
 using MelmeTor.UI;
 using MelmeTor.Extensions;
 using File = MelmeTor.Common.File;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Commands
 {

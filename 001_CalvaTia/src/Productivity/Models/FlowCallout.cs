@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Microsoft.Office.Core;
 using MelmeTor.Model;
 using CalvaTia.Alignment.Models;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Productivity.Models
 {

@@ -17,6 +17,8 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.UI.ViewManager;
 using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
+using Container = MelmeTor.Model.Container;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Models
 {

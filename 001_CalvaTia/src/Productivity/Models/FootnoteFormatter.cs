@@ -6,6 +6,7 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.PptApi.Extensions;
 using MelmeTor.Extensions;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Models
 {

@@ -7,6 +7,7 @@ using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
 using MelmeTor.Model;
 using Color = CalvaTia.Common.Models.Color;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Models
 {

@@ -11,6 +11,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using CommandBase = MelmeTor.Model.Commands.CommandBase;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Proofing.Nodes
 {

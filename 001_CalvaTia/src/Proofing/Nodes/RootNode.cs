@@ -18,6 +18,7 @@ using MelmeTor.Os;
 using MelmeTor.Patterns.Filtering;
 using MelmeTor.Presentation.Converters;
 using MelmeTor.Threading;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Proofing.Nodes
 {

@@ -16,6 +16,7 @@ using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Patterns;
 using MelmeTor.ViewModel;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Proofing.Nodes
 {

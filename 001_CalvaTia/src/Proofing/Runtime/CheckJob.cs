@@ -11,6 +11,7 @@ using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Processors;
 using CalvaTia.Proofing.Rules;
 using CalvaTia.Common.Exceptions;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Proofing.Runtime
 {

@@ -8,6 +8,7 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using CalvaTia.PptApi.Extensions;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.StylePainter.Commands
 {

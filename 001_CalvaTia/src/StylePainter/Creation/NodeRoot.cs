@@ -14,6 +14,7 @@ using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Attributes.Shape;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.StylePainter.Creation
 {

@@ -23,6 +23,7 @@ using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.StylePainter.Models;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.StylePainter.Creation
 {

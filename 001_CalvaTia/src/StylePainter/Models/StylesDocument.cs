@@ -24,6 +24,7 @@ using CalvaTia.StylePainter.Commands;
 using CalvaTia.StylePainter.Application;
 //
 using DocumentWindow = CalvaTia.WindowManagement.Models.DocumentWindow;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.StylePainter.Models
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using CalvaTia.TemplateChanger.Models;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.TemplateChanger.Commands
 {

@@ -4,6 +4,7 @@ using CalvaTia.TemplateChanger.Models;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.TemplateChanger.Commands
 {

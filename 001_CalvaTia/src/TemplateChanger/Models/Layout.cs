@@ -5,6 +5,7 @@ using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.TemplateChanger.Models
 {

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Linq;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.TemplateChanger.Models
 {

@@ -6,6 +6,8 @@ using MelmeTor.Application.WPF;
 using MelmeTor.Application;
 using CalvaTia.UiHub;
 using CalvaTia.Common.Models;
+using Component = MelmeTor.Model.Component;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.WindowManagement.Models
 {

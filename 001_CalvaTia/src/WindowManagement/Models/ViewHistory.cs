@@ -4,6 +4,7 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.WindowManagement.Models
 {

@@ -12,6 +12,7 @@ using CalvaTia.UiHub;
 using CalvaTia.Common.Exceptions;
 using MelmeTor.Logging;
 using MelmeTor.Application.Deployment;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.WindowManagement.Models
 {

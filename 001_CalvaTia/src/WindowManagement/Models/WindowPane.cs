@@ -11,6 +11,7 @@ using MelmeTor.Extensions;
 using MelmeTor.UI;
 using System.Runtime.CompilerServices;
 using MelmeTor.Attributes;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.WindowManagement.Models
 {

@@ -8,6 +8,7 @@ using CalvaTia.Proofing.Rules.Generic;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Proofing.Rules.Expressions
 {
