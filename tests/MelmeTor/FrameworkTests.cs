@@ -7,6 +7,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Application.Preferences;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using MelmeTor.Os.Registry;
 using MelmeTor.Patterns;
 using MelmeTor.Serialization.Xml;
 using Xunit;
@@ -88,6 +89,22 @@ namespace Tests.MelmeTor
             prefs.DeleteKey("count");
             Assert.False(prefs.HasKey("count"));
             Assert.Equal(9, prefs.Get("count", 9));
+        }
+
+        [Fact]
+        public void RegAccessSetGetDeleteOnTheRegistry()
+        {
+            // PreferencesRegistry itself holds a WPF converter and cannot load under Mono; the
+            // registry access it stands on runs here.
+            IRegAccess reg = new RegAccess();
+            string path = @"Software\SlideProofTests\Preferences";
+            reg.SetValue(RegRoot.CurrentUser, path, "count", 3);
+            reg.SetValue(RegRoot.CurrentUser, path, "name", "a");
+            Assert.Equal(3, reg.GetValue(RegRoot.CurrentUser, path, "count", 9));
+            Assert.Equal(new[] { "count", "name" }, reg.GetValues(RegRoot.CurrentUser, path).Keys.OrderBy(k => k));
+            reg.DeleteValue(RegRoot.CurrentUser, path, "count");
+            Assert.Equal(9, reg.GetValue(RegRoot.CurrentUser, path, "count", 9));
+            Assert.Equal(new[] { "name" }, reg.GetValueNames(RegRoot.CurrentUser, path));
         }
 
         [Fact]

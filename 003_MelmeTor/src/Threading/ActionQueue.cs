@@ -246,6 +246,15 @@ namespace MelmeTor.Threading
 		}
 
 		/// <summary>
+		/// Runs the queued entries now on the calling thread, for a queue without worker threads.
+		/// </summary>
+		public void RunPending()
+		{
+			RunQueueEntries();
+			CheckItemsInQueue();
+		}
+
+		/// <summary>
 		/// Returns null when empty, which ends the drain loop. ActionsDequeued is counted under the
 		/// same lock as the removal.
 		/// </summary>

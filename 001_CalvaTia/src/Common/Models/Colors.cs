@@ -5,7 +5,6 @@ using CalvaTia.Common.UI;
 using MelmeTor.Extensions;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using Resolution = Microsoft.Office.Interop.PowerPoint.Resolution;
 
 namespace CalvaTia.Common.Models {
     public class ThemeColor : Color, IEquatable<ThemeColor> {

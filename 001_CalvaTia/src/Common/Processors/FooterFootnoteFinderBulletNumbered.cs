@@ -5,7 +5,7 @@ using MelmeTor.Model;
 
 namespace CalvaTia.Common.Processors
 {
-    public class FooterFootnoteFinderBulletNumbered : IFootnoteFinder
+    public partial class FooterFootnoteFinderBulletNumbered : IFootnoteFinder
     {
         #region Public Methods
 

@@ -12,7 +12,7 @@ namespace CalvaTia.Common.Processors
     /// Splits each shape's text into runs that cover a hyphen together with the words on either
     /// side of it.
     /// </summary>
-    public class ParserHyphenation : MelmeTor.Patterns.Singleton<ParserHyphenation>,
+    public partial class ParserHyphenation : MelmeTor.Patterns.Singleton<ParserHyphenation>,
         IItemProcessor,
         IParser
     {

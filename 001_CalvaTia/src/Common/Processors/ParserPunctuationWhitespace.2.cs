@@ -7,7 +7,7 @@ using MelmeTor.Model;
 
 namespace CalvaTia.Common.Processors
 {
-    public class ParserPunctuationWhitespace : MelmeTor.Patterns.Singleton<ParserPunctuationWhitespace>, IItemProcessor, IParser
+    public partial class ParserPunctuationWhitespace : MelmeTor.Patterns.Singleton<ParserPunctuationWhitespace>, IItemProcessor, IParser
     {
         #region Public Methods
 

@@ -11,7 +11,7 @@ namespace CalvaTia.Common.Processors
     /// <summary>
     /// At present this always yields nothing; the detection rule sits in HasPunctuationWhitespace.
     /// </summary>
-    public class ParserPunctuationWhitespace : MelmeTor.Patterns.Singleton<ParserPunctuationWhitespace>,
+    public partial class ParserPunctuationWhitespace : MelmeTor.Patterns.Singleton<ParserPunctuationWhitespace>,
         IItemProcessor,
         IParser
     {

@@ -294,7 +294,7 @@ namespace CalvaTia.Content.Commands
                     shape.Fill.Solid();
                     // Picks the accent colour from the theme by the selected index: an index of 0
                     // gives Accent1, 1 gives Accent2, and so on.
-                    shape.Fill.ForeColor.ObjectThemeColor = (MsoThemeColorIndex)((int)MsoThemeColorIndex.msoThemeAccent1 + selected.Index);
+                    shape.Fill.ForeColor.ObjectThemeColor = (MsoThemeColorIndex)((int)MsoThemeColorIndex.msoThemeColorAccent1 + selected.Index);
                     // Brightness falls as the index rises: with N of 4 it is 0.75, 0.5, 0.25 and
                     // then 0, the last being the plain accent colour.
                     shape.Fill.ForeColor.Brightness = (N - index - 1) / (float)N;

@@ -167,7 +167,7 @@ namespace CalvaTia.Content.Commands
             public IEnumerable<Microsoft.Office.Interop.PowerPoint.Shape> Insert(Slide slide, RectF r, ItemOfSeries item)
             {
                 {
-                    var shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeFlowChartConnector, r.Left, r.Top, r.Width, r.Height);
+                    var shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeFlowchartConnector, r.Left, r.Top, r.Width, r.Height);
                     yield return shape;
                     TextBoxUtils.FormatBackgroundColor(shape.Fill);
                     TextBoxUtils.FormatLineColor(shape.Line);

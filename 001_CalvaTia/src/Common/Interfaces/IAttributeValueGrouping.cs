@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace CalvaTia.Common.Interfaces
+{
+	/// <summary>
+	/// Orders the items that share an attribute value and picks the value a group stands for.
+	/// </summary>
+	public interface IAttributeValueGrouping
+	{
+		IAttribute Attribute { get; }
+		IEnumerable<object> Sort(IEnumerable<object> objects);
+		object PrototypeValue(IEnumerable<object> objects);
+		bool CanSet(object value, IEnumerable<object> items);
+	}
+}
