@@ -91,7 +91,7 @@ namespace MelmeTor
 			Call(title, action, null, mode);
 		}
 
-		public static T Call<T>(Func<T> func)
+		public static T Call<T>(this Func<T> func)
 		{
 			return Call(null, func, Mode.NeverFailLogExceptions);
 		}

@@ -44,5 +44,18 @@ namespace MelmeTor
         {
             return value == null ? string.Empty : value.ToString();
         }
+
+        public static dynamic ToDynamic(this object value)
+        {
+            return Utils.ToDynamic(value);
+        }
+
+        /// <summary>
+        /// Disposes the value unless it is null.
+        /// </summary>
+        public static void SafeDispose(this IDisposable value)
+        {
+            if (value != null) value.Dispose();
+        }
     }
 }

@@ -9,12 +9,20 @@ namespace MelmeTor
 		/// T needs a public constructor that takes one string. Without one, Activator throws
 		/// instead.
 		/// </summary>
-		public static void ThrowIfNull<T>(object value, string message, params object[] parameters) where T : Exception
+		public static void ThrowIfNull<T>(this object value, string message, params object[] parameters) where T : Exception
 		{
 			if (value == null)
 			{
 				Throw<T>(message, parameters);
 			}
+		}
+
+		/// <summary>
+		/// ThrowIfNull with a general message.
+		/// </summary>
+		public static void ThrowIfNull<T>(object value) where T : Exception
+		{
+			ThrowIfNull<T>(value, "The value must not be null.");
 		}
 
 		public static void ThrowIfNotNull<T>(object value, string message, params object[] parameters) where T : Exception
@@ -25,7 +33,7 @@ namespace MelmeTor
 			}
 		}
 
-		public static void ThrowIfTrue<T>(bool value, string message, params object[] parameters) where T : Exception
+		public static void ThrowIfTrue<T>(this bool value, string message, params object[] parameters) where T : Exception
 		{
 			if (value)
 			{
@@ -33,7 +41,7 @@ namespace MelmeTor
 			}
 		}
 
-		public static void ThrowIfFalse<T>(bool value, string message, params object[] parameters) where T : Exception
+		public static void ThrowIfFalse<T>(this bool value, string message, params object[] parameters) where T : Exception
 		{
 			if (!value)
 			{

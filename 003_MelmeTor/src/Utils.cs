@@ -13,7 +13,7 @@ namespace MelmeTor
     /// with using static, as X(value). ObjectExtensions offers the same tests as extension
     /// methods (value.IsNotNull()).
     /// </summary>
-    public static class Utils
+    public static partial class Utils
     {
         #region Null tests
 
@@ -55,6 +55,16 @@ namespace MelmeTor
                 return ea.Count() == eb.Count() && ea.Zip(eb, (x, y) => AreEqual(x, y)).All(x => x);
             }
             return a.Equals(b);
+        }
+
+        /// <summary>
+        /// Null-safe: two sequences are equal when they hold equal items in the same order.
+        /// </summary>
+        public static bool AreEqual<T>(IEnumerable<T> a, IEnumerable<T> b)
+        {
+            if (ReferenceEquals(a, b)) return true;
+            if (a == null || b == null) return false;
+            return a.SequenceEqual(b);
         }
 
         private static bool HasOwnEquals(Type type)

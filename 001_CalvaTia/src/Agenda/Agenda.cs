@@ -16,7 +16,7 @@ namespace CalvaTia.Agenda {
   /// <summary>
   /// The Agenda component.
   /// </summary>
-  public class Agenda : Component {
+  public partial class Agenda : Component {
     /// <summary>
     /// The transaction counter is a per-document object, so each document tracks its own
     /// in-progress agenda updates.
@@ -44,7 +44,7 @@ namespace CalvaTia.Agenda {
     }
 
     public override IEnumerable<Component> CreateDocumentComponent(Container parent) {
-      yield return new AgendaDocument(this, parent);
+      yield return new AgendaDocument(parent, (WindowManagement.Models.WindowContext)parent);
     }
     #endregion
 

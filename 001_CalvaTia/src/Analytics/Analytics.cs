@@ -101,7 +101,7 @@ namespace CalvaTia.Analytics {
 			// The negative order places this checkbox ahead of settings with a higher order.
 			return new CheckboxNode(PREFERENCE_ANALYTICS_ENABLED, AnalyticsEnabled) {
 				Order = -2
-			}.ToEnumerable();
+			}.ToScalarEnumerable();
 		}
 
 		/// <summary>

@@ -74,6 +74,13 @@ namespace CalvaTia.Analytics {
 			return new AnalyticsEvent("application_" + name, properties);
 		}
 
+		/// <summary>
+		/// The name gets the prefix and an underscore; a null prefix is "application".
+		/// </summary>
+		public static AnalyticsEvent Create(string prefix, string name, Dictionary<string, string> properties) {
+			return new AnalyticsEvent((prefix ?? "application") + "_" + name, properties);
+		}
+
 		public static AnalyticsEvent Create(string name, Dictionary<string, string> properties, bool force) {
 			return new AnalyticsEvent("application_" + name, properties, force);
 		}

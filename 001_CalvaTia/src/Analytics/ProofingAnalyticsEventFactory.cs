@@ -3,7 +3,6 @@ using CalvaTia.Proofing.Nodes;
 using MelmeTor.Model;
 using System.Collections.Generic;
 using System.Linq;
-using MelmeTor.Application.Info;
 
 namespace CalvaTia.Analytics
 {

@@ -37,7 +37,7 @@ namespace CalvaTia.Colors
     /// </summary>
     public override IEnumerable<Component> CreateDocumentComponent(Container parent)
     {
-      return new[] {new ColorsDocument(Container) {Colors = this}};
+      return new[] {new ColorsDocument(parent, (WindowManagement.Models.WindowContext)parent, IsOpenWithNewPresentation) {Colors = this}};
     }
 
     public override IEnumerable<TreeNode> CreateSettings()

@@ -3,8 +3,6 @@ using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Locators;
-using MelmeTor.Model.Serialization;
 
 namespace CalvaTia.Content
 {

@@ -8,7 +8,6 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 
-using CalvaTia.Common.Managers;
 using CalvaTia.Development.Commands;
 using CalvaTia.Development.Models;
 using CalvaTia.Development.UI;

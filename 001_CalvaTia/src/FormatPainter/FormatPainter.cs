@@ -5,7 +5,6 @@ using CalvaTia.FormatPainter.Models;
 using CalvaTia.Limitations;
 using CalvaTia.PptApi.Commands;
 using CalvaTia.PptApi.Models;
-using CalvaTia.PptApi.PptObjectRm;
 
 using MelmeTor;
 using MelmeTor.Application.Localization;
@@ -18,7 +17,7 @@ namespace CalvaTia.FormatPainter
     /// <summary>
     /// Component that registers the format painter commands and the "Pick format" menu.
     /// </summary>
-    public class FormatPainter : Component
+    public partial class FormatPainter : Component
     {
         [Inject]
         public Limitations.Limitations Limitations { get; set; }

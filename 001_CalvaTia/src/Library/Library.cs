@@ -7,11 +7,8 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using CalvaTia.Settings.Models;
 using CalvaTia.Settings;
-using MelmeTor.Commands;
 using MelmeTor.Extensions;
 using System.Collections.Generic;
-using MelmeTor.Files;
-using MelmeTor.Linq;
 using CalvaTia.WindowManagement.Models;
 
 namespace CalvaTia.Library

@@ -204,10 +204,10 @@ namespace CalvaTia.Limitations
                            new InformationList(Container, ModelFormat.SerialNumber, () => Serial.Value.SerialFormatted, reload: true),
                            new InformationList(Container, ModelFormat.UserEmail, Email, identityComparer: false),
                            new InformationList(Container, ModelFormat.UserSubscribed, Subscribe,
-                                               () => Subscribe.Value ? r(1580180633) : r(1580180654),
+                                               () => Subscribe.Value ? w.axo(1580180633) : w.axo(1580180654),
                                                reload: true, picture: () => Subscribe.Value
-                                                                                ? r(1580058938)
-                                                                                : r(1579693383)),
+                                                                                ? w.axo(1580058938)
+                                                                                : w.axo(1579693383)),
 
                            new ToolstripRegistration(Container).AsTreeNode(),
                            new ToolstripSerialKey(Container).AsTreeNode(),
@@ -371,7 +371,7 @@ namespace CalvaTia.Limitations
         public void CreateTrialUnlock()
         {
             Serial serial = TrialCheckLimitedTime.CreateSerial();
-            Logger.Debug(r(1580150552) + serial);
+            Logger.Debug(w.axo(1580150552) + serial);
             LimitationControl.Unlock(serial, Client.Create(Container));
         }
 
@@ -381,7 +381,7 @@ namespace CalvaTia.Limitations
         /// </summary>
         public ITrialCheck CreateTrialCheck(Serial serial)
         {
-            Logger.Debug(r(1580150597) + serial);
+            Logger.Debug(w.axo(1580150597) + serial);
             ITrialCheck trialCheck = null;
 
             if (Utils.IsNotNull(serial) && serial.IsTrial)
@@ -400,11 +400,11 @@ namespace CalvaTia.Limitations
                 {
                     trialCheck = new TrialCheckLimitedChecks(Container, Analytics.Types.FirstOfType<ObservedCommandCheckAllSlides>().NumChecks, Analytics.Types.FirstOfType<ObservedCommandWarningFix>().NumFixes, LimitationControl.Serial.Value.Date);
                 }
-                Logger.Debug(r(1580150625) + trialCheck.GetType().Name);
+                Logger.Debug(w.axo(1580150625) + trialCheck.GetType().Name);
             }
             else
             {
-                Logger.Debug(r(1580150642));
+                Logger.Debug(w.axo(1580150642));
             }
 
             return trialCheck;
@@ -418,14 +418,14 @@ namespace CalvaTia.Limitations
         {
             Serial serial = Serial.Value.ToExpiredSerial(Features.ToFeatureSet(Features.Free));
 
-            Logger.Debug(r(1580149906) + serial);
+            Logger.Debug(w.axo(1580149906) + serial);
             LimitationControl.Unlock(serial, Client.Create(Container));
             Execute.Call(TrackTrialExpired, Execute.Mode.Async);
         }
 
         private void TrackTrialExpired()
         {
-            Analytics.Track(CalvaTia.Analytics.AnalyticsEventFactory.Create(r(1580186558)));
+            Analytics.Track(CalvaTia.Analytics.AnalyticsEventFactory.Create(w.axo(1580186558)));
         }
         #endregion
     }

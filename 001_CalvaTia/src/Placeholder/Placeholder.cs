@@ -6,7 +6,6 @@ using CalvaTia.PptApi;
 using CalvaTia.Common;
 using System.Linq;
 using MelmeTor;
-using MelmeTor.Common.TreeStructure;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using STPpt = Microsoft.Office.Interop.PowerPoint;

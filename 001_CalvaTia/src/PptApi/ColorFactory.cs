@@ -3,7 +3,7 @@ using CalvaTia.PptApi.Extensions;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using MextApp = Microsoft.Office.Interop.Excel.Application;
 
-namespace CalvaTia.PptApi
+namespace CalvaTia.Common.Models
 {
     /// <summary>
     /// A factory class for colours.

@@ -432,10 +432,10 @@ namespace CalvaTia.Productivity
         {
             return new TreeNode[]
             {
-                new TreeNode(SETTING_PANES, CreateNode(
-                    X.Groups,
+                Settings.CreateNode(SETTING_PANES, true, Settings.CreateNode(
+                    "PRODUCTIVITY_GROUPS", false,
                     Enumerable.Select<CommandGroup, TreeNode>(
-                        CommandGroups, n => new TreeNode(n.Annotation.Title.Id, CreateChooser(n)))))
+                        CommandGroups, n => Settings.CreateNode(n.Annotation.Title.Id, false, CreateChooser(n))).ToArray()))
             };
         }
     }

@@ -6,7 +6,6 @@ using CalvaTia.Proofing.Rules;
 using CalvaTia.Settings;
 using CalvaTia.Settings.Models;
 using CalvaTia.Support.Commands;
-using CalvaTia.Utils.Analytics;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor.Extensions;
 using MelmeTor.Model;

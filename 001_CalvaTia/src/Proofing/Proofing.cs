@@ -24,7 +24,7 @@ namespace CalvaTia.Proofing
   /// Proofing component: registers the slide-check commands, the check reminder shown before
   /// printing, and the rule-set root whose changed sets are saved on exit.
   /// </summary>
-  public class Proofing : Component
+  public partial class Proofing : Component
   {
     public Proofing(Container container)
       : base(container)

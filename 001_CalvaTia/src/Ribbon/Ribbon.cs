@@ -64,7 +64,7 @@ namespace CalvaTia.Ribbon
 
         public void CreatePreferences()
         {
-            RibbonKeytip = DocFactory.CreatePref<string>(Container, PREFERENCE_RIBBON_KEYTIP, Settings.DEFAULT_RIBBON_KEYTIP);
+            RibbonKeytip = DocFactory.CreatePref<string>(Container, PREFERENCE_RIBBON_KEYTIP, Settings.Settings.DEFAULT_RIBBON_KEYTIP);
             RibbonStyle = DocFactory.CreatePrefEnum(Container, PREFERENCE_RIBBON_STYLE, Models.RibbonStyle.Complete);
         }
 

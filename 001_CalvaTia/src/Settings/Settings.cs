@@ -20,6 +20,8 @@ namespace CalvaTia.Settings {
 
     DocObj<string[]> onlineKeys_;
     public static readonly string SETTING_GENERAL = "setting";
+    /// <summary>The home tab's keytip until the user sets one.</summary>
+    public static readonly string DEFAULT_RIBBON_KEYTIP = "S";
 
     DocObjChooser<string> applicationLanguage_;
     CommandBase commandCommit_;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MelmeTor.Model;
-using MelmeTor.Model.Factory;
 using CalvaTia.StylePainter.Creation;
 using CalvaTia.StylePainter.Models;
 using CalvaTia.WindowManagement;
@@ -8,13 +7,13 @@ using CalvaTia.WindowManagement.Models;
 
 namespace CalvaTia.StylePainter
 {
-	public class StylePainter : Component
+	public partial class StylePainter : Component
 	{
 		/// <summary>
 		/// The context is cast straight to WindowContext, so any other context type throws an
 		/// InvalidCastException when the enumeration is run.
 		/// </summary>
-		public override IEnumerable<Component> GetComponents(object context)
+		public IEnumerable<Component> GetComponents(object context)
 		{
 			yield return Container.Factory.Create<CreateStyleDocument>(context, (WindowContext)context);
             yield return Container.Factory.Create<StylesDocument>(context, (WindowContext)context);

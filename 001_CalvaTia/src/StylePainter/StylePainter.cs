@@ -14,7 +14,7 @@ namespace CalvaTia.StylePainter
   /// Component that registers the style commands in the shared library and adds its own toggle
   /// commands. Init runs the steps in a fixed order.
   /// </summary>
-  public class StylePainter : Component
+  public partial class StylePainter : Component
   {
 
     [Inject]
@@ -70,9 +70,7 @@ namespace CalvaTia.StylePainter
 
     public override IEnumerable<Component> CreateDocumentComponent(Container parent)
     {
-#pragma warning disable 612,618
-      yield return new StylesDocumentComponent(Backend.StylesDocument) { StylePainter = this, DocumentParent = parent };
-#pragma warning restore 612,618
+      return GetComponents(parent);
     }
   }
 }

@@ -2,12 +2,9 @@ using CalvaTia.Common.Commands;
 using CalvaTia.TemplateChanger.Models;
 using MelmeTor.Model;
 using MelmeTor.Model.Configurators;
-using MelmeTor.Model.Configurators.Commands;
 using System.Collections.Generic;
 using MelmeTor.Model.Commands;
-using CalvaTia.WindowManagement.Converters;
 using CalvaTia.WindowManagement.Models;
-using MelmeTor.Application.Documents;
 using Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.TemplateChanger

@@ -16,5 +16,10 @@ namespace MelmeTor.Extensions
                 action(item);
             }
         }
+
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            ForEach_DEPRECATED(items, action);
+        }
     }
 }

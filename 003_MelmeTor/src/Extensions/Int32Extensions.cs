@@ -10,5 +10,15 @@ namespace MelmeTor.Extensions
         {
             return value >= 0 ? (int?)value : null;
         }
+
+        /// <summary>
+        /// The remainder of value divided by divisor, wrapped into 0 .. divisor - 1 also for a
+        /// negative value: -1 mod 3 gives 2.
+        /// </summary>
+        public static int Mod(this int value, int divisor)
+        {
+            var remainder = value % divisor;
+            return remainder < 0 ? remainder + divisor : remainder;
+        }
     }
 }

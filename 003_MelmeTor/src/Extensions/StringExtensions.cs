@@ -791,7 +791,7 @@ namespace MelmeTor.Extensions
         /// <summary>
         /// Makes sure that the string is not null.
         /// </summary>
-        public static string Pad(string text)
+        public static string Pad(this string text)
         {
             return text ?? string.Empty;
         }
@@ -974,6 +974,14 @@ namespace MelmeTor.Extensions
 		/// Returns defaultValue when input is null, there is no converter, or conversion throws;
 		/// the failure is logged unless logFormatExceptions is false.
 		/// </summary>
+		/// <summary>
+		/// Converts with the type's converter; throws when the text cannot be converted.
+		/// </summary>
+		public static T ConvertTo<T>(this string input)
+		{
+			return (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(input);
+		}
+
 		public static T ConvertTo<T>(this string input, T defaultValue, bool logFormatExceptions = true)
 		{
 			var result = defaultValue;

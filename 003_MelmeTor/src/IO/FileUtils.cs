@@ -9,7 +9,7 @@ namespace MelmeTor.IO
     /// File and folder helpers; the members taking a FileInfo or DirectoryInfo are also
     /// extension methods.
     /// </summary>
-    public static class FileUtils
+    public static partial class FileUtils
     {
         /// <summary>
         /// Default extension of the PowerPoint open and save dialogs.
@@ -186,6 +186,40 @@ namespace MelmeTor.IO
         public static FileInfo ToDifferentExtension(this FileInfo file, string extension)
         {
             return new FileInfo(Path.ChangeExtension(file.FullName, extension));
+        }
+
+        /// <summary>
+        /// The file to save to, or null when the text is empty or no valid path.
+        /// </summary>
+        public static FileInfo ParsePathSave(string path)
+        {
+            if (string.IsNullOrWhiteSpace(path))
+                return null;
+            try
+            {
+                return new FileInfo(path.Trim());
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is NotSupportedException || ex is PathTooLongException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The extension of the path with its dot, in lower case; empty when it has none.
+        /// </summary>
+        public static string FileExtension(this string path)
+        {
+            return Path.GetExtension(path ?? string.Empty).ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// Appends ".pptx" unless the path already ends with a PowerPoint extension (any case).
+        /// </summary>
+        public static string AddPptExtensionIfNeeeded(this string path)
+        {
+            var pptExtensions = new[] { ".pptx", ".pptm", ".ppt", ".potx", ".potm", POT, ".ppsx", ".ppsm", ".pps" };
+            return pptExtensions.Any(x => path.EndsWith(x, StringComparison.OrdinalIgnoreCase)) ? path : path + ".pptx";
         }
 
         #endregion

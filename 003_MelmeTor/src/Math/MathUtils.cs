@@ -74,6 +74,11 @@ namespace MelmeTor.Math
             return degrees * System.Math.PI / 180.0;
         }
 
+        public static float DegreeToRadian(float degrees)
+        {
+            return (float)(degrees * System.Math.PI / 180.0);
+        }
+
         /// <summary>
         /// Number of decimals the value shows once trailing zeros are dropped: 0.25 gives 2.
         /// </summary>

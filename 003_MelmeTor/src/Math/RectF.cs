@@ -93,6 +93,14 @@ namespace MelmeTor.Math
         }
 
         /// <summary>
+        /// Position and size rounded to whole units.
+        /// </summary>
+        public RectF Round()
+        {
+            return new RectF(System.Math.Round(Left), System.Math.Round(Top), System.Math.Round(Width), System.Math.Round(Height));
+        }
+
+        /// <summary>
         /// "x,y,width,height" in US number format; Parse reads it back.
         /// </summary>
         public string ToStringUS()

@@ -18,6 +18,7 @@ namespace MelmeTor.Model
         public static readonly string LOAD_ADD_DATA_FORMAT = "LoadAddData";
         public static readonly string VIEW_ACTION_FORMAT = "ViewAction";
         public static readonly string VIEW_ACTION_DELETE_ROW = "ViewActionDeleteRow";
+        public static readonly string SEND_AS_EMAIL = COMMAND_ID_FORMAT + "SendAsEmail";
 
         /// <summary>
         /// ToString writes the Large size as this suffix of the command segment.

@@ -190,6 +190,17 @@ namespace MelmeTor.Model {
             };
         }
 
+        /// <summary>
+        /// The property is named by a lambda that reads it, e.g. () => Name.
+        /// </summary>
+        public static DocObj<T> CreateDoc<T>(Container container, T value, Type type, System.Linq.Expressions.Expression<Func<object>> property) {
+            var body = property.Body;
+            var convert = body as System.Linq.Expressions.UnaryExpression;
+            if (convert != null)
+                body = convert.Operand;
+            return CreateDoc(container, value, type, ((System.Linq.Expressions.MemberExpression)body).Member.Name);
+        }
+
         public static DocEnum<T> CreateEnum<T>(Container container, T value, Type type, string property) where T : struct , IConvertible{
             return new DocEnum<T>(container, value) {
                 Annotation = new Annotation() { Title = new LocalizedText(type.Name + "_" + property), 

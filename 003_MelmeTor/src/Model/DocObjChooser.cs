@@ -122,6 +122,14 @@ namespace MelmeTor.Model
 			}
 		}
 
+		/// <summary>
+		/// The item texts, under the name some callers use.
+		/// </summary>
+		public ObservableCollection<string> ModelList
+		{
+			get { return Items; }
+		}
+
 		public ObservableCollection<T> Values
 		{
 			get

@@ -9,6 +9,31 @@ namespace MelmeTor.Model
             Id = id;
         }
 
+        /// <summary>
+        /// The icon at the given position of an image strip; the id is "file#index".
+        /// </summary>
+        public IconId(string file, int index)
+            : this(string.Format("{0}#{1}", file, index))
+        {
+        }
+
+        /// <summary>
+        /// The icon at the given position of a numbered image strip; the id is "file#index".
+        /// </summary>
+        public IconId(int file, int index)
+            : this(file.ToString(System.Globalization.CultureInfo.InvariantCulture), index)
+        {
+        }
+
+        /// <summary>
+        /// An icon given by a hidden resource number; the id is that number (a placeholder, not
+        /// decoded).
+        /// </summary>
+        public IconId(int resource)
+            : this(resource.ToString(System.Globalization.CultureInfo.InvariantCulture))
+        {
+        }
+
         public static IconId Empty = new IconId(string.Empty);
 
         string _id;

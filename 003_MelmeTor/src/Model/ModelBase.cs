@@ -33,6 +33,14 @@ namespace MelmeTor.Model
             RaisePropertyChanged(new ValueChangedEventArgs(propertyName, valueOld, valueNew));
         }
 
+        /// <summary>
+        /// Tells listeners that every property may have changed (an empty property name).
+        /// </summary>
+        public virtual void NotifySelfChanged()
+        {
+            RaisePropertyChanged(new PropertyChangedEventArgs(string.Empty));
+        }
+
         void RaisePropertyChanged(PropertyChangedEventArgs args)
         {
             // Copied first, so a handler removed on another thread meanwhile cannot leave a null.

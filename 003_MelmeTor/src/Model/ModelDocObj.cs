@@ -79,6 +79,24 @@ namespace MelmeTor.Model
 		}
 
 		// observed value
+		/// <summary>
+		/// The value, under the name some callers use.
+		/// </summary>
+		public T Doc
+		{
+			get { return Value; }
+			set { Value = value; }
+		}
+
+		/// <summary>
+		/// The value, under another name some callers use.
+		/// </summary>
+		public T Data
+		{
+			get { return Value; }
+			set { Value = value; }
+		}
+
 		public virtual T Value
 		{
 			get

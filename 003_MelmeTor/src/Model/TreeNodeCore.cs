@@ -17,6 +17,7 @@ namespace MelmeTor.Model
 		{
 			Children = new TreeNodeCollection(this);
 			IsSelected = new DocObj<bool>(container, false);
+			IsSelected.PropertyChanged += (sender, e) => OnMessage(IsSelected.Value ? new TreeNodeSelectedMessage(this) : (TreeNodeMessage)new TreeNodeDeselectedMessage(this));
 			IsExpanded = new DocObj<bool>(container, false);
 		}
 
@@ -193,27 +194,43 @@ namespace MelmeTor.Model
 			protected override void InsertItem(int index, TreeNode item)
 			{
 				item.Parent = _owner;
-				base.InsertItem(index, item);
+				base.InsertItem(_owner.SortedIndex(item, index), item);
+				NotifyAdded(item, _owner.Document);
 			}
 
 			protected override void SetItem(int index, TreeNode item)
 			{
-				Release(this[index]);
+				var root = _owner.Document;
+				var old = this[index];
+				NotifyBeforeRemoved(old, root);
+				Release(old);
 				item.Parent = _owner;
 				base.SetItem(index, item);
+				NotifyRemoved(old, root);
+				NotifyAdded(item, root);
 			}
 
 			protected override void RemoveItem(int index)
 			{
-				Release(this[index]);
+				var root = _owner.Document;
+				var old = this[index];
+				NotifyBeforeRemoved(old, root);
+				Release(old);
 				base.RemoveItem(index);
+				NotifyRemoved(old, root);
 			}
 
 			protected override void ClearItems()
 			{
-				foreach (var item in this)
+				var root = _owner.Document;
+				var old = this.ToArray();
+				foreach (var item in old)
+					NotifyBeforeRemoved(item, root);
+				foreach (var item in old)
 					Release(item);
 				base.ClearItems();
+				foreach (var item in old)
+					NotifyRemoved(item, root);
 			}
 
 			void Release(TreeNode item)

@@ -208,6 +208,18 @@ namespace MelmeTor.Threading
 				AddNodeRange(nodes);
 			}
 
+			/// <summary>
+			/// With retries above zero a failing run starts again at the first child, up to that
+			/// many times. No task here needs an init call, so needsInitCall must be false.
+			/// </summary>
+			public Node(Container container, bool needsInitCall, int retries, params TaskBase[] tasks) : this(container, tasks)
+			{
+				ThrowUtils.ThrowIfTrue<NotSupportedException>(needsInitCall, "Tasks need no init call.");
+				RetriesLeft = retries;
+			}
+
+			public int RetriesLeft { get; set; }
+
 			public TaskBase Current { get; set; }
 
 			public override bool Process()
@@ -237,7 +249,11 @@ namespace MelmeTor.Threading
 				catch
 				{
 					End();
-					throw;
+					if (RetriesLeft <= 0)
+						throw;
+					RetriesLeft--;
+					Current = this.ChildrenOfType<TaskBase>().First();
+					return true;
 				}
 			}
 
@@ -334,6 +350,11 @@ namespace MelmeTor.Threading
 
 			public TaskBase(Container container) : base(container)
 			{
+			}
+
+			public static void ProcessSlicedInUiThread(Container container, TaskBase node, Action<Exception> onException)
+			{
+				Tasks.ProcessSlicedInUiThread(container, node, onException);
 			}
 		}
 

@@ -10,6 +10,23 @@ namespace MelmeTor.Threading
 	public static class ThreadUtils
 	{
 		/// <summary>
+		/// Runs the task tree in slices on the container's UI thread (see Tasks); the node must be
+		/// a task (Tasks.TaskBase).
+		/// </summary>
+		public static void ProcessSlicedInUiThread(MelmeTor.Model.Container container, MelmeTor.Model.TreeNode node, Action<Exception> onException)
+		{
+			Tasks.ProcessSlicedInUiThread(container, (Tasks.TaskBase)node, onException);
+		}
+
+		/// <summary>
+		/// Queues the action on the container's UI thread without waiting; error gets what fails.
+		/// </summary>
+		public static void RunInUiThread(MelmeTor.Model.Container container, Action action, Action<Exception> error)
+		{
+			container.ComponentByType<WorkerThreadPool>().RunInUiThread(action, error, false, action.Method.Name);
+		}
+
+		/// <summary>
 		/// Thread.WaitAll workaround for STA threads that are common when calling WPF dialogs.
 		/// Only use this when calling the function from a STA thread otherwise use Thread.WaitAll.
 		/// </summary>

@@ -13,7 +13,7 @@ namespace MelmeTor.UI {
         /// A depth-first search that returns the first descendant of type TChildItem, or null if
         /// there is none. obj itself is never tested.
         /// </summary>
-        public static TChildItem FindVisualChild<TChildItem>(DependencyObject obj)
+        public static TChildItem FindVisualChild<TChildItem>(this DependencyObject obj)
             where TChildItem : DependencyObject {
             for (int index = 0; index < VisualTreeHelper.GetChildrenCount(obj); index++) {
                 var child = VisualTreeHelper.GetChild(obj, index);

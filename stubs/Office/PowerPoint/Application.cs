@@ -194,6 +194,10 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Pane ActivePane { get { return Panes[activePane]; } }
 
+        /// <summary>Points to screen pixels at 96 dpi, the window's client area at the screen's origin (nothing is shown).</summary>
+        public int PointsToScreenPixelsX(float points) { return (int)System.Math.Round(points * 96 / 72); }
+        public int PointsToScreenPixelsY(float points) { return (int)System.Math.Round(points * 96 / 72); }
+
         internal void ActivatePane(int index)
         {
             activePane = index;

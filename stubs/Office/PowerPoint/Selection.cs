@@ -32,6 +32,11 @@ namespace Microsoft.Office.Interop.PowerPoint
             Type = type;
         }
 
+        public void Unselect()
+        {
+            Clear(PpSelectionType.ppSelectionNone);
+        }
+
         internal void Select(PpSelectionType type, IEnumerable<Shape> shapes, IEnumerable<Slide> slides)
         {
             Clear(type);

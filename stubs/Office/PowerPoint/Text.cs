@@ -175,5 +175,12 @@ namespace Microsoft.Office.Interop.PowerPoint
         public MsoTriState Visible { get => Format2.Visible; set => Format2.Visible = value; }
         public int Character { get => Format2.Character; set => Format2.Character = value; }
         public float RelativeSize { get => Format2.RelativeSize; set => Format2.RelativeSize = value; }
+        public MsoBulletType Type { get => Format2.Type; set => Format2.Type = value; }
+        public MsoNumberedBulletStyle Style { get => Format2.Style; set => Format2.Style = value; }
+        public int StartValue { get => Format2.StartValue; set => Format2.StartValue = value; }
+        public int Number { get { return Format2.Number; } }
+        public MsoTriState UseTextColor { get => Format2.UseTextColor; set => Format2.UseTextColor = value; }
+        public MsoTriState UseTextFont { get => Format2.UseTextFont; set => Format2.UseTextFont = value; }
+        public Font Font { get { return Sub("Font", bags => new Font(bags, this)); } }
     }
 }

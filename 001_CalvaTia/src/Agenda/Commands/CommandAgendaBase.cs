@@ -51,6 +51,18 @@ namespace CalvaTia.Agenda.Commands {
 			if (commandAgendaUpdate.CanExecute(null))
 				commandAgendaUpdate.Execute(null);
 		}
+
+		/// <summary>
+		/// The forms of Tasks.ProcessSlicedInUiThread, which the base class's one-argument form
+		/// hides from the agenda commands.
+		/// </summary>
+		protected static void ProcessSlicedInUiThread(Container container, MelmeTor.Threading.Tasks.TaskBase tasks, System.Action<System.Exception> onException) {
+			MelmeTor.Threading.Tasks.ProcessSlicedInUiThread(container, tasks, onException);
+		}
+
+		protected static void ProcessSlicedInUiThread(Container container, MelmeTor.Threading.Tasks.Work work) {
+			MelmeTor.Threading.Tasks.ProcessSlicedInUiThread(container, work);
+		}
 		#endregion
 
 		#region Properties

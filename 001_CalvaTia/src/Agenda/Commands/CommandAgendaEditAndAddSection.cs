@@ -5,7 +5,7 @@ using CalvaTia.Agenda.Tasks;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Commands
 {

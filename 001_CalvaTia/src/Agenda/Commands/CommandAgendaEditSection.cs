@@ -3,7 +3,7 @@ using CalvaTia.Agenda.Models;
 using CalvaTia.Agenda.Tasks;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Commands {
 	public class CommandAgendaEditSection : CommandAgendaBase {

@@ -2,7 +2,7 @@ using CalvaTia.Agenda.Models;
 using CalvaTia.Agenda.Tasks;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using CalvaTia.WindowManagement.Models;
 
 namespace CalvaTia.Agenda.Commands

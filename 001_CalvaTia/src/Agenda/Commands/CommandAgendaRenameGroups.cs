@@ -9,7 +9,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using Constants = Microsoft.Office.Core.MsoShapeType;
-using C = CalvaTia.CalvaTia.Properties.Resources;
+using C = CalvaTia.Properties.Resources;
 using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Agenda.Commands {

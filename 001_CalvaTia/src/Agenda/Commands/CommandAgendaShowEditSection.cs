@@ -6,7 +6,7 @@ using CalvaTia.Agenda.Models;
 using CalvaTia.Agenda.Tasks;
 using CalvaTia.PptApi.Extensions;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Commands
 {
@@ -49,6 +49,16 @@ namespace CalvaTia.Agenda.Commands
 			exec.AddNode( new Invoke( Container, () => ShowEditAgendaPane( selectedIndex ) ) );
 			exec.AddNode( Container.Factory.Create<TasksAgendaDocumentUpdate>( Container, selectedIndex ).CreateTasks() );
 			ProcessSlicedInUiThread( Container, exec, OnError );
+		}
+
+		/// <summary>
+		/// Shows the agenda pane and puts the section of the given index into it for editing.
+		/// </summary>
+		private void ShowEditAgendaPane( DocObj<int> sectionIndex )
+		{
+			var agendaDocument = Container.ComponentByType<AgendaDocument>();
+			WindowManagement.ShowView( agendaDocument.PaneSize, agendaDocument );
+			agendaDocument.UpdateCurrentSection( sectionIndex.Value );
 		}
 
 		private void MergeWithPreviousSection()

@@ -7,7 +7,7 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Logging;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.Agenda.Commands

@@ -1,11 +1,10 @@
 using System;
 using CalvaTia.Agenda.Models;
 using CalvaTia.Agenda.Tasks;
-using CalvaTia.WindowManagement.Commands;
 using MelmeTor;
 using MelmeTor.Logging;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.Agenda.Commands

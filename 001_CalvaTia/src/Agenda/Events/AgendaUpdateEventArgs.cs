@@ -1,5 +1,5 @@
 using Microsoft.Office.Interop.PowerPoint;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Events
 {

@@ -45,6 +45,12 @@ namespace CalvaTia.Agenda.Models
 
 
 		/// <summary>
+		/// Preference key of the rectangle of the setup template's preview part; its bottom limits
+		/// the agenda shapes.
+		/// </summary>
+		public static readonly string PREVIEW_PART = "AgendaPreviewPart";
+
+		/// <summary>
 		/// One-based index of the section that holds the table of contents.
 		/// </summary>
 		public static readonly int SECTION_INDEX_TOC = 1;

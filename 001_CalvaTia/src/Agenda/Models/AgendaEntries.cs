@@ -87,7 +87,9 @@ namespace CalvaTia.Agenda.Models
 				     PptSlideIndex        = firstSlideIndex,
 				     PptSectionIndex      = section.PptIndex,
 				     IsStartingNewAgenda  = section.SectionName.IsStartingNewAgenda,
-				     IsFirstSection       = section.SectionName.IsFirstSection
+				     IsFirstSection       = section.SectionName.IsFirstSection,
+				     Section              = section,
+				     AgendaName           = section.SectionName.IsStartingNewAgenda || Count == 0 ? section.SectionName.Name : this[Count - 1].AgendaName
 			     } );
 		}
 

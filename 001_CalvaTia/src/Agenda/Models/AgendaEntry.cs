@@ -173,6 +173,37 @@ namespace CalvaTia.Agenda.Models
 			}
 		}
 
+		/// <summary>
+		/// The name of the agenda the entry belongs to: the name of the section that starts it.
+		/// </summary>
+		public string AgendaName { get; set; }
+
+		/// <summary>
+		/// The section the entry was made from.
+		/// </summary>
+		public Section Section { get; set; }
+
+		/// <summary>
+		/// The entry's depth in the numbering: its section number.
+		/// </summary>
+		public int Depth
+		{
+			get { return SectionNumber; }
+		}
+
+		public bool HasSubSections
+		{
+			get { return HasSubEntries; }
+		}
+
+		/// <summary>
+		/// Where the entry starts in the presentation: the index of its slide.
+		/// </summary>
+		public int Start
+		{
+			get { return PptSlideIndex; }
+		}
+
 		public bool IsFirstSection
 		{
 			get

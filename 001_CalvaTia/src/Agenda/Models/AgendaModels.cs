@@ -64,7 +64,7 @@ namespace CalvaTia.Agenda.Models {
             var right = Range.End;
             // Reverse walks from the last cell, so this loop stops at the same expanding cell, now
             // seen from the right.
-            foreach (var cell in Cells.Reverse().TakeWhile(a => !a.IsExpanding)) {
+            foreach (var cell in Enumerable.Reverse(Cells).TakeWhile(a => !a.IsExpanding)) {
                 if (cell.IsVisible) {
                     cell.Shape.SetRight(right);
                     right -= cell.Shape.Width + cell.MarginLeft;
@@ -90,7 +90,7 @@ namespace CalvaTia.Agenda.Models {
         }
     }
 
-    public class AgendaSlide {
+    public partial class AgendaSlide {
         public AgendaSlideType Type { get; set; }
         public AgendaEntry Entry { get; set; }
         public Slide Slide { get; set; }

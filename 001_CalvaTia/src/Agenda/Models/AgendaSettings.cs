@@ -6,7 +6,7 @@ using System.Linq;
 using Microsoft.Office.Interop.PowerPoint;
 namespace CalvaTia.Agenda.Models
 {
-    public class AgendaSettings : TreeNode
+    public partial class AgendaSettings : TreeNode
     {
         private const string LegacyDividersTag = "LEGACY_DIVIDERS";
         private const string LegacyTocTag = "LEGACY_TABLE_OF_CONTENTS";
@@ -63,6 +63,7 @@ namespace CalvaTia.Agenda.Models
                 // agenda tag exists.
                 settings = new AgendaSettings(container, new Common.Models.TagsWrapper(presentation.Tags)[AgendaConsts.TAG_NAME]);
             }
+            settings.Model = new AgendaModel(presentation);
             return settings;
         }
 

@@ -8,12 +8,12 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.Agenda.Models
 {
-    public class AgendaSlideBuilder : Base, IAgendaSlideBuilder
+    public partial class AgendaSlideBuilder : Base, IAgendaSlideBuilder
     {
         public AgendaSlideBuilder(Container container, Presentation presentation, AgendaSlideType type) : base(container)
         {
@@ -254,6 +254,7 @@ namespace CalvaTia.Agenda.Models
             var agendaSlide = new AgendaSlide
             {
                 Type = Type, 
+                Builder = this,
                 Entry = entry,
                 Slide = CreateAgendaSlide(entry.PptSectionIndex),
             };

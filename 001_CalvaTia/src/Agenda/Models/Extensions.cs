@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
-using MelmeTor.Diagnostics;
 using MelmeTor.IO;
 using MelmeTor.Extensions;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using CalvaTia.Agenda;
 using MelmeTor;
-using MelmeTor.ExtensionMethods;
 using CalvaTia.Agenda.Models;
 using MelmeTor.Logging;
 using System.Windows.Data;
@@ -12,7 +11,6 @@ using CalvaTia.PluginConvert;
 using MelmeTor.Model;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
-using PPTExtensions = CalvaTia.PluginConvert.PPTExtensions;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Agenda.Models

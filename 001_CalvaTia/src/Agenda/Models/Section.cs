@@ -18,6 +18,22 @@ namespace CalvaTia.Agenda.Models
         public SectionName SectionName { get; set; }
         public bool HasSubSections { get; set; }
 
+        /// <summary>
+        /// The section's number in the list, from 1.
+        /// </summary>
+        public int SectionIndex
+        {
+            get { return Index; }
+        }
+
+        /// <summary>
+        /// Where the section starts in the presentation: the index of its first slide.
+        /// </summary>
+        public int Start
+        {
+            get { return FirstSlide; }
+        }
+
         public void UpdateSectionName()
         {
             // Marks the name as the first section only when PptIndex equals FIRST_SECTION_INDEX.

@@ -94,6 +94,22 @@ namespace CalvaTia.Agenda.Models
 		public DateTime? Start { get; set; }
 		public TimeSpan? Duration { get; set; }
 		
+		/// <summary>
+		/// True when the name begins with a number, as in "2 Results" or "2.1 Costs".
+		/// </summary>
+		public bool IsNumber
+		{
+			get { return !String.IsNullOrEmpty(Name) && Char.IsDigit(Name[0]); }
+		}
+
+		/// <summary>
+		/// The number the name begins with ("2.1 Costs" gives 2); -1 when it begins with none.
+		/// </summary>
+		public int Number
+		{
+			get { return IsNumber ? int.Parse(new string(Name.TakeWhile(Char.IsDigit).Take(9).ToArray()), CultureInfo.InvariantCulture) : -1; }
+		}
+
 		public DateTime StartOrDefault()
 		{
 			return Start??DEFAULT_START;

@@ -5,7 +5,7 @@ using MelmeTor.Extensions;
 
 namespace CalvaTia.Agenda.Models
 {
-	public class Sections : List<Section>
+	public partial class Sections : List<Section>
 	{
 		/// <summary>
 		/// Groups each main section with the subsections that directly follow it, keeping the list

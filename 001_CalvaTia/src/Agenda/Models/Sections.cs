@@ -3,12 +3,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Agenda;
-using MelmeTor.Events;
 using CalvaTia.Model;
 
 namespace CalvaTia.Agenda.Models
 {
-    public class Sections : List<Section>
+    public partial class Sections : List<Section>
     {
         public Sections(SectionProperties sections, bool parseHeaders)
         {

@@ -1,6 +1,6 @@
 using MelmeTor.Model;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Tasks
 {
@@ -31,7 +31,7 @@ namespace CalvaTia.Agenda.Tasks
             {
                 // Changes the agenda's transaction counter by Delta, which can be negative.
                 // Returning false reports that the task has no further work.
-                Container.ComponentByType<Model.Agenda>().TransactionCounter.Value += Delta;
+                Container.ComponentByType<Agenda>().TransactionCounter.Value += Delta;
                 return false;
             }
 

@@ -3,17 +3,14 @@ using CalvaTia.Agenda.Interfaces;
 using CalvaTia.Agenda.Models;
 using MelmeTor;
 using MelmeTor.Application.Localization;
-using MelmeTor.Events;
 using MelmeTor.Logging;
 using MelmeTor.Model;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using CalvaTia.WindowManagement;
 using Microsoft.Office.Interop.PowerPoint;
 using System.Windows;
 using System.Windows.Controls;
-using CalvaTia.ModernUI.Presentation;
-using CalvaTia.ModernUI.WPF.Dialogs;
 
 namespace CalvaTia.Agenda.Tasks
 {

@@ -13,7 +13,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using DefaultNames = CalvaTia.Agenda.Models.AgendaConsts;
 
 namespace CalvaTia.Agenda.Tasks
@@ -277,7 +277,7 @@ namespace CalvaTia.Agenda.Tasks
     public class TaskAddDefaultTitles : Invoke
     {
       public TaskAddDefaultTitles(Container container, TasksAgendaApplyFromLibrary parentTask)
-        : base(container) {
+        : base(container, task => ((TaskAddDefaultTitles)task).Process(parentTask)) {
       }
 
       public bool Process(TasksAgendaApplyFromLibrary parentTask)

@@ -7,7 +7,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.UI;
 using MelmeTor.UI.ViewManager;
 using CalvaTia.Library.Commands;
@@ -62,7 +62,7 @@ namespace CalvaTia.Agenda.Tasks
             T._("These columns: '{0}' will not be shown in the updated agenda. Do you want to continue?"),
             notFoundColumns.Join(T._("' and '"))
           ).ToString(),
-          new[] { MessageBoxModel.Button.Ok }
+          new[] { MessageBoxModel.Button.OK }
           ), WindowShowMode.Modal);
 
         // After the warning, the library is opened at TOC entries so a layout with the missing

@@ -2,7 +2,7 @@ using System.Linq;
 using CalvaTia.Agenda.Models;
 using MelmeTor.Model;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Tasks
 {

@@ -3,7 +3,7 @@ using CalvaTia.PptApi;
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Agenda.Tasks
 {

@@ -15,10 +15,10 @@ namespace CalvaTia.Agenda.Tasks
 	using MelmeTor.Extensions;
 	using MelmeTor.Model;
 	using MelmeTor.Threading;
-	using MelmeTor.Threading.Tasks;
+	using static MelmeTor.Threading.Tasks;
 	using Application = Microsoft.Office.Interop.PowerPoint.Application;
 
-	public class TasksAgendaUpdate : Base, ITasksFactory
+	public partial class TasksAgendaUpdate : Base, ITasksFactory
 	{
 		[Inject]
 		public Agenda                   Agenda           { get; set; }

@@ -9,27 +9,18 @@ using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Alignment.Models;
-using CalvaTia.Alignment.PredefinedShapes;
 using CalvaTia.Common.Workspace;
-using CalvaTia.Common.Dependencies;
-using CalvaTia.Common.Plugin;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Commands;
-using CalvaTia.RuleSuite;
 using CalvaTia.Alignment.Interfaces;
 using CalvaTia.Common.UI;
 using CalvaTia.Common.UI.Notifier;
-using CalvaTia.Common.Assets;
-using CalvaTia.Stats;
 
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Docking;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
-using MelmeTor.UI.Color;
 using MelmeTor.UI.ViewManager;
-using MelmeTor.UI.Help;
 using MelmeTor.Math;
 
 namespace CalvaTia.Alignment.Commands

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using CalvaTia.Alignment.Interfaces;
 using CalvaTia.Alignment.Models;
-using CalvaTia.Alignment.PredefinedShapes;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Commands;
@@ -12,6 +11,7 @@ using CalvaTia.PptApi.Commands;
 using MelmeTor.Model.Commands;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
+using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Alignment.Commands
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using CalvaTia.Alignment.Interfaces;
 using CalvaTia.Alignment.Models;
-using CalvaTia.Alignment.PredefinedShapes;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.PptApi;
@@ -15,11 +14,9 @@ using MelmeTor.Model;
 using MelmeTor.Extensions;
 using MelmeTor.Model.Commands;
 using MelmeTor.Application.Localization;
-using MelmeTor.UI.Help;
 using MelmeTor.UI.ViewManager;
 using MelmeTor.Math;
 
-using MelmeTor.UI.Wpf;
 
 namespace CalvaTia.Alignment.Commands
 {

@@ -1,16 +1,13 @@
 using CalvaTia.Alignment.Interfaces;
 using CalvaTia.Alignment.Models;
-using CalvaTia.Alignment.PredefinedShapes;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Commands;
 
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Docking;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
-using MelmeTor.UI.Help;
 using MelmeTor.UI.ViewManager;
 using MelmeTor.Math;
 

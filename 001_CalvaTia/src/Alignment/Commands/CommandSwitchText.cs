@@ -1,5 +1,4 @@
 using System.Linq;
-using CalvaTia.Alignment.Commands.Base;
 using CalvaTia.Common.Attributes.Base;
 using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Attributes.TextRun;

@@ -152,7 +152,7 @@ namespace CalvaTia.Alignment.Commands
             catch (Exception exc)
             {
                 // Any failure stops tracking, so the timer does not keep failing every tick.
-                Logger.Instance.LogException(exc);
+                MelmeTor.Logging.Logger.Instance.LogException(exc);
                 Reset();
             }
         }

@@ -1,6 +1,5 @@
 using System.Linq;
 using Microsoft.Office.Core;
-using CalvaTia.Alignment.Commands.Base;
 using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Extensions;
 using CalvaTia.Common.Interfaces;

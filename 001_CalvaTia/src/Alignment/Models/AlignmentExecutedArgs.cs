@@ -6,7 +6,7 @@ namespace CalvaTia.Alignment.Models
     /// <summary>
     /// Реализует сообщение о выполнении выравнивания.
     /// </summary>
-    public class AlignmentExecutedArgs : System.EventArgs
+    public partial class AlignmentExecutedArgs : System.EventArgs
     {
         /// <summary>
         /// Shapes the alignment was applied to.

@@ -7,7 +7,6 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.UI;
-using MelmeTor.Windows.Events;
 
 using CalvaTia.PptApi.Events;
 using Container = MelmeTor.Model.Container;

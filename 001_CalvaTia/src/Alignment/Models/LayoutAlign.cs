@@ -4,15 +4,11 @@ using System.Linq;
 using System.Windows;
 
 using CalvaTia.Alignment.Interfaces;
-using CalvaTia.Circumference.Inc.Enums;
-using CalvaTia.ClientDocument.Model;
-using CalvaTia.ClientDocument.Utils;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.PptApi.Models;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Windows.Events;
 using MelmeTor;
 
 namespace CalvaTia.Alignment.Models

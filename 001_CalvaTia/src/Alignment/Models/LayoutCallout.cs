@@ -5,7 +5,6 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.UI;
-using MelmeTor.Windows.Events;
 
 namespace CalvaTia.Alignment.Models
 {

@@ -1,13 +1,9 @@
 using System.Linq;
 using System.Collections.Generic;
-using CalvaTia.Common.Interfaces.Ppt;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using PpShape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 using CalvaTia.Alignment.Interfaces;
-using CalvaTia.Circumference.Inc.Enums;
-using CalvaTia.ClientDocument.Model;
-using CalvaTia.ClientDocument.Utils;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.PptApi.Models;
 using MelmeTor.Extensions;

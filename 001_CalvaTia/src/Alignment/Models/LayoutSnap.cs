@@ -3,9 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using CalvaTia.Alignment.Interfaces;
-using CalvaTia.Circumference.Inc.Enums;
-using CalvaTia.ClientDocument.Model;
-using CalvaTia.ClientDocument.Utils;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.PptApi.Models;
 using MelmeTor.Extensions;

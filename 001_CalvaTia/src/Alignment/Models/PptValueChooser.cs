@@ -30,8 +30,8 @@ namespace CalvaTia.Alignment.Models
 
             // The step is given in the chosen unit, so one click moves 0.1 cm, 0.1 in or 0.1 pt.
             const float MoveOffset = 0.1f;
-            CommandUp = new Alignment.Commands.CommandNumericUpDown(Container, ValuePoints, Unit, MoveOffset);
-            CommandDown = new Alignment.Commands.CommandNumericUpDown(Container, ValuePoints, Unit, -MoveOffset);
+            CommandUp = new Commands.CommandNumericUpDown(Container, ValuePoints, Unit, MoveOffset);
+            CommandDown = new Commands.CommandNumericUpDown(Container, ValuePoints, Unit, -MoveOffset);
         }
 
         /// <summary>

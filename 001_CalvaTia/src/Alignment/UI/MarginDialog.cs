@@ -48,7 +48,7 @@ namespace CalvaTia.Alignment.UI
             Commands = new[]
             {
                 Container.Factory.CreateCallback(Container, () => apply(ValueT()), a => IsValid(),
-                    MessageBoxModel.CommandCaption(MessageBoxModel.Button.Ok)),
+                    MessageBoxModel.CommandCaption(MessageBoxModel.Button.OK)),
                 Container.Factory.CreateCallback(Container, () => { }, MessageBoxModel.CommandCaption(MessageBoxModel.Button.Cancel))
             };
 

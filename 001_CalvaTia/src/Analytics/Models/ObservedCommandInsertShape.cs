@@ -19,7 +19,7 @@ namespace CalvaTia.Analytics.Models {
 		/// </summary>
 		public override void OnAfterExecuted(object sender, EventArgs e) {
 			Execute.Call(() => {
-				this.Analytics.Track(CreateEvent(((CommandInsertShape) sender).IndexEntry.Model.Type));
+				this.Analytics.Track(CreateEvent(((CommandInsertShape) sender).Entry.Type));
 			}, Execute.Mode.Catch);
 		}
 

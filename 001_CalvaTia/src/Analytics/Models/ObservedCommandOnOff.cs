@@ -20,7 +20,7 @@ namespace CalvaTia.Analytics.Models {
 		/// </summary>
 		public virtual void OnAfterExecuted(object sender, EventArgs e) {
 			Execute.Call(() => this.Analytics.Track(AnalyticsEventFactory.Create(this.Type.FullName, new Dictionary<string, string>() {
-				{"value", ((CommandOnOff) sender).Value + ""}
+				{"value", ((CommandOnOff) sender).IsChecked + ""}
 			})), Execute.Mode.Catch);
 		}
 	}

@@ -18,7 +18,7 @@ namespace CalvaTia.Analytics.Models {
 				//Send an event for each web path.
 				teacher.Paths.Where(x => x.HasPath() && x.IsWebPath()).Each(x => {
 					this.Analytics.Track(AnalyticsEventFactory.Create(this.Type.FullName, new Dictionary<string, string>() {
-						{"path", x.Path}
+						{"path", x.Path.Value}
 					}));
 				});
 			};

@@ -5,7 +5,6 @@ using CalvaTia.Proofing.Nodes;
 using MelmeTor.Model;
 using MelmeTor.Logging;
 using System.ComponentModel;
-using MelmeTor.Application.Info;
 using MelmeTor.Extensions;
 using MelmeTor;
 using Container = MelmeTor.Model.Container;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using MelmeTor.Model;
 using MelmeTor.Application.Analytics;
 using MelmeTor.Logging;
-using MelmeTor.Application.Info;
 using System;
 using Container = MelmeTor.Model.Container;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using MelmeTor.Application.Analytics;
 using MelmeTor.Model;
-using MelmeTor.Application.Info;
 using MelmeTor;
 using System.Collections.Generic;
 using Container = MelmeTor.Model.Container;

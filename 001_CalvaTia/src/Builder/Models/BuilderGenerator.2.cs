@@ -5,7 +5,7 @@ using CalvaTia.Library.Tasks;
 using CalvaTia.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using static CalvaTia.Colors.Models.ColorsScale;
 
 namespace CalvaTia.Builder.Models

@@ -18,7 +18,7 @@ using MelmeTor.Extensions;
 using MelmeTor.IO;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Builder.Models
 {
@@ -117,7 +117,7 @@ namespace CalvaTia.Builder.Models
 		public virtual BuilderNodeAgenda NodeWithSelectedAgenda(AgendaSlideType type)
 		{
 			// Only the first agenda node of each type is used; later ones are ignored.
-			return Process.AllChildren().OfType<BuilderNodeAgenda>().Where(a => a.AgendaSettings.AgendaType.Value == type).FirstOrDefault();
+			return Process.AllChildren().OfType<BuilderNodeAgenda>().Where(a => a.LayoutType == type).FirstOrDefault();
 		}
 
 		public virtual BuilderNodeInformation NodeInformation()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalvaTia.Library.Registry;
 using MelmeTor;
 using MelmeTor.Model;
 

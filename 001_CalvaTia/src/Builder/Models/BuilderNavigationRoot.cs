@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Controls;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using CalvaTia.Builder.Views;
 using MelmeTor;
 using Container = MelmeTor.Model.Container;
 

@@ -165,7 +165,7 @@ namespace CalvaTia.Builder.Models
             library.Commands.Add(
                 new CalvaTia.Library.Commands.CommandGroupingTypeMenu(
                     Container, 
-                    groupingMethod: new LibraryGrouperSubfolder(Container)
+                    grouper: new LibraryGrouperSubfolder(Container)
                 )
             );
 

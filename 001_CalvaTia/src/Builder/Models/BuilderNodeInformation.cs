@@ -4,7 +4,7 @@ using CalvaTia.PptApi.Extensions;
 using CalvaTia.StringDictionary;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.Application.Localization;
 using StringConstant = CalvaTia.StringDictionary.StringConstant;
 

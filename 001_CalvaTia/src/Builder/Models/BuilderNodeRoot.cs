@@ -14,6 +14,19 @@ namespace CalvaTia.Builder.Models
 		private CommandBase commandNavigatePrevious;
 
 		/// <summary>
+		/// The selection controller must exist before the navigation commands, which listen to it.
+		/// </summary>
+		public BuilderNodeRoot(MelmeTor.Model.Container container, string id, BuilderNodeBase[] children)
+			: base(container, id, children)
+		{
+			Selection = new TreeNodeSingleSelectionController<BuilderNodeBase>(container, this);
+			Selection.PropertyChanged += sSelectionController_PropertyChanged;
+			MessageReceived += sModel_MessageReceived;
+			CommandNavigateNext = container.Factory.Create<CalvaTia.Builder.Commands.CommandBuilderNavigate>(container, this, CalvaTia.Builder.Commands.CommandBuilderNavigate.Direction.Next);
+			CommandNavigatePrevious = container.Factory.Create<CalvaTia.Builder.Commands.CommandBuilderNavigate>(container, this, CalvaTia.Builder.Commands.CommandBuilderNavigate.Direction.Previous);
+		}
+
+		/// <summary>
 		/// Only a change in whether a step can proceed alters navigation, so only that message
 		/// refreshes both commands.
 		/// </summary>

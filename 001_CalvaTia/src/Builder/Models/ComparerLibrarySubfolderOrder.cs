@@ -18,6 +18,11 @@ namespace CalvaTia.Builder.Models
             Order = order;
         }
 
+        public ComparerLibrarySubfolderOrder(params string[] order)
+            : this((IEnumerable<string>)order)
+        {
+        }
+
         public int Compare(object x, object y)
         {
             int result = 0;

@@ -19,6 +19,11 @@ namespace CalvaTia.Colors.Models
 
         public bool IsMasterView { get; set; }
 
+        /// <summary>
+        /// The component that created this document.
+        /// </summary>
+        public Colors Colors { get; set; }
+
         [Inject]
         public CalvaTia.PptApi.PptApi PptApi { get; set; }
 

@@ -33,9 +33,9 @@ namespace CalvaTia.Colors.Models
             // The Default palette holds one command built without a colour; the others hold one
             // command per colour, built with the type's constructor taking a colour.
             AllColors = new ObservableCollection<Palette>(new Palette[] {new Palette(new[] {Container.Factory.CreateByType(type, Container) as Commands.CommandColorBase}, PaletteType.Default),
-                                                                new Palette(themeColors.Select(color => Container.Factory.Create<Commands.CommandColorBase>(Container, type.GetConstructorTypes(), color)), PaletteType.Theme),
-                                                                new Palette(shadedColors.Select(color => Container.Factory.Create<Commands.CommandColorBase>(Container, type.GetConstructorTypes(), color)), PaletteType.Shades),
-                                                                new Palette(additionalColors.Select(color => Container.Factory.Create<Commands.CommandColorBase>(Container, type.GetConstructorTypes(), color)), PaletteType.Custom) 
+                                                                new Palette(themeColors.Select(color => (Commands.CommandColorBase)Container.Factory.CreateByType(type, Container, color)), PaletteType.Theme),
+                                                                new Palette(shadedColors.Select(color => (Commands.CommandColorBase)Container.Factory.CreateByType(type, Container, color)), PaletteType.Shades),
+                                                                new Palette(additionalColors.Select(color => (Commands.CommandColorBase)Container.Factory.CreateByType(type, Container, color)), PaletteType.Custom) 
                                                                }.OrderBy(o => o, comparer));
         }
 

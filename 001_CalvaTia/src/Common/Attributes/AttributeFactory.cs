@@ -5,7 +5,6 @@ using System.Linq;
 using CalvaTia.Common.Interfaces;
 
 using MelmeTor;
-using MelmeTor.Commands;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Patterns;

@@ -5,7 +5,6 @@ using System.Text;
 using CalvaTia.Common.Converters;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Common.Services;
 using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor;
 using MelmeTor.Application.Localization;
@@ -14,7 +13,6 @@ using MelmeTor.Patterns;
 using MelmeTor.Serialization.Xml;
 using MelmeTor.Model;
 using MelmeTor.Extensions;
-using MelmeTor.Data;
 
 namespace CalvaTia.Common.Attributes
 {

@@ -1,4 +1,5 @@
 using System;
+using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Attributes.Base;
 

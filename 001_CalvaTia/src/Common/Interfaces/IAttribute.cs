@@ -29,7 +29,7 @@ namespace CalvaTia.Common.Interfaces
 		IComparer<object> ValueComparer { get; }
 
 		ICalculator ValueCalculator { get; }
-		IValueReformater ValueReformater { get; set; }
+		IValueReformater ValueReformater { get; }
 
 		IConverter ValueToVisualConverter { get; }
 		IConverter<TreeNode, LocalizedText> NodeDescriptionConverter { get; }

@@ -7,7 +7,6 @@ namespace CalvaTia.Common.Interfaces
 	/// </summary>
 	public interface IAttributeValueGrouping
 	{
-		IAttribute Attribute { get; }
 		IEnumerable<object> Sort(IEnumerable<object> objects);
 		object PrototypeValue(IEnumerable<object> objects);
 		bool CanSet(object value, IEnumerable<object> items);

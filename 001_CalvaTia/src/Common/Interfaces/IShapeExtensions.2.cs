@@ -4,7 +4,7 @@ using MelmeTor;
 
 namespace CalvaTia.Common.Interfaces
 {
-    public static class IShapeExtensions
+    public static partial class IShapeExtensions
     {
         #region Public Methods
 

@@ -15,7 +15,7 @@ namespace CalvaTia.Common.Interfaces
 	/// <summary>
 	/// Module that provides methods for the shape type. Most methods are for syntactic sugar.
 	/// </summary>
-	public static class IShapeExtensions
+	public static partial class IShapeExtensions
 	{
 		/// <summary>
 		/// Name of the thinkcell shape.

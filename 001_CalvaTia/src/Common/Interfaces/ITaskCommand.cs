@@ -11,6 +11,7 @@ namespace CalvaTia.Common.Interfaces
 		ITaskCommand CreateGroupCommand(OutputNode owner);
 		object ValueVisual { get; }
 		bool IsExecutable { get; }
+		bool IsAvailable { get; }
 		/// <summary>
 		/// A factory, so that each execution gets its own new task instance.
 		/// </summary>

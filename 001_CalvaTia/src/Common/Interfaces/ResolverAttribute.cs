@@ -2,7 +2,6 @@ using System;
 using CalvaTia.Common.Interfaces;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
-using MelmeTor.Model.Null;
 using MelmeTor.Serialization.Xml;
 
 namespace CalvaTia.Common.Interfaces {

@@ -7,11 +7,9 @@ using System.Text;
 using MelmeTor;
 using MelmeTor.Model;
 using ThrowUtil = MelmeTor.ThrowUtils;
-using MathUtil = MelmeTor.MathUtils;
 using MelmeTor.Math;
 using CalvaTia.PptApi;
 using CalvaTia.Common.Models.Properties;
-using CalvaTia.ViewModel;
 using CalvaTia.Common.Interfaces;
 
 namespace CalvaTia.Common.Models

@@ -17,6 +17,13 @@ namespace CalvaTia.Common.Models
             EnableColorShades = enableColorShades;
         }
 
+        /// <summary>
+        /// An empty palette whose colours are set afterwards (standard scheme and shades off).
+        /// </summary>
+        public ColorPalette() : this(null, null, null, false, false)
+        {
+        }
+
         public static ColorPalette Empty()
         {
             return new ColorPalette(null, null, null, false, false);
@@ -33,6 +40,15 @@ namespace CalvaTia.Common.Models
         public IEnumerable<Color> SchemeColors { get; set; }
         public IEnumerable<Color> ShadedColors { get; set; }
         public IEnumerable<Color> AdditionalColors { get; set; }
+
+        /// <summary>
+        /// The presentation's custom colours: the palette's additional colours.
+        /// </summary>
+        public IEnumerable<Color> CustomColors
+        {
+            get { return AdditionalColors; }
+            set { AdditionalColors = value ?? Enumerable.Empty<Color>(); }
+        }
         public bool IsStandardColorScheme { get; private set; }
         public bool EnableColorShades { get; private set; }
 

@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using CalvaTia.PptApi.Annotated;
+using CalvaTia.PptApi.Extensions;
 using MelmeTor;
 using MelmeTor.Application.Preferences;
 using MelmeTor.Extensions;

@@ -75,6 +75,13 @@ namespace CalvaTia.Common.Models {
 
         public MsoThemeColorIndex ThemeColorIndex { get; private set; }
 
+        /// <summary>
+        /// The theme slot the colour is taken from (the name the theme-colour mappings use).
+        /// </summary>
+        public MsoThemeColorIndex IndexARGB {
+            get { return this.ThemeColorIndex; }
+        }
+
         public float Brightness { get; private set; }
 
         public float TintAndShade { get; private set; }

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using CalvaTia.PptApi.Shapes;
 using MelmeTor;
 using MelmeTor.Extensions;
-using Shape = CalvaTia.PptApi.Shapes.Shape;
 using Size = System.Windows.Size;
 
 namespace CalvaTia.Common.Models

@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.PptApi.Extensions;
-using CalvaTia.PptApi.Texts;
 using MelmeTor;
 using MelmeTor.Extensions;
 using ChartFont = Microsoft.Office.Core.ChartFont;

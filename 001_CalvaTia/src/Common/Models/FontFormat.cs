@@ -283,6 +283,22 @@ namespace CalvaTia.Common.Models
 		public Indents Indents { get; set; }
 
 		/// <summary>
+		/// True when the paragraph shows a bullet or a number.
+		/// </summary>
+		public bool IsBulletSet
+		{
+			get { return BulletFormat != null && BulletFormat.Type != MsoBulletType.msoBulletNone && BulletFormat.Type != MsoBulletType.msoBulletMixed; }
+		}
+
+		/// <summary>
+		/// The character of a symbol bullet; null when there is none or the paragraph is numbered.
+		/// </summary>
+		public int? Bullet
+		{
+			get { return IsBulletSet && BulletFormat.Type == MsoBulletType.msoBulletUnnumbered ? (int?)BulletFormat.Character : null; }
+		}
+
+		/// <summary>
 		/// These setters are private, so emphasis, language, sub- or superscript and colour can be
 		/// set only through the constructors.
 		/// </summary>

@@ -48,6 +48,14 @@ namespace CalvaTia.Common.Models
             return prevSepOffset;
         }
 
+        /// <summary>
+        /// Index in the joined fragments at which fragment n starts.
+        /// </summary>
+        public int GetTextIndex(int n)
+        {
+            return this.FragmentLengths.Take(n).Sum();
+        }
+
         public int[] FragmentLengths
         {
             get { return this.fragmentLengths; }

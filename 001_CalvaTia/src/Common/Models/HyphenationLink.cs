@@ -4,6 +4,10 @@ namespace CalvaTia.Common.Models
     {
         None,
         WhiteSpace,
-        Hyphen
+        Hyphen,
+        // Links computed from a run's text: a fragment joined to the next one, or one that ends
+        // in its own hyphen ("well-").
+        Regular,
+        Dependent
     }
 }

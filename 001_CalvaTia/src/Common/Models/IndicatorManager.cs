@@ -12,6 +12,7 @@ using MelmeTor.Model.Commands;
 using MelmeTor.Threading;
 using MelmeTor.UI.ViewManager;
 using Container = MelmeTor.Model.Container;
+using Os = MelmeTor.Os;
 
 namespace CalvaTia.Common.Models
 {

@@ -73,7 +73,7 @@ namespace CalvaTia.Common.Models
 
     private static IEnumerable<IndicatorRect> GetIndicatorRects(Container container, IEnumerable<ScreenIndicator> screenIndicators, bool isFixed)
     {
-      return screenIndicators.Select(i => new IndicatorRect(container, i.Rect, i.Visible, i.SlideNumber, i.IsMaster, isFixed)).ToArray();
+      return screenIndicators.Select(i => new IndicatorRect(container, i, isFixed)).ToArray();
     }
 
     private static IEnumerable<IndicatorLabel> GetIndicatorLabels(IEnumerable<IndicatorRect> rects)

@@ -19,6 +19,16 @@ public class PlaceholderFinderUtils {
   public static float IntersectionArea(IShape s0, IShape s1) {
   return RectF.IntersectionArea(IShapeExtensions.Rect(s0), IShapeExtensions.Rect(s1));
   }
+  /// <summary>
+  /// How far the two shapes reach into each other: the smaller of the horizontal and vertical
+  /// overlaps, negative by the gap when they lie apart. Greater means closer.
+  /// </summary>
+  public static float IntersectionDistance(IShape s0, IShape s1) {
+  RectF a = IShapeExtensions.Rect(s0), b = IShapeExtensions.Rect(s1);
+  float horizontal = Math.Min(a.Right, b.Right) - Math.Max(a.Position.X, b.Position.X);
+  float vertical = Math.Min(a.Bottom, b.Bottom) - Math.Max(a.Position.Y, b.Position.Y);
+  return Math.Min(horizontal, vertical);
+  }
   #endregion // Static Methods
   #region Static Methods
   /// <summary>
@@ -204,7 +214,7 @@ public class PresentationWrapper : MelmeTor.Model.TreeNode, CalvaTia.Common.Inte
   var slidenumber = slide.SlideNumber;
   // Removes the first slide shape whose SlideNumber equals the slide's number, not one chosen by
   // placeholder type.
-  var wrapper = SlideShapes.OfType<ShapeWrapper>().FirstOrDefault(it => it.SlideNumber == slidenumber);
+  var wrapper = SlideShapes.OfType<ShapeWrapper>().FirstOrDefault(it => it.SlideNumber.Index == slidenumber);
   if (wrapper.IsNotNull()){
   Children.Remove(wrapper);
   }

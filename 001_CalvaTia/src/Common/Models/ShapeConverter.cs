@@ -4,7 +4,6 @@ using OfficeCore = Microsoft.Office.Core;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.PptApi.Extensions;
-using CalvaTia.Common.Wrappers;
 using MelmeTor;
 using MelmeTor.Model;
 
@@ -13,7 +12,7 @@ namespace CalvaTia.Common.Models
     /// <summary>
     /// Converts PowerPoint shapes to IShape and defines their parent type
     /// </summary>
-    public class ShapeConverter : Base
+    public partial class ShapeConverter : Base
     {
         public ShapeConverter(Container container) :base(container)
         {

@@ -9,8 +9,6 @@ using CalvaTia.Common.Exceptions;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models.Charts;
 using CalvaTia.Common.Models.Properties;
-using CalvaTia.Common.Presentations.Models;
-using CalvaTia.Group.Models;
 using CalvaTia.PptApi.Extensions;
 using CalvaTia.Properties;
 using CalvaTia.WindowManagement;
@@ -25,13 +23,11 @@ using DocumentWindow = Microsoft.Office.Interop.PowerPoint.DocumentWindow;
 using PpViewType = Microsoft.Office.Interop.PowerPoint.PpViewType;
 using CustomLayout = Microsoft.Office.Interop.PowerPoint.CustomLayout;
 using XlAxisType = Microsoft.Office.Interop.PowerPoint.XlAxisType;
-using ExceptionExtensions = MelmeTor.Extensions.ExceptionExtensions;
 using PointF = MelmeTor.Math.PointF;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using ApplicationExtensions = CalvaTia.PptApi.Extensions.ApplicationExtensions;
 using PpPlaceholderType = Microsoft.Office.Interop.PowerPoint.PpPlaceholderType;
 using ValidationExceptionMessages = CalvaTia.Properties.ValidationExceptionMessages;
-using CalvaTia.Extensions;
 
 namespace CalvaTia.Common.Models
 {
@@ -314,7 +310,7 @@ namespace CalvaTia.Common.Models
                     window.SetCurrentView(PpViewType.ppViewSlideMaster);
                     break;
                 default:
-                    throw new NotSupportedException(String.Format(Resources.MESSAGE_NOT_SUPPORTED_PARENT_TYPE, ParentType));
+                    throw new NotSupportedException(String.Format(CalvaTia.Properties.Resources.MESSAGE_NOT_SUPPORTED_PARENT_TYPE, ParentType));
             }
             if (success)
             {
@@ -877,7 +873,7 @@ namespace CalvaTia.Common.Models
             {
                 if (value.Length != _adjustments.Length)
                 {
-                    throw new ArgumentException(String.Format(Resources.EXCEPTION_DETAILS_ADJUSTMENT_LENGTH_MISMATCH, _adjustments.Length, value.Length));
+                    throw new ArgumentException(String.Format(CalvaTia.Properties.Resources.EXCEPTION_DETAILS_ADJUSTMENT_LENGTH_MISMATCH, _adjustments.Length, value.Length));
                 }
                 // Adjustments collection is not zero-based
                 for (int j = 0; j < value.Length; j++)
@@ -1378,7 +1374,7 @@ namespace CalvaTia.Common.Models
                           select comShape).ToArray();
             var numberOfShapes = shapes.Count();
             return (from shape in shapes
-                    select new OfficeShapeWrapper(this.Container, shape, Slide, Layout, Presentation, ParentType.SmartArt, IsReadOnly, ++SlideElementsCounter)).ToArray();
+                    select new OfficeShapeWrapper(this.Container, shape, ParentType.SmartArt, SlideNumber, shape.Name, DesignName)).ToArray();
         }
 
         private IEnumerable<IShape> GetChartShapes()
@@ -1572,11 +1568,11 @@ namespace CalvaTia.Common.Models
         {
             if (Utils.IsNull(UnderlyingObject))
             {
-                throw new InvalidOperationException(Resources.EXCEPTION_DETAILS_NO_UNDERLYING_PPT_OBJECT);
+                throw new InvalidOperationException(CalvaTia.Properties.Resources.EXCEPTION_DETAILS_NO_UNDERLYING_PPT_OBJECT);
             }
             if (IsReadOnly)
             {
-                throw new InvalidOperationException(Resources.EXCEPTION_DETAILS_SHAPE_IS_MARKED_READONLY);
+                throw new InvalidOperationException(CalvaTia.Properties.Resources.EXCEPTION_DETAILS_SHAPE_IS_MARKED_READONLY);
             }
         }
 

@@ -7,7 +7,7 @@ using CalvaTia.Common.Attributes.Shape;
 namespace CalvaTia.Common.Models {
 	public class SimilarityFinder {
 		public SimilarityFinder()
-			: this(new IAttribute[] { new ShapeType(), new ShapeAutoShapeType(), new ShapeFillStyle(), new ShapeOutline(), new ShapeMargins(), new ShapeIsTransparent() }) {
+			: this(new IAttribute[] { new ShapeType(MelmeTor.Model.Container.Empty), new ShapeAutoShapeType(MelmeTor.Model.Container.Empty), new ShapeFillStyle(MelmeTor.Model.Container.Empty), new ShapeOutline(MelmeTor.Model.Container.Empty), new ShapeMargins(MelmeTor.Model.Container.Empty), new ShapeIsTransparent(MelmeTor.Model.Container.Empty) }) {
 
 		}
 

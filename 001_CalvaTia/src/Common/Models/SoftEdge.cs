@@ -1,7 +1,6 @@
 using System;
 using MelmeTor;
 using MelmeTor.Model;
-using MelmeTor.ModelHelpers;
 
 using Microsoft.Office.Core;
 

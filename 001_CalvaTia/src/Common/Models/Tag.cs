@@ -4,9 +4,7 @@ using System.Xml.Linq;
 using Microsoft.Office.Interop.PowerPoint;
 
 using MelmeTor;
-using MelmeTor.Diagnostics;
 using MelmeTor.Model;
-using MelmeTor.ModelHelpers;
 using MelmeTor.Serialization;
 using MelmeTor.Serialization.Xml;
 
@@ -41,7 +39,7 @@ namespace CalvaTia.Common.Models
 			return Has<T>(presentation.Tags);
 		}
 		
-		private static bool Has<T>(Tags t) where T : Tag, new()
+		private static bool Has<T>(Microsoft.Office.Interop.PowerPoint.Tags t) where T : Tag, new()
 		{
 			T tag = new T ();
 			var tags = new TagsWrapper(t);
@@ -59,7 +57,7 @@ namespace CalvaTia.Common.Models
 			return Load<T>(presentation.Tags);
 		}
 
-		private static T Load<T>(Tags t) where T : Tag, new()
+		private static T Load<T>(Microsoft.Office.Interop.PowerPoint.Tags t) where T : Tag, new()
 		{
 			T tag = new T ();
 			var tags = new TagsWrapper(t);
@@ -85,7 +83,7 @@ namespace CalvaTia.Common.Models
 			Save(presentation.Tags);
 		}
 
-		private void Save(Tags t)
+		private void Save(Microsoft.Office.Interop.PowerPoint.Tags t)
 		{
 			// The XML is stored on one line, without indentation.
 			var tag = XmlSerializer.ToXml(this, (Container)null).ToString(SaveOptions.DisableFormatting);
@@ -108,7 +106,7 @@ namespace CalvaTia.Common.Models
 			Remove<T>(presentation.Tags);
 		}
 
-		private static void Remove<T>(Tags t) where T : Tag, new()
+		private static void Remove<T>(Microsoft.Office.Interop.PowerPoint.Tags t) where T : Tag, new()
 		{
 			T tag = new T ();
 			var tags = new TagsWrapper(t);

@@ -9,6 +9,7 @@ namespace CalvaTia.Common.Models {
     using Library.Commands;
     using Library.Models;
     using MelmeTor.Application.Deployment;
+    using MelmeTor;
     using MelmeTor.Logging;
     using MelmeTor.Model;
     
@@ -57,7 +58,7 @@ namespace CalvaTia.Common.Models {
         }
         
         public virtual Microsoft.Office.Interop.PowerPoint.Shape FindTemplateInLibrary() {
-            Library.Commands.IndexEntryResolverSearch command = Container.Factory.Create<Library.Commands.IndexEntryResolverSearch>(new object[] {
+            Library.Index.IndexEntryResolverSearch command = Container.Factory.Create<Library.Index.IndexEntryResolverSearch>(new object[] {
                         this.Container,
                         this.LibraryFileName,
                         this.PlaceholderName});
@@ -91,10 +92,9 @@ namespace CalvaTia.Common.Models {
                     // Slides are searched in order and the first slide yielding a non-null shape
                     // wins; the later slides are not searched once a match is found.
                     result = presentation.Slides.Cast<Slide>().Select(delegate(Slide slide) {
-                                return shapeFinder.FindShape(
-                                            Container,
-                                            this.PlaceholderName,
-                                            slide);
+                                return shapeFinder.FindShapeByName(
+                                            slide,
+                                            this.PlaceholderName);
                             }).FirstOrDefault(delegate(Microsoft.Office.Interop.PowerPoint.Shape x) {
                                 return x.IsNotNull();
                             });

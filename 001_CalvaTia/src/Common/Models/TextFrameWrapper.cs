@@ -1,13 +1,14 @@
 namespace CalvaTia.Common.Models {
     using System;
     
+    using MelmeTor;
     using MelmeTor.Logging;
     using MelmeTor.Math;
     using Interfaces;
     using PptApi;
     using PptApi.Extensions;
     using Exceptions;
-    using Extensions;
+    using CalvaTia.Common.Extensions;
     using Microsoft.Office.Interop.PowerPoint;
     
     public class TextFrameWrapper : TextFrameWrapperBase {

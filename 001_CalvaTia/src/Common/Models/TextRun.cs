@@ -10,7 +10,7 @@ using MelmeTor.Model;
 
 namespace CalvaTia.Common.Models
 {
-	public class TextRun : TreeNode, IEquatable<TextRun>, IMatchable
+	public partial class TextRun : TreeNode, IEquatable<TextRun>, IMatchable
 	{
 		private ITextFrame textFrame;
 		private Range<int> range;

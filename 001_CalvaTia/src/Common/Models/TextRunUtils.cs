@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalvaTia.Common.Data;
-using CalvaTia.Common.Services;
-using MelmeTor.Atom;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
@@ -14,7 +11,7 @@ namespace CalvaTia.Common.Models {
         /// Returns the input runs unchanged when there is more than one run and no run or paragraph
         /// format is ambiguous; otherwise each ambiguous run is split along paragraph boundaries.
         /// </summary>
-        public static IEnumerable<TextRun> CreateUnambiguousFontFormats(IEnumerable<TextRun> textRuns, IEnumerable<TextRun> paragraphs) {
+        public static IEnumerable<TextRun> CreateUnambiguousFontFormats(this IEnumerable<TextRun> textRuns, IEnumerable<TextRun> paragraphs) {
             var fonts = textRuns.Select(a => a.DataC<FontFormat>()).Distinct().ToArray();
             var paras = paragraphs.Select(a => a.DataC<FontFormat>()).Distinct().ToArray();
 

@@ -5,7 +5,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Common.Models {
-    public class Texts {
+    public partial class Texts {
         public static LocalizedText Class<T>() {
             return ClassFromType(typeof(T));
         }

@@ -1,12 +1,8 @@
-using CalvaTia.Common.Data;
 using CalvaTia.Common.UI;
 using CalvaTia.Common.UI.Notifier;
-using MelmeTor.Application.Output;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using CalvaTia.Common.Services;
-using MelmeTor.Windows.Wpf;
 
 namespace CalvaTia.Common.Navigators {
     /// <summary>

@@ -6,7 +6,6 @@ using MelmeTor;
 using MelmeTor.Math;
 using MelmeTor.UI;
 using MelmeTor.Extensions;
-using MelmeTor.Localization.Generated;
 using Utils = MelmeTor.Utils;
 
 namespace CalvaTia.Common.Navigators

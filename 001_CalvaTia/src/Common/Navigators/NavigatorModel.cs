@@ -6,7 +6,6 @@ using CalvaTia.Proofing.Nodes;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
-using MelmeTor.Localization.Generated;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Os;

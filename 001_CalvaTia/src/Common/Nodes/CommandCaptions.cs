@@ -1,5 +1,5 @@
 using MelmeTor.Application.Localization;
-using MelmeTor.Localization.Generated;
+using MelmeTor;
 
 namespace CalvaTia.Common.Nodes
 {

@@ -11,7 +11,6 @@ using MelmeTor.Application;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Events;
 using MelmeTor.Extensions;
 using System.Collections;
 

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Common.Interfaces;
-using CalvaTia.Common.Nodes.Mixins;
 using CalvaTia.Common.Runtime;
 using MelmeTor;
-using MelmeTor.Presentations;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Events;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 

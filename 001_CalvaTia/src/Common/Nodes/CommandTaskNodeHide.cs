@@ -5,7 +5,6 @@ using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application;
-using MelmeTor.Model.Events;
 using MelmeTor.Os;
 
 

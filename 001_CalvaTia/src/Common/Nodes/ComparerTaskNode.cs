@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Common.Models;
-using CalvaTia.Model;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules;
 using MelmeTor;

@@ -95,7 +95,7 @@ namespace CalvaTia.Common.Nodes
             // Compares children and the argument as TaskList references; children or an argument
             // that are not TaskList both yield null, and null == null counts as a match.
             return this.Children.OfType<IMatchable>()
-                .Any(m => (m as TaskList) == (other as TaskList));
+                .Any(m => (m as TaskNode) == (other as TaskNode));
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace CalvaTia.Common.Nodes
                     {
                         // The group command is created by the task command itself, so the group's
                         // command type follows whatever the first task supplies.
-                        this.AddCommand(commands.First().CreateGroupCommand(this));
+                        this.AddCommand((CommandBase)commands.First().CreateGroupCommand(this));
                     }
                 }
             }

@@ -4,6 +4,7 @@ namespace CalvaTia.Common.Nodes
     using MelmeTor;
     using MelmeTor.Application.Localization;
     using MelmeTor.Model;
+    using Texts = CalvaTia.Common.Nodes.GroupingTexts;
 
     /// <summary>
     /// An instance of this class represents a visual tree node, that is displayed in the tasks pane. The type is used to display a title entry in the task list. This is always the first node in the list.

@@ -3,6 +3,7 @@ namespace CalvaTia.Common.Nodes
 	public enum ReadState
 	{
 		Unread,
-		Read
+		Read,
+		New
 	}
 }

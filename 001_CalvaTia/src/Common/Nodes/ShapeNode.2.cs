@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using CalvaTia.Analysis.Models;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Localization;
 using MelmeTor;
 
 namespace CalvaTia.Common.Nodes
@@ -17,14 +15,14 @@ namespace CalvaTia.Common.Nodes
             yield return Shape;
         }
 
-        public override IEnumerable<IGrouping<SlideIndex, TaskChildNode>> Grouped()
+        public override IEnumerable<IGrouping<SlideIndex, TaskChildNode>> GroupBySlide()
         {
             // A shape finding belongs to exactly one slide, so it forms a group of one under that
             // slide number.
             yield return new Grouping<SlideIndex, TaskChildNode>(Shape.SlideNumber, new[] { this });
         }
 
-        public override IEnumerable<IShape> Shapes()
+        public override IEnumerable<IShape> ShapesOfInterest()
         {
             yield return Shape;
         }
@@ -38,7 +36,7 @@ namespace CalvaTia.Common.Nodes
         {
             #region Public Methods
 
-            public IEnumerable<ScreenIndicator> CreateIndicators(object item)
+            public IEnumerable<ScreenIndicator> Create(OutputNode item)
             {
                 yield return new ScreenIndicator((item as ShapeNode).Shape);
             }

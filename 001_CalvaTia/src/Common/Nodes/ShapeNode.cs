@@ -57,7 +57,7 @@ namespace CalvaTia.Common.Nodes
     /// Base for the nodes held under a task; while attached to a document it shares its task's
     /// state object.
     /// </summary>
-    public class TaskChildNode : OutputNode
+    public partial class TaskChildNode : OutputNode
     {
         public TaskChildNode() : this(Container.CreateTestContainer())
         {
@@ -197,7 +197,7 @@ namespace CalvaTia.Common.Nodes
         public override LocalizedText ToolTip => Texts.ToolTip<TextRunGroupNode>(Description);
     }
 
-    public class TextRunNode : TaskChildNode, IMatchable
+    public partial class TextRunNode : TaskChildNode, IMatchable
 	{
 		readonly TextRun textRun;
 

@@ -7,15 +7,13 @@ using MelmeTor.Application;
 using MelmeTor.Application.Localization;
 using MelmeTor.Comparer;
 using MelmeTor.Extensions;
-using MelmeTor.Extensions.NumericExtensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Util;
 using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Common.Nodes
 {
-    public class TaskNode : OutputNode
+    public partial class TaskNode : OutputNode
     {
         static TaskNode()
         {
@@ -75,7 +73,7 @@ namespace CalvaTia.Common.Nodes
         /// </summary>
         protected virtual void OnStateChanged(object sender, PropertyChangedEventArgs e)
         {
-            ReadState.Value = ReadState.Read;
+            ReadState.Value = Nodes.ReadState.Read;
             OnMessage(new StateChangedMessage(this));
         }
 
@@ -90,9 +88,9 @@ namespace CalvaTia.Common.Nodes
         /// </summary>
         protected virtual void OnSelectionChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (ReadState.Value == ReadState.New && !IsSelected.Value)
+            if (ReadState.Value == Nodes.ReadState.New && !IsSelected.Value)
             {
-                ReadState.Value = ReadState.Read;
+                ReadState.Value = Nodes.ReadState.Read;
             }
         }
     }

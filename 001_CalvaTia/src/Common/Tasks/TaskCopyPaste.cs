@@ -1,6 +1,6 @@
 using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
 

@@ -1,5 +1,5 @@
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Common.Tasks
 {

@@ -4,7 +4,7 @@ using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor;
 using MelmeTor.Application.Deployment;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using CalvaTia.PptApi.Extensions;
 using Version = MelmeTor.Application.Deployment.Version;
 

@@ -1,5 +1,5 @@
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Common.Tasks
 {
@@ -8,5 +8,9 @@ namespace CalvaTia.Common.Tasks
     /// </summary>
     public class TaskSelectShapes : Invoke
     {
+        public TaskSelectShapes(Container container, DocObj<Microsoft.Office.Interop.PowerPoint.ShapeRange> shapes)
+            : base(container, () => shapes.Value.Select())
+        {
+        }
     }
 }

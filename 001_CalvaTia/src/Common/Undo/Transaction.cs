@@ -56,7 +56,7 @@ namespace CalvaTia.Common.Undo
         public void Undo()
         {
             // Reverse order, so each action is undone against the state its successor left behind.
-            foreach ( IAction action in this.Actions.Reverse() )
+            foreach ( IAction action in Enumerable.Reverse( this.Actions ) )
             {
                 action.Undo();
             }

@@ -11,7 +11,7 @@ namespace CalvaTia.Common.Undo
     /// Keeps a linear list of transactions; CurrentTransaction marks the last one applied, and null
     /// means everything has been undone.
     /// </summary>
-    public class UndoHistory : Component
+    public partial class UndoHistory : Component
     {
         public EventHandler BeforeUndoRedo;
         public EventHandler AfterUndoRedo;
@@ -76,6 +76,8 @@ namespace CalvaTia.Common.Undo
         /// </summary>
         public void AddAction( IAction action )
         {
+            if ( this.NewCommandsForbidden )
+                return;
             this.CurrentTransaction.Add( action );
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using MelmeTor.Application.Deployment;
+using MelmeTor;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Common.Xml

@@ -6,7 +6,8 @@ using System.Xml.Linq;
 using MelmeTor.Application.Deployment;
 using MelmeTor.Application.Preferences;
 using MelmeTor.Application.Resources;
-using MelmeTor.Execute;
+using MelmeTor;
+using static MelmeTor.Execute;
 using MelmeTor.Logging;
 using MelmeTor.Model;
 using MelmeTor.Serialization.Xml;
@@ -226,7 +227,7 @@ namespace CalvaTia.Common.Xml
         {
             // Embedded names follow the pattern "CalvaTia.Resources." followed by the resource
             // name, built the same way as ResourceToResourcePath.
-            return Container.ComponentByType<Resources>().Exists( XmlResource.RESOURCE_PREFIX + 
+            return Container.ComponentByType<MelmeTor.Application.Resources.Resources>().Exists( XmlResource.RESOURCE_PREFIX + 
                 KEYWORD_RESOURCE + 
                 "." + 
                 resource );

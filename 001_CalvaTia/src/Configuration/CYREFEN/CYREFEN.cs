@@ -23,6 +23,7 @@ using CalvaTia.Configuration.Configurators;
 using CalvaTia.Configuration.CYREFEN.Commands;
 using CalvaTia.Configuration.CYREFEN.Comparer;
 using CalvaTia.Configuration.CYREFEN.Models;
+using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Model.Configurators;
 using MelmeTor.Patterns;

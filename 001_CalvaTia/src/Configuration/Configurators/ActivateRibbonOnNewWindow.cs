@@ -1,7 +1,6 @@
 using MelmeTor.Model;
 using MelmeTor.Model.Configurators;
 using CalvaTia.Ribbon;
-using MelmeTor.Model.Ribbon;
 using CalvaTia.WindowManagement.Models;
 
 namespace CalvaTia.Configuration.Configurators

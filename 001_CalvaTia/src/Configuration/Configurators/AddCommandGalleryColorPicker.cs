@@ -7,7 +7,6 @@ using CalvaTia.Common.Models;
 using CalvaTia.Configuration.Commands;
 using CalvaTia.Ribbon;
 using MelmeTor.Extensions;
-using MelmeTor.Model.Ribbon;
 using MelmeTor.Patterns;
 using MelmeTor.Serialization.Xml;
 using Color = CalvaTia.Common.Models.Color;

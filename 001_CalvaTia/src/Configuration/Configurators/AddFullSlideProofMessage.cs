@@ -23,11 +23,11 @@ namespace CalvaTia.Configuration.Configurators
       // Delayed so the message is shown later on the UI thread, not during configuration.
       Delay(container, () =>
                          {
-                           var message = new MessageFullSlideProof(container, Company) { FollowUpConfiguration = FollowUpConfiguration };
+                           var message = new MessageFullSlideProof(container, Company, FollowUpConfiguration);
                            // The company name is inserted into the link's query string as given,
                            // without escaping.
                            message.LinkButtonPrimary.Value = string.Format(@"http://www.vendor.example/slide-proof/editions/get?utm_source=edition={0}&utm_medium=forcedinstall&utm_campaign=warning", Company);
-                           container.ComponentByType<Limitations.Limitations>().UiHub.Display.ShowMessage(message);
+                           container.ComponentByType<Limitations.Limitations>().UiHub.Display.AddMessage(message);
                          });
     }
 

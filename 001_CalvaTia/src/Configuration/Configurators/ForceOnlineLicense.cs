@@ -1,6 +1,5 @@
 using MelmeTor.Model;
 using MelmeTor.Model.Configurators;
-using MelmeTor.Model.Ribbon;
 using CalvaTia.Limitations;
 
 namespace CalvaTia.Configuration.Configurators

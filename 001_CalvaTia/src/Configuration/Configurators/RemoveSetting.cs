@@ -18,7 +18,7 @@ namespace CalvaTia.Configuration.Configurators
 
 		public RemoveSetting([UntranslatedText] string id)
 		{
-			TitleId = id.IdToTitle().Id;
+			TitleId = SettingsExtensions.IdToTitle(id).Id;
 		}
 
 		protected override void ConfigureImpl(Container container, Settings.Settings target)

@@ -2,7 +2,6 @@ using System;
 
 using CalvaTia.Common;
 using CalvaTia.WindowManagement;
-using CalvaTia.WindowManagement.Extensions;
 using CalvaTia.WindowManagement.Models;
 
 using MelmeTor;

@@ -24,7 +24,7 @@ namespace CalvaTia.Configuration.Dalrilix
             var idOptions = "idMyOwnSection";
             // The button uses -1 where an index is expected and keeps its label visible.
             var buttonOptions = RibbonXmlUtils.CreateButton(RibbonXmlUtils.NAMESPACE_CUSTOMUI,
-                idOptions, -1, "compSolmerix", getLabel: false, getVisible: true, getEnabled: false, showLabel: true);
+                idOptions, -1, "compSolmerix", checkVisibility: true, checkEnabled: false, showLabel: true);
 
             Items.AddRange(new MelmeTor.Model.Configurators.IConfigurator[]
             {

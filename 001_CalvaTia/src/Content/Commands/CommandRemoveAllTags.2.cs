@@ -7,7 +7,7 @@ using MelmeTor.Model.Commands;
 
 namespace CalvaTia.Content.Commands
 {
-    public class CommandRemoveAllTags : CommandCustomBase
+    public partial class CommandRemoveAllTags : CommandCustomBase
     {
 
         /// <summary>

@@ -8,7 +8,7 @@ using CalvaTia.PptApi;
 
 namespace CalvaTia.Content.Commands
 {
-    public class CommandRemoveAllTags: CommandCustomBase
+    public partial class CommandRemoveAllTags: CommandCustomBase
     {
         public CommandRemoveAllTags(Container container) : base(container)
         {

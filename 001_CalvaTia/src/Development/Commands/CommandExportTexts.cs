@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Text;
-using CalvaTia.Common.Managers;
 
 using MelmeTor.Application.Localization;
 

@@ -5,6 +5,7 @@ using MelmeTor.Model.Commands;
 
 using CalvaTia.Common.Models;
 using CalvaTia.PptApi;
+using CalvaTia.Alignment;
 using CalvaTia.WindowManagement;
 
 using MelmeTor.Extensions;

@@ -4,7 +4,6 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 
 using CalvaTia.Alignment;
-using CalvaTia.Alignment.Managers;
 using CalvaTia.Alignment.Models;
 using CalvaTia.PptApi;
 using CalvaTia.WindowManagement.Models;

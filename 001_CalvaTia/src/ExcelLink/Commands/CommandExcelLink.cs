@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Linq;
 using MelmeTor.Model;
-using CalvaTia.Common.Managers;
 using CalvaTia.Common.UI.Notifier;
 using CalvaTia.ExcelLink.Models;
 using CalvaTia.PptApi;

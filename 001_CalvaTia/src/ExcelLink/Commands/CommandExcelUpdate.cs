@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 
 using MelmeTor.Model;
-using CalvaTia.Common.Managers;
 using CalvaTia.Common.UI.Notifier;
 using CalvaTia.ExcelLink.Models;
 using CalvaTia.PptApi;
@@ -15,6 +14,7 @@ namespace CalvaTia.ExcelLink.Commands
 {
     using System.ComponentModel;
     using MelmeTor.Threading;
+    using Container = MelmeTor.Model.Container;
 
     /// <summary>
     ///  

@@ -23,7 +23,7 @@ namespace CalvaTia.ExcelLink.Models
             Container.ResolveDependencies(this);
 
             SelectionPpt = Container.Factory.Create<SelectionPpt>(Container);
-            Triggers = new []
+            Triggers = new ITrigger[]
             {
                 Container.Factory.Create<TriggerShapeTag>(Container),
                 Container.Factory.Create<TriggerExcelPaste>(Container)

@@ -14,6 +14,7 @@ using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
+using MelmeTor.Extensions;
 using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Library.Commands

@@ -1,5 +1,5 @@
+using System.Linq;
 using CalvaTia.Common.Exceptions;
-using CalvaTia.Library.Exceptions;
 using CalvaTia.Library.Models;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
@@ -10,7 +10,6 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Fields.Value;
 using MelmeTor.Os;
 using MelmeTor.UI;
 

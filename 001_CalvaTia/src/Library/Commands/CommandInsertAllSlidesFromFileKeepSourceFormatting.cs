@@ -2,17 +2,14 @@ using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
 using CalvaTia.WindowManagement;
 using System.Collections.Generic;
-using CalvaTia.Library.Exceptions;
 using CalvaTia.Library.Index;
 using CalvaTia.Library.Models;
 using MelmeTor;
-using MelmeTor.Application.Errors;
 using MelmeTor.Application.Localization;
 using MelmeTor.IO;
 using MelmeTor.Model;
 using MelmeTor.Os;
 using MelmeTor.Threading;
-using CalvaTia.Library.PptApi;
 using Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.Library.Commands

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalvaTia.Library.Exceptions;
 using CalvaTia.Library.Index;
 using CalvaTia.Library.Interfaces;
 using CalvaTia.Library.Models;
@@ -9,7 +8,6 @@ using CalvaTia.Library.Tasks;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Commands;
 using CalvaTia.PptApi.Extensions;
-using CalvaTia.PptApi.SlideDesignContainer;
 using CalvaTia.WindowManagement;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor;

@@ -1,7 +1,6 @@
 using CalvaTia.Library.Models;
 using CalvaTia.PptApi;
 using MelmeTor.Application.Localization;
-using MelmeTor.Diagnostics;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;

@@ -58,7 +58,7 @@ namespace CalvaTia.Library.Commands
                     var subCategories = Search();
                     Store(subCategories);
                 }
-                catch (Lucene.Net.QueryParsers.ParseException)
+                catch (Lucene.Net.QueryParsers.Classic.ParseException)
                 {
                 }
             }

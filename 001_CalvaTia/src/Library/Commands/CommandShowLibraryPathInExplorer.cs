@@ -1,7 +1,6 @@
 namespace CalvaTia.Library.Commands
 {
     using CalvaTia.Library.Models;
-    using PptApi.Application;
     using MelmeTor.Application.Localization;
     using MelmeTor.Extensions;
     using MelmeTor.Model;

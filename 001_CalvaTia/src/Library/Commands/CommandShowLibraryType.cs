@@ -4,7 +4,6 @@ namespace CalvaTia.Library.Commands
     using Common.Commands;
     using Index;
     using CalvaTia.Library.Models;
-    using PptApi.Application;
     using MelmeTor;
     using MelmeTor.Application.Localization;
     using MelmeTor.Model;

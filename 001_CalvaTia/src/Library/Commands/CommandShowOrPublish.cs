@@ -2,7 +2,6 @@ namespace CalvaTia.Library.Commands
 {
     using System.Linq;
     using CalvaTia.Library.Models;
-    using PptApi.Application;
     using PptApi.Commands;
     using PptApi.Extensions;
     using MelmeTor;

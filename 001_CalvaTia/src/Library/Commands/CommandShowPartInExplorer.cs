@@ -2,7 +2,6 @@ namespace CalvaTia.Library.Commands
 {
     using Index;
     using CalvaTia.Library.Models;
-    using PptApi.Application;
     using System.IO;
     using MelmeTor;
     using MelmeTor.Model;

@@ -3,7 +3,6 @@ namespace CalvaTia.Library.Commands
     using System;
     using Common.Commands;
     using CalvaTia.Library.Models;
-    using PptApi.Application;
     using MelmeTor.Application.Localization;
     using MelmeTor.Extensions;
     using MelmeTor.Model;

@@ -19,7 +19,7 @@ namespace CalvaTia.Library.Commands
             var indexEntryTypes = items.Select(i => i.Type).Distinct().ToArray();
             // Picks the first command set whose key covers every distinct entry type of the
             // selection, so dictionary order decides ties. Throws when no set covers them all.
-            var commandType = FilterSuppressedCommands(contentTypes2CommandTypes.First(kv => indexEntryTypes.Intersect(kv.Key).Count() == indexEntryTypes.Length).Value);
+            var commandType = FilterSuppressedCommands(Associations.First(kv => indexEntryTypes.Intersect(kv.Key).Count() == indexEntryTypes.Length).Value);
 
             foreach (var type in commandType)
                 yield return (CommandBase)Container.Factory.CreateByType(type, Container, items);

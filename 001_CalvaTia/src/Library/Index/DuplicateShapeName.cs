@@ -3,7 +3,7 @@ namespace CalvaTia.Library.Index
     /// <summary>
     /// Shape name with a numeric suffix, written as Title_Index.
     /// </summary>
-    public class DuplicateShapeName
+    public partial class DuplicateShapeName
     {
         private string m_title;
         private int m_index;

@@ -13,7 +13,7 @@ namespace CalvaTia.Library.Index
         {
             // Covers a window from 0.1 below the value, inclusive, to 0.1 above, exclusive: 2.0
             // matches [1.9, 2.1).
-            return NumericRangeQuery.NewFloatRange(Field, Value - 0.1f, Value + 0.1f, true, false);
+            return NumericRangeQuery.NewSingleRange(Field, Value - 0.1f, Value + 0.1f, true, false);
         }
     }
 }

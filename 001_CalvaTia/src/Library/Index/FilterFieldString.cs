@@ -2,7 +2,7 @@ namespace CalvaTia.Library.Index
 {
     using System.Linq;
     using Lucene.Net.Index;
-    using Lucene.Net.QueryParsers;
+    using Lucene.Net.QueryParsers.Classic;
     using Lucene.Net.Search;
     using Lucene.Net.Util;
     using MelmeTor.Model;

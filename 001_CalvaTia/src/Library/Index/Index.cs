@@ -1,7 +1,7 @@
 using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
 using System;
 using System.Collections.Generic;
@@ -11,9 +11,8 @@ using CalvaTia.Library.Interfaces;
 using CalvaTia.Library.Models;
 using MelmeTor;
 using MelmeTor.Model;
-using MelmeTor.OfficeUtils;
 
-using Version = Lucene.Net.Util.Version;
+using Version = Lucene.Net.Util.LuceneVersion;
 
 namespace CalvaTia.Library.Index {
 	public class Index : ModelBase, IDisposable, IIndex

@@ -1,4 +1,5 @@
 using Lucene.Net.Documents;
+using Document = Lucene.Net.Documents.Document;
 using Microsoft.Office.Core;
 using System;
 using System.IO;
@@ -7,7 +8,7 @@ using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Serialization.Xml;
 namespace CalvaTia.Library.Index {
-	public class IndexEntry : ModelBase, IEquatable<IndexEntry>
+	public partial class IndexEntry : ModelBase, IEquatable<IndexEntry>
 	{
 
 		public static string FIELD_GUID                 = "GUID";

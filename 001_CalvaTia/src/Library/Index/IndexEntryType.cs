@@ -10,6 +10,11 @@ namespace CalvaTia.Library.Index
 		Style,
 		PowerShape,
 		Deck,
-		Divider
+		Divider,
+		SlideLayout,
+		POWER_POINT_FILE,
+		POWER_POINT_TEMPLATE_FILE,
+		EXCEL_FILE,
+		EXCEL_TEMPLATE_FILE
 	}
 }

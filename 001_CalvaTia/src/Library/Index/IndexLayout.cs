@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lucene.Net.Documents;
+using AbstractField = Lucene.Net.Documents.Field;
 using MelmeTor.Extensions;
 using MelmeTor;
 
@@ -96,9 +97,9 @@ namespace CalvaTia.Library.Index
                 // vectors. Analyzed columns are split by the engine's analyzer; others are indexed
                 // as one whole term.
                 return new Field(this.Name, ((string)value).Pad(),
-                  Field.Store.YES,
-                  this.IsAnalyzed ? Field.Index.ANALYZED : Field.Index.NOT_ANALYZED,
-                  Field.TermVector.YES)
+                  new FieldType { IsStored = true, IsIndexed = true,
+                  IsTokenized = this.IsAnalyzed,
+                  StoreTermVectors = true })
                   {
                       Boost = this.Boost
                   };
@@ -155,9 +156,9 @@ namespace CalvaTia.Library.Index
             {
                 // Stored and indexed as a numeric field. The value must be a boxed float: a boxed
                 // double or int fails the unboxing cast.
-                NumericField field = new NumericField(this.Name, Field.Store.YES, true);
+                Field field = new SingleField(this.Name, 0f, Field.Store.YES);
                 field.Boost = this.Boost;
-                field.SetFloatValue((float)value);
+                field.SetSingleValue((float)value);
 
                 return field;
             }
@@ -200,9 +201,9 @@ namespace CalvaTia.Library.Index
             {
                 // The value must be a boxed int exactly. A boxed long or short fails the unboxing
                 // cast.
-                NumericField field = new NumericField(this.Name, Field.Store.YES, true);
+                Field field = new Int32Field(this.Name, 0, Field.Store.YES);
                 field.Boost = this.Boost;
-                field.SetIntValue((int)value);
+                field.SetInt32Value((int)value);
 
                 return field;
             }

@@ -9,6 +9,8 @@ namespace CalvaTia.Library.Index
 		Center			= 31,
 		UniquePosition	= 47,
 		Stack			= 79,
-		Default			= 63
+		Default			= 63,
+		Wide			= 143,
+		HighShapeCount	= 271
 	}
 }

@@ -4,11 +4,11 @@ using System.Linq;
 using Lucene.Net.Analysis;
 using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Documents;
+using Document = Lucene.Net.Documents.Document;
 using Lucene.Net.Index;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
 using Lucene.Net.Store;
-using CalvaTia.Commands;
 using CalvaTia.Library.Commands;
 using CalvaTia.Library.Interfaces;
 using CalvaTia.Library.Models;
@@ -16,9 +16,7 @@ using CalvaTia.Properties;
 using CalvaTia.Settings.Models;
 using CalvaTia.Support.Models;
 using MelmeTor;
-using MelmeTor.Dependencies;
 using MelmeTor.Extensions;
-using MelmeTor.Files;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 
@@ -35,12 +33,12 @@ namespace CalvaTia.Library.Index
             // Opening a reader on an empty directory would fail, so the file listing is checked
             // first. The reader stays open until the caller finishes or disposes the enumeration.
             if (Directory.ListAll().Any())
-                using (var reader = IndexReader.Open(Directory, true))
+                using (var reader = DirectoryReader.Open(Directory))
                     for (var i = 0; i < reader.MaxDoc; i++)
                     {
                         // Document numbers run up to MaxDoc, including deleted slots, which must
                         // be skipped.
-                        if (reader.IsDeleted(i))
+                        if (MultiFields.GetLiveDocs(reader)?.Get(i) == false)
                             continue;
                         yield return reader.Document(i);
                     }

@@ -10,8 +10,13 @@ namespace CalvaTia.Library.Index
 {
     using Lucene.Net.Analysis;
     using Lucene.Net.Documents;
+    using Document = Lucene.Net.Documents.Document;
     using Lucene.Net.Index;
-    using Lucene.Net.QueryParsers;
+    using Lucene.Net.QueryParsers.Classic;
+    using Lucene.Net.Analysis.Core;
+    using Lucene.Net.Analysis.Util;
+    using Lucene.Net.Util;
+    using RewriteMethod = Lucene.Net.Search.MultiTermQuery.RewriteMethod;
     using Lucene.Net.Search;
     using Lucene.Net.Store;
     using MelmeTor.Extensions;
@@ -58,10 +63,8 @@ namespace CalvaTia.Library.Index
 
         public LuceneEngine(Container container, DirectoryInfo dir, IndexLayout layout, Func<Document, bool> validator) : base(container)
         {
-            // This is a process-wide static Lucene setting, so the last engine constructed decides
-            // it for all instances.
-            Lucene.Net.Support.Cryptography.FIPSCompliant = container.Factory.Create<HashAlgorithmFactory>(container).IsFIPSCompliant();
-            this.Logger.Debug("{0} = {1}".format("Lucene.Net.Support.Cryptography.FIPSCompliant", Lucene.Net.Support.Cryptography.FIPSCompliant));
+            // Lucene.Net 4.8 has no FIPS switch (3.0 had a process-wide one); the setting is logged.
+            this.Logger.Debug("{0} = {1}", "FIPSCompliant", container.Factory.Create<HashAlgorithmFactory>(container).IsFIPSCompliant());
             this.Dir = dir;
             this.Layout = layout;
             this.DocumentValidator = validator;
@@ -155,7 +158,7 @@ namespace CalvaTia.Library.Index
 
                     if (optimize)
                     {
-                        writer.Optimize();
+                        writer.ForceMerge(1);
                     }
                 }
             }
@@ -178,7 +181,7 @@ namespace CalvaTia.Library.Index
                     writer.DeleteDocuments(new Term(this.Layout.ID.Name, id));
                     writer.Commit();
                     // Every removal merges the whole index, which rewrites all segments.
-                    writer.Optimize();
+                    writer.ForceMerge(1);
                 }
             }
         }
@@ -205,11 +208,11 @@ namespace CalvaTia.Library.Index
                         // equally.
                         hits = this.SearchValues(pattern, filter, DefaultRewriteMethod(pattern));
                     }
-                    catch (Lucene.Net.Search.BooleanQuery.TooManyClauses)
+                    catch (Lucene.Net.Search.BooleanQuery.TooManyClausesException)
                     {
                         MelmeTor.Logging.Logger.Debug(
                             "{0} occured in {1}{2}",
-                            typeof(Lucene.Net.Search.BooleanQuery.TooManyClauses).Name,
+                            typeof(Lucene.Net.Search.BooleanQuery.TooManyClausesException).Name,
                             typeof(LuceneEngine).Name,
                             ", performing search again with memory heavy RewriteMethod");
 
@@ -265,7 +268,7 @@ namespace CalvaTia.Library.Index
 
                 using (var writer = this.CreateWriter())
                 {
-                    writer.Optimize();
+                    writer.ForceMerge(1);
                 }
             }
         }
@@ -282,7 +285,7 @@ namespace CalvaTia.Library.Index
         {
             // Creates a new index only when the directory is empty; otherwise it appends. LIMITED
             // indexes at most 10,000 terms per field.
-            return new IndexWriter(this.Directory, this.Analyzer, !this.HasIndex(), IndexWriter.MaxFieldLength.LIMITED);
+            return new IndexWriter(this.Directory, new IndexWriterConfig(LuceneVersion.LUCENE_48, this.Analyzer) { OpenMode = this.HasIndex() ? OpenMode.APPEND : OpenMode.CREATE });
         }
 
         /// <summary>
@@ -347,7 +350,7 @@ namespace CalvaTia.Library.Index
 
                 if (this.indexSearcher != null)
                 {
-                    this.indexSearcher.Dispose();
+                    this.indexSearcher.IndexReader.Dispose();
                     this.indexSearcher = null;
                 }
 
@@ -404,7 +407,7 @@ namespace CalvaTia.Library.Index
                 if (this.indexSearcher.IsNull())
                 {
                     // A read-only searcher over the state committed when it is opened.
-                    this.indexSearcher = new IndexSearcher(this.Directory, true);
+                    this.indexSearcher = new IndexSearcher(DirectoryReader.Open(this.Directory));
                 }
 
                 return this.indexSearcher;
@@ -439,8 +442,8 @@ namespace CalvaTia.Library.Index
                 {
                     // Built once from the layout's search fields. A later change to Layout takes
                     // effect only after Close.
-                    this.queryParser = new MultiFieldQueryParser(Lucene.Net.Util.Version.LUCENE_30, this.Layout.SearchFields.Select(a => a.Name).ToArray(), this.Analyzer);
-                    this.queryParser.DefaultOperator = QueryParser.Operator.AND;
+                    this.queryParser = new MultiFieldQueryParser(LuceneVersion.LUCENE_48, this.Layout.SearchFields.Select(a => a.Name).ToArray(), this.Analyzer);
+                    this.queryParser.DefaultOperator = Operator.AND;
                     // Leading wildcards allow "*" and patterns such as "*foo".
                     this.queryParser.AllowLeadingWildcard = true;
                 }
@@ -487,7 +490,7 @@ namespace CalvaTia.Library.Index
             // Caches one parser per field name, built with the analyzer current at first use.
             if (!fieldQueryParsers.ContainsKey(fieldName))
             {
-                fieldQueryParsers.Add(fieldName, new QueryParser(Lucene.Net.Util.Version.LUCENE_30, fieldName, this.Analyzer));
+                fieldQueryParsers.Add(fieldName, new QueryParser(LuceneVersion.LUCENE_48, fieldName, this.Analyzer));
             }
 
             return fieldQueryParsers[fieldName];
@@ -498,10 +501,11 @@ namespace CalvaTia.Library.Index
 
         public class CaseInsensitiveWhitespaceAnalyzer : Analyzer
         {
-            public override TokenStream TokenStream(string fieldName, TextReader reader)
+            protected override TokenStreamComponents CreateComponents(string fieldName, TextReader reader)
             {
                 // Splits on whitespace and backslash, then lowercases each token.
-                return new LowerCaseFilter(new Tokenizer(reader));
+                var source = new Tokenizer(reader);
+                return new TokenStreamComponents(source, new LowerCaseFilter(LuceneVersion.LUCENE_48, source));
             }
         }
 
@@ -526,7 +530,7 @@ namespace CalvaTia.Library.Index
                     // A plain term becomes a prefix match. Phrase, wildcard and other query types
                     // pass through unchanged.
                     var pq = new PrefixQuery((query as TermQuery).Term);
-                    pq.RewriteMethod = rewriteMethod;
+                    pq.MultiTermRewriteMethod = rewriteMethod;
                     return pq;
                 }
 
@@ -534,16 +538,16 @@ namespace CalvaTia.Library.Index
             }
         }
 
-        public class Tokenizer : CharTokenizer
+        public sealed class Tokenizer : CharTokenizer
         {
             public Tokenizer(TextReader reader)
-                : base(reader)
+                : base(LuceneVersion.LUCENE_48, reader)
             {
             }
 
-            protected override bool IsTokenChar(char c)
+            protected override bool IsTokenChar(int c)
             {
-                return Tokenizer.IsToken(c);
+                return Tokenizer.IsToken((char)c);
             }
 
             public static bool IsToken(char c)

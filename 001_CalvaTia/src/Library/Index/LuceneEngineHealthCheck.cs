@@ -3,6 +3,7 @@ namespace CalvaTia.Library.Index
     using System;
     using System.Linq;
     using Lucene.Net.Documents;
+    using Document = Lucene.Net.Documents.Document;
     using MelmeTor;
     using MelmeTor.Extensions;
     using MelmeTor.Model;
@@ -64,12 +65,12 @@ namespace CalvaTia.Library.Index
         public virtual Result IsHealthyInternal()
         {
             Result res = HEALTHY;
-            var check = this.Container.Factory.Create<Lucene.Net.Index.CheckIndex>(this.LuceneEngine.Directory).CheckIndex_Renamed_Method();
+            var check = this.Container.Factory.Create<Lucene.Net.Index.CheckIndex>(this.LuceneEngine.Directory).DoCheckIndex();
             // Any of these flags counts as unhealthy; missing segments get their own message, and
             // every other case is reported as corruption.
-            if (check.cantOpenSegments || check.missingSegments || check.missingSegmentVersion || check.numBadSegments != 0)
+            if (check.CantOpenSegments || check.MissingSegments || check.MissingSegmentVersion || check.NumBadSegments != 0)
             {
-                if (check.missingSegments)
+                if (check.MissingSegments)
                 {
                     res = new Result(false, "Missing lucene segments");
                 }

@@ -15,7 +15,7 @@ namespace CalvaTia.Library.Interfaces
 		/// Removes the entries that belong to the part with this ID.
 		/// </summary>
 		void Remove(string partID);
-		IEnumerable<IndexEntry> Find(string text, FilterBase filter);
+		IEnumerable<IndexEntry> Find(string text, FilterBase filter = null);
 		IEnumerable<IndexEntry> All();
 		/// <summary>
 		/// The returned lock is released by disposing it.

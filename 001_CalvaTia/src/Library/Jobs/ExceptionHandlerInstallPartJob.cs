@@ -91,7 +91,7 @@ namespace CalvaTia.Library.Jobs
 				{
 					// Earlier install messages are removed first, so only the latest install
 					// failure stays displayed.
-					Container.ComponentByType<UiHub.UiHub>().Display.RemoveMessages(m => m.Source == (object)typeof(InstallPartJob));
+					Container.ComponentByType<UiHub.UiHub>().Display.RemoveMessage(m => m.Source == (object)typeof(InstallPartJob));
 					Container.ComponentByType<UiHub.UiHub>().Display.AddMessage(Container.Factory.Create<Commands.CommandException>(Container), smallText, toolTip, ex, typeof(InstallPartJob));
 				},
 				a => { },

@@ -51,7 +51,7 @@ namespace CalvaTia.Library.Jobs
 				LibraryDocument.GroupingKeys = LibraryDocument.Container.
 					ComponentByType<Library>().Index.All().Select(e => GroupByGrouper(e)).Distinct().ToArray();
 			}
-			catch (Lucene.Net.Store.AlreadyClosedException)
+			catch (System.ObjectDisposedException)
 			{
 			}
 		}

@@ -5,7 +5,7 @@ using MelmeTor.Model;
 
 namespace CalvaTia.Library.Models
 {
-    public class ContentProvider : TreeNode, IEquatable<ContentProvider>
+    public partial class ContentProvider : TreeNode, IEquatable<ContentProvider>
     {
         private ContentProviderType type;
         private LocalizedText title;

@@ -7,5 +7,6 @@ namespace CalvaTia.Library.Models
 		Pexels,
         TheNounProject,
         Unsplash,
+        LibraryModern,
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CalvaTia.Library.Dependencies.ContentProviders;
 using CalvaTia.Properties;
 using CalvaTia.Settings.Models;
 using MelmeTor.Application.Localization;

@@ -75,7 +75,7 @@ namespace CalvaTia.Library.Models
             Container = container;
             // Svg is treated as supported only from PowerPoint 2016 on, and this is fixed when the
             // object is built.
-            HasSvgSupport = Container.ComponentByType<PptApi.PptApi>().PPTVersion >= PPTVersions.VERSION_2016;
+            HasSvgSupport = Container.ComponentByType<PptApi>().PPTVersion >= PPTVersions.VERSION_2016;
             IsEnabled = DocFactory.CreatePref(container, CONTENT_PROVIDERS_ENABLED, false);
             // The children are built once, here, and the Enabled checks and type lookups below
             // depend on them.

@@ -9,9 +9,11 @@ using CalvaTia.PptApi.Extensions;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor;
 using MelmeTor.IO;
+using MelmeTor.Extensions;
 using MelmeTor.Model;
 using CalvaTia.Common.Extensions;
 using Container = MelmeTor.Model.Container;
+using Resources = CalvaTia.Library.Properties.LibraryResources;
 
 namespace CalvaTia.Library.Models
 {
@@ -49,8 +51,8 @@ namespace CalvaTia.Library.Models
                                                     if (Utils.IsNotNull(PublishPath.Value))
                                                     {
                                                         UpdatePublishPath(PublishPath.Value.Root,
-                                                                          Path.Combine(
-                                                                              Path.Combine(
+                                                                          System.IO.Path.Combine(
+                                                                              System.IO.Path.Combine(
                                                                                   PublishPath.Value.SplitPath()),
                                                                               PublishFileName.Value));
                                                     }
@@ -118,7 +120,7 @@ namespace CalvaTia.Library.Models
                 // the tree has no libraries.
                 libraryRoot = ChildrenOfType<TreeLibrary>().FirstOrDefault();
                 ThrowUtils.ThrowIfNull<InvalidOperationException>(libraryRoot, Resources.FileTreeRoot.ExpandCurrentPresentation_TreeEmpty);
-                presentationFullName = Path.Combine(libraryRoot.Path.FullName, presentation.Name);
+                presentationFullName = System.IO.Path.Combine(libraryRoot.Path.FullName, presentation.Name);
             }
 
             // The PowerPoint extension is stripped first, since UpdatePublishPath rejects names
@@ -190,7 +192,7 @@ namespace CalvaTia.Library.Models
             {
                 var libraryRoot = LibraryRoot();
                 UpdatePublishPath(libraryRoot.Path.FullName,
-                                                  Path.Combine(SelectedNode.Value.Path.FullName,
+                                                  System.IO.Path.Combine(SelectedNode.Value.Path.FullName,
                                                                PublishFileName.Value));
             }
         }
@@ -219,7 +221,7 @@ namespace CalvaTia.Library.Models
         {
             ThrowUtils.ThrowIfTrue<ArgumentException>(file.EndsWithPptExtensions(), Resources.FileBrowser.PublishErrorFileWithPptxExtension);
             PublishPath.Value = new PartPath(new DirectoryInfo(directory),
-                                         new FileInfo(Path.Combine(directory, file)).AddExtension(
+                                         new FileInfo(System.IO.Path.Combine(directory, file)).AddExtension(
                                              LibraryPart.FILE_SUFFIX));
         }
 
@@ -245,8 +247,8 @@ namespace CalvaTia.Library.Models
             {
                 var path = Container.ComponentByType<Library>().Paths.FindLibraryPath(mlibrary);
                 // Dereferences PublishPath.Value even when the root came from the selected node.
-                displayPath = Path.Combine(path.Name.ToString(), 
-                        Path.Combine(PublishPath.Value.SplitPath()), 
+                displayPath = System.IO.Path.Combine(path.Name.ToString(), 
+                        System.IO.Path.Combine(PublishPath.Value.SplitPath()), 
                                       PublishPath.Value.Name);
             }
 

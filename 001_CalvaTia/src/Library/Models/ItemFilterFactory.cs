@@ -5,6 +5,7 @@ using MelmeTor.Model.Commands;
 using CalvaTia.Common.Models;
 using System.Linq;
 using MelmeTor.IO;
+using Resources = CalvaTia.Library.Properties.LibraryResources;
 
 namespace CalvaTia.Library.Models
 

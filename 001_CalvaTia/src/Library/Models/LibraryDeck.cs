@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using CalvaTia.Library.Index;
 using CalvaTia.Library.Jobs;
 using MelmeTor;
-using MelmeTor.Application.Search;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Patterns;

@@ -8,7 +8,6 @@ using CalvaTia.Library.Index;
 using CalvaTia.WindowManagement.Models;
 using System;
 using System.Windows.Media.Imaging;
-using CalvaTia.Common.Util.Pptx;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
@@ -21,7 +20,7 @@ namespace CalvaTia.Library.Models {
 	/// Library node for one or more index entries. The first entry supplies the title, image hints,
 	/// tooltip factory, drop insertion and equality.
 	/// </summary>
-	public class LibraryItem : LibraryNode, IEquatable<LibraryItem>, ICommands, IDraggable {
+	public partial class LibraryItem : LibraryNode, IEquatable<LibraryItem>, ICommands, IDraggable {
 		/// <summary>
 		/// <para>Useful data of the library item. When groupings take place all entries will be added to a LibraryGroupingKey</para>
 		/// <para>Every entry holds the same type and Image Hints</para>

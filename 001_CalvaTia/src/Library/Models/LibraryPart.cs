@@ -8,8 +8,8 @@ using MelmeTor.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Library.Interfaces;
+using IConverter = CalvaTia.Library.Interfaces.IConverter;
 using CalvaTia.Common;
-using MelmeTor.Model.Serialization;
 using MelmeTor.IO;
 
 namespace CalvaTia.Library.Models
@@ -19,10 +19,10 @@ namespace CalvaTia.Library.Models
     /// out the information about the folder
     /// name of the library in the file system
     /// </summary>
-    public class LibraryPart
+    public partial class LibraryPart
         : TreeNode
     {
-        public static String FILE_SUFFIX = ".paxp";
+        public static String FILE_SUFFIX = "paxp";
         public static String TEMPLATE_FILENAME = "_Template.pptx";
         public static String TEMPLATE_FILENAME_MACROS_ENABLED = "_Template.potm";
         /// <summary>

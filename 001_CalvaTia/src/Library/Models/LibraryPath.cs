@@ -18,7 +18,7 @@ namespace CalvaTia.Library.Models
     /// This class encapsulates all information that define a library.
     /// (More than one library can be loaded at the same time.)
     /// </summary>
-    public class LibraryPath : TreeNode, IEquatable<LibraryPath>
+    public partial class LibraryPath : TreeNode, IEquatable<LibraryPath>
     {
         #region primary
 

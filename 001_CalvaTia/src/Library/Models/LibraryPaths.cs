@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using CalvaTia.Common.Util;
 using CalvaTia.Library.Interfaces;
 using CalvaTia.Library.Jobs;
 using CalvaTia.Library.Models;
@@ -24,7 +23,7 @@ namespace CalvaTia.Library.Models {
     /// Children are LibraryPath nodes: the three standard folders first, then user-added ones in
     /// key order.
     /// </summary>
-    public class LibraryPaths : TreeNode {
+    public partial class LibraryPaths : TreeNode {
         private LibraryParts parts;
         private IIndex index;
         private JobQueue fileJobQueue;

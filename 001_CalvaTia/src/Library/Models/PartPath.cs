@@ -15,7 +15,7 @@ using MelmeTor.Security.Cryptography;
 namespace CalvaTia.Library.Models
 {
 	/// <summary>Path-like data structure combining (part) root, directory, and name data.</summary>
-	public class PartPath : IEquatable<PartPath>
+	public partial class PartPath : IEquatable<PartPath>
 	{
 		/// <summary>Empty part path.</summary>
 		public static PartPath EMPTY = new PartPath();
@@ -54,8 +54,8 @@ namespace CalvaTia.Library.Models
 		{
 			ThrowUtils.ThrowIfArgNull(root, nameof(root));
 			ThrowUtils.ThrowIfArgNull(part, nameof(part));
-			// The backtick before the suffix must match the one LocateSourceFile appends.
-			ThrowUtils.ThrowIfWrongFileType(part.Name, @"`" + LibraryPart.FILE_SUFFIX);
+			// The dot before the suffix must match the one LocateSourceFile appends.
+			ThrowUtils.ThrowIfWrongFileType(part.Name, @"." + LibraryPart.FILE_SUFFIX);
 
 			// The prefix check runs on the paths as given, before normalization, and ignores case.
 			// A root that only matches after normalizing is rejected here.
@@ -82,7 +82,7 @@ namespace CalvaTia.Library.Models
 		public PartPath(FileInfo part) : this(part.Directory.FullName, string.Empty, part.NameWithoutExtension())
 		{
 			ThrowUtils.ThrowIfArgNull(part, nameof(part));
-			ThrowUtils.ThrowIfWrongFileType(part.Name, @"`" + LibraryPart.FILE_SUFFIX);
+			ThrowUtils.ThrowIfWrongFileType(part.Name, @"." + LibraryPart.FILE_SUFFIX);
 		}
 
 		/// <summary>Constructor padding values from index entry.</summary>
@@ -100,7 +100,7 @@ namespace CalvaTia.Library.Models
 
 			// Name must be bare because LocateSourceFile appends the suffix itself; a suffixed
 			// name would end up with it twice.
-			if (name.EndsWith(@"`" + LibraryPart.FILE_SUFFIX))
+			if (name.EndsWith(@"." + LibraryPart.FILE_SUFFIX))
 				throw new ArgumentException(string.Format(Lang.err_PartPath_CombineWithFileSuffix, name, LibraryPart.FILE_SUFFIX));
 
 			// Name is stored without normalization, so its case and spelling carry straight into
@@ -155,7 +155,7 @@ namespace CalvaTia.Library.Models
 
 		/// <summary>Helper function to create source <see cref="FileInfo"/>.</summary>
 		/// <remarks>Combines <see cref="Root"/>, <see cref="Path"/>, and <see cref="Name"/> properties.</remarks>
-		public FileInfo LocateSourceFile() { return new FileInfo(FileUtils.CombineSafe(Root, Path, Name) + @"`" + LibraryPart.FILE_SUFFIX); }
+		public FileInfo LocateSourceFile() { return new FileInfo(FileUtils.CombineSafe(Root, Path, Name) + @"." + LibraryPart.FILE_SUFFIX); }
 
 		/// <summary>Helper function to create installation <see cref="DirectoryInfo"/>.</summary>
 		/// <remarks>Combines <paramref name="partsDir"/> and <see cref="CalculateIDHash(Container)"/> computed on demand path.</remarks>

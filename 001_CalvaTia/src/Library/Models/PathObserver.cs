@@ -13,7 +13,7 @@ namespace CalvaTia.Library.Models
     using MelmeTor.Patterns.Filtering;
     using MelmeTor.Threading;
 
-    public class PathObserver : ModelBase, IDisposable
+    public partial class PathObserver : ModelBase, IDisposable
     {
         private IFilter<DirectoryInfo> directoryFilter;
         private IFilter<DirectoryInfo> directoryFilterMustExist;

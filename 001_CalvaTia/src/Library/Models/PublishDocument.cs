@@ -12,7 +12,6 @@ using CalvaTia.WindowManagement.Models;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
-using MelmeTor.Patterns.Hooks;
 using Container = MelmeTor.Model.Container;
 
 

@@ -6,7 +6,6 @@ using CalvaTia.PptApi.Extensions;
 using MelmeTor;
 using MelmeTor.IO;
 using MelmeTor.Model;
-using MelmeTor.Validation;
 
 
 namespace CalvaTia.Library.Models

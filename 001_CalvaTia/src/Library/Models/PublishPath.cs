@@ -8,13 +8,9 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using CalvaTia.Common.Models;
-using CalvaTia.Common.Platform.Win.IO;
 using CalvaTia.Library.Commands;
-using CalvaTia.Library.Server;
 using CalvaTia.Library.Properties;
 using CalvaTia.Library.Index;
-using CalvaTia.Library.IO;
-using Directory = CalvaTia.Common.IO.Directory;
 using Path = System.IO.Path;
 using Container = MelmeTor.Model.Container;
 

@@ -8,9 +8,7 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using CalvaTia.Library.Index;
-using CalvaTia.Library.IO;
 using CalvaTia.Library.Models;
-using Directory = CalvaTia.Common.IO.Directory;
 using Path = System.IO.Path;
 
 namespace CalvaTia.Library.Models

@@ -6,7 +6,6 @@ using System.Linq;
 using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
-using Path = CalvaTia.Common.IO.Path;
 
 
 namespace CalvaTia.Library.Models

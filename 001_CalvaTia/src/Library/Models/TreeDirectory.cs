@@ -7,8 +7,6 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 
 using CalvaTia.Common.Models;
-using CalvaTia.Common.Platform.Win.FileSystemWatcherServices;
-using CalvaTia.Common.IO;
 using CalvaTia.Library.Index;
 
 
@@ -17,7 +15,7 @@ namespace CalvaTia.Library.Models
 	/// <summary>
 	/// Directory node of the library tree. Its icon follows the expanded state.
 	/// </summary>
-	public class TreeDirectory : TreeNodeBase
+	public partial class TreeDirectory : TreeNodeBase
 	{
 		// ==================== ==================== ==================== ==================== ==================== 
 		TreeNode		mNumberOfPartsParts = new TreeNode(Container.Empty);

@@ -3,13 +3,12 @@ using System.IO;
 using System.ComponentModel;
 using MelmeTor;
 using MelmeTor.Model;
-using MelmeTor.Forms;
 using CalvaTia.Library.Index;
 using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Library.Models
 {
-    public class TreeLibrary : TreeDirectory, IEquatable<TreeLibrary>
+    public partial class TreeLibrary : TreeDirectory, IEquatable<TreeLibrary>
     {
         // ==========================================================
         // フィールド

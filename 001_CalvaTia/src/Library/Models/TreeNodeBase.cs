@@ -9,7 +9,6 @@ using MelmeTor.Model;
 using CalvaTia.Library.Interfaces;
 using CalvaTia.Library.Index;
 using MelmeTor.Application.Localization;
-using MelmeTor.Application.Presentation;
 using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Model.Commands;

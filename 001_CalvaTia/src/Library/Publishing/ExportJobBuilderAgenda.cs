@@ -52,7 +52,7 @@ namespace CalvaTia.Library.Publishing
                     {
                     // Each slide gets its own clone so that setting DisableTyp and CID does not
                     // change the shared description or the other jobs.
-                    var d = description.CloneT();
+                    var d = description.Clone();
                     // The position in the group is zero-based here, so the first slide of a set
                     // gets DisableTyp 0, unlike the deck builder, which starts at 1.
                     d.DisableTyp = index;

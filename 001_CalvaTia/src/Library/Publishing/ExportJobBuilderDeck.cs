@@ -37,7 +37,7 @@ namespace CalvaTia.Library.Publishing
 
             return groups.Select(delegate (Slide slide, int index)
                 {
-                var d = description.CloneT();
+                var d = description.Clone();
                 // Deck positions are one-based: a three-slide deck gives 1, 2, 3, all under one
                 // new CID.
                 d.DisableTyp = index + 1;

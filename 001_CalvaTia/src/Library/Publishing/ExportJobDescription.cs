@@ -8,7 +8,7 @@ namespace CalvaTia.Library.Publishing
     /// <summary>
     /// Settings shared by every export job of one publish run.
     /// </summary>
-    public class ExportJobDescription
+    public partial class ExportJobDescription
     {
         private Version pPTVersion;
         private PartPath partPath;

@@ -12,10 +12,10 @@ using MelmeTor.Debugging;
 using MelmeTor.IO;
 using MelmeTor.Logging;
 using MelmeTor.Media.Imaging;
-using Localization = CalvaTia.Library.Properties.Localization;
 
 namespace CalvaTia.Library.Publishing
 {
+    using Localization = CalvaTia.Library.Properties.Localization;
     /// <summary>
     /// Exports one shape as a PNG preview named after its index entry.
     /// </summary>

@@ -11,7 +11,7 @@ namespace CalvaTia.Library.Publishing
     /// A publish kind; its annotation texts come from the concrete type, so each subclass needs
     /// entries in Texts.
     /// </summary>
-    public abstract class PublishTypeBase : AnnotatedModelBase
+    public abstract partial class PublishTypeBase : AnnotatedModelBase
     {
         public abstract bool Intersects(IEnumerable<IndexEntryType> indexEntryTypes);
 

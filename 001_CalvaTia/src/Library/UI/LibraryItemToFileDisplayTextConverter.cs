@@ -5,8 +5,6 @@ namespace CalvaTia.Library.UI
     using System.Linq;
     using System.Windows;
     using System.Windows.Data;
-    using CalvaTia.Library.Datasource;
-    using CalvaTia.Library.Models.Search;
     using MelmeTor;
     using MelmeTor.Extensions;
     using MelmeTor.Patterns;

@@ -6,6 +6,7 @@ namespace CalvaTia.Library.Versioning
     using System.Text;
     using System.Xml.Linq;
     using CalvaTia.Library.Interfaces;
+    using IConverter = CalvaTia.Library.Interfaces.IConverter;
     using CalvaTia.Library.Models;
     using MelmeTor.Application.Preferences;
     using MelmeTor.Extensions;
@@ -47,7 +48,7 @@ namespace CalvaTia.Library.Versioning
 
             if (prefs.HasKey(obsoleteRootKey))
             {
-                Logger.Debug(Consts.LOG_CONVERSION_UPDATING_PREFERENCES);
+                MelmeTor.Logging.Logger.Debug(Consts.LOG_CONVERSION_UPDATING_PREFERENCES);
                 // The new key is written before the old one is deleted, so a failure in between
                 // leaves the value readable under at least one key.
                 prefs.Set<string>(newRootKey, prefs.Get<string>(obsoleteRootKey, string.Empty));

@@ -3,9 +3,8 @@ namespace CalvaTia.Library.Versioning
     using System.Xml.Linq;
     using CalvaTia.Library.Index;
     using CalvaTia.Library.Interfaces;
+    using IConverter = CalvaTia.Library.Interfaces.IConverter;
     using CalvaTia.Library.Models;
-    using CalvaTia.Library.Tokenizer;
-    using CalvaTia.Library.Views;
     using MelmeTor.Extensions;
     using MelmeTor.Logging;
     using MelmeTor.Model;

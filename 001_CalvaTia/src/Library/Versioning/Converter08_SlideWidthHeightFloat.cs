@@ -3,6 +3,7 @@ namespace CalvaTia.Library.Versioning
     using System;
     using System.Xml.Linq;
     using CalvaTia.Library.Interfaces;
+    using IConverter = CalvaTia.Library.Interfaces.IConverter;
     using CalvaTia.Library.Models;
     using MelmeTor.Extensions;
     using MelmeTor.IO;

@@ -5,6 +5,7 @@ namespace CalvaTia.Library.Versioning
     using System.Linq;
     using System.Xml.Linq;
     using CalvaTia.Library.Interfaces;
+    using IConverter = CalvaTia.Library.Interfaces.IConverter;
     using CalvaTia.Library.Models;
     using MelmeTor.Extensions;
     using MelmeTor.Logging;

@@ -1,6 +1,5 @@
 namespace CalvaTia.Limitations.Commands
 {
-    using CalvaTia.WindowManagement;
     using CalvaTia.WindowManagement.Models;
     using MelmeTor;
     using MelmeTor.Model;

@@ -6,7 +6,6 @@ namespace CalvaTia.Limitations.Commands
     using CalvaTia.DataCollection.Models;
     using CalvaTia.DataCollection.Subscriptions;
     using CalvaTia.Limitations.Models;
-    using CalvaTia.WindowManagement;
     using CalvaTia.WindowManagement.Models;
     using MelmeTor.Application.Localization;
     using MelmeTor.Application.Preferences;

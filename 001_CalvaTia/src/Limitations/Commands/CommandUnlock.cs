@@ -1,7 +1,6 @@
 namespace CalvaTia.Limitations.Commands
 {
     using CalvaTia.Limitations.Models;
-    using CalvaTia.WindowManagement;
     using CalvaTia.WindowManagement.Models;
     using MelmeTor;
     using MelmeTor.Model;

@@ -77,8 +77,8 @@ namespace CalvaTia.Limitations.Messages
         {
             if (Utils.IsNotNull(TrialCheck))
             {
-                Title.Value = TrialCheck.StatusMessage.Value.Title;
-                Message.Value = TrialCheck.StatusMessage.Value.Text;
+                Title.Value = TrialCheck.StatusMessage.Value.Title.Value;
+                Message.Value = TrialCheck.StatusMessage.Value.Message.Value;
             }
             else
             {

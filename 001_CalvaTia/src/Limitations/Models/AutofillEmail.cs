@@ -38,7 +38,7 @@ namespace CalvaTia.Limitations.Models
             if (string.IsNullOrEmpty(Pane.Email.Value))
             {
                 Container.ComponentByType<WorkerThreadPool>()
-                         .RunAsync(Query, Write, OnException, string.Format(r(1580199272), r(1580149948), r(1580149960)));
+                         .RunAsync(Query, Write, OnException, string.Format(w.axo(1580199272), w.axo(1580149948), w.axo(1580149960)));
             }
         }
 

@@ -99,7 +99,7 @@ namespace CalvaTia.Limitations.Models
 
         public void State_PropertyChangedInit(object sender, PropertyChangedEventArgs e)
         {
-            StateText.Value = Limitations.State.Value != null ? Limitations.State.Value.State : new UnlocalizedText(r(1580179362));
+            StateText.Value = Limitations.State.Value != null ? Limitations.State.Value.State : new UnlocalizedText(MelmeTor.w.axo(1580179362));
         }
 
         #endregion

@@ -14,7 +14,7 @@ namespace CalvaTia.Limitations.Models {
         public StateBase() {
         }
 
-        public StateBase(CalvaTia.Limitations.Models.Limitations limitations)
+        public StateBase(CalvaTia.Limitations.Limitations limitations)
             : base(limitations.Container) {
             Limitations = limitations;
         }

@@ -1,6 +1,7 @@
 using System;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Limitations;
+using MelmeTor.Application.Messages;
 using MelmeTor.Model;
 
 namespace CalvaTia.Limitations.Models
@@ -119,7 +120,7 @@ namespace CalvaTia.Limitations.Models
         {
             StartedMessage = new DocObj<TextMessage>(
                 Container,
-                new TextMessage(
+                new TextMessage(Container,
                     new LocalizedText("TrialCheck.LocNumActions"),
                     new LocalizedTextFormatted("TrialCheck.NumActionsInfo", MaxChecks)
                 )
@@ -149,14 +150,14 @@ namespace CalvaTia.Limitations.Models
         {
             if (IsExpired())
             {
-                StatusMessage.Value = new TextMessage(
+                StatusMessage.Value = new TextMessage(Container,
                     new LocalizedText("TrialCheck.LocTrialExpired"),
                     new LocalizedText("TrialCheck.TrialExpired")
                 );
             }
             else
             {
-                StatusMessage.Value = new TextMessage(
+                StatusMessage.Value = new TextMessage(Container,
                     new LocalizedText("TrialCheck.LocNumActions"),
                     new LocalizedTextFormatted("TrialCheck.NumActionsInfo", MaxChecks - NumChecks.Value)
                 );

@@ -4,6 +4,7 @@ using System.Threading;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Limitations;
+using MelmeTor.Application.Messages;
 using MelmeTor.Model;
 using MelmeTor.Threading;
 
@@ -118,7 +119,7 @@ namespace CalvaTia.Limitations.Models
 
             StartedMessage = new DocObj<TextMessage>(
                 Container,
-                new TextMessage(
+                new TextMessage(Container,
                     new LocalizedText("TrialCheck.LocNumDays"),
                     new LocalizedTextFormatted("TrialCheck.NumDaysInfo", ExpiryTimeText)
                 )
@@ -166,14 +167,14 @@ namespace CalvaTia.Limitations.Models
         {
             if (IsExpired())
             {
-                StatusMessage.Value = new TextMessage(
+                StatusMessage.Value = new TextMessage(Container,
                     new LocalizedText("TrialCheck.LocTrialExpired"),
                     new LocalizedText("TrialCheck.TrialExpired")
                 );
             }
             else
             {
-                StatusMessage.Value = new TextMessage(
+                StatusMessage.Value = new TextMessage(Container,
                     new LocalizedText("TrialCheck.LocNumDaysLeft"),
                     new LocalizedTextFormatted("TrialCheck.NumDaysInfo", DaysLeft)
                 );
@@ -202,7 +203,7 @@ namespace CalvaTia.Limitations.Models
             {
                 // Formats with the full date and time pattern of the UI language culture, not the
                 // system culture.
-                string pattern = CultureInfo.CreateSpecificCulture(Patterns.Singleton<LocalizationDatabase>.Instance.Language).DateTimeFormat.FullDateTimePattern;
+                string pattern = CultureInfo.CreateSpecificCulture(MelmeTor.Patterns.Singleton<LocalizationDatabase>.Instance.Language).DateTimeFormat.FullDateTimePattern;
                 var date = TrialExpiryDate.Value.ToString(pattern);
                 return date;
             }

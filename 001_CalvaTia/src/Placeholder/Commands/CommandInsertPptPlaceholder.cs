@@ -7,7 +7,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Placeholder.Commands
@@ -61,6 +61,14 @@ namespace CalvaTia.Placeholder.Commands
         protected override bool GetIsChecked()
         {
             return FindInsertedPlaceholders().Any();
+        }
+
+        /// <summary>
+        /// Checking inserts the placeholder and selects it; unchecking deletes the inserted ones.
+        /// </summary>
+        protected override void SetIsChecked(bool value)
+        {
+            ProcessSlicedInUiThread(value ? CreateInsertAndSelectTask() : CreateDeleteTask());
         }
 
         public TaskBase CreateInsertAndSelectTask()

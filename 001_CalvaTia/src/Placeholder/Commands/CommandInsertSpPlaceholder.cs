@@ -21,7 +21,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Os;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
 
@@ -66,6 +66,14 @@ namespace CalvaTia.Placeholder.Commands
 
         //---------------------------------------------------------------------------
 
+        /// <summary>
+        /// A template shape's name is "@ $Name$", where the display name stands between the
+        /// internal markers.
+        /// </summary>
+        public static readonly string PlaceholderPrefix = "@ ";
+        public static readonly string PlaceholderInternalPrefix = "$";
+        public static readonly string PlaceholderInternalSuffix = "$";
+
         public string PlaceholderName { get; protected set; }
         public bool AllowMultiple { get; set; }
         public LayoutHints LayoutHints { get; set; }
@@ -76,6 +84,15 @@ namespace CalvaTia.Placeholder.Commands
             // Only single-instance commands show a checked state, since a command that allows
             // copies never counts as already inserted.
             return !AllowMultiple && IsAvailable && FindInsertedPlaceholders(false).Any();
+        }
+
+        /// <summary>
+        /// Checking inserts the placeholder (a further copy where copies are allowed); unchecking
+        /// deletes the visible copies.
+        /// </summary>
+        protected override void SetIsChecked(bool value)
+        {
+            ProcessSlicedInUiThread(value ? CreateInsertTask() : CreateDeleteTask());
         }
 
         [Inject]
@@ -131,7 +148,7 @@ namespace CalvaTia.Placeholder.Commands
             // not cleared again.
             tasks.Add(new ClearClipboard(Container));
 
-            tasks.Add(new GC(Container));
+            tasks.Add(new MelmeTor.Threading.Tasks.GC(Container));
 
             tasks.Add(new Invoke(Container, clipboardRestorer.Dispose));
 
@@ -257,7 +274,7 @@ namespace CalvaTia.Placeholder.Commands
                 : base(container, () =>
                                       {
                                           // Only the first shape of the pasted range is checked.
-                                          Shape shape = docObjPlaceholders.Value.First().Item(1);
+                                          Shape shape = docObjPlaceholders.Value.First();
                                           IEnumerable<ITextPlaceholder> textPlaceholders = Texts.All.Concat(Texts.PpTextPlaceholders);
                                           // A pasted shape whose text still equals a known default
                                           // prompt is emptied, so the slide shows no sample text.

@@ -14,7 +14,7 @@ using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Os;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using System;
 using System.Linq;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
@@ -75,7 +75,7 @@ namespace CalvaTia.Placeholder.Commands
 
             statement.AddNode(new Dispose(Container, clipboardRestorer));
 
-            statement.AddNode(new GC(Container));
+            statement.AddNode(new MelmeTor.Threading.Tasks.GC(Container));
 
             statement.ProcessSlicedInUiThread(Container, OnError);
         }

@@ -56,7 +56,7 @@ namespace CalvaTia.Placeholder.Commands
       // selection untouched.
       if(indexActive == placeholders.Length)
       {
-        var messageBoxModelQuestion = new MessageBoxModel(Container, new LocalizedText(Resources.CommandNavigateSpPlaceholderConfirmationTitle), new LocalizedText(Resources.CommandNavigateSpPlaceholderConfirmation), null, MessageBoxModel.Button.Ok, MessageBoxModel.Button.No);
+        var messageBoxModelQuestion = new MessageBoxModel(Container, new LocalizedText(Resources.CommandNavigateSpPlaceholderConfirmationTitle), new LocalizedText(Resources.CommandNavigateSpPlaceholderConfirmation), null, MessageBoxModel.Button.OK, MessageBoxModel.Button.No);
 
         Container.ComponentByType<MelmeTor.UI.ViewManager.ViewRegistry>().Show(messageBoxModelQuestion);
 

@@ -7,7 +7,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.UI;
 using MelmeTor.UI.ViewManager;
 using STCore = Microsoft.Office.Core;
@@ -105,7 +105,7 @@ namespace CalvaTia.Placeholder.Commands
 
           nodeRoot.AddNode(new Invoke(Container, () => Helper.ReplacePlaceholders(Container, pptShape)));
 
-          nodeRoot.AddNode(command.CreateInsertTask(pptSlide, push:false, replace:true));
+          nodeRoot.AddNode(command.CreateInsertTask(pptSlide, false, true));
         }
       }
 

@@ -30,7 +30,7 @@ namespace CalvaTia.Placeholder.Models
     {
       // The agenda entry is located through the section containing the slide of the shape; a shape
       // not on a slide or a slide outside any section throws.
-      var sections = new Sections(PptApi.Application.ActivePresentation.SectionProperties, create:true);
+      var sections = new Sections(PptApi.Application.ActivePresentation.SectionProperties, true);
       var slideFirst = shape.Slide();
       ThrowUtils.ThrowIfNull<InvalidOperationException>(slideFirst, new LocalizedText(Resources.ErrorAgendaNoFirstSlideSelected).ToString());
 

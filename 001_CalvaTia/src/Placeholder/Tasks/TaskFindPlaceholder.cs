@@ -6,7 +6,7 @@ using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Extensions;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using STPpt = Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.Placeholder.Tasks

@@ -11,8 +11,7 @@ using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Services;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.PowerShapes.Commands
 {

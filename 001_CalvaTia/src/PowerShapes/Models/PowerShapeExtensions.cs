@@ -1,4 +1,6 @@
+using System.Linq;
 using Microsoft.Office.Interop.PowerPoint;
+using CalvaTia.PptApi.Extensions;
 using CalvaTia.Common.Models;
 
 namespace CalvaTia.PowerShapes.Models
@@ -13,6 +15,15 @@ namespace CalvaTia.PowerShapes.Models
 			return Tag.Has<PowerShapeTag>(shape);
 		}
 		
+		/// <summary>
+		/// True when the shape is among the shapes selected in its window; inside a group the
+		/// selected inner shapes count.
+		/// </summary>
+		public static bool SelectedPlaceholder(this Shape shape)
+		{
+			return shape.Application.SelectedShapes().Any(a => ReferenceEquals(a, shape));
+		}
+
 		/// <summary>
 		/// True only for a tagged shape that is itself a group.
 		/// </summary>

@@ -14,7 +14,7 @@ using MelmeTor.Extensions;
 using MelmeTor.Logging;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using PPTShape = Microsoft.Office.Interop.PowerPoint.Shape;
 using PPTIndex = System.Int32;
 
@@ -320,7 +320,7 @@ namespace CalvaTia.PowerShapes.Models
                         get
                         {
                                 PPTIndex value = -1;
-                                var parentTextShape = EntriesExShapes().Reverse().FirstOrDefault(entry => entry.Any(text => text.Shape.Visible == MsoTriState.msoTrue));
+                                var parentTextShape = Enumerable.Reverse(EntriesExShapes()).FirstOrDefault(entry => entry.Any(text => text.Shape.Visible == MsoTriState.msoTrue));
                                 if (MelmeTor.Utils.IsNotNull(parentTextShape))
                                 {
                                         value = parentTextShape.First().Index - Shift();

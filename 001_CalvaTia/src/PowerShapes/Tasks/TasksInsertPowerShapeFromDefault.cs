@@ -5,7 +5,7 @@ using CalvaTia.PowerShapes.Models;
 using MelmeTor;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 
 namespace CalvaTia.PowerShapes.Tasks
@@ -40,7 +40,7 @@ namespace CalvaTia.PowerShapes.Tasks
             var task0 = new TasksInsertPowerShapeFromShape(Container, this.SrcShape, -1, a => { });
             return new Node(Container,
                 task0.CreateTasks(),
-                new Invoke(Container, delegate
+                new Invoke(Container, delegate()
                                           {
                                               // Runs after the insert tasks, so the template deck
                                               // stays open for as long as its shape is being

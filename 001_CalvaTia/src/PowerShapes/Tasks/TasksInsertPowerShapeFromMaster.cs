@@ -10,7 +10,7 @@ using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.Extensions;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;

@@ -9,7 +9,7 @@ using CalvaTia.WindowManagement;
 using MelmeTor;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.Extensions;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 

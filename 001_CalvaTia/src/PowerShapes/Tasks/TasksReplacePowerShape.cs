@@ -9,7 +9,7 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
@@ -34,7 +34,7 @@ namespace CalvaTia.PowerShapes.Tasks
         public Node CreateTasks()
         {
             return new Node(Container,
-                new Invoke(Container, delegate
+                new Invoke(Container, delegate()
                 {
                     PowerShapeTag tag = Tag.Load<PowerShapeTag>(OldShape);
                     // Without the top-level flag, the selected placeholders are deleted instead of
@@ -56,9 +56,9 @@ namespace CalvaTia.PowerShapes.Tasks
                     OldShape = null;
                 }),
                 new Retry(Container,
-                      new Invoke(Container, delegate { Parent.Shape.Copy(); }),
-                      new Invoke(Container, delegate { NewShape = DstShapes.Paste().Item(1); })),
-                new Invoke(Container, delegate
+                      new Invoke(Container, delegate() { Parent.Shape.Copy(); }),
+                      new Invoke(Container, delegate() { NewShape = DstShapes.Paste().Item(1); })),
+                new Invoke(Container, delegate()
                 {
                     NewShape.Visible = MsoTriState.msoTrue;
                     var pm = new PowerShapeModel(Container, NewShape) { Value = NewIndex };

@@ -3,7 +3,6 @@ using CalvaTia.PptApi.Extensions;
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
 using Microsoft.Office.Interop.PowerPoint;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Window = System.Windows.Window;

@@ -1,7 +1,7 @@
 using Microsoft.Office.Core;
 using MelmeTor;
-using Color = CalvaTia.PptApi.Color;
-using ThemeColor = CalvaTia.PptApi.ThemeColor;
+using Color = CalvaTia.Common.Models.Color;
+using ThemeColor = CalvaTia.Common.Models.ThemeColor;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace CalvaTia.PptApi.Extensions

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalvaTia.Properties;
 using MelmeTor;
 using MelmeTor.Extensions;
-using MelmeTor.Utils;
 using Point = System.Drawing.Point;
 using Workbook = Microsoft.Office.Interop.Excel.Workbook;
 using Microsoft.Office.Core;
@@ -16,7 +15,6 @@ using System.Windows.Forms;
 using Chart = Microsoft.Office.Interop.PowerPoint.Chart;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Msg = CalvaTia.Properties.Resources;
-using Configuration = MelmeTor.Application.Deployment.Configuration;
 using Path = System.IO.Path;
 
 namespace CalvaTia.PptApi.Extensions

@@ -3,7 +3,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalvaTia.PptApi.Utils;
 using MelmeTor.Extensions;
 using MelmeTor.Patterns.Enumeration;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
@@ -11,7 +10,7 @@ using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.PptApi.Extensions
 {
-    public static class ShapeExtensions
+    public static partial class ShapeExtensions
     {
         /// <summary>
         /// Recursively enumerates subshapes of all shape types including groups.

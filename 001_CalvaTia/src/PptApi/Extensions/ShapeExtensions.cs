@@ -19,7 +19,7 @@ namespace CalvaTia.PptApi.Extensions
     /// Extension helpers for a single shape: owner lookup, ids, language, placeholder tests, text,
     /// geometry and stacking order.
     /// </summary>
-    public static class ShapeExtensions
+    public static partial class ShapeExtensions
     {
         /// <summary>
         /// Returns null when the parent is none of slide, custom layout or master, for example a

@@ -9,7 +9,7 @@ namespace CalvaTia.PptApi.Extensions
     using Application = Microsoft.Office.Interop.PowerPoint.Application;
     using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
-    public static class SlideExtensions
+    public static partial class SlideExtensions
     {
         /// <summary>
         /// Returns the first shape that is a title placeholder, or null when the slide has none.

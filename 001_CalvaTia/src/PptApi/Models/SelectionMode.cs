@@ -3,6 +3,8 @@ namespace CalvaTia.PptApi.Models
 	public enum SelectionMode
 	{
 		OneByOne,
-		Multiple
+		Multiple,
+		Undecided,
+		ShapesSelected
 	}
 }

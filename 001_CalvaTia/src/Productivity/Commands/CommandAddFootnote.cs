@@ -8,7 +8,7 @@ using CalvaTia.Productivity.Models;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.UI.ViewManager;
 using CalvaTia.PptApi;
 using MelmeTor.Extensions;

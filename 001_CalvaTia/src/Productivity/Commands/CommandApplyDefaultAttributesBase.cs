@@ -5,6 +5,7 @@ using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.PptApi;
 using MelmeTor.Application.Localization;
+using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.UI;

@@ -10,7 +10,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MelmeTor.UI;
 using MelmeTor.UI.ViewManager;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;

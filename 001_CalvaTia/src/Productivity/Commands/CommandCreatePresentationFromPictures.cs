@@ -11,7 +11,6 @@ using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.UI;
 using MelmeTor.Extensions;
-using File = MelmeTor.Common.File;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Commands

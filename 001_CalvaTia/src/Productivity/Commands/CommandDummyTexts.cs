@@ -8,7 +8,6 @@ using CalvaTia.PptApi.Extensions;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using File = MelmeTor.Common.File;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Commands

@@ -11,7 +11,6 @@ using MelmeTor;
 using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using File = MelmeTor.Common.File;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Commands

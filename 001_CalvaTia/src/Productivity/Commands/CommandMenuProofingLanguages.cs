@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using CalvaTia.BaseClasses;
 using CalvaTia.PptApi;
 using CalvaTia.PptApi.Extensions;
 using CalvaTia.UiHub;

@@ -12,7 +12,7 @@ using MelmeTor.UI;
 using MelmeTor.UI.ViewManager;
 
 namespace CalvaTia.Productivity.Commands {
-    public class CommandRemoveUnusedMasterLayouts : CommandCustomBase {
+    public partial class CommandRemoveUnusedMasterLayouts : CommandCustomBase {
         private PptApi.PptApi _pptApi;
         private ViewRegistry _viewRegistry;
 

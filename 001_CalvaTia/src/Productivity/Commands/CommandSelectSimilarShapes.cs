@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using CalvaTia.BaseClasses;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.PptApi;

@@ -8,7 +8,7 @@ using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.Productivity.Commands {
     public class CommandSelectSlideMasterShape : CommandCustomBase {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Agenda.Models;
 using CalvaTia.PptApi;
+using CalvaTia.PptApi.Extensions;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
@@ -12,7 +13,7 @@ using MelmeTor.Model.Commands;
 
 namespace CalvaTia.Productivity.Commands
 {
-	public class CommandSendToUnused : CommandCustomBase
+	public partial class CommandSendToUnused : CommandCustomBase
 	{
 		[Inject]
 		public PptApi.PptApi PptApi { get; set; }
@@ -62,7 +63,7 @@ namespace CalvaTia.Productivity.Commands
 			string nonAgendaSlideSectionTitle = new LocalizedText($"{LocalizationKeys.NonAgendaSlideSection} {LocalizationKeys.SlideSection}").ToString();
 			// Matches by the localized title, so a deck created under another UI language gets a
 			// second section.
-			Section unusedSection = new Sections(properties, true).FirstOrDefault(section => section.Title == nonAgendaSlideSectionTitle);
+			Section unusedSection = new Sections(properties, true).FirstOrDefault(section => section.Name == nonAgendaSlideSectionTitle);
 
 			if (unusedSection.IsNotNull())
 				return unusedSection.PptIndex;

@@ -9,7 +9,7 @@ namespace CalvaTia.Productivity.Models {
     /// <summary>
     /// A group of Script Commands associated with an Addin.
     /// </summary>
-    public class CommandGroup : AnnotatedModelBase, IEquatable<CommandGroup> {
+    public partial class CommandGroup : AnnotatedModelBase, IEquatable<CommandGroup> {
         private CommandCollection _commands;
         private DocObjChooser<GroupVisibility> _groupVisibility;
 
@@ -23,7 +23,7 @@ namespace CalvaTia.Productivity.Models {
         /// </summary>
         public CommandGroup(Container container, string title,
             IEnumerable<CommandBase> commands)
-            : this(container, title, commands, GroupVisibility.Pane) {
+            : this(container, title, commands, Models.GroupVisibility.Pane) {
         }
 
         /// <summary>

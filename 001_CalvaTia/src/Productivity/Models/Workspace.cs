@@ -11,7 +11,7 @@ using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace CalvaTia.Productivity.Models
 {
-    public class Workspace : ModelBase
+    public partial class Workspace : ModelBase
     {
         public Workspace(Container container) : base(container)
         {

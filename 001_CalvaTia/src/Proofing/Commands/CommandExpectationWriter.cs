@@ -10,11 +10,9 @@ using CalvaTia.Proofing.Nodes;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor;
 using MelmeTor.UI;
-using MelmeTor.Diagnostics;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Model.Settings;
 using System;
 using MelmeTor.Serialization.Xml;
 

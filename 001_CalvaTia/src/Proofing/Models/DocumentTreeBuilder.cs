@@ -6,7 +6,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Common.Utils;
 using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Logging;
@@ -31,6 +30,9 @@ using XlConstants = Microsoft.Office.Interop.PowerPoint.XlConstants;
 using XlColorIndex = Microsoft.Office.Interop.PowerPoint.XlColorIndex;
 using XlLineStyle = Microsoft.Office.Interop.PowerPoint.XlLineStyle;
 using XlBorderWeight = Microsoft.Office.Interop.PowerPoint.XlBorderWeight;
+using Tags = Microsoft.Office.Interop.PowerPoint.Tags;
+using BulletFormat = Microsoft.Office.Interop.PowerPoint.BulletFormat;
+using GradientStop = Microsoft.Office.Core.GradientStop;
 
 namespace CalvaTia.Proofing.Models
 {

@@ -9,14 +9,12 @@ using CalvaTia.Common.Models;
 using CalvaTia.Common.Nodes;
 using CalvaTia.Proofing.Warnings;
 using MelmeTor;
-using MelmeTor.Annotations;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Os;
 using MelmeTor.Patterns.Filtering;
-using MelmeTor.Presentation.Converters;
 using MelmeTor.Threading;
 using Container = MelmeTor.Model.Container;
 

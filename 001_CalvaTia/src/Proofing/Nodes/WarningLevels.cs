@@ -7,6 +7,9 @@ namespace CalvaTia.Proofing.Nodes
 		Level2,
 		Level3,
 		Level4,
+		Level5,
 		Persistent,
+		Ignored,
+		Off,
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using CalvaTia.Common.Core;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Nodes;
 using CalvaTia.Common.Interfaces;
@@ -15,7 +14,6 @@ using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Patterns;
-using MelmeTor.ViewModel;
 using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Proofing.Nodes
@@ -25,7 +23,7 @@ namespace CalvaTia.Proofing.Nodes
 	/// Contains information not visual by itself that will be visualized later on.<br/>
 	/// Might be warning, info or tool.
 	/// </summary>
-	public class WarningNode
+	public partial class WarningNode
 		:
 		TaskNode,
 		IMatchable,
@@ -457,7 +455,7 @@ namespace CalvaTia.Proofing.Nodes
 			var sameCheckProcessors = CheckProcessor == ( other as WarningNode ).CheckProcessor;
 			var bothAreLeaves = !Children.Any() && !other.Children.Any();
 			// Since child is always a wrapper item, we can compare warning indicators in wrapper items
-			var havingMatchingChild = Children.Count() == other.Children.Count() && Children.Cast<IMatchable>().Any( x => x.IsMatching( other.Children.Cast<IMatchable>().First() ) );
+			var havingMatchingChild = Children.Count() == other.Children.Count() && Children.Cast<IMatchable>().Any( x => x.IsMatching( other.Children.First() ) );
 			// Two leaves match whenever they share the same processor instance, whatever their
 			// messages say.
 			return sameCheckProcessors && ( bothAreLeaves || havingMatchingChild );
@@ -499,7 +497,7 @@ namespace CalvaTia.Proofing.Nodes
 
 		#region Nested classes
 
-		public class IndicatorFactoryWarningNode
+		public partial class IndicatorFactoryWarningNode
 			:
 			Singleton<IndicatorFactoryWarningNode>,
 			IIndicatorFactory

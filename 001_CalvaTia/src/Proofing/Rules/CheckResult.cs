@@ -4,6 +4,10 @@ namespace CalvaTia.Proofing.Rules
 	{
 		Valid,
 		InvalidButNoImpact,
-		Invalid
+		Invalid,
+		// The names a finding's visibility gives the results: Info when it has no visual
+		// impact, Warning when it has.
+		Info = InvalidButNoImpact,
+		Warning = Invalid
 	}
 }

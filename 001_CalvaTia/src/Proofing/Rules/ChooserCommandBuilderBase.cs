@@ -68,7 +68,7 @@ namespace CalvaTia.Proofing.Rules
       var palette = (item as TreeNode).ParentOfType<IPresentation>().ColorPalettes[item.DesignName];
       // Non-Color chooser values are dropped; picking a colour writes it straight to the
       // attribute.
-      return context.Container.Factory.Create<CommandColorPicker>(context.Container, palette, context.ChooserValues.OfType<Color>(), context.DefaultValue as Color, new Action<Color>(value => context.Attribute.Set(value)));
+      return context.Container.Factory.Create<CommandColorPicker>(context.Container, palette, context.ChooserValues.OfType<Color>(), context.DefaultValue as Color, new Action<Color>(value => { foreach (var target in context.Items) context.Attribute.Set(target, value); }));
     }
   }
 }

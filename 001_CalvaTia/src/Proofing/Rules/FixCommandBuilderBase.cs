@@ -20,7 +20,7 @@ namespace CalvaTia.Proofing.Rules
         /// Carries what a builder needs: the container, the warning, and a factory that turns a fix
         /// value into a task.
         /// </summary>
-        public class Context : MelmeTor.Model.Commands.ICommandBuilderContext
+        public class Context : ICommandBuilderContext
         {
             private Container container;
             private WarningNode warning;

@@ -7,7 +7,6 @@ namespace CalvaTia.Proofing.Rules
     using CalvaTia.PptApi.Extensions;
     using CalvaTia.Proofing.Nodes;
     using MelmeTor;
-    using MelmeTor.Attributes;
     using MelmeTor.Extensions;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;

@@ -4,7 +4,6 @@ namespace CalvaTia.Proofing.Rules
     using CalvaTia.Common.Models;
     using CalvaTia.Common.Nodes;
     using MelmeTor;
-    using MelmeTor.Attributes;
     using MelmeTor.Extensions;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;

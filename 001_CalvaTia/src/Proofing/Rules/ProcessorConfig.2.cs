@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CalvaTia.Proofing.Nodes;
 using MelmeTor.Application.Localization;
-using MelmeTor.Application.Localization.Extensions;
 using MelmeTor.Model;
 
 namespace CalvaTia.Proofing.Rules

@@ -13,7 +13,7 @@ using CalvaTia.Proofing.Warnings;
 
 namespace CalvaTia.Proofing.Rules
 {
-    public class ProcessorConfig : MelmeTor.Model.TreeNode, IEquatable<ProcessorConfig>
+    public partial class ProcessorConfig : MelmeTor.Model.TreeNode, IEquatable<ProcessorConfig>
     {
         public static readonly bool DEFAULT_IS_ENABLED = true;
 

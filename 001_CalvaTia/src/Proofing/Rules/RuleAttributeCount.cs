@@ -18,7 +18,7 @@ namespace CalvaTia.Proofing.Rules
     /// <summary>
     /// Style rule that groups text by an attribute's value and reports how many variants there are.
     /// </summary>
-    public class RuleAttributeCount : RuleProcessor
+    public partial class RuleAttributeCount : RuleProcessor
     {
         private object[] preProcessorValue;
         private IAttribute textRunAttributeValue;

@@ -176,7 +176,7 @@ namespace CalvaTia.Proofing.Rules
 
                 if (Utils.IsNotNull(this.CustomFixCommandBuilders))
                 {
-                    Func<ICommandBuilder, CommandBase> toFixCommand = a => a.ToCommand();
+                    Func<ICommandBuilder, CommandBase> toFixCommand = a => a.Command(new FixCommandBuilderBase.Context(this.Container, warning, value => this.CreateFixTask(warning, value, this.resolver)));
                     var customCommands = this.CustomFixCommandBuilders.Select(toFixCommand).ToArray();
 
                     // A custom command marked default overrides the built-in default, so at most
@@ -221,7 +221,7 @@ namespace CalvaTia.Proofing.Rules
                 task.Add(() =>
                 {
                     // Resolve runs when the action executes, not when the task is built.
-                    this.Attribute.ValueGrouping.Set(resolver.Resolve(value), prototypeValue);
+                    resolver.Fix(value, prototypeValue);
                 });
             }
 
@@ -264,7 +264,7 @@ namespace CalvaTia.Proofing.Rules
             {
                 // Without a calculator and visual converter the details fall back to a histogram
                 // of the warning.
-                return Singleton<Proofing.Converters.ConverterWarningNodeDetailsHistogram>.Instance.Convert(warning);
+                return Singleton<CalvaTia.Proofing.Converters.ConverterWarningNodeDetailsHistogram>.Instance.Convert(warning);
             }
         }
         

@@ -13,7 +13,7 @@ using WarningNode = CalvaTia.Proofing.Nodes.WarningNode;
 
 namespace CalvaTia.Proofing.Rules
 {
-    public class RuleAttributeGroupShapes : RuleAttributeGroup
+    public partial class RuleAttributeGroupShapes : RuleAttributeGroup
     {
         public RuleAttributeGroupShapes(Container container) : base(container) { }
 

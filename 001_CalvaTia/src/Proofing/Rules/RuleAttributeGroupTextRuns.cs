@@ -20,7 +20,7 @@ using CalvaTia.Proofing.Rules.GroupFactory;
 
 namespace CalvaTia.Proofing.Rules
 {
-	public class RuleAttributeGroupTextRuns : RuleAttributeGroup
+	public partial class RuleAttributeGroupTextRuns : RuleAttributeGroup
 	{
         public RuleAttributeGroupTextRuns(Container container) : base(container)
         {

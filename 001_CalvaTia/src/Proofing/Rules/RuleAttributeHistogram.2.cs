@@ -1,20 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelmeTor.CtrlLib.Extensions;
 using MelmeTor.Model;
 using CalvaTia;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;
 using MelmeTor.Application.Localization;
-using CalvaTia.Proofing.Collectors;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Groupers;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Proofing.Rules
 {
-    public class RuleAttributeHistogram : RuleProcessor
+    public partial class RuleAttributeHistogram : RuleProcessor
     {
         /// <summary>
         /// Unlike the grouped-text rule, every extracted group is processed here with no validity

@@ -14,7 +14,7 @@ using CalvaTia.Proofing.Nodes;
 
 namespace CalvaTia.Proofing.Rules
 {
-	public class RuleAttributeHistogram : RuleProcessor
+	public partial class RuleAttributeHistogram : RuleProcessor
 	{
 		public RuleAttributeHistogram(Container container) : base(container)
 		{

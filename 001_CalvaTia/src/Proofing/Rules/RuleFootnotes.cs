@@ -1,17 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using MelmeTor.Model;
-using MelmeTor.CtrlLib.Extensions;
 using CalvaTia;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;
 using MelmeTor.Application.Localization;
-using CalvaTia.Proofing.Collectors;
 using MelmeTor.IO;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Groupers;
-using CalvaTia.Proofing.Sources;
-using MelmeTor.IO.Files;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Proofing.Rules

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelmeTor.Model;
-using MelmeTor.CtrlLib.Extensions;
 using CalvaTia;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;
 using MelmeTor.Application.Localization;
-using MelmeTor.Validation;
-using CalvaTia.Proofing.Collectors;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Groupers;
-using CalvaTia.Proofing.Sources;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Proofing.Rules

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using O = Microsoft.Office.Interop;
 using MelmeTor.Model;
-using MelmeTor.CtrlLib.Extensions;
 using CalvaTia;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;

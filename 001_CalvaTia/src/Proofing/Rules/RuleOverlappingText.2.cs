@@ -7,11 +7,9 @@ using CalvaTia;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;
 using MelmeTor.Application.Localization;
-using CalvaTia.Proofing.Collectors;
 using MelmeTor.IO;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Groupers;
-using CalvaTia.Proofing.Sources;
 using MelmeTor.Extensions;
 
 namespace CalvaTia.Proofing.Rules

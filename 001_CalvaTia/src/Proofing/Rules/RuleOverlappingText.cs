@@ -16,7 +16,7 @@ using MelmeTor.Patterns;
 
 namespace CalvaTia.Proofing.Rules
 {
-	public class RuleOverlappingText : RuleProcessor
+	public partial class RuleOverlappingText : RuleProcessor
 	{
 		public RuleOverlappingText(Container container) : base(container)
 		{

@@ -9,7 +9,6 @@ using CalvaTia.Common.Nodes;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Extractors;
 using MelmeTor;
-using MelmeTor.ApiObject.PowerPointAPI.Text;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
@@ -62,7 +61,7 @@ namespace CalvaTia.Proofing.Rules
                     // shapes agree with each other.
                     CheckResult result = IsValid(bucket.Append(placeholder));
 
-                    if ( result != CheckResult.True )
+                    if ( result != CheckResult.Valid )
                     {
                         // Values are grouped with the attribute's own equality comparer, so values
                         // it treats as equal land in one group. Ordering by count puts the least

@@ -1,12 +1,11 @@
 using System;
 using MelmeTor.Model;
-using CalvaTia.Proofing.Checks;
 
 namespace CalvaTia.Proofing.Rules {
     /// <summary>
     /// Rule processor, base class for all rules to be used in the system
     /// </summary>
-    public class RuleProcessor : Processor, IEquatable<RuleProcessor> {
+    public partial class RuleProcessor : Processor, IEquatable<RuleProcessor> {
 
         #region p'tor
 

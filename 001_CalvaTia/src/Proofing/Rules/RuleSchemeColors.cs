@@ -9,13 +9,10 @@ using MelmeTor.Patterns;
 using MelmeTor.Application.Localization;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Nodes;
-using CalvaTia.Proofing.Config;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Generic;
 using CalvaTia.Common.Models;
-using CalvaTia.Proofing.Controls;
 using CalvaTia.Properties;
-using CalvaTia.Common.View.Wpf;
 using CalvaTia.Common.Runtime;
 
 namespace CalvaTia.Proofing.Rules
@@ -28,19 +25,19 @@ namespace CalvaTia.Proofing.Rules
     {
         #region Properties
 
-        [Serialization.Xml.SerializeElement]
+        [MelmeTor.Serialization.Xml.SerializeElement]
         public IEnumerable<IAttribute> Attributes { set; get; }
 
         /// <summary>
         /// Extractor then grouper; ProcessCore casts each group key to the palette grouper's
         /// context, so the list must end in a GrouperByColorPalette.
         /// </summary>
-        [Serialization.Xml.SerializeElement(
+        [MelmeTor.Serialization.Xml.SerializeElement(
             IsMandatory = true
         )]
         public object[] PreProcessor { set; get; }
 
-        [Serialization.Xml.SerializeElement]
+        [MelmeTor.Serialization.Xml.SerializeElement]
         public IEnumerable<ICommandBuilder> CustomFixCommandBuilders { set; get; }
 
         /// <summary>
@@ -153,7 +150,7 @@ namespace CalvaTia.Proofing.Rules
             // a colour fix builder; otherwise the configured builders are ignored.
             if (CustomFixCommandBuilders.IsNotNull() && CustomFixCommandBuilders.OfType<FixCommandBuilderColorBase>().Any())
             {
-                var customBuilders = CustomFixCommandBuilders.Select(a => a.Process(result)).OfType<CommandTaskBase>();
+                var customBuilders = CustomFixCommandBuilders.Select(a => a.Command(new FixCommandBuilderBase.Context(Container, result, value => { ChangeSchemeColor(seq, value as Common.Models.Color ?? (value as ColorPair).Foreground); return CreateTask(seq); }))).OfType<CommandTaskBase>();
                 commands.AddRange(customBuilders);
             }
             else

@@ -19,7 +19,7 @@ namespace CalvaTia.Proofing.Rules
     /// passes both filters.
     /// </summary>
     [ReferenceAttribute(ModeProperty = "SerializationMode")]
-    public class RuleSet : Common.Nodes.Processor
+    public class RuleSet : Processor
     {
         #region Properties
 
@@ -137,8 +137,8 @@ namespace CalvaTia.Proofing.Rules
         public RuleSet(Container container) : base(container)
         {
             Resources = new Dictionary<string, object>();
-            IsReadOnly = container.ComponentByType<Config.Proofing>().ForceReadOnly.Value;
-            SetPath(new XmlResourceId(container.ComponentByType<Config.Proofing>().XmlResource));
+            IsReadOnly = container.ComponentByType<Proofing>().ForceReadOnly.Value;
+            SetPath(new XmlResourceId(container.ComponentByType<Proofing>().XmlResource));
             // Resources are exited before a reload and re-initialised after it, only while the set
             // is attached to a document, so none stay bound to stale content.
             Path.Reload += (a, b) =>
@@ -153,7 +153,7 @@ namespace CalvaTia.Proofing.Rules
             };
         }
 
-        public RuleSet(Container container, IEnumerable<Common.Nodes.Processor> processors)
+        public RuleSet(Container container, IEnumerable<Processor> processors)
             : this(container)
         {
             AddNodeRange(processors);
@@ -234,12 +234,12 @@ namespace CalvaTia.Proofing.Rules
                 }
 
                 Clear();
-                var xmlResource = Container.ComponentByType<Config.Proofing>().XmlResource;
+                var xmlResource = Container.ComponentByType<Proofing>().XmlResource;
                 SetResourceName(xmlResource.ReplaceKeyWords(Path.Value));
 
                 // The set is loaded read-only if either its own flag or the global forced
                 // read-only setting is on.
-                xmlResource.LoadResource(GetResourceName(), IsReadOnly || Container.ComponentByType<Config.Proofing>().ForceReadOnly.Value, (element) =>
+                xmlResource.LoadResource(GetResourceName(), IsReadOnly || Container.ComponentByType<Proofing>().ForceReadOnly.Value, (element) =>
                 {
                     Load(element);
                 });
@@ -297,7 +297,7 @@ namespace CalvaTia.Proofing.Rules
 
             try
             {
-                var resId = Container.ComponentByType<Config.Proofing>().XmlResource;
+                var resId = Container.ComponentByType<Proofing>().XmlResource;
                 var doc = new XDocument(ToXmlSerialize());
                 resId.SaveResource(doc, GetResourceName());
             }
@@ -309,7 +309,7 @@ namespace CalvaTia.Proofing.Rules
 
         public bool MustSave()
         {
-            var exists = !GetResourceName().IsNullOrEmpty();
+            var exists = !string.IsNullOrEmpty(GetResourceName());
             // Nothing is written when the set has no rules and no resources, or no resource name.
             var must = Children.Any() || Resources.Any();
 

@@ -15,7 +15,7 @@ namespace CalvaTia.Proofing.Rules
     using MelmeTor.Model;
     using MelmeTor.Patterns;
 
-    public class RuleSlideNumberMissing : RuleProcessor
+    public partial class RuleSlideNumberMissing : RuleProcessor
     {
         /// <summary>
         /// Held as an object array because ExtractAndProcess takes a list of extractors.

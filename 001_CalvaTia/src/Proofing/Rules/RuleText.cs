@@ -8,18 +8,13 @@ using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Nodes;
 using CalvaTia.Common.Processors;
-using CalvaTia.Components;
-using CalvaTia.Proofing.Configuration;
 using CalvaTia.Proofing.Fixes;
 using CalvaTia.Proofing.Nodes;
 using CalvaTia.Proofing.Rules.Data;
-using CalvaTia.Proofing.Rules.Visuals;
 using CalvaTia.Proofing.Warnings;
 
 using MelmeTor;
-using MelmeTor.Extensions.DataStructures;
 using MelmeTor.Application.Localization;
-using MelmeTor.Components.StringEdit;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
@@ -1714,7 +1709,7 @@ namespace CalvaTia.Proofing.Rules
 			{
 				warning.AddCommand(warning.CreateCommandsWrapper(fixes.Select(f => 
 				{
-					return(f.ToUndoableFix());
+					return(warning.CreateFixCommand(f.Fix, CommandCaptions.Fix()));
 				}).ToArray()));
 
 				warning.AddCommand(warning.CreateHideCommand());

@@ -7,13 +7,10 @@ using MelmeTor.Model;
 using CalvaTia.Proofing.Nodes;
 using MelmeTor.Model.Commands;
 using CalvaTia.Common.Nodes;
-using CalvaTia.Proofing.Rules.Commands;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using MelmeTor.Extensions.Dynamic;
 using CalvaTia.Common.Converters;
 using CalvaTia.Common.Processors;
-using CalvaTia.Common.Transformators;
 using MelmeTor.Math;
 using MelmeTor.Extensions;
 using CalvaTia.Agenda.Models;
@@ -21,7 +18,7 @@ using CalvaTia.Agenda.Commands;
 
 namespace CalvaTia.Proofing.Rules
 {
-    public class RuleUpdateAgenda : RuleProcessor
+    public partial class RuleUpdateAgenda : RuleProcessor
     {
         public RuleUpdateAgenda(Container container) :
             base(container)

@@ -27,7 +27,7 @@ using MelmeTor.Math;
 
 namespace CalvaTia.Proofing.Rules
 {
-    public class RuleWorkspace : RuleProcessor
+    public partial class RuleWorkspace : RuleProcessor
     {
         private IEnumerable<Padding> _slidePaddings;
         private Object[] _preProcessor;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using MelmeTor.Model;
 using MelmeTor.Serialization.Xml;
-using MelmeTor.Diagnostics;
 using MelmeTor.Extensions;
 using CalvaTia.Common.Attributes.Base;
 using CalvaTia.Common.Nodes;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MelmeTor.Model;
 using CalvaTia.Common.Attributes.Base;
 using MelmeTor.Serialization.Xml;
-using MelmeTor.Diagnostics;
 using System;
 using CalvaTia.Proofing.Nodes;
 using MelmeTor.Extensions;
@@ -14,7 +13,7 @@ namespace CalvaTia.Proofing.Rules
     /// Base rule node. Process gates each call on Config, and the default ProcessCore hands the
     /// same node to every child and concatenates their results.
     /// </summary>
-    public class Processor
+    public partial class Processor
         : DebugNode, IEquatable<Processor>
     {
         private ProcessorConfig processorConfig;

@@ -65,7 +65,7 @@ namespace CalvaTia.Proofing.Runtime
         /// </summary>
         public static IEnumerable<KeyValuePair<IShape, IShape>> FindPlaceholder(IPresentation presentation)
         {
-            return PlaceholderFinders.SelectMany(c => c.FindPlaceholder(presentation));
+            return PlaceholderFinders.SelectMany(c => c.FindShapePlaceholderLinks(presentation));
         }
 
         public static IEnumerable<IPlaceholderFinder> PlaceholderFinders { get; set; }

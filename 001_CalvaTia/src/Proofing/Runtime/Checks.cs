@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Proofing.Binding;
 using CalvaTia.Proofing.Rules;
 using CalvaTia.Proofing.Rules.Generic;
 using MelmeTor;
 using MelmeTor.Application;
 using MelmeTor.Application.Localization;
-using MelmeTor.Builder;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
 

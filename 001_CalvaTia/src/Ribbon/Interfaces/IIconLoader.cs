@@ -1,6 +1,6 @@
 using System.Drawing;
 using MelmeTor.Model;
-using MelmeTor.Model.CommandPath;
+using static MelmeTor.Model.CommandPath;
 
 namespace CalvaTia.Ribbon.Interfaces
 {

@@ -9,7 +9,6 @@ using MelmeTor.Model.Commands;
 using CalvaTia.Productivity;
 using CalvaTia.Productivity.Models;
 using CalvaTia.PptApi.Events;
-using MelmeTor.Application.Logging;
 using System.ComponentModel;
 
 namespace CalvaTia.Ribbon.Models
@@ -225,7 +224,7 @@ namespace CalvaTia.Ribbon.Models
             Func<IEnumerable<CommandGroup>> f = () => GetVisibleRibbonGroups();
             // Within one event the visible groups are computed once and shared, since several
             // checks call this per command.
-            return e is EventBase ? (e as EventBase).CallOnce(this, f) : f();
+            return e is EventBase ? (e as EventBase).CallOnce<IEnumerable<CommandGroup>>(this, f) : f();
         }
         #endregion
 

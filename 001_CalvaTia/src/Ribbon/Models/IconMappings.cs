@@ -3,7 +3,6 @@ using MelmeTor;
 using MelmeTor.Application.Resources;
 using MelmeTor.Model;
 using MelmeTor.Serialization.Xml;
-using MelmeTor.Application.Logging;
 using CalvaTia.Ribbon;
 
 namespace CalvaTia.Ribbon.Models

@@ -83,8 +83,8 @@ namespace CalvaTia.Ribbon.Models {
         }
 
         public virtual void ResetIconLoader(string prefix) {
-            CalvaTia.Common.IconLoader iconLoader = Container.ComponentByType<Ribbon>().IconLoader 
-                as CalvaTia.Common.IconLoader;
+            IconLoader iconLoader = Container.ComponentByType<Ribbon>().IconLoader 
+                as IconLoader;
             // Clearing the cached bitmaps makes later requests load images with the new prefix.
             iconLoader.Prefix = prefix;
             iconLoader.Bitmaps.Clear();

@@ -6,7 +6,6 @@ namespace CalvaTia.Ribbon.Models {
     using CalvaTia.Configuration.Configurators;
 
     using MelmeTor;
-    using MelmeTor.Attributes;
     using MelmeTor.Extensions;
     using MelmeTor.Model;
 

@@ -9,7 +9,7 @@ namespace CalvaTia.Ribbon.Models {
     using MelmeTor.Extensions;
     using MelmeTor.Model;
     using MelmeTor.Os;
-    using MelmeTor.Threading.Tasks;
+    using static MelmeTor.Threading.Tasks;
 
     using static Common.Constants;
 

@@ -8,7 +8,6 @@ namespace CalvaTia.Ribbon.Models {
     using MelmeTor.Extensions;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;
-    using MelmeTor.Office.Extensions;
 
     using static Common.Constants;
 
@@ -16,7 +15,7 @@ namespace CalvaTia.Ribbon.Models {
     /// Builds customui XML elements whose callbacks are bound to fixed method names, so renaming
     /// those ribbon callback methods breaks the generated markup.
     /// </summary>
-    public static class RibbonXmlUtils {
+    public static partial class RibbonXmlUtils {
         public static readonly XNamespace NAMESPACE_CUSTOMUI = "http://schemas.microsoft.com/office/2009/07/customui";
 
         public static XElement CreateGroup(XNamespace xmlns, string id

@@ -24,7 +24,7 @@ namespace CalvaTia.Ribbon.Models {
 
         public XElement FirstOrDefault(XElement root) {
             return root.Descendants()
-                       .FirstOrDefault(element => !Filters.Any() || Filters.Any(attribute => attribute.Value == element.Value));
+                       .FirstOrDefault(element => !Filters.Any() || Filters.Any(attribute => attribute.Evaluate(element)));
         }
 
         public override string ToString() {

@@ -10,15 +10,15 @@ namespace CalvaTia.Ribbon.Models {
     /// Finds the first descendant with the given qualified name that satisfies the filters.
     /// </summary>
     public class XElementFinderByName : IXElementFinder {
-        public XElementFinderByName(string localName, XNamespace @namespace, params XElementAttributePredicate[] filters) {
+        public XElementFinderByName(string localName, XNamespace namespaceName, params XElementAttributePredicate[] attributeNamePredicates) {
             LocalName = localName;
-            Namespace = @namespace;
-            Filters = filters;
+            Namespace = namespaceName;
+            Filters = attributeNamePredicates;
         }
 
         public XElement FirstOrDefault(XElement root) {
             return root.Descendants(Namespace + LocalName)
-                       .FirstOrDefault(element => !Filters.Any() || Filters.All(attribute => attribute.Value == element.Value));
+                       .FirstOrDefault(element => !Filters.Any() || Filters.All(attribute => attribute.Evaluate(element)));
         }
 
         string LocalName { get; set; }

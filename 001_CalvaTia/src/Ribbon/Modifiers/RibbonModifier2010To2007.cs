@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using MelmeTor.Extensions;
 using MelmeTor;
 using MelmeTor.Application.Localization;
-using MelmeTor.Reflection;
 
 namespace CalvaTia.Ribbon.Modifiers
 {

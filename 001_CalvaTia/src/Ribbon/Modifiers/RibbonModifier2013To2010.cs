@@ -7,7 +7,6 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Application.Localization;
 using CalvaTia.Ribbon.Models;
-using MelmeTor.Reflection;
 
 namespace CalvaTia.Ribbon.Modifiers
 {

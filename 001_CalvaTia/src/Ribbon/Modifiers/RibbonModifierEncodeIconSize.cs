@@ -22,7 +22,7 @@ namespace CalvaTia.Ribbon.Modifiers
 				if (forceLargeImageAttribute.IsNotNull() && forceLargeImageAttribute.Value == "forceLargeImage") {
 					// The id attribute is required here; a button without one throws on this line.
 					var command = new CommandPath(button.Attribute("id").Value);
-					command.Size = CommandPath.IconSize.Big;
+					command.Size = CommandPath.IconSize.Large;
 					button.SetAttributeValue("id", command.ToString());
 				}
 			}
@@ -34,7 +34,7 @@ namespace CalvaTia.Ribbon.Modifiers
 					// no direct button children.
 					var firstButton = Buttons(dropDown, false).First();
 					var command = new CommandPath(firstButton.Attribute("id").Value);
-					command.Size = CommandPath.IconSize.Big;
+					command.Size = CommandPath.IconSize.Large;
 					firstButton.SetAttributeValue("id", command.ToString());
 				}
 			}
@@ -46,7 +46,7 @@ namespace CalvaTia.Ribbon.Modifiers
 					// enlarged here and again on its own pass.
 					foreach (var button in Buttons(toggleButton, true)) {
 						var command = new CommandPath(button.Attribute("id").Value);
-						command.Size = CommandPath.IconSize.Big;
+						command.Size = CommandPath.IconSize.Large;
 						button.SetAttributeValue("id", command.ToString());
 					}
 				}
@@ -54,7 +54,7 @@ namespace CalvaTia.Ribbon.Modifiers
 				var largeImageAttribute = toggleButton.Attribute("forceLargeImage");
 				if (largeImageAttribute.IsNotNull() && largeImageAttribute.Value == "forceLargeImage") {
 					var command = new CommandPath(toggleButton.Attribute("id").Value);
-					command.Size = CommandPath.IconSize.Big;
+					command.Size = CommandPath.IconSize.Large;
 					toggleButton.SetAttributeValue("id", command.ToString());
 
 				}

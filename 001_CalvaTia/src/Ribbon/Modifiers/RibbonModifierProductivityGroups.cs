@@ -50,7 +50,7 @@ namespace CalvaTia.Ribbon.Modifiers
                 idsBefore = groupId;
                 // The lambda captures the loop variable, which is safe here because C# 5 and later
                 // give each foreach iteration its own variable.
-                Container.ComponentByType<CalvaTia.Ribbon.Ribbon>().ObjectVisibilityHandler.RegisterObjectVisibility(new ObjectVisibilityHandler.ObjectVisibilityMapEntry(groupId, group.GroupVisibility, () => group.GroupVisibility));
+                Container.ComponentByType<CalvaTia.Ribbon.Ribbon>().ObjectVisibilityHandler.RegisterObjectVisibility(new ObjectVisibilityHandler.ObjectVisibilityMapEntry(groupId, group.GroupVisibility, () => group.GroupVisibility.ValueT == GroupVisibility.Ribbon));
             }
         }
 
@@ -83,11 +83,11 @@ namespace CalvaTia.Ribbon.Modifiers
 
         public IEnumerable<XElement> CreateGroupCommands(XNamespace xmlns, CommandGroup group)
         {
-            foreach (var item in group.Items)
+            foreach (var item in group.Commands)
             {
                 if(item is CommandMenu)
                     yield return CreateMenu(xmlns, item as CommandMenu);
-                else if (item is CommandAction)
+                else if (item is CommandBase)
                     yield return CreateButton(xmlns, item, false);
                 else if (item is CommandCustomOnOff)
                     yield return CreateButton(xmlns, item, false);

@@ -9,8 +9,8 @@ namespace CalvaTia.SaveAndSend.Commands
     using MelmeTor.Application.Resources;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;
-    using SaveAndSend.Models;
-    using SaveAndSend.PresentationSaver;
+    using CalvaTia.SaveAndSend.Models;
+    using CalvaTia.SaveAndSend.PresentationSaver;
     using MelmeTor.Patterns;
     using MelmeTor.Serialization.Xml;
 

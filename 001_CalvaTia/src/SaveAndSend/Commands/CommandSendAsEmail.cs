@@ -9,8 +9,8 @@ namespace CalvaTia.SaveAndSend.Commands
     using MelmeTor.Application.Resources;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;
-    using SaveAndSend.Models;
-    using SaveAndSend.PresentationEmailer;
+    using CalvaTia.SaveAndSend.Models;
+    using CalvaTia.SaveAndSend.PresentationEmailer;
     using MelmeTor.Patterns;
     using MelmeTor.Serialization.Xml;
     using WindowManagement;

@@ -12,24 +12,24 @@ namespace CalvaTia.Settings.Models
     /// </summary>
     public static class SettingsExtensions
     {
-        public static TreeNode CreateNode(this Settings settings, string id, bool isExpanded, params TreeNode[] children)
+        public static TreeNode CreateNode(this Settings settings, string id, bool expanded, params TreeNode[] children)
         {
             return new TreeNodeDescription(settings.Container, IdToTitle(id), IdToDescription(id), children)
             {
-                IsExpanded = {Value = isExpanded},
+                IsExpanded = {Value = expanded},
             };
         }
 
-        public static TreeNode CreateNodeWithManual(this Settings settings, string id, bool isExpanded, CommandHyperlink commandManual, params TreeNode[] children)
+        public static TreeNode CreateNodeWithManual(this Settings settings, string id, bool expanded, CommandHyperlink manualCommand, params TreeNode[] children)
         {
             // Relies on CreateNode returning a TreeNodeDescription; otherwise the cast yields null
             // and the assignment throws.
-            var n = CreateNode(settings, id, isExpanded, children) as TreeNodeDescription;
-            n.CommandShowManual = commandManual;
+            var n = CreateNode(settings, id, expanded, children) as TreeNodeDescription;
+            n.CommandShowManual = manualCommand;
             return n;
         }
 
-        public static TreeNodeBool CreateBool(this Settings settings, string id, DocObj<bool> value, bool isRelevantForPaneRegister)
+        public static TreeNodeBool CreateBool(this Settings settings, string id, DocObj<bool> value, bool isRelevantForPaneRegister = false)
         {
             var node = settings.Container.Factory.Create<TreeNodeBool>(settings.Container, IdToTitle(id), IdToDescription(id), value);
             node.Id = id;

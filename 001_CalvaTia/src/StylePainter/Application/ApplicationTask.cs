@@ -12,9 +12,9 @@ namespace CalvaTia.StylePainter.Application
 		public IShape Src { get; set; }
 		public IShape Dst { get; set; }
 
-		public void Apply(Container container)
+		public Microsoft.Office.Interop.PowerPoint.Shape Apply(Container container)
 		{
-			container.Factory.Create<StyleApplicator>().Apply(container, Style, Src, Dst);	
+			return container.Factory.Create<StyleApplicator>().Apply(container, Style, Src, Dst);	
 		}
 
 		public override bool Equals(object obj)

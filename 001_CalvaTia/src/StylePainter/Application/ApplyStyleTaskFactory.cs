@@ -26,7 +26,7 @@ namespace CalvaTia.StylePainter.Application
 							// Originals' tags are reloaded for every target shape. Style is the
 							// original's tag because it is the copy source.
 							StylePainterTag current = shp.LoadStyle();
-							if ( Singleton<StylePainter.Models.StylePainterTag.ComparerNames>.Instance.Equals( tag, current ) ) {
+							if ( Singleton<Models.StylePainterTag.ComparerNames>.Instance.Equals( tag, current ) ) {
 								yield return new ApplicationTask { Style = current, Src = Converter.ToIShape( shp ), Dst = Converter.ToIShape( sh ) };
 							}
 						}

@@ -14,7 +14,7 @@ namespace CalvaTia.StylePainter.Application
     {
         public class IndicatorFactoryApplyStyleTaskNode : Singleton<IndicatorFactoryApplyStyleTaskNode>, IIndicatorFactory
         {
-            public IEnumerable<ScreenIndicator> UpdateIndicators(TaskNode rootNode)
+            public IEnumerable<ScreenIndicator> Create(OutputNode rootNode)
             {
                 // Cast is lazy, so a child that is not a TaskChildNode throws only when enumerated
                 // below.

@@ -13,7 +13,7 @@ using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Threading;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.StylePainter.Commands
 {

@@ -10,7 +10,7 @@ using CalvaTia.WindowManagement.Models;
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using GC = MelmeTor.Threading.Tasks.GC;
 

@@ -15,9 +15,10 @@ using CalvaTia.WindowManagement.Models;
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using MsoIds = CalvaTia.PptApi.Extensions.MsoIds;
 using GC = MelmeTor.Threading.Tasks.GC;
+using Resources = MelmeTor.FixedResources.Resources;
 
 namespace CalvaTia.StylePainter.Commands
 {
@@ -110,8 +111,8 @@ namespace CalvaTia.StylePainter.Commands
             {
                 // The old tag is deleted before adding, so the presentation holds one source tag
                 // only; reload reads it back.
-                windowContext.Presentation.Tags().Delete(StylesSourceTag.Key);
-                windowContext.Presentation.Tags().Add(StylesSourceTag.Key, new StylesSourceTag(IndexEntry, fileDate).ToString());
+                windowContext.Presentation.Tags.Delete(StylesSourceTag.Key);
+                windowContext.Presentation.Tags.Add(StylesSourceTag.Key, new StylesSourceTag(IndexEntry, fileDate).ToString());
             });
         }
 

@@ -5,7 +5,7 @@ using CalvaTia.Library.Index;
 using CalvaTia.StylePainter.Tasks;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.StylePainter.Commands
 {

@@ -4,7 +4,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor.FixedResources;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Common.ProgressMessages;
 using CalvaTia.Common.Runtime;
 using CalvaTia.StylePainter.Application;
 using CalvaTia.StylePainter.Models;

@@ -1,7 +1,7 @@
 using System.Linq;
 using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using CalvaTia.Common.Commands;
 using CalvaTia.PptApi.Extensions;
 using CalvaTia.StylePainter.Creation;

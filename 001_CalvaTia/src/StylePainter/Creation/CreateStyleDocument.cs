@@ -12,7 +12,7 @@ namespace CalvaTia.StylePainter.Creation
     /// Document for style creation; it shows the attributes of a single selected shape in the
     /// inspector.
     /// </summary>
-    public class CreateStyleDocument : ComponentDocument
+    public partial class CreateStyleDocument : ComponentDocument
     {
         public CreateStyleDocument()
             : this(null, null) { }
@@ -62,7 +62,7 @@ namespace CalvaTia.StylePainter.Creation
             if(!isMasterView && IsMasterView)
             {
                 Container.CommandByType<CommandToggleComponent<
-                    StylePainter.Models.StylesDocument>>()
+                    Models.StylesDocument>>()
                     .Execute(null);
             }
             IsMasterView = isMasterView;
@@ -104,7 +104,7 @@ namespace CalvaTia.StylePainter.Creation
             ExitInspector();
             ExitHandlers();
             // Styles may have changed here, so the styles document is flagged to reload.
-            Container.ComponentByType<StylePainter.Models.StylesDocument>()
+            Container.ComponentByType<Models.StylesDocument>()
                 .RequiresRefresh.Value = true;
         }
         /// <summary>

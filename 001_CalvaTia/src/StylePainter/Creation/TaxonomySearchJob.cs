@@ -8,7 +8,6 @@ using MelmeTor.Extensions;
 using MelmeTor.IO;
 using MelmeTor.Logging;
 using MelmeTor.Model;
-using MelmeTor.Services.UndoRedo;
 using MelmeTor.Threading;
 using CalvaTia.Library;
 using CalvaTia.Library.Jobs;
@@ -16,6 +15,7 @@ using CalvaTia.Library.Models;
 using CalvaTia.StylePainter.Models;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Library.Index;
+using CalvaTia.Common.Models;
 
 namespace CalvaTia.StylePainter.Creation
 {
@@ -46,7 +46,7 @@ namespace CalvaTia.StylePainter.Creation
                 LibraryPart template = TaxonomyTemplate();
                 if (template.IsNotNull()) Store(template);
             }
-            catch (Lucene.Net.QueryParsers.ParseException)
+            catch (Lucene.Net.QueryParsers.Classic.ParseException)
             {
                 // Unparsable query. That's ok. Just ignore the exception.
             }

@@ -4,10 +4,7 @@ using MelmeTor.IO;
 
 using CalvaTia.StylePainter.Creation;
 using MelmeTor.Application.Resources;
-using MelmeTor.Application.Events;
 using MelmeTor.Extensions;
-using MelmeTor.Services.Messaging;
-using MelmeTor.Graphics;
 
 namespace CalvaTia.StylePainter.Models
 {

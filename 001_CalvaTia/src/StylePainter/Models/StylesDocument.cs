@@ -23,7 +23,6 @@ using CalvaTia.PptApi.Extensions;
 using CalvaTia.StylePainter.Commands;
 using CalvaTia.StylePainter.Application;
 //
-using DocumentWindow = CalvaTia.WindowManagement.Models.DocumentWindow;
 using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.StylePainter.Models

@@ -14,7 +14,7 @@ namespace CalvaTia.StylePainter.Models
     //
     // a<StylesSourceTag>
     //
-    public class StylesSourceTag : Tag, IEquatable<StylesSourceTag>
+    public partial class StylesSourceTag : Tag, IEquatable<StylesSourceTag>
     {        
         public static readonly string TAG = "StylesSourceTag";
 

@@ -3,7 +3,7 @@ using CalvaTia.Common.Models;
 using CalvaTia.Common.Tasks;
 using MelmeTor.Model;
 using MelmeTor.Extensions;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 using CalvaTia.WindowManagement;
 using System.Linq;
 using CalvaTia.PptApi.Extensions;

@@ -2,7 +2,7 @@ using System.Linq;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.StylePainter.Models;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.StylePainter.Tasks
 {

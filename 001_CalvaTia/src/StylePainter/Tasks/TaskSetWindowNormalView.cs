@@ -1,11 +1,11 @@
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 namespace CalvaTia.StylePainter.Tasks
 {
   /// <summary>
   /// Adds nothing to Invoke; the name only marks the task type.
   /// </summary>
-  public class TaskSetWindowNormalView : Invoke
+  public partial class TaskSetWindowNormalView : Invoke
   {
   }
 }

@@ -2,7 +2,7 @@ using CalvaTia.PptApi.Extensions;
 using CalvaTia.StylePainter.Models;
 using MelmeTor.Extensions;
 using MelmeTor.Model;
-using MelmeTor.Threading.Tasks;
+using static MelmeTor.Threading.Tasks;
 
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;

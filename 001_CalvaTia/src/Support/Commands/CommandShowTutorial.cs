@@ -59,7 +59,7 @@ namespace CalvaTia.Support.Commands
     {
       // Every failure is swallowed. The tutorial is optional, so a failed HEAD request or download
       // only leaves any existing copy in place.
-      Execute.Call(() => { 
+      MelmeTor.Execute.Call(() => { 
         try
         { 
           var lastModified = LastModified(url);
@@ -75,7 +75,7 @@ namespace CalvaTia.Support.Commands
           //trying to download tutorial but execution will continue because this is optional functionality
           Debug.WriteLine("exception while downloading tutorial: " + ex.Message);
         }
-      }, Execute.Mode.Silent);
+      }, MelmeTor.Execute.Mode.Silent);
     }
 
     public virtual void CopyIfNeeded(string path)

@@ -12,6 +12,7 @@ using MelmeTor.Application.Localization;
 
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
+using ThemeColor = CalvaTia.Common.Models.ThemeColor;
 
 
 namespace CalvaTia.TemplateChanger.Models

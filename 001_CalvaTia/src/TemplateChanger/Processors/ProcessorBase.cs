@@ -10,7 +10,7 @@ using System;
 
 namespace CalvaTia.TemplateChanger.Processors
 {
-    public abstract class ProcessorBase : TreeNode, IEquatable<ProcessorBase>, IProcessor
+    public abstract partial class ProcessorBase : TreeNode, IEquatable<ProcessorBase>, IProcessor
     {
         [SerializeAttribute(Default = true, Path = "Value")]
         public DocObj<bool> IsEnabled { get; set; }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml.Linq;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Rendering.ViewModels.Rules;
 using MelmeTor;
 using MelmeTor.Model;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using CalvaTia.Common.Attributes.Base;
 using CalvaTia.Common.Interfaces;
 using MelmeTor;
+using MelmeTor.Extensions;
 using MelmeTor.Serialization.Xml;
 using MelmeTor.Model;
 

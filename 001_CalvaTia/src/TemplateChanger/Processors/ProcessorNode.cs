@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml.Linq;
 using MelmeTor.Application.Resources;
 using CalvaTia.Common.Interfaces;
-using CalvaTia.Rendering.ViewModels.Rules;
 using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.Model;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Rendering.ViewModels.Rules;
 using MelmeTor;
 using MelmeTor.Math;
 using MelmeTor.Text;

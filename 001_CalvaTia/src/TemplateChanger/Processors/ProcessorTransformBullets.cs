@@ -6,7 +6,6 @@ using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Attributes.TextRun;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
-using CalvaTia.Common.Models.TransTables;
 using CalvaTia.Proofing.Rules.Extractors;
 using MelmeTor.Model;
 using CalvaTia.PptApi.Extensions;

@@ -1,6 +1,4 @@
 using MelmeTor.Serialization.Xml;
-using CalvaTia.Support.Serialization;
-using CalvaTia.Support.Serialization.Converters;
 using MelmeTor.Model;
 using System;
 using MelmeTor.Application.Localization;

@@ -4,7 +4,7 @@ using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Model.Configurators;
 using MelmeTor.Serialization.Xml;
-using MelmeTor.UI.SharedResourceDictionary;
+using MelmeTor.UI;
 
 namespace CalvaTia.UI.Configurators
 {

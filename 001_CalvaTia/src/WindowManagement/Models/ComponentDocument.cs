@@ -2,7 +2,6 @@ using System.ComponentModel;
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Application.Localization;
-using MelmeTor.Application.WPF;
 using MelmeTor.Application;
 using CalvaTia.UiHub;
 using CalvaTia.Common.Models;

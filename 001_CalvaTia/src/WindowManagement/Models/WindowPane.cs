@@ -10,7 +10,6 @@ using MelmeTor.Model;
 using MelmeTor.Extensions;
 using MelmeTor.UI;
 using System.Runtime.CompilerServices;
-using MelmeTor.Attributes;
 using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.WindowManagement.Models

@@ -21,6 +21,13 @@ namespace MelmeTor.Application.Localization
             Id = id ?? string.Empty;
         }
 
+        /// <summary>
+        /// A text known by a number: its id is the number's digits.
+        /// </summary>
+        public LocalizedText(int id) : this(id.ToString(System.Globalization.CultureInfo.InvariantCulture))
+        {
+        }
+
         public string Id { get; private set; }
 
         /// <summary>

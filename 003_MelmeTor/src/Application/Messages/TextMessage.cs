@@ -19,6 +19,8 @@ namespace MelmeTor.Application.Messages
         /// </summary>
         public TextMessage(Container container, object icon, LocalizedText title, LocalizedText message, CommandBase command)
                                         : this(container, icon, title, message, null, null, command) { command.AfterCommandExecuted += (s, e) => CommandClose.Execute(null); }
+        public TextMessage(Container container, object icon, LocalizedText title, LocalizedText message, object source, object view)
+                                        : this(container, icon, title, message, source, view, null) {}
         public TextMessage(Container container, object icon, LocalizedText title, LocalizedText message, object source, object view, object context)
                                         : base(container, source, view, context)
         {

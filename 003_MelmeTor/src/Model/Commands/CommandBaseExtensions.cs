@@ -5,6 +5,15 @@ namespace MelmeTor.Model.Commands
 {
     public static class CommandBaseExtensions
     {
+        /// <summary>
+        /// Runs the command for the program, not the user, when it can run.
+        /// </summary>
+        public static void Trigger(this CommandBase command, object parameter)
+        {
+            if (command.CanExecute(parameter))
+                command.ExecuteProgramInitiated(parameter);
+        }
+
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "OK!")]
         public static void ExecuteOrToggle(this CommandBase command, object argument)
         {

@@ -116,5 +116,10 @@ namespace MelmeTor.Model.Commands
         {
             MelmeTor.Threading.Tasks.ProcessSlicedInUiThread(Container, node, OnError);
         }
+
+        protected void ProcessSlicedInUiThread(MelmeTor.Threading.Tasks.TaskBase node, Action<Exception> onException)
+        {
+            MelmeTor.Threading.Tasks.ProcessSlicedInUiThread(Container, node, onException);
+        }
     }
 }

@@ -41,7 +41,11 @@ namespace MelmeTor.Serialization.Xml
         public enum Mode
         {
             Reference,
-            Serialize
+            Serialize,
+            // The names a ModeProperty gives the two modes: None while a node is written as a
+            // reference, Serialization while it is read or written in full.
+            None = Reference,
+            Serialization = Serialize
         }
     }
 
@@ -338,7 +342,11 @@ namespace MelmeTor.Serialization.Xml
         public enum Mode
         {
             Attribute,
-            Element
+            Element,
+            // The same two places named from the element's view: inside it as an attribute,
+            // outside it as a child element.
+            Inside = Attribute,
+            Outside = Element
         }
     }
 

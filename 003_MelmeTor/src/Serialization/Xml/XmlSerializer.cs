@@ -19,6 +19,15 @@ namespace MelmeTor.Serialization.Xml
         /// The root element is named after the runtime type name, and FromXml resolves that name
         /// back to a type. Renaming a class breaks existing XML.
         /// </summary>
+        /// <summary>
+        /// As ToXml with a container, using the target's own container when it has one.
+        /// </summary>
+        public static XElement ToXml(this Object target)
+        {
+            var model = target as MelmeTor.Model.Base;
+            return ToXml(target, model == null ? null : model.Container);
+        }
+
         public static XElement ToXml(this Object target, Container container)
         {
             Type t = target.GetType();

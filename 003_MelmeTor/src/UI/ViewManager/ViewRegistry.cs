@@ -121,7 +121,35 @@ namespace MelmeTor.UI.ViewManager
     
         #endregion
 
+        /// <summary>
+        /// Hides every shown window, as when the host window they stood on loses the focus.
+        /// </summary>
+        public void Reset()
+        {
+            foreach (var entry in _viewRegistryEntries.Values.Where(x => x.Window != null).ToArray())
+            {
+                Hide(entry.ModelType);
+            }
+        }
+
+        /// <summary>
+        /// Drops the unloadable windows when another host window becomes active, so that each is
+        /// created again, for that window, on its next show.
+        /// </summary>
+        public void ResetUI()
+        {
+            UnloadAllWindows();
+        }
+
         #region IWindowController Members
+
+        /// <summary>
+        /// Shows the model's window in the normal mode.
+        /// </summary>
+        public void Show(object model)
+        {
+            Show(model, WindowShowMode.Normal);
+        }
 
         public virtual void Show(object model, WindowShowMode mode)
         {

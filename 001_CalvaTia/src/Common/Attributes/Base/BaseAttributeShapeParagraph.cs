@@ -9,6 +9,7 @@ using MelmeTor.Model;
 
 namespace CalvaTia.Common.Attributes.Base
 {
+    using TextRun = CalvaTia.Common.Models.TextRun;
     /// <summary>
     /// Lifts a per-paragraph FontFormat attribute to a whole shape, so the value is the list of
     /// formats of all its paragraphs.

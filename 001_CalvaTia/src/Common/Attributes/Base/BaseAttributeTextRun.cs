@@ -8,6 +8,7 @@ using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.Common.Attributes.Base
 {
+  using TextRun = CalvaTia.Common.Models.TextRun;
   /// <summary>
   /// Top level attribute of a TextRun.
   /// </summary>
@@ -17,7 +18,7 @@ namespace CalvaTia.Common.Attributes.Base
     /// Text-run attributes describe single nodes with the text-run converter and groups by word
     /// count.
     /// </summary>
-    protected BaseAttributeTextRun(Container container, Type type, bool isReadOnly)
+    protected BaseAttributeTextRun(Container container, Type type, bool isReadOnly = false)
       : base(container, type, isReadOnly)
     {
       NodeDescriptionConverter = Singleton<ConverterTextRunNode>.Instance;

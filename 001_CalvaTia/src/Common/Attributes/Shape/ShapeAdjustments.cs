@@ -9,7 +9,6 @@ using MelmeTor.Patterns;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Converters;
 using CalvaTia.Common.Models;
-using CalvaTia.Common.Factories;
 using CalvaTia.Common.Attributes;
 using CalvaTia.Common.Attributes.Base;
 

@@ -3,6 +3,7 @@ using Microsoft.Office.Core;
 using CalvaTia.Common.Attributes.Base;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
+using GradientStop = CalvaTia.Common.Models.GradientStop;
 using MelmeTor;
 using MelmeTor.Model;
 

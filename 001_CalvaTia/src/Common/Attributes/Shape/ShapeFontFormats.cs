@@ -15,6 +15,7 @@ using FontFormat = CalvaTia.Common.Models.FontFormat;
 
 namespace CalvaTia.Common.Attributes.Shape
 {
+  using TextRun = CalvaTia.Common.Models.TextRun;
   /// <summary>
   /// Reads and writes the per-indent font name and size list of a text shape, so shapes can be
   /// compared on all their text levels at once.

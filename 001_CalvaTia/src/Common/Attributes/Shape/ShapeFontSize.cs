@@ -1,6 +1,5 @@
 using System.Linq;
 using CalvaTia.Common.Attributes.Base;
-using CalvaTia.Common.Calculators;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using MelmeTor.Model;

@@ -45,7 +45,7 @@ namespace CalvaTia.Common.Attributes.Shape
     }
 
     public ShapeHeight(Container container)
-      : base(container, translateSlideProofValue: false)
+      : base(container, false)
     {
       GroupDescriptionConverter = new ConverterGroupNodeWithDescription(new LocalizedText("stattrb Default Group Description"));
       AllowRotation = true;

@@ -9,7 +9,6 @@ using MelmeTor.Model;
 using MelmeTor.Patterns;
 using MelmeTor.Serialization.Xml;
 using System;
-using CalvaTia.Common.Serialization;
 
 namespace CalvaTia.Common.Attributes.Shape
 {

@@ -1,7 +1,6 @@
 using CalvaTia.Common.Attributes.TextRun;
 using CalvaTia.Common.Attributes.Base;
 using MelmeTor.Model;
-using MelmeTor.Model.Paragraph;
 
 namespace CalvaTia.Common.Attributes.Shape
 {

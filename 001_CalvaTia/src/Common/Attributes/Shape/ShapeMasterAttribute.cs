@@ -114,7 +114,7 @@ namespace CalvaTia.Common.Attributes.Shape
         /// </summary>
         IShape NameShapeSearch( IShape a )
         {
-            return (a as TreeNode).ParentOfType<IPresentation>().MasterShapes.FirstOrDefault(b => b.Name == a.Name && b.PlaceholderTypeSpecific != PlaceholderTypeSpecific.None);
+            return (a as TreeNode).ParentOfType<IPresentation>().MasterShapes.FirstOrDefault(b => b.Name == a.Name && b.ShapeType == Microsoft.Office.Core.MsoShapeType.msoPlaceholder);
         }
 
         IShape PositionShapeSearch(IShape a)

@@ -50,13 +50,13 @@ namespace CalvaTia.Common.Attributes.Shape
 			// The text and the wanted punctuation decide whether a mark is inserted, removed or
 			// left alone.
 			var action = text.ToPunctuationAction(punctuation);
-			if (action == PunctuationExtensions.Action.Allow)
+			if (action == PunctuationExtensions.Action.InsertDot)
 			{
 				var index = text.ToPunctuationActionIndex(punctuation);
 				// Zero-length range at the index inserts the mark.
-				shape.TextFrame.ReplaceText(new Range<int>(index, 0), PunctuationExtensions.PUNCTUATION);
+				shape.TextFrame.ReplaceText(new Range<int>(index, 0), PunctuationExtensions.PUNCTUATION[0].ToString());
 			}
-			else if (action == PunctuationExtensions.Action.Remove)
+			else if (action == PunctuationExtensions.Action.RemoveDot)
 			{
 				var index = text.ToPunctuationActionIndex(punctuation);
 				// A one-character range removes the mark at the index.

@@ -1,7 +1,6 @@
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using MelmeTor;
-using MelmeTor.Binding;
 using MelmeTor.Model;
 
 namespace CalvaTia.Common.Attributes.Shape {

@@ -51,8 +51,8 @@ namespace CalvaTia.Common.Attributes.TextRun {
 				// Another non-placeholder filled shape, or a child of one, must cover at least 60%
 				// of the text area; the highest ordinal wins.
 				var backgroundShape =
-					((t.TextFrame.Shape as TreeNode).ParentOfType<IPresentation>().SlideShapes.Where(c => c != shape && c.Rect.Intersects(rect)).SelectMany(
-						a1 => a1.Shapes.Append(a1)).Where(a1 => !a1.IsPlaceholder).Where(a1 => a1.FillStyle.Value.IsNotNull()).Where(a1 => a1.Rect.Intersection(rect).Size.X * a1.Rect.Intersection(rect).Size.Y / area >= 0.6f).OrderByDescending(
+					((t.TextFrame.Shape as TreeNode).ParentOfType<IPresentation>().SlideShapes.Where(c => c != shape && c.Rect().Intersects(rect)).SelectMany(
+						a1 => a1.Shapes.Append(a1)).Where(a1 => a1.ShapeType != Microsoft.Office.Core.MsoShapeType.msoPlaceholder).Where(a1 => a1.FillStyle.Value.IsNotNull()).Where(a1 => a1.Rect().Intersection(rect).Size.X * a1.Rect().Intersection(rect).Size.Y / area >= 0.6f).OrderByDescending(
 						a1 => a1.Ordinal)).FirstOrDefault();
 
 				if (backgroundShape.IsNotNull()) 

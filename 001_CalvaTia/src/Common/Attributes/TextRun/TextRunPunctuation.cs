@@ -57,7 +57,7 @@ namespace CalvaTia.Common.Attributes.TextRun
         {
             var p = (Punctuation)value;
             var action = textRun.Text.ToPunctuationAction(p);
-            if (action == PunctuationExtensions.Action.Remove)
+            if (action == PunctuationExtensions.Action.InsertDot)
             {
                 int index = textRun.Text.ToPunctuationActionIndex(p);
                 // When index > 0, the range is the one character before the index, and that
@@ -74,7 +74,7 @@ namespace CalvaTia.Common.Attributes.TextRun
                 return;
             }
 
-            if (action == PunctuationExtensions.Action.Cut)
+            if (action == PunctuationExtensions.Action.RemoveDot)
             {
                 int index = textRun.Text.ToPunctuationActionIndex(p);
                 // This deletes the single character at the index.

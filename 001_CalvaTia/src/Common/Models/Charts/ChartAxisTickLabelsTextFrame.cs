@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Microsoft.Office.Interop.PowerPoint;
-using CalvaTia.Common.Extensions.Com;
-using CalvaTia.Common.Models.Graphics;
 using MelmeTor.Math;
 
 namespace CalvaTia.Common.Models.Charts

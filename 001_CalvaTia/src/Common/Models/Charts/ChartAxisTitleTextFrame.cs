@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Common.Interfaces;
-using CalvaTia.Common.Models.Graphics;
 using MelmeTor.Math;
 
 namespace CalvaTia.Common.Models.Charts

@@ -20,7 +20,7 @@ namespace CalvaTia.Common.Models.Charts
 			Name = $"{Module.myStr("2")}{seriesIndex}, {Module.myStr("3")}{Shape.Parent.ToDynamic().Name})";
 			OutlineStyle = new PpOutlineStyleChartBorderProperty(this, Singleton<OutlineLink>.Instance, Singleton<OutlineChartBorderLink>.Instance);
 			// Error bars have no fill, so an empty fill property stands in.
-			FillStyle = Singleton<PropertyEmpty<Common.Models.Properties.FillStyle>>.Instance;
+			FillStyle = Singleton<PropertyEmpty<Common.Models.FillStyle>>.Instance;
 			Update();
 		}
 

@@ -19,7 +19,7 @@ namespace CalvaTia.Common.Models.Charts
 			Name = $"{Module.myStr("22")}{Module.myStr("20")}{axisType}, {(majorGridLines ? Module.myStr("19") : Module.myStr("18"))})";
 			OutlineStyle = new PpOutlineStyleChartBorderProperty(this, Singleton<OutlineLink>.Instance, Singleton<OutlineChartBorderLink>.Instance);
 			// Gridlines have no fill, so an empty fill property is used.
-			FillStyle = Singleton<PropertyEmpty<Common.Models.Properties.FillStyle>>.Instance;
+			FillStyle = Singleton<PropertyEmpty<Common.Models.FillStyle>>.Instance;
 			Update();
 		}
 

@@ -1,6 +1,4 @@
 using Microsoft.Office.Interop.PowerPoint;
-using CalvaTia.Common.Helpers;
-using MelmeTor.Helpers;
 using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor;

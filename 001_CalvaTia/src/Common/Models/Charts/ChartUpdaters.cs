@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.PowerPoint;
 using MelmeTor;
-using MelmeTor.Helpers;
 using MelmeTor.Math;
 using MelmeTor.Patterns;
 

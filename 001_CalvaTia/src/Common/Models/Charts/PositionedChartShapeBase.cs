@@ -1,5 +1,4 @@
 using Microsoft.Office.Interop.PowerPoint;
-using CalvaTia.Common.Helpers;
 using MelmeTor.Math;
 using MelmeTor.Model;
 

@@ -76,7 +76,7 @@ namespace CalvaTia.Common.UI.Converters
 			System.Windows.Media.Imaging.BitmapSource result = null;
 			try
 			{
-				result = Container.ComponentByType<Resources>().LoadBitmapSource(icon);
+				result = Container.ComponentByType<MelmeTor.Application.Resources.Resources>().LoadBitmapSource(icon);
 			}
 			catch (Exception ex)
 			{

@@ -6,6 +6,7 @@ using Microsoft.Office.Interop.PowerPoint;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using MelmeTor.Model.Commands;
 using Presentation = Microsoft.Office.Interop.PowerPoint.Presentation;
+using MelmeTor;
 using MelmeTor.Model;
 using CalvaTia.Productivity.Commands;
 using CalvaTia.PptApi.Extensions;

@@ -64,7 +64,7 @@ namespace CalvaTia.Proofing.Rules.Expressions
       if (result.Result == false && !Attribute0.IsReadOnly)
       {
         result.SupportsUndo = true;
-        result.Fix = () => Attribute0.Set(value1);
+        result.Fix = () => Attribute0.Set(target, value1);
       }
       return result;
     }

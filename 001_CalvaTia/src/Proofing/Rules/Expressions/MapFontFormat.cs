@@ -4,12 +4,10 @@ using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Processors;
 using MelmeTor;
-using CalvaTia.Common.Utils;
 using MelmeTor.Serialization.Xml;
-using CalvaTia.Common.Serialization;
 using System;
 using System.Drawing;
-using CalvaTia.Common.Models.Contracts;
+using ThemeColor = CalvaTia.Common.Models.ThemeColor;
 
 namespace CalvaTia.Proofing.Rules.Expressions
 {

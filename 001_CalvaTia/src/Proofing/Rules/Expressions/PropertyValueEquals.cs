@@ -1,6 +1,7 @@
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Processors;
 using MelmeTor;
+using MelmeTor.Patterns;
 using MelmeTor.Serialization.Xml;
 using MelmeTor.Model;
 using System;

@@ -121,7 +121,7 @@ namespace CalvaTia.Proofing.Rules.Expressions
             var value = Attribute.Get(target);
             var calculator = Attribute.ValueCalculator;
             var diff = calculator.Subtract(value, Value);
-            result.Result = Math.Abs(Attribute.ValueCalculator.ValueToFloatConverter.Convert(diff)) <= ErrorMargin;
+            result.Result = Math.Abs((float)Attribute.ValueCalculator.ValueToFloatConverter.Convert(diff)) <= ErrorMargin;
             result.Attribute = Attribute;
             return result;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using CalvaTia.Common.Logic;
 using CalvaTia.Common.Models;
 using MelmeTor;
 using MelmeTor.Extensions;

@@ -1,7 +1,6 @@
 using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Serialization.Xml;
-using CalvaTia.Common.Models.Visual;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 
@@ -10,7 +9,7 @@ namespace CalvaTia.Proofing.Rules.Generic
 	/// <summary>
 	/// Class to be used for color scheme palette.
 	/// </summary>
-	public class ColorSchemeValues : Values
+	public partial class ColorSchemeValues : Values
 	{
 		private string _filter;
 

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Common.Attributes;
 using CalvaTia.Common.Commands;
-using CalvaTia.Common.Execution;
-using CalvaTia.Common.Formatting;
 using CalvaTia.Common.Interfaces;
-using MelmeTor.Application.Logging;
 using MelmeTor.Extensions;
 using MelmeTor.Math;
 using MelmeTor.Model;
 using MelmeTor.Patterns;
-using MelmeTor.Patterns.Commands;
-using MelmeTor.Presentation;
 using MelmeTor.Serialization.Xml;
-using MelmeTor.UI.TaskPane.Config;
 
 namespace CalvaTia.Proofing.Rules.Generic
 {

@@ -7,7 +7,7 @@ namespace CalvaTia.Proofing.Rules.Generic
 	/// <summary>
 	/// Provides a set of values.
 	/// </summary>
-	public class Values : IEnumerable<object>
+	public partial class Values : IEnumerable<object>
 	{
 		private List<object> _items;
 		

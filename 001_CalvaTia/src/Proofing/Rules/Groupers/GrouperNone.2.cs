@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using CalvaTia.PptApi.Helpers;
 using MelmeTor;
 using MelmeTor.Patterns;
 
@@ -11,7 +10,7 @@ namespace CalvaTia.Proofing.Rules.Groupers
     /// <summary>
     /// Groups shapes into one group as is.
     /// </summary>
-    public class GrouperNone : Singleton<GrouperNone>, IGrouper
+    public partial class GrouperNone : Singleton<GrouperNone>, IGrouper
     {
         IEnumerable<IGrouping<GrouperContext, object>> GroupLazy(GrouperContext context, IEnumerable<object> enumerable)
         {

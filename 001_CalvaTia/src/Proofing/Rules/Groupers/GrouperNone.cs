@@ -7,7 +7,7 @@ namespace CalvaTia.Proofing.Rules.Groupers {
    /// <summary>
    /// Puts every item into one group with a null key, for rules that need no grouping.
    /// </summary>
-   public class GrouperNone : Singleton<GrouperNone>, IGrouper {
+   public partial class GrouperNone : Singleton<GrouperNone>, IGrouper {
       public GrouperNone() {
       }
       public IEnumerable<IGrouping<GrouperContext, object>> Group(IEnumerable<object> items) {

@@ -1,0 +1,13 @@
+namespace CalvaTia.Colors.Models
+{
+    /// <summary>
+    /// Kind of a palette; the default comparer lists palettes in this order.
+    /// </summary>
+    public enum PaletteType
+    {
+        Default,
+        Theme,
+        Shades,
+        Custom
+    }
+}

@@ -1,0 +1,13 @@
+using MelmeTor.Model;
+using MelmeTor.Model.Commands;
+
+namespace CalvaTia.Productivity.Commands
+{
+	public partial class CommandSendToUnused
+	{
+		public CommandSendToUnused(Container container) : base(container, CommandBaseExtensions.IconId<CommandSendToUnused>())
+		{
+			Container.ResolveDependencies(this);
+		}
+	}
+}

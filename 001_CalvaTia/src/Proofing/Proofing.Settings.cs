@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using MelmeTor.Model;
+
+namespace CalvaTia.Proofing
+{
+    public partial class Proofing
+    {
+        /// <summary>
+        /// The nodes of the proofing settings: the check node with its display choosers, then the
+        /// rule configurations.
+        /// </summary>
+        internal IEnumerable<TreeNode> SettingsNodes()
+        {
+            return LoadNodesLazy();
+        }
+    }
+
+    /// <summary>
+    /// Settings of the proofing component.
+    /// </summary>
+    public class ProofingSettings : TreeNode
+    {
+        private Proofing proofing;
+
+        public ProofingSettings(Container container) : base(container)
+        {
+        }
+
+        /// <summary>
+        /// Setting the component builds the nodes of its settings.
+        /// </summary>
+        public Proofing Proofing
+        {
+            get { return proofing; }
+            set
+            {
+                proofing = value;
+                Children.Clear();
+                AddNodeRange(proofing.SettingsNodes());
+            }
+        }
+    }
+}
