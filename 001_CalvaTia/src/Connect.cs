@@ -46,11 +46,35 @@ namespace CalvaTia {
         /// Called when the add-in is loaded by the host application.
         /// </summary>
         public void OnConnection(object application, Extensibility.ext_ConnectMode connectMode, object addInInst, ref Array custom) {
-            // PptApi is created only here, at load. CTPFactoryAvailable stores the task-pane
-            // factory only if this has already run; otherwise the factory is dropped.
+            // The SlideProof container is created and initialized only here, at load, on the host's
+            // Application (unless one was given to the constructor); its start creates PptApi and
+            // Ribbon, which are injected from it. CTPFactoryAvailable stores the task-pane factory
+            // only if this has already run; otherwise the factory is dropped.
             Execute.Call(w.axo(1580200955), () => { 
-                this.PptApi = new CalvaTia.PptApi.PptApi();
+                if (Utils.IsNull(this.Container)) {
+                    this.Container = new SlideProof(application as Microsoft.Office.Interop.PowerPoint.Application);
+                    this.Container.Init();
+                }
+                this.Container.ResolveDependencies(this);
             });
+        }
+
+        /// <summary>
+        /// Called when the add-in is unloaded by the host application.
+        /// </summary>
+        public void OnDisconnection(Extensibility.ext_DisconnectMode removeMode, ref Array custom) {
+            Execute.Call(() => {
+                if (Utils.IsNotNull(this.Container)) {
+                    this.Container.Exit();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Called when the host application begins to shut down; OnDisconnection follows.
+        /// </summary>
+        public void OnBeginShutdown(ref Array custom) {
+            Logger.Debug("OnBeginShutdown");
         }
         
         /// <summary>
@@ -71,8 +95,8 @@ namespace CalvaTia {
         /// Returns an XML string for the ribbon UI.
         /// </summary>
         public string GetCustomUI(string ribbonID) {
-            // Ribbon is set either by injection or in OnLoad. While it is still null, an empty
-            // layout string is returned instead of throwing.
+            // Ribbon is injected from the container in OnConnection. While it is still null (the
+            // start stopped before creating it), an empty layout string is returned instead of throwing.
             return Execute.Call(w.axo(1580200169), () => Utils.IsNotNull(this.Ribbon) ? this.Ribbon.XML.ToString() : string.Empty);
         }
 
@@ -81,10 +105,10 @@ namespace CalvaTia {
         /// </summary>
         public void OnLoad(Microsoft.Office.Core.IRibbonUI ribbonUi) {
             Execute.Call(w.axo(1580199960), () => {
-                // This replaces any injected Ribbon with one built around the host's ribbon
-                // handle. The icon callbacks reach IconLoader through this object, so they depend
-                // on this assignment having happened.
-                this.Ribbon = new CalvaTia.Ribbon.Ribbon(ribbonUi);
+                // The injected Ribbon, the container's component, gets the host's ribbon handle;
+                // a new Ribbon here would be one that the container never initializes, without
+                // IconLoader. The icon callbacks reach IconLoader through this object.
+                this.Ribbon.RibbonUI = ribbonUi;
             });
         }
 

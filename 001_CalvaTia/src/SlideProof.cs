@@ -53,23 +53,19 @@ using MelmeTor.Application;
 using MelmeTor.Application.Analytics;
 using MelmeTor.Application.Deployment;
 using MelmeTor.Application.Localization;
-using MelmeTor.Application.Localization.LanguagePacks;
+using static MelmeTor.Application.Localization.LanguagePacks;
 using MelmeTor.Application.Online;
 using MelmeTor.Application.Preferences;
 using MelmeTor.Application.Resources;
-using MelmeTor.Controls;
 using MelmeTor.Debugging;
-using MelmeTor.Drawing;
 using MelmeTor.Logging;
 using MelmeTor.Model;
 using MelmeTor.Model.Configurators;
 using MelmeTor.Os;
-using MelmeTor.Os.Firewall;
 using MelmeTor.Patterns;
 using MelmeTor.Security.Cryptography;
 using MelmeTor.Serialization.Xml;
 using MelmeTor.Threading;
-using MelmeTor.Tour;
 using MelmeTor.UI;
 using MelmeTor.UI.ViewManager;
 namespace CalvaTia
@@ -353,7 +349,7 @@ namespace CalvaTia
                 Components.AddNode(Factory.Create<Support.Support>(this));
                 Components.AddNode(Factory.Create<Productivity.Productivity>(this));
                 Components.AddNode(Factory.Create<CalvaTia.Settings.Settings>(this));
-                Components.AddNode(Factory.Create<CalvaTia.Configuration.Shortcuts>(this));
+                Components.AddNode(Factory.Create<CalvaTia.Shortcuts>(this));
                 Components.AddNode(Factory.Create<CalvaTia.Ribbon.Ribbon>(this));
                 Components.AddNode(Factory.Create<CalvaTia.AutoUpdate.AutoUpdate>(this));
                 Components.AddNode(Factory.Create<CalvaTia.ExcelLink.ExcelLink>(this));
@@ -465,6 +461,6 @@ namespace CalvaTia
         [ComVisible(false)]
         public virtual System.Windows.Controls.UserControl MainPane { get { return mainPane; } }
         [ComVisible(false)]
-        private Color GetBackgroundColor() { return System.Drawing.Color.White; }
+        private System.Drawing.Color GetBackgroundColor() { return System.Drawing.Color.White; }
     }
 }

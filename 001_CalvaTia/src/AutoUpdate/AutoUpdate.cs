@@ -73,11 +73,10 @@ namespace CalvaTia.AutoUpdate
 
         public override IEnumerable<TreeNode> CreateSettings()
         {
-            return new TreeNode(-2)
+            return new TreeNode[]
             {
-                new Separator("SETTINGS_AUTO_UPDATE"),
-                new TreeNode(0, "AUTO_UPDATE_LAST_CHECK"),
-                IsAutoUpdateEnabled.CreateTreeNodeBool("AUTO_UPDATE_ENABLED")
+                new TreeNodeDescription(Container, new LocalizedText("SETTINGS_AUTO_UPDATE"), new LocalizedText("AUTO_UPDATE_LAST_CHECK"),
+                new TreeNodeBool(Container, new LocalizedText("AUTO_UPDATE_ENABLED"), LocalizedText.Empty, IsAutoUpdateEnabled) { Id = PREFERENCE_AUTO_UPDATE_ENABLED, IsRelevantForPaneRegister = true })
             };
         }
 
@@ -204,7 +203,7 @@ namespace CalvaTia.AutoUpdate
                 sb.Append(' ');
                 sb.Append(AppInfo.CurrentVersion.ReleaseTier);
 
-                if (IsDebug)
+                if (MelmeTor.Utils.IsDebug())
                 {
                     sb.Append(" DEBUG");
                 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CalvaTia.Settings;
 using CalvaTia.Settings.Models;
 using MelmeTor;
-using MelmeTor.Files;
 using MelmeTor.Model;
 using CalvaTia.Limitations.Commands;
 using CalvaTia.Support.Models;

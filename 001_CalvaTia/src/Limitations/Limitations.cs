@@ -189,34 +189,13 @@ namespace CalvaTia.Limitations
             return Utils.IsNull(value) || (!value.GetType().FullName.Contains(typeof(Limitations).Namespace));
         }
 
+        /// <summary>
+        /// The licence settings: e-mail with the licence check, licence state and subscription
+        /// (SettingsNodes).
+        /// </summary>
         public override IEnumerable<TreeNode> CreateSettings()
         {
-            return new[] {
-                           new FeatureList(Container, this) {
-                                ActiveFeatures = LimitationControl.CurrentLimitationsFeatureSet,
-                           },
-                           new UsageList(Container,
-                                         Container.ComponentByType<Checks.Checks>(),
-                                         () => LimitationControl.Serial.Check(DateTime.Now)
-                                                   ? GetNumMax<analytics_everyJan1stMax>(1)
-                                                   : VeryHardLimit),
-                           
-                           new InformationList(Container, ModelFormat.SerialNumber, () => Serial.Value.SerialFormatted, reload: true),
-                           new InformationList(Container, ModelFormat.UserEmail, Email, identityComparer: false),
-                           new InformationList(Container, ModelFormat.UserSubscribed, Subscribe,
-                                               () => Subscribe.Value ? w.axo(1580180633) : w.axo(1580180654),
-                                               reload: true, picture: () => Subscribe.Value
-                                                                                ? w.axo(1580058938)
-                                                                                : w.axo(1579693383)),
-
-                           new ToolstripRegistration(Container).AsTreeNode(),
-                           new ToolstripSerialKey(Container).AsTreeNode(),
-
-                           new CommandCheckLicense(Container)
-                            {IsRelevant = () => LimitationControl.IsOutOfChecks()}.AsTreeNode(),
-                           new CommandOpenWebshop(Container).AsTreeNode(),
-                           new CommandUnlock(Container) {IsRelevant = () => LimitationControl.IsOutOfChecks()}.AsTreeNode()
-                       };
+            return SettingsNodes;
         }
 
         #endregion

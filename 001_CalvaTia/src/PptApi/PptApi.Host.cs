@@ -66,6 +66,15 @@ namespace CalvaTia.PptApi
 			get { return Application.ActiveWindow.Selection; }
 		}
 
+		/// <summary>
+		/// Selects the active window's selected shapes again through the application, so the next
+		/// copy takes what the window holds.
+		/// </summary>
+		public virtual void Select()
+		{
+			if (Selection.Type == PpSelectionType.ppSelectionShapes) Selection.ShapeRange.Select();
+		}
+
 		public virtual View View
 		{
 			get { return Application.ActiveWindow.View; }

@@ -42,6 +42,7 @@ namespace CalvaTia.PptApi
 			// on Container and Application being set first.
 			PPTVersion = Container.Factory.Create<Models.PptVersionExtractor>(Container).ExtractVersion();
 			SelectedShapesCache = new SelectedShapesCache();
+			PowerPointFactory.Instance = this;
 		}
 
 		public override void Init()

@@ -104,7 +104,7 @@ namespace CalvaTia.Proofing
         Container.ComponentByType<WorkerThreadPool>().UiThread.BeginInvoke(() =>
         {
           // A notifier name with no matching bar item is ignored rather than treated as an error.
-          var notifierToShow = presentationForNotifier.ActiveWindow.ExtendedWindowContext().ReminderBar.BarItems().FirstOrDefault(x => x.Name == notifierToShowName);
+          var notifierToShow = WindowManagement.WindowContextByWindow(presentationForNotifier.ActiveWindow)?.ReminderBar.BarItems().FirstOrDefault(x => x.Name == notifierToShowName);
           if (notifierToShow.IsNotNull())
           {
             notifierToShow.Visible = true;

@@ -19,8 +19,12 @@ namespace CalvaTia.Properties
         // Agenda
         public static string AgendaSlideBuilder_IsInitialized__already_initialized { get { return "is already initialized"; } }
         public static string AgendaSlideBuilder_IsInitialized__not_initialized_yet { get { return "is not initialized yet"; } }
+        public static string debugExceptionUnexpectedGroupsInAgendaCustomLayout { get { return "The agenda layout {0} has {1} groups; 4 or 5 are expected."; } }
         public static string AgendaSlideBuilder_AgendaSlideBuilder_SlideMaster__contains_invalid_image__Please__tell__developer_and_send_PowerPoint_Presentation { get { return "The slide master contains an invalid image. Please tell the developer and send the PowerPoint presentation."; } }
         public static string SlideAgenda_CreateTaskInit_todo__No_corresponding_slide_templates_found_in_the_Presentation___Add_one_and_try_again_ { get { return "No corresponding slide templates found in the presentation. Add one and try again."; } }
+
+        // Configuration: shape tag that holds the column width of aligned shapes.
+        public static string TAG_COLUMN_WIDTH { get { return "COLUMN_WIDTH"; } }
 
         // Hidden resource: a placeholder made from its name.
         public static string _14a47b0c87e19f930aca7b484721c5b7 { get { return "[resource 14a47b0c87e19f930aca7b484721c5b7]"; } }

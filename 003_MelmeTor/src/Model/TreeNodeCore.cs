@@ -54,11 +54,13 @@ namespace MelmeTor.Model
 		}
 
 		/// <summary>
-		/// Sets the container this node works in.
+		/// Sets the container this node works in and resolves the node's dependencies from it
+		/// (Components.ResolveDependencies runs this for each component before Init).
 		/// </summary>
 		public void AttachParent(Container container)
 		{
 			Container = container;
+			container.ResolveDependencies(this);
 		}
 
 		public void AddNode(TreeNode node)

@@ -12,6 +12,7 @@ namespace MelmeTor.Os
         public static readonly string SERVICE_NAME = "WebClient";
         public static readonly string PARAMETERS_KEY = @"SYSTEM\CurrentControlSet\Services\WebClient\Parameters";
         public static readonly long DEFAULT_FILE_SIZE_LIMIT = 50000000;
+        public static readonly string SERVICE_KEY = @"SYSTEM\CurrentControlSet\Services\WebClient";
 
         /// <summary>
         /// Starts the service unless it runs already; waits at most 30 seconds.
@@ -24,6 +25,18 @@ namespace MelmeTor.Os
                     return;
                 service.Start();
                 service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
+            }
+        }
+
+        /// <summary>
+        /// Whether the service starts automatically (its Start setting is 2, SERVICE_AUTO_START).
+        /// </summary>
+        public bool IsAutoStart()
+        {
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(SERVICE_KEY))
+            {
+                var value = key == null ? null : key.GetValue("Start");
+                return value != null && Convert.ToInt32(value) == 2;
             }
         }
 

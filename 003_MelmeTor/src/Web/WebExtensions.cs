@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace MelmeTor.Web
@@ -11,9 +14,17 @@ namespace MelmeTor.Web
         /// A local part, one '@' and a domain with at least one dot, with no whitespace; null
         /// is not valid.
         /// </summary>
-        public static bool IsValidEmail(string email)
+        public static bool IsValidEmail(this string email)
         {
             return !string.IsNullOrEmpty(email) && EmailPattern.IsMatch(email.Trim());
+        }
+    
+        /// <summary>
+        /// The pairs as a URL query (without '?'): key=value joined by '&amp;', both escaped.
+        /// </summary>
+        public static string ToHttpString(this IDictionary<string, string> args)
+        {
+            return string.Join("&", args.Select(a => Uri.EscapeDataString(a.Key) + "=" + Uri.EscapeDataString(a.Value ?? string.Empty)));
         }
     }
 }

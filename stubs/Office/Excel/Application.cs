@@ -37,7 +37,7 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>The active workbook's active sheet, a Worksheet; null with no workbook open.</summary>
-        public object ActiveSheet
+        public dynamic ActiveSheet
         {
             get { return ActiveWorkbook == null ? null : ActiveWorkbook.ActiveSheet; }
         }

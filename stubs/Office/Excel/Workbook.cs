@@ -29,7 +29,7 @@ namespace Microsoft.Office.Interop.Excel
         public Sheets Worksheets { get; private set; }
 
         internal Worksheet Active;
-        public object ActiveSheet { get { return Active ?? Worksheets.Items.FirstOrDefault(); } }
+        public dynamic ActiveSheet { get { return Active ?? Worksheets.Items.FirstOrDefault(); } }
 
         public void SaveAs(object Filename)
         {
@@ -167,6 +167,13 @@ namespace Microsoft.Office.Interop.Excel
         internal int LastRow { get; private set; }
         internal int LastColumn { get; private set; }
         public int Count { get { return (LastRow - Row + 1) * (LastColumn - Column + 1); } }
+
+        /// <summary>Puts a picture of the range on the clipboard, sized by Excel's default cells (48 x 15 points).</summary>
+        public object CopyPicture(XlPictureAppearance Appearance = XlPictureAppearance.xlScreen, XlCopyPictureFormat Format = XlCopyPictureFormat.xlPicture)
+        {
+            PowerPoint.HostClipboard.CopyPicture((LastColumn - Column + 1) * 48f, (LastRow - Row + 1) * 15f);
+            return true;
+        }
 
         /// <summary>A cell counted from this range's top left corner, both 1-based.</summary>
         public Range this[object RowIndex, object ColumnIndex]
@@ -323,5 +330,16 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>The ChartObject that holds the chart.</summary>
         public object Parent { get; private set; }
+
+        /// <summary>Puts a picture of the chart, the size of its ChartObject, on the clipboard.</summary>
+        public void CopyPicture(XlPictureAppearance Appearance = XlPictureAppearance.xlScreen, XlCopyPictureFormat Format = XlCopyPictureFormat.xlPicture)
+        {
+            var chartObject = (ChartObject)Parent;
+            PowerPoint.HostClipboard.CopyPicture(Convert.ToSingle(chartObject.State["Width"]), Convert.ToSingle(chartObject.State["Height"]));
+        }
     }
+
+    public enum XlPictureAppearance { xlScreen = 1, xlPrinter = 2 }
+
+    public enum XlCopyPictureFormat { xlBitmap = 2, xlPicture = -4147 }
 }

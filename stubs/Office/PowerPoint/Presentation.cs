@@ -27,7 +27,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public SectionProperties SectionProperties { get { return new SectionProperties(Self); } }
         public Tags Tags { get { return new Tags(State.Child("Tags"), this); } }
         public DocumentWindows Windows { get { return new DocumentWindows(Application.WindowList.Where(w => w.Presentation == this)); } }
-        public object BuiltInDocumentProperties { get { return new DocumentProperties(State.Child("Properties"), this); } }
+        public dynamic BuiltInDocumentProperties { get { return new DocumentProperties(State.Child("Properties"), this); } }
         public MsoLanguageID DefaultLanguageID { get => Get(MsoLanguageID.msoLanguageIDEnglishUS); set => Set(value); }
         public MsoTriState ReadOnly { get => Get(MsoTriState.msoFalse); }
         public MsoTriState Saved { get => Get(MsoTriState.msoFalse); set => Set(value); }

@@ -184,3 +184,19 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Font Font { get { return Sub("Font", bags => new Font(bags, this)); } }
     }
 }
+
+namespace Microsoft.Office.Interop.PowerPoint
+{
+    /// <summary>The fonts of a presentation. The add-in only takes it as a parameter type; nothing here creates one.</summary>
+    public partial class Fonts : IEnumerable
+    {
+        private readonly List<Font> fonts = new List<Font>();
+
+        public int Count { get { return fonts.Count; } }
+
+        public IEnumerator GetEnumerator()
+        {
+            return fonts.GetEnumerator();
+        }
+    }
+}

@@ -6,7 +6,7 @@ namespace CalvaTia.Alignment.Models
     /// <summary>
     /// Реализует сообщение о выполнении выравнивания.
     /// </summary>
-    public partial class AlignmentExecutedArgs : System.EventArgs
+    public class AlignmentExecutedArgs : System.EventArgs
     {
         /// <summary>
         /// Shapes the alignment was applied to.
@@ -36,6 +36,14 @@ namespace CalvaTia.Alignment.Models
             {
                 shapes = value;
             }
+        }
+
+        /// <summary>
+        /// The first of the aligned shapes; null when none was aligned.
+        /// </summary>
+        public IShape Shape
+        {
+            get { return shapes == null ? null : System.Linq.Enumerable.FirstOrDefault(shapes); }
         }
     }
 }

@@ -22,7 +22,7 @@ namespace CalvaTia.Builder.Models
     /// A builder step that lists slides of the given entry types from one library folder,
     /// optionally filtered, and keeps the user's picks in Selection.
     /// </summary>
-    public class BuilderNodeContent : BuilderNodeBase, IEquatable<BuilderNodeContent>
+    public partial class BuilderNodeContent : BuilderNodeBase, IEquatable<BuilderNodeContent>
     {       
         public IndexEntryType[] EntryTypes { get; set; }
         

@@ -8,6 +8,11 @@ namespace CalvaTia.Colors.Models
         Default,
         Theme,
         Shades,
-        Custom
+        Custom,
+
+        /// <summary>
+        /// The standard colours of the Office theme, as configurations order them.
+        /// </summary>
+        StandardTheme
     }
 }

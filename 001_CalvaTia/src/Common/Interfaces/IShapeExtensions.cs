@@ -196,7 +196,17 @@ namespace CalvaTia.Common.Interfaces
 		/// * Adding any shape that is present in <see cref="shapesNew"/> but not in <See cref="shapesOld"/>
 		/// * Copying new shape into the old shape (old shape is not replaced)
 		/// </summary>
-		public static void UpdateChildShapes ( TreeNode target, IEnumerable<IShape> shapesOld, IEnumerable<IShape> shapesNew )
+		/// <summary>
+		/// Stores the value under name in the shape's tags, so it is saved with the presentation.
+		/// </summary>
+		public static void RegisterAsAddInProperty ( this IShape shape, string name, string value )
+		{
+			var pptShape = shape.UnderlyingObject as Microsoft.Office.Interop.PowerPoint.Shape;
+			ThrowUtils.ThrowIfNull<InvalidOperationException>( pptShape, CalvaTia.Properties.ValidationExceptionMessages.EXCEPTION_NO_PPT_SHAPE_OBJECT );
+			new TagsWrapper( pptShape.Tags )[name] = value;
+		}
+
+		public static void UpdateChildShapes ( this TreeNode target, IEnumerable<IShape> shapesOld, IEnumerable<IShape> shapesNew )
 		{	// Add new shapes
 			// Comparisons are pairwise, so cost grows with the product of both list sizes.
 			var newOnly = shapesNew.Where( a => !shapesOld.Any( b => a.EqualShape( b ) ) ).ToArray();

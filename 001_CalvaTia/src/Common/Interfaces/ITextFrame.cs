@@ -16,6 +16,10 @@ namespace CalvaTia.Common.Interfaces
 		/// </summary>
 		void Assign(ITextFrame other);
 		string Text { get; set; }
+		/// <summary>
+		/// Whether the text and runs were refreshed since the flag was last cleared.
+		/// </summary>
+		bool IsUpdated { get; set; }
 		bool IsReadOnly { get; }
 		bool WordWrap { get; set; }
 		Margins Margins { get; set; }

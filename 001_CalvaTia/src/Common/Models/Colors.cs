@@ -14,6 +14,9 @@ namespace CalvaTia.Common.Models {
         /// <summary>
         /// The display name is the enum name with the theme prefix removed.
         /// </summary>
+        public ThemeColor(UInt32 argb, MsoThemeColorIndex themeColorIndex) : this(argb, themeColorIndex, 0, 0) {
+        }
+
         public ThemeColor(UInt32 argb, MsoThemeColorIndex themeColorIndex, float brightness, float tintAndShade) :
                 base(argb, themeColorIndex.ToString().StripBegin(Constants.ThemeColorPrefix)) {
             this.Brightness = brightness;

@@ -17,6 +17,9 @@ namespace CalvaTia.Common.Models
 		DirectoryClosed,
 		AutoShape,
 		Pptx,
-		Hidden
+		Hidden,
+		// A library folder node shows the directory icons.
+		FolderFileExpanded = DirectoryOpen,
+		FolderFileColapsed = DirectoryClosed
 	}
 }

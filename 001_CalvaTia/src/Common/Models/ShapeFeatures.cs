@@ -14,6 +14,10 @@ namespace CalvaTia.Common.Models
         Children    = 1 << 5,
         Special     = 1 << 6,
         /// <summary>
+        /// What the colour commands read: fill and outline (Formatting) and the text's font colour (TextBasic).
+        /// </summary>
+        Color       = Formatting | TextBasic,
+        /// <summary>
         /// Equals 127, which sets all seven bits from Layout to Special. A new feature bit needs
         /// this shift raised by one.
         /// </summary>

@@ -8,7 +8,7 @@ namespace CalvaTia.Common.Models
 	/// Identifies a slide, layout or master by kind and position. Two instances are equal when both
 	/// kind and index match.
 	/// </summary>
-	public class SlideIndex : IEquatable<SlideIndex>
+	public partial class SlideIndex : IEquatable<SlideIndex>
 	{
 		private ParentType _type;
 		private int _index;

@@ -79,6 +79,7 @@ namespace CalvaTia.Common.Models {
 					UpdateMathZones();
 
 					UpdatePreprocessorTextRuns();
+					IsUpdated = true;
 				}
 
 				UpdateIsReadOnly();
@@ -208,6 +209,7 @@ namespace CalvaTia.Common.Models {
 		private void UpdatePreprocessorTextRuns() { PreprocessorTextRuns.Clear(); }
 
 		public bool IsReadOnly { get { return _isReadOnly; } protected set { _isReadOnly = value; } }
+		public bool IsUpdated { get; set; }
 		private void UpdateIsReadOnly() {
 			// The frame is read-only only for think-cell shapes whose first character maps to more
 			// than one character in the document.

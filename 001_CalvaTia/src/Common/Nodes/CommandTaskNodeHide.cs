@@ -57,6 +57,9 @@ namespace CalvaTia.Common.Nodes {
 
         public TreeNode Owner { get; set; }
 
+        /// <summary>The node whose tasks the command hides.</summary>
+        public TreeNode Context { get { return Owner; } }
+
         /// <summary>
         /// Also mark the corresponding task as read.
         /// Makes some task automatically be read without needing the user to spot it.

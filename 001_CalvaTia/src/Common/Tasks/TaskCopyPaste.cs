@@ -78,5 +78,18 @@ namespace CalvaTia.Common.Tasks
                 target.Value.Shapes.PasteShapeAndPositionFromPpt(Container, dst);
             }));
         }
+
+        /// <summary>
+        /// Copies a layout of another presentation into the presentation's slide master, at the end.
+        /// </summary>
+        public TaskCopyPaste(Container container, CustomLayout layout, Presentation presentation)
+            : base(container)
+        {
+            AddNode(new Retry(Container, () =>
+            {
+                layout.Copy();
+                presentation.SlideMaster.CustomLayouts.Paste();
+            }));
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace CalvaTia.Common.Tasks
             DestinationShapes = new DocObj<ShapeRange>(container);
         }
 
-        public TaskFinish(Container container, DocumentWindow window, Version pptVersion, DocObj<ShapeRange> dstShape, Action<ShapeRange> callback)
+        public TaskFinish(Container container, DocumentWindow window, Version pptVersion, DocObj<ShapeRange> dstShape, Action<ShapeRange> callback = null)
             : base(container)
         {
             _documentWindow = window;

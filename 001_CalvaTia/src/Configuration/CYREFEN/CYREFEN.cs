@@ -268,7 +268,7 @@ namespace CalvaTia.Configuration.CYREFEN {
             result.AlignmentExecuted +=
                 (sender, e) => {
                     // Register current column width in the pptx as AddIn property
-                    e.Shape.RegisterAsAddInProperty(Resources.TAG_COLUMN_WIDTH, slideLayout.CalculateColumnWidth(e.Shapes).ToString());
+                    e.Shape.RegisterAsAddInProperty(Properties.Resources.TAG_COLUMN_WIDTH, slideLayout.CalculateColumnWidth(e.Shapes).ToString());
                 };
             return result;
         }

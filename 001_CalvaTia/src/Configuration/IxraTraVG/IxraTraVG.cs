@@ -12,7 +12,6 @@ using CalvaTia.Library.Models;
 using MelmeTor.Application.Deployment;
 using MelmeTor.Os;
 using System.Collections.Generic;
-using Image = CalvaTia.Common.Models.Image;
 
 namespace CalvaTia.Configuration.IxraTraVG
 {

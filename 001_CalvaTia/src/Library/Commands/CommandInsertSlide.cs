@@ -55,6 +55,12 @@ namespace CalvaTia.Library.Commands
             set { indexEntryResolver = value; }
         }
 
+        // Settings the presentation builder hands on with each slide it inserts.
+        public IndexEntry Template { get; set; }
+        public ImageHints ImageFormatting { get; set; }
+        public bool ActivateReplaceTextWidthTemplate { get; set; }
+        public string TemplateLanguage { get; set; }
+
         protected override void ExecuteCore(object value)
         {
             var entry = IndexEntryResolver.Resolve();

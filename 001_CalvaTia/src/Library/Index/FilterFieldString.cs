@@ -9,6 +9,10 @@ namespace CalvaTia.Library.Index
 
     public class FilterFieldString : FilterFieldBase<string>
     {
+        public FilterFieldString(Container container) : this(container, null, null)
+        {
+        }
+
         public FilterFieldString(Container container, string field, string value) 
             : base(container, field, value)
         {

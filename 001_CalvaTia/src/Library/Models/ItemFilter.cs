@@ -21,6 +21,14 @@ namespace CalvaTia.Library.Models
 
 
 		}
+		/// <summary>
+		/// A filter on the entries under the folder path, grouped with the other path filters.
+		/// </summary>
+		public ItemFilter(Container container, Icons icon, string path)
+			: this(container, icon, path, () => new FilterFieldString(container, IndexEntry.FIELD_PATH, path), typeof(FilterFieldString))
+		{
+		}
+
 		public ItemFilter(Container container, Icons icon, string title, Func<FilterBase> createFilterFunc, object group) : base(container)
 		{
             this.Icon = new DocObj<Icons>(container, icon);

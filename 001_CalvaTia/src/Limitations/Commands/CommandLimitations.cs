@@ -3,12 +3,10 @@ namespace CalvaTia.Limitations.Commands
     using System;
     using System.Collections.Generic;
     using CalvaTia.Limitations.Models;
-    using CalvaTia.UiHub;
+    using ViewManager = MelmeTor.UI.ViewManager;
     using MelmeTor.Application.Localization;
-    using MelmeTor.Application.Logging;
     using MelmeTor.Application.Preferences;
     using MelmeTor.Extensions;
-    using MelmeTor.IO.Watchers;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;
     using MelmeTor.Os;

@@ -1,10 +1,6 @@
 namespace CalvaTia.Limitations.Commands
 {
     using System.ComponentModel;
-    using CalvaTia.DataCollection.Commands;
-    using CalvaTia.DataCollection.Index;
-    using CalvaTia.DataCollection.Models;
-    using CalvaTia.DataCollection.Subscriptions;
     using CalvaTia.Limitations.Models;
     using CalvaTia.WindowManagement.Models;
     using MelmeTor.Application.Localization;
@@ -14,7 +10,6 @@ namespace CalvaTia.Limitations.Commands
     using MelmeTor.Logging;
     using MelmeTor.Model;
     using MelmeTor.Model.Commands;
-    using MelmeTor.Model.Validations;
     using MelmeTor.Os;
     using MelmeTor.Web;
     using Container = MelmeTor.Model.Container;

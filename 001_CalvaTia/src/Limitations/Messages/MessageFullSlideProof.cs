@@ -3,8 +3,6 @@ using CalvaTia.Support;
 using MelmeTor;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Messages;
-using MelmeTor.Constraints;
-using MelmeTor.Constraints.Interface;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 
@@ -21,7 +19,10 @@ namespace CalvaTia.Limitations.Messages
         /// <summary>
         /// Parameterless constructor works on a test container.
         /// </summary>
-        public MessageFullSlideProof() : base(Container.CreateTestContainer()) {}
+        public MessageFullSlideProof() : base(Container.CreateTestContainer())
+        {
+            LinkButtonPrimary = new DocObj<string>(Container);
+        }
 
         #region Constructors and Destructors
 
@@ -29,6 +30,7 @@ namespace CalvaTia.Limitations.Messages
             : base(container)
         {
             CommandFullSlideProof = container.Factory.Create<CommandFullSlideProof>(container, company, configurationFollowUp);
+            LinkButtonPrimary = new DocObj<string>(container);
         }
 
         #endregion
@@ -40,6 +42,11 @@ namespace CalvaTia.Limitations.Messages
             get { return _commandFullSlideProof; }
             private set { _commandFullSlideProof = value; }
         }
+
+        /// <summary>
+        /// The address that the message's primary button opens.
+        /// </summary>
+        public DocObj<string> LinkButtonPrimary { get; private set; }
 
         #endregion
     }

@@ -1,7 +1,5 @@
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Messages;
-using MelmeTor.Constraints;
-using MelmeTor.Constraints.Interface;
 using MelmeTor.Model;
 
 namespace CalvaTia.Limitations.Messages

@@ -5,8 +5,6 @@ using MelmeTor;
 using MelmeTor.Application.Limitations;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Messages;
-using MelmeTor.Constraints;
-using MelmeTor.Constraints.Interface;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using Container = MelmeTor.Model.Container;

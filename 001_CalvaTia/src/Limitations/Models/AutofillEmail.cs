@@ -1,11 +1,8 @@
 using System;
 using MelmeTor;
 using MelmeTor.Extensions;
-using MelmeTor.Html;
 using MelmeTor.Model;
 using MelmeTor.Os;
-using MelmeTor.Properties;
-using MelmeTor.Service;
 using MelmeTor.Threading;
 using MelmeTor.Web;
 

@@ -13,11 +13,11 @@ namespace CalvaTia.PptApi.Commands
         private CommandBase command;
         private PptApi pptApi;
 
-        public SelectedShapesCondition(Container container, CommandBase command, int selectedShapes) 
+        public SelectedShapesCondition(Container container, CommandBase command, int min = 1) 
             : base (container)
         {
             this.Command = command;
-            this.SelectedShapes = selectedShapes;
+            this.SelectedShapes = min;
             // PptApi must already be set here, or this line throws. Command is assigned first so
             // the handler has a command to notify.
             this.PptApi.SelectedShapesChange += PptApi_SelectedShapesChange;

@@ -19,5 +19,13 @@ namespace CalvaTia.Productivity.Models
         {
             get { return Annotation.Title; }
         }
+
+        /// <summary>
+        /// The ribbon tab the group joins: RibbonModifierProductivityGroups puts every group on the Home tab.
+        /// </summary>
+        public CalvaTia.Common.Models.Category Category
+        {
+            get { return CalvaTia.Common.Models.Category.Home; }
+        }
     }
 }

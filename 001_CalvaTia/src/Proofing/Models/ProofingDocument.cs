@@ -45,14 +45,16 @@ namespace CalvaTia.Proofing.Models
         }
 
         /// <summary>
-        /// The full check is registered under the id "checkAllSlides", by which the refresh
-        /// command finds it.
+        /// The ribbon commands find the document's commands by their type names; the refresh
+        /// command finds a full check under the id "checkAllSlides".
         /// </summary>
         public override void InitCommands()
         {
             base.InitCommands();
-            Commands.Add(new CommandCheckAllSlides(WindowContext) { Title = new LocalizedText("checkAllSlides") });
+            Commands.Add(new CommandCheckAllSlides(WindowContext));
+            Commands.Add(new CommandCheckSelectedSlides(WindowContext));
             Commands.Add(new CommandClearAndRefresh(Container, this));
+            Commands.Add(new CommandCheckAllSlides(WindowContext) { Title = new LocalizedText("checkAllSlides") });
         }
 
         /// <summary>

@@ -516,9 +516,9 @@ namespace CalvaTia.Proofing.Nodes
 					where IsNotNull( ts )
 					let wantsToShow = ( ts == 0 && tc.ParentTask is IntroNode ) || // Visibility for intro node
 						(
-							IsNotNull( tc.ParentTask.PaginatorContent ) &&
-							tc.ParentTask.PaginatorContent.WantsToShowTask &&
-							tc.Proofing.Application.ViewState.CurrentWindow == PaginatorWindows.Slides &&
+							IsNotNull( tc.ParentTask.NavigatorContent ) &&
+							tc.ParentTask.NavigatorContent.IsNavigatable &&
+							tc.Proofing.Application.ViewState().CurrentWindow == PaginatorWindows.Slides &&
 							tc.ParentPaginator().Current.Value == ts
 						)
 					where wantsToShow

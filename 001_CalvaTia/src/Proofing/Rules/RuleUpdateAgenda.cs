@@ -30,7 +30,7 @@ namespace CalvaTia.Proofing.Rules
         protected override IEnumerable<TreeNode> ProcessCore(TreeNode node)
         {
             // Yields exactly one warning per processed node.
-            yield return CreateWarning(node.GetProperty<IPresentationWrapper>("Presentation") as IPresentation);
+            yield return CreateWarning(node.GetProperty<PresentationWrapper>("Presentation") as IPresentation);
         }
 
         private WarningNode CreateWarning(

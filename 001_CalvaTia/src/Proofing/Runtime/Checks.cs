@@ -55,6 +55,9 @@ namespace CalvaTia.Proofing.Runtime {
 				CheckContext.RootInput.ColorPalettes = new Dictionary<string, ColorPalette>();
 			}
 
+			// The root input answers the rules' questions by shape id while they run.
+			CalvaTia.Common.ClientServer.Client.Serve(CheckContext.RootInput);
+
 			// This step only records palettes on the root input; the shapes pass through unchanged
 			// to the next task.
 			Output = Input;

@@ -29,8 +29,12 @@ namespace CalvaTia.Settings.Models
             return n;
         }
 
-        public static TreeNodeBool CreateBool(this Settings settings, string id, DocObj<bool> value, bool isRelevantForPaneRegister = false)
+        /// <summary>
+        /// With nullable false the setting must be given a value to show.
+        /// </summary>
+        public static TreeNodeBool CreateBool(this Settings settings, string id, DocObj<bool> value, bool isRelevantForPaneRegister = false, bool nullable = true)
         {
+            if (!nullable) ThrowUtils.ThrowIfNull<System.ArgumentNullException>(value, id);
             var node = settings.Container.Factory.Create<TreeNodeBool>(settings.Container, IdToTitle(id), IdToDescription(id), value);
             node.Id = id;
             // The annotation carries the id so the stored value can be matched to its setting.

@@ -8,7 +8,7 @@ using CalvaTia.StylePainter.Creation;
 
 namespace CalvaTia.StylePainter.Commands
 {
-    public class CommandToggleCreateStyleDocument :
+    public partial class CommandToggleCreateStyleDocument :
         CommandToggleComponent<CreateStyleDocument>
     {
         public CommandToggleCreateStyleDocument(Container container)

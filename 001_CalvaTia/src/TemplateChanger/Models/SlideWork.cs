@@ -22,12 +22,14 @@ namespace CalvaTia.TemplateChanger.Models
 		{
 			IsProcessed = new DocObj<bool>(container);
 			Layout = new DocObjChooser<Layout>(container);
+			Id = new DocObj<int>(container);
 		}
 
 		public SlideWork(Container container, PPT.Slide slide, bool requiresProcessing, IEnumerable<Layout> layouts)
 			: this(container)
 		{
 			Slide = slide;
+			Id.Value = slide.SlideID;
 			RequiresProcessing = requiresProcessing;
 			OldLayout = new Layout(slide.CustomLayout);
 			OldMasterName = slide.Design.Name;
@@ -100,6 +102,9 @@ namespace CalvaTia.TemplateChanger.Models
 		public CommandBase CommandApplyToAll { get; set; }
 
 		public PPT.Slide Slide { get; set; }
+
+		/// <summary>The slide's SlideID, by which the slide is matched to the PowerPoint selection.</summary>
+		public DocObj<int> Id { get; set; }
 
 		public bool RequiresProcessing { get; set; }
 

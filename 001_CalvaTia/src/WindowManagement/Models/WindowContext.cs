@@ -19,7 +19,7 @@ namespace CalvaTia.WindowManagement.Models
     /// <summary>
     /// Per-document-window container that owns the three panes and the window's own components.
     /// </summary>
-    public class WindowContext : Container
+    public partial class WindowContext : Container
     {
         DocumentWindow window;
         Presentation presentation;

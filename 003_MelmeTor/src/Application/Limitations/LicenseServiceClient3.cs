@@ -36,6 +36,16 @@ namespace MelmeTor.Application.Limitations
         }
 
         /// <summary>
+        /// The preferences set online for this installation's product; empty when there are none
+        /// or the preferences service cannot be reached.
+        /// </summary>
+        public Dictionary<string, object> QueryPreferences()
+        {
+            var product = MelmeTor.Application.Deployment.AppInfo.Product;
+            return new PreferencesServiceClient().QueryPreferences(Container, product == null ? null : product.Id);
+        }
+
+        /// <summary>
         /// Builds the identifying arguments sent with every version 3 call: e-mail, CPU id, user id
         /// and machine name.
         /// </summary>

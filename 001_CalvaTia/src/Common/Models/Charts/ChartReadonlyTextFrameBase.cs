@@ -22,6 +22,8 @@ namespace CalvaTia.Common.Models.Charts
 			}
 		}
 
+		public bool IsUpdated { get; set; }
+
 		public IShape Shape { get; protected set; }
 		public ShapeState State { get; private set; }
 
@@ -52,6 +54,7 @@ namespace CalvaTia.Common.Models.Charts
 			UpdateFontFormats();
 			UpdateTextAndTextRuns();
 			UpdateAuxiliary();
+			IsUpdated = true;
 		}
 
 		protected abstract ChartFont ChartFont { get; }

@@ -20,7 +20,7 @@ namespace CalvaTia.Proofing.Rules.Groupers {
             items
                .OfType<IShape>()
                .Where(shape => !Client.IsPlaceholder(shape.Id))
-               .GroupBy(shape => colorPalettes[shape.Id])
+               .GroupBy(shape => colorPalettes[shape.DesignName])
                .Select(
                   grouping =>
                         new Grouping<GrouperContext, object>(
@@ -43,7 +43,7 @@ namespace CalvaTia.Proofing.Rules.Groupers {
          }
          var colorPalettes = items.OfType<TreeNode>().First().ParentOfType<IPresentation>().ColorPalettes;
          return items.OfType<IShape>()
-            .Where(shape => colorPalettes[shape.Id] == (context as Context).Value);
+            .Where(shape => colorPalettes[shape.DesignName] == (context as Context).Value);
       }
       public GrouperContext Join(IEnumerable<GrouperContext> context) {
          return
