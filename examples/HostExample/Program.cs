@@ -87,16 +87,17 @@ static class Program
     /// </summary>
     static void ReportStop(DateTime started)
     {
+        if (MelmeTor.Application.Deployment.AppInfo.Product == null) { Console.WriteLine("The start stopped before its logger"); return; }
         string log = Path.Combine(MelmeTor.Application.Deployment.AppInfo.AppDataPath, "CalvaTia.log");
         if (!File.Exists(log)) return;
         List<string> lines = File.ReadAllLines(log).ToList();
         DateTime t;
         lines = lines.SkipWhile(l => !(l.Length > 24 && DateTime.TryParse(l.Substring(0, 24), out t) && t >= started)).ToList();
         string step = lines.FirstOrDefault(l => l.Contains(" ERROR ") && l.Contains("CalvaTia.SlideProof."));
-        var missing = lines.Select(l => Regex.Match(l, "Could not load (?:file or assembly|type .* from assembly) '([^,']+)")).Where(m => m.Success)
+        var wpf = lines.Select(l => Regex.Match(l, "Could not load file or assembly '(Presentation\\w+|WindowsFormsIntegration|System.Xaml)")).Where(m => m.Success)
                            .Select(m => m.Groups[1].Value).Distinct();
         if (step == null) return;
         Console.WriteLine("The start stopped at {0}", step.Substring(step.IndexOf("CalvaTia.SlideProof.")));
-        if (missing.Any()) Console.WriteLine("  it needs {0}: WPF, which Mono lacks (log: {1})", string.Join(", ", missing), log);
+        if (wpf.Any()) Console.WriteLine("  it needs {0}: WPF, which Mono lacks (log: {1})", string.Join(", ", wpf), log);
     }
 }

@@ -23,9 +23,10 @@ namespace CalvaTia.Analytics {
 			IsDemoPresentation = new DocObj<bool>(container);
 			// Observers are ordered deepest subclass first, so the first match for a created
 			// object is its most specific observer. One derived from CommandBase sorts ahead of
-			// the CommandBase observer itself.
+			// the CommandBase observer itself. The interface list is read without loading each type's
+			// fields, so types that hold WPF fields are passed over where WPF cannot load (Mono).
 			Types = Singleton<ClassLoader>.Instance.Types
-					.Where(x => typeof(IObservedType).IsAssignableFrom(x) && x.IsClass && !x.IsAbstract)
+					.Where(x => x.IsClass && !x.IsAbstract && x.GetInterfaces().Contains(typeof(IObservedType)))
 					.Select(InstanceOfType)
 					.OrderByDescending(x => x.Type.SuperclassChain().Count())
 					.ToArray();

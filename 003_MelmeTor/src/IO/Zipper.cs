@@ -103,8 +103,9 @@ namespace MelmeTor.IO
                 foreach (var part in zip.GetParts())
                 {
                     // Part names are unescaped so encoded characters such as %20 become plain
-                    // file-name characters.
-                    string targetPath = Path.GetFullPath(Path.Combine(dir.FullName, Uri.UnescapeDataString(part.Uri.ToString()).StripBegin("cont/")));
+                    // file-name characters; a part URI is rooted ("/cont/name"), so the leading
+                    // slash goes with the folder.
+                    string targetPath = Path.GetFullPath(Path.Combine(dir.FullName, Uri.UnescapeDataString(part.Uri.ToString()).StripBegin("/cont/")));
 
                     // Rejects entries whose resolved path leaves dir, such as ones holding ..\
                     // segments.

@@ -67,9 +67,13 @@ namespace MelmeTor.Math
             return other != null && Start.CompareTo(other.Start) <= 0 && other.End.CompareTo(End) <= 0;
         }
 
+        /// <summary>
+        /// True when the ranges cross: they overlap and neither holds the other (see Overlaps for
+        /// any shared part). A hyphenated match that runs over a line end crosses that line.
+        /// </summary>
         public bool Intersects(Range<T> other)
         {
-            return Overlaps(this, other, false);
+            return Overlaps(this, other, false) && !Contains(other) && !other.Contains(this);
         }
 
         /// <summary>

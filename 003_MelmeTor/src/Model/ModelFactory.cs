@@ -103,8 +103,9 @@ namespace MelmeTor.Model
 
 		public Type ResolveInterfaceType(Type type)
 		{
-			// Matches types whose BaseType is the given type; null if none is found.
-			return Singleton<ClassLoader>.Instance.Types.FirstOrDefault(x => x.BaseType == type);
+			// Matches types whose BaseType is the given type, or concrete types that implement the
+			// given interface (an interface is never a BaseType); null if none is found.
+			return Singleton<ClassLoader>.Instance.Types.FirstOrDefault(x => x.BaseType == type || (!x.IsAbstract && x.GetInterfaces().Contains(type)));
 		}
 
 		public IEnumerable<Type> ResolveInterfaceAllTypes(Type type)

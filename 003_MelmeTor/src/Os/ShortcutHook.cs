@@ -40,6 +40,9 @@ namespace MelmeTor.Os
 
         private void RemoveHook()
         {
+            // A hook that was never installed (its constructor failed) has nothing to remove; the
+            // finalizer of such an object must not throw.
+            if (_hookHandle == IntPtr.Zero) return;
             u.pt(_hookHandle);
             _hookHandle = IntPtr.Zero;
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 
 namespace MelmeTor.Patterns
 {
@@ -10,9 +9,8 @@ namespace MelmeTor.Patterns
     /// </summary>
     public class Singleton<T>
     {
-        private static readonly Lazy<T> instance = new Lazy<T>(
-            () => (T)Activator.CreateInstance(typeof(T), true),
-            LazyThreadSafetyMode.ExecutionAndPublication);
+        private static readonly object sync = new object();
+        private static T instance;
 
         protected Singleton()
         {
@@ -20,7 +18,27 @@ namespace MelmeTor.Patterns
 
         public static T Instance
         {
-            get { return instance.Value; }
+            get
+            {
+                if (instance == null)
+                {
+                    lock (sync)
+                    {
+                        if (instance == null)
+                        {
+                            // Creating T may ask for Instance again on this thread (a static
+                            // initializer of T that needs it): the lock lets that through, and the
+                            // instance finished first is the one kept.
+                            T created = (T)Activator.CreateInstance(typeof(T), true);
+                            if (instance == null)
+                            {
+                                instance = created;
+                            }
+                        }
+                    }
+                }
+                return instance;
+            }
         }
     }
 }

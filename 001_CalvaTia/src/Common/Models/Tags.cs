@@ -25,8 +25,9 @@ namespace CalvaTia.Common.Models {
 		}
 
 		public bool Contains(string tag) {
-			// PowerPoint tag indexes start at 1, so indexes run from 1 to Count.
-			return Enumerable.Range(1, Tags.Count).Any(index => Tags.Name(index) == tag);
+			// PowerPoint tag indexes start at 1, so indexes run from 1 to Count. PowerPoint keeps
+			// tag names upper-cased, so names compare without case.
+			return Enumerable.Range(1, Tags.Count).Any(index => string.Equals(Tags.Name(index), tag, StringComparison.OrdinalIgnoreCase));
 		}
 
 		public void Delete(string tag) {
@@ -44,7 +45,7 @@ namespace CalvaTia.Common.Models {
 		public string this[string tag] {
 			get {
 				foreach (var i in Enumerable.Range(1, Tags.Count)) {
-					if (Tags.Name(i) == tag) {
+					if (string.Equals(Tags.Name(i), tag, StringComparison.OrdinalIgnoreCase)) {
 						return Tags.Value(i);
 					}
 				}

@@ -30,7 +30,7 @@ namespace CalvaTia.Common.Nodes
     /// <para>The state of the GroupingNode is the minimum of all associated TaskNodes. For example, if there is a TaskNode with the state New and a second
     /// TaskNode with the state Rejected, the GroupingNode reports the minimum state New. The visibility of the task icon must also be set ON.</para>
     /// </remarks>
-    public class GroupNode : TaskChildNode
+    public partial class GroupNode : TaskChildNode
     {
         private LocalizedText description;
 

@@ -24,6 +24,11 @@ namespace CalvaTia.Common.Nodes
 
         public IShape Shape { get; private set; }
 
+        /// <summary>
+        /// The shape itself, as the rules read a group's items (TextRunNode gives its run).
+        /// </summary>
+        public override System.Collections.Generic.IEnumerable<object> Items => Data();
+
         public override void Activate()
         {
             Shape.Activate();

@@ -63,7 +63,20 @@ namespace CalvaTia.ExcelLink.Commands
 
             // The exception callback also calls FinishUpdate, so the workbook is released and the
             // flag cleared on failure too.
-            this.ThreadPool.RunAsync(()=>this.UpdateShapeFromWorkbook(workbook.Value, selectedShape, tag), ()=> this.FinishUpdate(workbook), exUpdate, "Updating Excel Link");
+            this.ThreadPool.RunAsync(() =>
+            {
+                workbook.Value = this.OpenWorkbook(tag);
+                this.UpdateShapeFromWorkbook(workbook.Value, selectedShape, tag);
+            }, ()=> this.FinishUpdate(workbook), exUpdate, "Updating Excel Link");
+        }
+
+        /// <summary>
+        /// The tag's workbook, opened in an Excel of its own that quits when the workbook is
+        /// disposed.
+        /// </summary>
+        public DisposableWorkbook OpenWorkbook(ExcelLinkSourceTag tag)
+        {
+            return new DisposableWorkbook(new Microsoft.Office.Interop.Excel.Application().Workbooks.Open(tag.FilePath), true);
         }
 
         /// <summary>

@@ -60,12 +60,14 @@ namespace CalvaTia.Library.Jobs
 				return false;
 			}
 
-			// Application data, program and temp folders are never crawled.
-			if (dir.FullName.StartsWithSafe(Folders.AppDataLocal) ||
-				dir.FullName.StartsWithSafe(Folders.AppDataRoaming) ||
-				dir.FullName.StartsWithSafe(Folders.ProgramFiles) ||
-				dir.FullName.StartsWithSafe(Folders.ProgramFilesX86) ||
-				dir.FullName.StartsWithSafe(Folders.Temp))
+			// Application data, program and temp folders are never crawled; a folder the system
+			// does not have (an empty path, e.g. Program Files under Mono) excludes nothing.
+			System.Func<string, bool> isUnder = folder => !string.IsNullOrEmpty(folder) && dir.FullName.StartsWithSafe(folder);
+			if (isUnder(Folders.AppDataLocal) ||
+				isUnder(Folders.AppDataRoaming) ||
+				isUnder(Folders.ProgramFiles) ||
+				isUnder(Folders.ProgramFilesX86) ||
+				isUnder(Folders.Temp))
 			{
 				return false;
 			}

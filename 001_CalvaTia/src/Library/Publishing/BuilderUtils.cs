@@ -30,7 +30,7 @@ namespace CalvaTia.Library.Publishing
             Dictionary<string, string> result = new Dictionary<string, string>();
             // Reading some built-in property values throws from the Office object model, so each
             // property is read in its own try block and a failing one is simply left out.
-            foreach (dynamic property in presentation.BuiltInDocumentProperties.ToDynamic())
+            foreach (dynamic property in ((object)presentation.BuiltInDocumentProperties).ToDynamic())
             {
                 try
                 {

@@ -80,12 +80,16 @@ namespace CalvaTia.Limitations.Models {
             // Read before starting work so the worker never touches Limitations.Serial.
             Serial currentSerial = Limitations.Serial.Value;
             Serial serial = null;
+            bool answered = false;
             ClearException();
             Action workItem = delegate {
                 // Passes the email of the current serial, or null when there is none.
                 serial = CheckOnlineLicense(Utils.IsNotNull(currentSerial) ? currentSerial.Email : null);
+                answered = true;
             };
             Action workItemCompleted = delegate {
+                // RunAsync calls this after a failed query too: then the serial stays as it is.
+                if (!answered) return;
                 Limitations.Serial.Value = serial;
                 SwitchToStateCheckPreferences();
             };

@@ -37,6 +37,11 @@ namespace CalvaTia.Proofing.Rules
       public IEnumerable<object> ChooserValues { get; private set; }
 
       public object DefaultValue { get; private set; }
+
+      /// <summary>
+      /// Called by the command built from this context when its chooser changes.
+      /// </summary>
+      public Action Callback { get; set; }
     }
 
     #endregion

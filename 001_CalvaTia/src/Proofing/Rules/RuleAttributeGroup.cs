@@ -137,8 +137,8 @@ namespace CalvaTia.Proofing.Rules
         {
             if (!this.Attribute.IsReadOnly)
             {
-                // All items of all groups are flattened here, so the equality test below compares
-                // the prototype against every item in the warning, not only this group.
+                // All items of all groups are flattened here, so the test below checks the
+                // prototype against every item in the warning, not only this group.
                 var values = groups.SelectMany(a => a.Items).ToArray();
 
                 var hasReadOnlyGroups = groups.Any(a => HasReadOnlyShapes(a));
@@ -146,7 +146,7 @@ namespace CalvaTia.Proofing.Rules
                 foreach (var group in groups)
                 {
                     var prototypeValue = this.Attribute.ValueGrouping.PrototypeValue(group.Items);
-                    if (values.All(a => a.Equals(prototypeValue)))
+                    if (values.All(a => this.resolver.CanFix(a, prototypeValue)))
                     {
                         var canSet = this.Attribute.ValueGrouping.CanSet(prototypeValue, values);
                         // When any group holds read-only shapes, only those groups' commands stay

@@ -5,6 +5,7 @@ using MelmeTor;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Serialization.Xml;
+using Patterns = MelmeTor.Patterns;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Proofing.Rules.SortingKeys;
@@ -107,7 +108,7 @@ namespace CalvaTia.Proofing.Rules
 				List<object> result = Attribute.ValueSet.ToList();
 				// The attribute's fixed value set comes first, then the values in use other than
 				// the default, so a value in both lists appears twice.
-				result.AddRange(values.Where(it => !Attribute.ValueEqualityComparer.Equals(it, Attribute.DefaultValue)));
+				result.AddRange(values.Where(it => !Attribute.ValueEqualityComparerEquals.Equals(it, Attribute.DefaultValue)));
 				values = result;
 			}
 			return values;

@@ -10,7 +10,6 @@ using MelmeTor.Serialization.Xml;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Attributes.Shape;
-using MelmeTor.Extensions.Dynamic;
 using CalvaTia.Proofing.Rules.Expressions;
 using MelmeTor.Application.Localization;
 using MelmeTor.Extensions;
@@ -18,8 +17,6 @@ using CalvaTia.Common.Converters;
 using MelmeTor.Patterns;
 using CalvaTia.Common.Nodes;
 using CalvaTia.Common.Processors;
-using CalvaTia.Common.NodesTransformationProviders;
-using CalvaTia.Common.Transformators;
 using CalvaTia.Common;
 using CalvaTia.Proofing.Nodes;
 using Office = Microsoft.Office.Core;
@@ -65,12 +62,12 @@ namespace CalvaTia.Proofing.Rules
             ShapeWrapper shape = node.GetProperty<ShapeWrapper>(SlideProofSchema.Shape);
             if (unapproved)
             {
-                return node.InYieldReturn();
+                return node.ToScalarEnumerable();
             }
 
             if (MelmeTor.Utils.IsNotNull(shape))
             {
-                return CreateWarning(shape, Document.GetProperty<PointF>(SlideProofSchema.SlideSize)).InYieldReturn();
+                return CreateWarning(shape, Document.GetProperty<PointF>(SlideProofSchema.SlideSize)).ToScalarEnumerable();
             }
             return Enumerable.Empty<TreeNode>();
 
@@ -253,7 +250,7 @@ namespace CalvaTia.Proofing.Rules
 
             if(MelmeTor.Utils.IsNotNull(SlidePaddings))
                 padding = (from slidePadding in SlidePaddings
-                           where slidePadding.SelectionPath.Evaluate(shape)
+                           where slidePadding.IsApplicable(shape)
                            select slidePadding)
                   .FirstOrDefault();
 

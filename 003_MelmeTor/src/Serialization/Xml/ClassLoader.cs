@@ -38,7 +38,18 @@ namespace MelmeTor.Serialization.Xml
         /// </summary>
         public void Init(Assembly assembly)
         {
-            foreach (Type type in assembly.GetTypes())
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                // Types whose fields or bases live in an assembly this runtime lacks (WPF under Mono)
+                // cannot load; the others are registered.
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+            foreach (Type type in types)
             {
                 Add(type);
             }
@@ -83,10 +94,16 @@ namespace MelmeTor.Serialization.Xml
 
         /// <summary>
         /// Creates the named type through the container's factory, with the container as the only
-        /// constructor argument, so the factory's resolvers and ObjectCreated event apply.
+        /// constructor argument, so the factory's resolvers and ObjectCreated event apply. Without a
+        /// container (tags are read with none) the type's container constructor gets null.
         /// </summary>
         public T Create<T>(string name, Container container)
         {
+            if (container == null)
+            {
+                var ctor = TypeByString(name).GetConstructor(new[] { typeof(Container) });
+                return ctor != null ? (T)ctor.Invoke(new object[] { null }) : Create<T>(name);
+            }
             return (T)container.Factory.CreateByType(TypeByString(name), container);
         }
     }

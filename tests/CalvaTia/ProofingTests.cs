@@ -1,0 +1,173 @@
+using System.Collections.Generic;
+using System.Linq;
+using CalvaTia.Common.Attributes.Shape;
+using CalvaTia.Common.Interfaces;
+using CalvaTia.Common.Models;
+using CalvaTia.FormatPainter.Models;
+using CalvaTia.Proofing.Rules;
+using CalvaTia.StylePainter.Application;
+using CalvaTia.StylePainter.Creation;
+using CalvaTia.StylePainter.Models;
+using CalvaTia.TemplateChanger.Processors;
+using MelmeTor.Application.Preferences;
+using MelmeTor.Model;
+using MelmeTor.Serialization.Xml;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using Xunit;
+using GroupNode = CalvaTia.Common.Nodes.GroupNode;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using WarningNode = CalvaTia.Proofing.Nodes.WarningNode;
+
+namespace Tests.CalvaTia
+{
+    public class ProofingTests
+    {
+        readonly Application app = new Application();
+        readonly Container container = new Container();
+        readonly Presentation pres;
+        readonly Slide slide;
+
+        public ProofingTests()
+        {
+            container.Components.AddNode(new AppPreferences(container, new PreferencesMemory()));
+            container.Components.AddNode(container.Factory.Create<global::CalvaTia.PptApi.PptApi>(container, app));
+            ClassLoader.Instance.Init(typeof(StylePainterTag).Assembly);
+            ClassLoader.Instance.Init(typeof(TreeNode).Assembly);
+            pres = app.Presentations.Add();
+            slide = pres.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+        }
+
+        Shape Box(float fontSize)
+        {
+            Shape box = slide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 100, 40);
+            box.TextFrame.TextRange.Text = "text";
+            box.TextFrame.TextRange.Font.Size = fontSize;
+            return box;
+        }
+
+        IShape Wrap(Shape shape, ParentType parentType = ParentType.Slide, bool isReadOnly = false)
+        {
+            return new ShapeWrapper(container, shape, slide, null, pres, parentType, isReadOnly);
+        }
+
+        /// <summary>
+        /// A rule as a rule set holds it: under a set with its own config, in a container with the
+        /// Proofing component (whose members the rule set reads).
+        /// </summary>
+        RuleAttributeGroupShapes FontSizeRule()
+        {
+            var proofing = container.Factory.Create<global::CalvaTia.Proofing.Proofing>(container);
+            container.Components.AddNode(proofing);
+            proofing.CreateMembers();
+            var rule = new RuleAttributeGroupShapes(container, new ShapeFontSize(container));
+            new RuleSet(container, new Processor[] { rule }) { Config = new ProcessorConfig(container) };
+            return rule;
+        }
+
+        static void Run(ITask task)
+        {
+            task.Prepare(new object());
+            for (task.Index = 0; task.Index < task.Count; task.Index++)
+                task.ProcessSlice();
+        }
+
+        [Fact]
+        public void FontSizeRuleWarnsOfTheOutlierAndItsFixMakesTheSizesAgree()
+        {
+            var rule = FontSizeRule();
+            var slideNode = new TreeNode(container);
+            foreach (var size in new[] { 18f, 18f, 24f })
+                slideNode.AddNode((TreeNode)Wrap(Box(size)));
+
+            var warning = Assert.Single(rule.Process(slideNode).OfType<WarningNode>());
+            var groups = warning.Children.OfType<GroupNode>().ToArray();
+            Assert.Equal(new object[] { 24f, 18f }, groups.Select(g => g.Value));
+            Assert.All(groups, g => Assert.Single(g.Commands));  // "take this" on each group
+
+            Run(rule.CreateFixTask(warning, groups.Last(), rule.Resolver));
+
+            Assert.Equal(new[] { 18f, 18f, 18f }, slide.Shapes.Cast<Shape>().Select(s => s.TextFrame.TextRange.Font.Size));
+            Assert.Equal(CheckResult.Valid, rule.IsValid(slide.Shapes.Cast<Shape>().Select(s => Wrap(s))));
+            Assert.Empty(rule.Process(new TreeNode(container, slide.Shapes.Cast<Shape>().Select(s => (TreeNode)Wrap(s)))));
+        }
+
+        [Fact]
+        public void FontSizeRuleMeasuresAgainstTheLayoutAndLeavesReadOnlyShapesOut()
+        {
+            var rule = new RuleAttributeGroupShapes(container, new ShapeFontSize(container));
+            IShape layout = Wrap(Box(20), ParentType.Layout);
+
+            Assert.Equal(CheckResult.Valid, rule.IsValid(new[] { layout, Wrap(Box(20)), Wrap(Box(20)) }));
+            Assert.Equal(CheckResult.Invalid, rule.IsValid(new[] { layout, Wrap(Box(20)), Wrap(Box(24)) }));
+            // A single editable shape off the layout has no impact; a read-only one is left out.
+            Assert.Equal(CheckResult.InvalidButNoImpact, rule.IsValid(new[] { layout, Wrap(Box(24)) }));
+            Assert.Equal(CheckResult.Valid, rule.IsValid(new[] { Wrap(Box(18)), Wrap(Box(18)), Wrap(Box(24), isReadOnly: true) }));
+        }
+
+        [Fact]
+        public void StyleOfAStyleShapeIsAppliedToTheSelectedShapes()
+        {
+            Shape styleShape = Box(28);
+            styleShape.TextFrame.TextRange.Font.Name = "Georgia";
+            new StylePainterTag("Heading", new ShapeFontSize(container)).Save(styleShape);
+            Shape target = Box(12);
+            target.TextFrame.TextRange.Font.Name = "Arial";
+
+            var converter = container.Factory.Create<ShapeConverter>(container);
+            var tasks = container.Factory.Create<ApplyStyleTaskFactory>(container).CreateApplyStyle(styleShape, new[] { converter.Convert(target) }).ToArray();
+            foreach (var task in tasks)
+                task.Apply(container);
+
+            Assert.Single(tasks);
+            Assert.Equal(28f, target.TextFrame.TextRange.Font.Size);
+            Assert.Equal("Arial", target.TextFrame.TextRange.Font.Name);  // not an attribute of the style
+            Assert.Equal("Heading", target.LoadStyle().Name);
+        }
+
+        /// <summary>
+        /// CommandPickFormat and CommandApplyFormat hold a FormatPainterDocument, a WPF view; what they
+        /// run is the editor tree's extraction from the picked shape and the applicator.
+        /// </summary>
+        [Fact]
+        public void FormatPickedFromOneShapeIsAppliedToAnother()
+        {
+            Shape source = Box(30);
+            source.Fill.ForeColor.RGB = 0x0000FF;
+            source.Rotation = 15;
+            Shape target = Box(10);
+            var converter = container.Factory.Create<ShapeConverter>(container);
+
+            Dictionary<IAttribute, object> format = container.Factory.Create<NodeRoot>(container).ExtractValues(converter.ToIShape(source));
+            var picked = format.Where(a => a.Key is ShapeFontSize || a.Key is ShapeFillStyle).ToDictionary(a => a.Key, a => a.Value);
+            container.Factory.Create<FormatApplicator>().Apply(container, picked, converter.ToIShape(target));
+
+            Assert.Equal(30f, target.TextFrame.TextRange.Font.Size);
+            Assert.Equal(0x0000FF, target.Fill.ForeColor.RGB);
+            Assert.Equal(0f, target.Rotation);  // not picked
+        }
+
+        /// <summary>
+        /// A processor read from the mapping's XML replaces the one of its kind in the tree, and its
+        /// settings decide what a template change cleans up: here an empty placeholder on the new layout.
+        /// </summary>
+        [Fact]
+        public void TemplateProcessorReadFromXmlDecidesWhatAChangeCleansUp()
+        {
+            var root = new ProcessorNode(container);
+            root.AddNode(new ProcessorDeleteEmptyPlaceholders(container));
+            root.AddOrReplaceNodeRange(new TreeNode[] { XmlSerializer.FromXml<ProcessorBase>(container, "<ProcessorDeleteEmptyPlaceholders IsEnabled='False'/>") });
+            Slide moved = pres.Slides.Add(2, PpSlideLayout.ppLayoutTitleOnly);
+            var title = new ShapeWrapper(container, moved.Shapes[1], moved, null, pres, ParentType.Slide, false);
+            var change = new[] { new Transformation<IShape>(null, title) };
+
+            root.ProcessAfter(change);
+            Assert.Equal(1, moved.Shapes.Count);
+
+            var processor = Assert.Single(root.ChildrenOfType<ProcessorDeleteEmptyPlaceholders>());
+            processor.IsEnabled.Value = true;
+            root.ProcessAfter(change);
+            Assert.Equal(0, moved.Shapes.Count);
+        }
+    }
+}
