@@ -73,8 +73,10 @@ namespace MelmeTor.Model
         #region Private Methods
         private IEnumerable<string> ParseIndex(IEnumerable<string> items)
         {
-            // A first segment without a known command prefix is taken as the configuration.
-            if(!IsValidPart(items.First()))
+            // A first segment without a known command prefix is taken as the configuration, but
+            // only where a command with a known prefix follows it: a lone segment, or one followed
+            // by a child, is the command itself.
+            if(!IsValidPart(items.First()) && items.Skip(1).Any() && IsValidPart(items.ElementAt(1)))
             {
                 Configuration = items.First();
                 items = items.SkipFirst();
@@ -92,9 +94,9 @@ namespace MelmeTor.Model
             sizeParsed = ParseSize(sizeParsed);
 
             CommandId = sizeParsed.StripBegin(IconSizePrefix);
-            // Throws if what remains lacks a known prefix. An all-digit command segment, for
-            // example, is consumed as the index and leaves CommandId empty.
-            ThrowUtils.ThrowIfFalse<InvalidOperationException>(IsValidPart(CommandId), "CommandId '{0}' is not valid.", CommandId);
+            // Throws if nothing remains: an all-digit command segment, for example, is consumed
+            // as the index and leaves CommandId empty. Command ids are title ids of any form.
+            ThrowUtils.ThrowIfFalse<InvalidOperationException>(CommandId.Length > 0, "CommandId '{0}' is not valid.", CommandId);
             return items.SkipFirst();
         }
 

@@ -3,10 +3,11 @@ using MelmeTor.Model.Commands;
 namespace MelmeTor.Model
 {
     /// <summary>
-    /// The id format of a CommandPath: [configuration.]command[Large][_index][.child]. A command
-    /// segment starts with one of the known prefixes; a first segment without one is the
-    /// configuration. The command id is the Title.Id of a command, which by default is the
-    /// command's type name, so it starts with "Command".
+    /// The id format of a CommandPath: [configuration.]command[Large][_index][.child]. The command
+    /// id is the Title.Id of a command: by default its type name ("CommandShowManual"), else any
+    /// title id ("Confirm", "AlignLeft", "CmdSettings"). A first segment is the configuration only
+    /// where it lacks the known prefixes below and the next segment has one ("Config.CommandX");
+    /// otherwise the first segment is the command ("Confirm", "CommandMenuX.3").
     /// </summary>
     public partial class CommandPath
     {
