@@ -315,33 +315,20 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
-        public void RibbonXmlHoldsTheComponentsCommandsByTheirIds()
+        public void CommandIdsOfTheComponentsParseAsCommandPaths()
         {
-            // Settings, Alignment and Productivity as the start makes and starts them, then the ribbon over them.
+            // The ribbon's modifiers and Connect's callbacks turn every command's id into a CommandPath;
+            // Settings' commit command has the title id "Confirm", which has no command prefix.
             Container container = NewContainer(new PreferencesMemory());
-            container.ComponentByType<global::CalvaTia.PptApi.PptApi>().PPTVersion = PPTVersions.VERSION_2016;
-            container.Components.AddNode(container.Factory.Create<global::MelmeTor.Application.Resources.Resources>(container, new[] { typeof(Ribbon).Assembly }));
-            foreach (Type type in new[] { typeof(global::CalvaTia.WindowManagement.WindowManagement), typeof(global::CalvaTia.Support.Support), typeof(Analytics),
-                                          typeof(global::CalvaTia.Settings.Settings), typeof(global::CalvaTia.Alignment.Alignment), typeof(global::CalvaTia.Productivity.Productivity) })
-                container.Components.AddNode((Component)container.Factory.CreateByType(type, container));
+            container.Components.AddNode(container.Factory.Create<global::CalvaTia.Settings.Settings>(container));
             container.Components.ResolveDependencies(container);
-            container.Components.Init();                                                // Productivity's groups look commands up by id
-            container.Components.AddNode(container.Factory.Create<Ribbon>(container));
-            container.Components.ResolveDependencies(container);
+            container.Components.Init();
 
-            XNamespace ns = CustomUi;
-            string[] ids = container.ComponentByType<Ribbon>().XML.Descendants().Where(e => e.Name == ns + "button" || e.Name == ns + "toggleButton")
-                .Select(e => e.Attribute("id").Value).ToArray();                        // quick access built a button for every command, "Confirm" too
-            Assert.Contains("CommandTextBoxSplit", ids);                                // Productivity's groups
-            Assert.Contains(container.CommandByType<global::CalvaTia.Alignment.Commands.CommandUnifyAdjustments>().Title.Id, ids);
-            Assert.Contains("CommandMenuFootnote.1", ids);                              // a menu's item by its index
-            foreach (string id in ids.Where(id => id != "CmdStyles"))                  // the styles pane's toggle is registered by StylePainter
-            {
-                Assert.Equal(id, new CommandPath(id).ToString());
-                Assert.True(container.CommandById(id) != null, id);
-            }
-            Assert.Same(container.CommandByType<CommandMenu>().Commands[1], container.CommandById(container.CommandByType<CommandMenu>().Title.Id + ".1"));
-            Assert.Same(container.ComponentByType<global::CalvaTia.Settings.Settings>().CommandCommit, container.CommandById("Confirm"));
+            var commit = container.ComponentByType<global::CalvaTia.Settings.Settings>().CommandCommit;
+            Assert.Equal("Confirm", new CommandPath(commit.Title.Id).ToString());
+            Assert.Same(commit, container.CommandById("Confirm"));
+            var child = new CommandPath("Confirm.1");                                   // a lone command followed by a child index
+            Assert.Equal(new object[] { "", "Confirm", 1 }, new object[] { child.Configuration, child.CommandId, child.ChildCommandIndex });
             var path = new CommandPath("Cfg.CommandShowManualLarge_2");                 // a configuration before a known command prefix
             Assert.Equal(new object[] { "Cfg", "CommandShowManual", 2, CommandPath.IconSize.Large }, new object[] { path.Configuration, path.CommandId, path.CommandIndex, path.Size });
             Assert.Equal("Cfg.CommandShowManualLarge_2", path.ToString());

@@ -89,7 +89,7 @@ namespace CalvaTia.Common.Models
         public IEnumerable<Color> CreateShadedColors(IEnumerable<Color> colors)
         {
             return colors.SelectMany(color => ColorExtensions.ColorSchemeShadeFactors(color)
-                                                  .Select(factor => color.Shade(factor)));
+                                                  .Select(factor => color.ShadedColor(factor)));
         }
 
         public IEnumerable<Color> QueryCustomColors(Presentation presentation)
