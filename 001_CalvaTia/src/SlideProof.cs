@@ -150,12 +150,14 @@ namespace CalvaTia
         }
         /// <summary>
         /// The UI dispatcher is taken from the thread running startup, so Init must be called on
-        /// the UI thread.
+        /// the UI thread. Under Mono, whose WindowsBase cannot invoke on a Dispatcher (WPF does not
+        /// run there), the pool keeps its DefaultDispatcher.
         /// </summary>
         private void InitUtils()
         {
             WebServiceFactory.Init();
             WorkerThreadPool           = new WorkerThreadPool(this);
+            if (Type.GetType("Mono.Runtime") == null)
             WorkerThreadPool.UiThread = new WpfDispatcher(System.Windows.Threading.Dispatcher.CurrentDispatcher);
         }
         private void InitAppInfo() { AppInfo.Init(Assembly.GetExecutingAssembly()); }

@@ -27,9 +27,6 @@ static class Program
         oval.Fill.ForeColor.RGB = 0x0000FF;
         Slide s2 = pres.Slides.Add(2, PpSlideLayout.ppLayoutBlank);
         s2.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 60, 420, 300, 40).TextFrame.TextRange.Text = "a note";
-        box1.Select();                                   // the user's selection: the boxes and the oval
-        box2.Select(MsoTriState.msoFalse);
-        oval.Select(MsoTriState.msoFalse);
 
         var addin = new CalvaTia.Connect();
         Array custom = new object[0];
@@ -44,6 +41,8 @@ static class Program
         var ribbonUi = new HostRibbonUI();
         addin.OnLoad(ribbonUi);
         addin.CTPFactoryAvailable(new HostCTPFactory());
+        box1.Select();                                   // then the user selects the two boxes
+        box2.Select(MsoTriState.msoFalse);
 
         Dictionary<string, string> actions = string.IsNullOrEmpty(xml) ? new Dictionary<string, string>()
             : XDocument.Parse(xml).Descendants().Where(el => el.Attribute("id") != null && el.Attribute("onAction") != null)
@@ -70,15 +69,15 @@ static class Program
         return 0;
     }
 
-    /// <summary>Each shape of each slide: position, size, text and fill.</summary>
+    /// <summary>Each shape of each slide: position, size, rotation, text, fill and line weight.</summary>
     static Dictionary<string, string> Snapshot(Presentation pres)
     {
         var d = new Dictionary<string, string>();
         foreach (Slide slide in pres.Slides)
             foreach (Shape sh in slide.Shapes)
-                d[string.Format("slide {0} '{1}'", slide.SlideIndex, sh.Name)] = string.Format("({0:0.#}, {1:0.#}) {2:0.#}x{3:0.#} text '{4}' fill {5}",
+                d[string.Format("slide {0} '{1}'", slide.SlideIndex, sh.Name)] = string.Format("({0:0.#}, {1:0.#}) {2:0.#}x{3:0.#} rot {6} text '{4}' fill {5} line {7}",
                     sh.Left, sh.Top, sh.Width, sh.Height, sh.HasTextFrame == MsoTriState.msoTrue ? sh.TextFrame.TextRange.Text : "",
-                    sh.Fill.Visible == MsoTriState.msoTrue ? "#" + sh.Fill.ForeColor.RGB.ToString("X6") : "none");
+                    sh.Fill.Visible == MsoTriState.msoTrue ? "#" + sh.Fill.ForeColor.RGB.ToString("X6") : "none", sh.Rotation, sh.Line.Weight);
         return d;
     }
 

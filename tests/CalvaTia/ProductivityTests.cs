@@ -33,8 +33,7 @@ namespace Tests.CalvaTia
         /// <summary>
         /// The components of these jobs made as SlideProof.CreateComponents makes them, over a stand-in host, and
         /// started as InitComponents starts them. The user holds the serial given and is registered unless no e-mail is given; the licence
-        /// service's stand-in refuses every call. Components whose start needs WPF (Alignment's and Productivity's
-        /// commands that hold a ViewRegistry, the window contexts) fail their Init and are logged, as in a start.
+        /// service's stand-in refuses every call. Components whose start needs WPF (the window contexts) fail their Init and are logged, as in a start.
         /// </summary>
         static Container Start(Application app, Func<Serial> serial, Type configuration = null, string email = "user@example.org")
         {

@@ -10,12 +10,16 @@ namespace CalvaTia.Library.Models
         public Cache(Container container) : base(container)
         {
             PresentationCache = new PresentationCache(container);
-            ImageCache = new ImageCache(container);
         }
 
         public PresentationCache PresentationCache { get; private set; }
 
-        public ImageCache ImageCache { get; private set; }
+        /// <summary>
+        /// Created on first use: its bitmaps are WPF's, which a start that shows no preview need not load.
+        /// </summary>
+        public ImageCache ImageCache { get { return imageCache ?? (imageCache = new ImageCache(Container)); } }
+
+        private ImageCache imageCache;
 
         /// <summary>
         /// Drops every cached presentation and image whose file lies under the path.

@@ -7,6 +7,16 @@ namespace MelmeTor.Application.Preferences
 	public partial class PreferencesRegistry
 	{
 		/// <summary>
+		/// Converts a value to its registry form and back; storing a value needs no WPF, so this is
+		/// not WPF's IValueConverter (which does not load where WPF is missing, as under Mono).
+		/// </summary>
+		public interface IValueConverter
+		{
+			object Convert(object value, System.Type targetType, object parameter, CultureInfo culture);
+			object ConvertBack(object value, System.Type targetType, object parameter, CultureInfo culture);
+		}
+
+		/// <summary>
 		/// Conversion between a value of FromType and its registry form of ToType: through
 		/// Converter when set, unchanged when both types are the same, otherwise as the text of
 		/// the PrimitiveSerializer (invariant en-US formats).

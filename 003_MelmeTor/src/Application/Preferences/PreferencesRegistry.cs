@@ -3,7 +3,6 @@ namespace MelmeTor.Application.Preferences
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using System.Windows.Data;
 	using MelmeTor.Application.Localization;
 	using MelmeTor.Extensions;
 	using MelmeTor.Math;

@@ -1,12 +1,10 @@
 using System;
-using System.Windows.Data;
 namespace MelmeTor.UI.Converter
 {
     /// <summary>
     /// true is 1 and false 0; back, any number other than 0 is true.
     /// </summary>
-    [ValueConversion(typeof(bool), typeof(int))]
-    public class BooleanToIntConverter : IValueConverter
+    public class BooleanToIntConverter : MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

@@ -15,7 +15,9 @@ namespace MelmeTor.UI.ViewManager
 
         ViewRegistryEntry EntryByModelType(Type modelType);
 
-        ViewRegistryEntry EntryByCachedWindow(Window window);
+        // The window as an object: a WPF type in this signature keeps every registry from loading where WPF is
+        // missing (Mono), though only showing a window needs it.
+        ViewRegistryEntry EntryByCachedWindow(object window);
 
         void Preload(Type modelType);
 

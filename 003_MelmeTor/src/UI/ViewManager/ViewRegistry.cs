@@ -63,7 +63,7 @@ namespace MelmeTor.UI.ViewManager
             throw new NotSupportedException(string.Format("Tried to show unregistered window for model {0}", modelType.Name));
         }
 
-        public ViewRegistryEntry EntryByCachedWindow(Window window)
+        public ViewRegistryEntry EntryByCachedWindow(object window)
         {
             return _viewRegistryEntries.Values.FirstOrDefault(x => x.Window == window);
         }
