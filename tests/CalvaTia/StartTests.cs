@@ -105,6 +105,15 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void AControlIsVisibleByItsCommandAndTheDynamicMenuListsItsItems()
+        {
+            Assert.True(start.Addin.OnGetVisible(new HostRibbonControl("ShiftCaptions")));
+            Assert.False(start.Addin.OnGetVisible(new HostRibbonControl("NoSuchControl")));
+            string menu = start.Addin.OnGetDynamicMenuContent(new HostRibbonControl("CommandMenuProofingLanguages"));
+            Assert.NotEmpty(XDocument.Parse(menu).Root.Elements());
+        }
+
+        [Fact]
         public void OnDisconnectionRunsTheShutdownOfASecondStart()
         {
             var second = new AddinStart();
