@@ -158,7 +158,7 @@ namespace Tests.CalvaTia
             var shapes = Boxes(slide, 140, 100, 50, 40, 100, 150, 80, 20, 300, 400, 40, 60);
             var container = Start(app);
 
-            // Align left is CommandAlign's layout over the attribute X; CommandAlign itself holds a ViewRegistry (WPF).
+            // Align left is CommandAlign's layout over the attribute X.
             var attributeX = new ShapeX(container);
             var selected = CommandAlignmentBase.CreateWrapperFromSelection(container, app).AllShapes.Where(attributeX.Has).ToArray();
             new LayoutAlign(attributeX).Apply(selected, container.ComponentByType<global::CalvaTia.PptApi.PptApi>().SelectedShapesCache.SelectionMode);

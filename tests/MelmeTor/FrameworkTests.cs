@@ -92,19 +92,18 @@ namespace Tests.MelmeTor
         }
 
         [Fact]
-        public void RegAccessSetGetDeleteOnTheRegistry()
+        public void RegistryPreferencesSetGetDeleteOnTheRegistry()
         {
-            // PreferencesRegistry itself holds a WPF converter and cannot load under Mono; the
-            // registry access it stands on runs here.
-            IRegAccess reg = new RegAccess();
-            string path = @"Software\SlideProofTests\Preferences";
-            reg.SetValue(RegRoot.CurrentUser, path, "count", 3);
-            reg.SetValue(RegRoot.CurrentUser, path, "name", "a");
-            Assert.Equal(3, reg.GetValue(RegRoot.CurrentUser, path, "count", 9));
-            Assert.Equal(new[] { "count", "name" }, reg.GetValues(RegRoot.CurrentUser, path).Keys.OrderBy(k => k));
-            reg.DeleteValue(RegRoot.CurrentUser, path, "count");
-            Assert.Equal(9, reg.GetValue(RegRoot.CurrentUser, path, "count", 9));
-            Assert.Equal(new[] { "name" }, reg.GetValueNames(RegRoot.CurrentUser, path));
+            // Mono's registry; a bool is stored as 0/1 through the registry's converter.
+            var prefs = new PreferencesRegistry(new RegAccess(), @"Software\SlideProofTests\Preferences", PreferencesRegistry.REG_ROOTS_USER);
+            prefs.Set("count", 3);
+            prefs.Set("enabled", true);
+            Assert.Equal(3, prefs.Get("count", 9));
+            Assert.True(prefs.Get("enabled", false));
+            Assert.Equal(1, new RegAccess().GetValue(RegRoot.CurrentUser, @"Software\SlideProofTests\Preferences", "enabled", 0));
+            prefs.DeleteKey("count");
+            Assert.False(prefs.HasKey("count"));
+            Assert.Equal(9, prefs.Get("count", 9));
         }
 
         [Fact]
