@@ -70,7 +70,7 @@ namespace CalvaTia.PowerShapes.Commands
 		/// <summary>
 		/// Groups are ungrouped one level, and every leaf gets the index of its source shape
 		/// appended to its name, so leaves of one group share a layer number. Example: a group then
-		/// a shape give leaves " €0", " €0", " €1".
+		/// a shape give leaves " (0)", " (0)", " (1)", read back by PowerShapeModel.
 		/// </summary>
 		public IEnumerable<Shape> UngroupAndName(IEnumerable<Shape> shapes)
 		{
@@ -83,12 +83,12 @@ namespace CalvaTia.PowerShapes.Commands
 					var ungrouped = shape.Ungroup();
 					foreach(var leaf in ungrouped.ToEnumerable(false))
 					{
-						leaf.Name += String.Format(" €{0}", layerIndex);
+						leaf.Name += String.Format(" ({0})", layerIndex);
 					}
 					results.AddRange(ungrouped.ToEnumerable(false));
 				} else
 				{
-					shape.Name += String.Format(" €{0}", layerIndex);
+					shape.Name += String.Format(" ({0})", layerIndex);
 					results.Add(shape);
 				}
 				layerIndex += 1;
