@@ -17,8 +17,9 @@ namespace CalvaTia.WindowManagement.Models
     public partial class WindowPane : Base
     {
         CustomTaskPane customTaskPane;
-        SlideProofTaskPane slideProofPane;
-        System.Windows.Controls.UserControl wpfPane;
+        // Held as objects (the properties keep their types), so that the model loads without WPF.
+        object slideProofPane;
+        object wpfPane;
 
         UiHub.UiHub uiHub;
 
@@ -238,13 +239,13 @@ namespace CalvaTia.WindowManagement.Models
 
         public SlideProofTaskPane SlideProofPane
         {
-            get { return slideProofPane; }
+            get { return (SlideProofTaskPane)slideProofPane; }
             set { slideProofPane = value; }
         }
 
         public System.Windows.Controls.UserControl WpfPane
         {
-            get { return wpfPane; }
+            get { return (System.Windows.Controls.UserControl)wpfPane; }
             set { wpfPane = value; }
         }
 
