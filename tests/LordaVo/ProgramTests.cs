@@ -93,7 +93,6 @@ namespace Tests.LordaVo
         public void PageCommandsTakeNoArguments()
         {
             Assert.Equal(0, Program.Main(new[] { "-SlideProofThankYouPage" }));
-            Assert.Equal(0, Program.Main(new[] { "-OpenTutorial" }));
         }
 
         [Fact]

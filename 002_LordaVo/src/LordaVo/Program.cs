@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using MelmeTor.Application.Deployment;
 using MelmeTor.Application.Preferences;
 using MelmeTor.Logging;
 using MelmeTor.Model;
+using MelmeTor.Os;
 using MelmeTor.Os.Registry;
 
 namespace LordaVo
@@ -180,6 +182,13 @@ namespace LordaVo
                     NumArguments = 0,
                     Execute = c =>
                     {
+                        // The tutorial the add-in keeps in the product's app-data folder, opened with the shell.
+                        string tutorial = Path.Combine(PathLocations.GetDeploymentFolder(), "Evvotix Tutorial.pptx");
+                        if (!File.Exists(tutorial))
+                        {
+                            throw new FileNotFoundException("No tutorial at " + tutorial, tutorial);
+                        }
+                        new ProcessStarter().RunSafe(tutorial);
                     }
                 },
                 new Command
