@@ -46,11 +46,12 @@ namespace CalvaTia.Ribbon.Modifiers
             IEnumerable<string> all = Container.AllCommands().Select(c => c.Title.Id);
 
             // Ids are reduced to their command id, so a command already placed as a menu item
-            // through a path id still counts as present.
+            // through a path id still counts as present. Every id counts, also one without the
+            // command marker (ShiftCaptions), so no command is placed twice.
             IEnumerable<string> exsisting = xml.Descendants()
                                             .Where(e => !RibbonXmlUtils.IsContextMenu(e))
                                             .SelectMany(ex => ex.Attributes())
-                                            .Where(a => RibbonXmlUtils.IsCommand(a))
+                                            .Where(a => a.Name.LocalName.Equals(RibbonXmlUtils.ATT_ID))
                                             .Select(a => new CommandPath(a.Value).CommandId)
                                             .Distinct();
 
@@ -61,7 +62,9 @@ namespace CalvaTia.Ribbon.Modifiers
 
         private IRibbonModifier CreateModifierInsert(XNamespace xmlns, IEnumerable<string> commandIdsToggle, string id)
         {
-            XElement button = commandIdsToggle.Contains(id) ? RibbonXmlUtils.CreateToggleButton(xmlns, id, -1, @"EvvotixMainIcon_16x16", false, true, false, false) : RibbonXmlUtils.CreateButton(xmlns, id, -1, @"EvvotixMainIcon_16x16", false, true, false, false);
+            // A menu gets its items as the productivity groups build them, so each item can be pressed.
+            CommandMenu menu = Container.CommandById(id) as CommandMenu;
+            XElement button = Utils.IsNotNull(menu) ? new RibbonModifierProductivityGroups(Container).CreateMenu(xmlns, menu) : commandIdsToggle.Contains(id) ? RibbonXmlUtils.CreateToggleButton(xmlns, id, -1, @"EvvotixMainIcon_16x16", false, true, false, false) : RibbonXmlUtils.CreateButton(xmlns, id, -1, @"EvvotixMainIcon_16x16", false, true, false, false);
             // Every insert uses the same finder, so each button is positioned relative to the one
             // placeholder.
             return new RibbonModifierInsert(Finder, button);
