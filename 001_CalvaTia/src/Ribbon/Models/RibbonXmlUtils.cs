@@ -251,32 +251,32 @@ namespace CalvaTia.Ribbon.Models {
             element.AddAttribute("getVisible", func);
         }
         public static void AddGetVisible(this XElement element) {
-            AddGetVisible(element, "GetVisible");
+            AddGetVisible(element, "OnGetVisible");
         }
 
         public static void AddGetImage(this XElement element) {
-            element.AddAttribute("getImage", "GetImage");
+            element.AddAttribute("getImage", "OnGetImage");
         }
 
         public static void AddGetEnabled(this XElement element) {
-            element.AddAttribute("getEnabled", "GetEnabled");
+            element.AddAttribute("getEnabled", "OnGetEnabled");
         }
 
         public static void AddGetLabel(this XElement element) {
-            element.AddAttribute("getLabel", "GetLabel");
+            element.AddAttribute("getLabel", "OnGetLabel");
         }
 
         public static void AddGetSupertip(this XElement element) {
-            // GetSupertip serves the getScreentip callback.
-            element.AddAttribute("getScreentip", "GetSupertip");
+            // OnGetSupertip serves the getScreentip callback.
+            element.AddAttribute("getScreentip", "OnGetSupertip");
         }
 
         public static void AddGetDescription(this XElement element) {
-            element.AddAttribute("getDescription", "GetDescription");
+            element.AddAttribute("getDescription", "OnGetDescription");
         }
 
         public static void AddGetPressed(this XElement element) {
-            element.AddAttribute("getPressed", "GetPressed");
+            element.AddAttribute("getPressed", "OnGetPressed");
         }
 
         public static void AddOnAction(this XElement element) {
@@ -290,7 +290,7 @@ namespace CalvaTia.Ribbon.Models {
         }
 
         public static void AddGetContentDynamicMenu(this XElement element) {
-            element.AddAttribute("getContent", "GetContentDynamicMenu");
+            element.AddAttribute("getContent", "OnGetDynamicMenuContent");
         }
     }
 }

@@ -41,7 +41,7 @@ namespace CalvaTia.Ribbon.Modifiers
             foreach (CommandGroup group in this.Container.ComponentByType<CalvaTia.Productivity.Productivity>().CommandGroups)
             {
                 string groupId = group.Annotation.Title.Id;
-                XElement xmlButtonGroup = RibbonXmlUtils.CreateGroup(xmlns, groupId, true, "Globe_24x24");
+                XElement xmlButtonGroup = RibbonXmlUtils.CreateGroup(xmlns, groupId, true, "OnGetVisibleObject");
                 xmlButtonGroup.Add(CreateGroupCommands(xmlns, group));
                 var modifierInsertAfter = new RibbonModifierInsertAfter(new XElementFinderByID(idsBefore), new XElement[] { xmlButtonGroup });
                 modifierInsertAfter.Modify(target);
