@@ -254,18 +254,17 @@ namespace CalvaTia.Productivity
         
         public CommandGroup CreateInsertGroup()
         {
-            // Ids 1 to 8 must already be registered by the time this runs. Commands_Insert
-            // registers seven commands, so the ids are not assumed to map one-to-one onto that
-            // list.
+            // The seven commands of Commands_Insert, by their title ids; no command carries the
+            // eighth id.
             return Container.Factory.Create<CommandGroup>(Container, "GROUP_COMMANDS_INSERT", new CommandBase[]
             {
-                Container.CommandById("COMMANDS_INSERT_1"),
-                Container.CommandById("COMMANDS_INSERT_2"),
-                Container.CommandById("COMMANDS_INSERT_3"),
-                Container.CommandById("COMMANDS_INSERT_4"),
-                Container.CommandById("COMMANDS_INSERT_5"),
-                Container.CommandById("COMMANDS_INSERT_6"),
-                Container.CommandById("COMMANDS_INSERT_7"),
+                Container.CommandById("Insert >> Rectangle"),
+                Container.CommandById("Insert >> RoundedRectangle"),
+                Container.CommandById("CommandInsertFlow"),
+                Container.CommandById("Insert >> IsoscelesTriangle"),
+                Container.CommandById("Insert >> Oval"),
+                Container.CommandById("Insert >> StraightConnector"),
+                Container.CommandById("Insert >> ElbowConnector"),
                 Container.CommandById("COMMANDS_INSERT_8")
             });
         }
@@ -284,25 +283,26 @@ namespace CalvaTia.Productivity
 
         public CommandGroup CreateAlignGroup()
         {
-            // Ids 1 to 15 come from the container, not from this class. The three commands looked
-            // up by type are appended after them.
+            // Alignment's fifteen commands, in the order Alignment creates them, come from the
+            // container, not from this class. The three commands looked up by type are appended
+            // after them.
             return Container.Factory.Create<CommandGroup>(Container, "GROUP_COMMANDS_ALIGN", new CommandBase[]
             {
-                Container.CommandById("COMMANDS_ALIGN_1"),
-                Container.CommandById("COMMANDS_ALIGN_2"),
-                Container.CommandById("COMMANDS_ALIGN_3"),
-                Container.CommandById("COMMANDS_ALIGN_4"),
-                Container.CommandById("COMMANDS_ALIGN_5"),
-                Container.CommandById("COMMANDS_ALIGN_6"),
-                Container.CommandById("COMMANDS_ALIGN_7"),
-                Container.CommandById("COMMANDS_ALIGN_8"),
-                Container.CommandById("COMMANDS_ALIGN_9"),
-                Container.CommandById("COMMANDS_ALIGN_10"),
-                Container.CommandById("COMMANDS_ALIGN_11"),
-                Container.CommandById("COMMANDS_ALIGN_12"),
-                Container.CommandById("COMMANDS_ALIGN_13"),
-                Container.CommandById("COMMANDS_ALIGN_14"),
-                Container.CommandById("COMMANDS_ALIGN_15"),
+                Container.CommandById(Alignment.Resources.Strings.AlignLeft),
+                Container.CommandById(Alignment.Resources.Strings.AlignHorizontal),
+                Container.CommandById(Alignment.Resources.Strings.AlignRight),
+                Container.CommandById(Alignment.Resources.Strings.AlignTop),
+                Container.CommandById(Alignment.Resources.Strings.AlignVertical),
+                Container.CommandById(Alignment.Resources.Strings.AlignBottom),
+                Container.CommandById(Alignment.Resources.Strings.PositionWidth),
+                Container.CommandById(Alignment.Resources.Strings.PositionHeight),
+                Container.CommandById(Alignment.Resources.Strings.PositionSize),
+                Container.CommandById(Alignment.Resources.Strings.DistributeHorizontally),
+                Container.CommandById(Alignment.Resources.Strings.DistributeVertically),
+                Container.CommandById(Alignment.Resources.Strings.DistributeResizeHorizontally),
+                Container.CommandById(Alignment.Resources.Strings.DistributeResizeVertically),
+                Container.CommandById(Alignment.Resources.Strings.StackHorizontally),
+                Container.CommandById(Alignment.Resources.Strings.StackVertically),
                 Container.CommandByType<CommandUnifyAdjustments>(),
                 Container.CommandByType<CommandToggleSuperSize>(),
                 Container.CommandByType<CommandSelectSimilarShapes>()
@@ -331,9 +331,9 @@ namespace CalvaTia.Productivity
             // The swap commands are looked up by id only and are not created in this class.
             return Container.Factory.Create<CommandGroup>(Container, "GROUP_COMMANDS_SWAP", new CommandBase[]
             {
-                Container.CommandById("COMMANDS_SWAP_1"),
-                Container.CommandById("COMMANDS_SWAP_2"),
-                Container.CommandById("COMMANDS_SWAP_3")
+                Container.CommandById(Alignment.Resources.Strings.SwitchPosition),
+                Container.CommandById(Alignment.Resources.Strings.SwitchX),
+                Container.CommandById(Alignment.Resources.Strings.SwitchY)
             });
         }
 

@@ -1103,9 +1103,9 @@ namespace MelmeTor.Extensions
 
 		public static string PascalCaseToSentence(this string text)
 		{
-			// Every capital becomes a space and its lowercase form, including the first, so
-			// "FooBar" gives " foo bar".
-			return Regex.Replace(Regex.Replace(text, @"[A-Z]", x => x.ToString()[0] + " " + char.ToLower(x.ToString()[1])), @"[ ]{2,}", " ");
+			// Every capital becomes a space and its lowercase form, the spaces are collapsed and
+			// trimmed, so "FooBar" gives "foo bar".
+			return Regex.Replace(Regex.Replace(text, @"[A-Z]", x => " " + char.ToLower(x.ToString()[0])), @"[ ]{2,}", " ").Trim();
 		}
 
 		#endregion
