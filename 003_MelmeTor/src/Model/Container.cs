@@ -79,8 +79,9 @@ namespace MelmeTor.Model {
     public virtual CommandBase CommandById(string id) {
       CommandPath path = new CommandPath(id);
       // The first command in AllComponents order whose id matches wins, so a command in this
-      // container hides one with the same id in a parent.
-      CommandBase cmd = AllComponents().SelectMany(el => el.Commands).Where(el => path.MatchesId(el)).FirstOrDefault();
+      // container hides one with the same id in a parent. A command whose whole id is the given
+      // one (an id with periods, "CommandSaveCopyAs.Presentation.Pdf.LocalizedLabel") comes first.
+      CommandBase cmd = AllComponents().SelectMany(el => el.Commands).FirstOrDefault(el => el.Id == id) ?? AllComponents().SelectMany(el => el.Commands).Where(el => path.MatchesId(el)).FirstOrDefault();
 
       if (cmd is CommandMenu) {
         if (path.ChildCommandIndex != -1) {

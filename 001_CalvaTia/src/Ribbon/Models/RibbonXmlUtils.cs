@@ -158,7 +158,7 @@ namespace CalvaTia.Ribbon.Models {
             if (index >= 0) {
                 AddId(button, new CommandPath(id, index).ToString());
             } else {
-                AddId(button, new CommandPath(id).ToString());
+                AddId(button, id);
             }
 
             // The size attribute is omitted for normal, the customui default.
