@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using MelmeTor.Serialization.Xml;
 
 namespace MelmeTor.Model
 {
@@ -29,6 +30,7 @@ namespace MelmeTor.Model
 
 		public TreeNode Parent { get; private set; }
 
+		[SerializeElements]
 		public ObservableCollection<TreeNode> Children { get; private set; }
 
 		public DocObj<bool> IsSelected { get; set; }
