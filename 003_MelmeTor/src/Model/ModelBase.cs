@@ -14,12 +14,12 @@ namespace MelmeTor.Model
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Subscribes to PropertyChanged under another name; the handler is not called on
-        /// subscription, only on later changes.
+        /// Subscribes to PropertyChanged and calls the handler once at subscription (with an
+        /// empty property name), so it starts from the current state.
         /// </summary>
         public event PropertyChangedEventHandler PropertyChangedInit
         {
-            add { PropertyChanged += value; }
+            add { PropertyChanged += value; value(this, new PropertyChangedEventArgs(string.Empty)); }
             remove { PropertyChanged -= value; }
         }
 

@@ -67,8 +67,7 @@ namespace CalvaTia.Proofing.Nodes
 				GroupingType.Value = proofing.DefaultGroupingType.ValueT;
 			}
 			
-			// Attached after the default is applied, so that assignment does not trigger a
-			// regroup.
+			// Attached after the default is applied; subscribing groups the tree once with it.
 			GroupingType.PropertyChangedInit += GroupingTypeOnPropertyChangedInit;
 			CommandGroupingNone = Container.Factory.CreateCallback(Container, () => { GroupingType.Value = Warnings.GroupingType.None;}, new LocalizedText("Niet groeperen"));
 			CommandGroupingBySlide = Container.Factory.CreateCallback(Container, () => { GroupingType.Value = Warnings.GroupingType.Slide;}, new LocalizedText("Groepeer op dia door toevoegen verborgen items"));
