@@ -151,15 +151,14 @@ namespace CalvaTia.Proofing.Nodes
             get { return FixCommands.Any(a => a.IsChecked); }
             set
             {
-                // Only the first checked command is updated; with none checked the First call
-                // throws and ExceptionHandler.Call receives the exception.
+                // Only the first checked command is updated; with none checked, the default one.
                 if (FixCommands.Any(a => a.IsChecked))
                 {
                     FixCommands.First(a => a.IsChecked).IsChecked = value;
                 }
                 else
                 {
-                    ExceptionHandler.Call(() => { FixCommands.First(a => a.IsChecked).IsChecked = value; });
+                    ExceptionHandler.Call(() => { Default.IsChecked = value; });
                 }
             }
         }
