@@ -130,6 +130,16 @@ namespace CalvaTia.Common.Nodes
         }
 
         /// <summary>
+        /// Empties the document: the nodes shown and the content nodes held, so that a following
+        /// check shows all it finds again.
+        /// </summary>
+        public new IEnumerable<TreeNode> ClearNode()
+        {
+            childrenNodes.Clear();
+            return base.ClearNode();
+        }
+
+        /// <summary>
         /// The nodes from below the root down to node, the root left out; empty when node is not
         /// in this tree.
         /// </summary>
