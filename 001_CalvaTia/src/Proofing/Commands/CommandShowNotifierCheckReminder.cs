@@ -44,7 +44,7 @@ namespace CalvaTia.Proofing.Commands {
     }
 
     protected override void ExecuteCore(object parameter) {
-      Container.ComponentByType<ViewRegistry>().Show(new NotifierCheckReminderModel(Container, Container.CommandById("main.toggleproofing"), Name), WindowShowMode.Show);
+      Container.ComponentByType<ViewRegistry>().Show(new NotifierCheckReminderModel(Container, Container.CommandByType<CommandToggleProofing>(), Name), WindowShowMode.Show);
     }
 
     /// <summary>
