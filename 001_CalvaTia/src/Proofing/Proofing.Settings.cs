@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MelmeTor.Application.Localization;
 using MelmeTor.Model;
 
 namespace CalvaTia.Proofing
@@ -16,13 +17,15 @@ namespace CalvaTia.Proofing
     }
 
     /// <summary>
-    /// Settings of the proofing component.
+    /// Settings of the proofing component; a description node, as the settings tree merges only
+    /// those.
     /// </summary>
-    public class ProofingSettings : TreeNode
+    public class ProofingSettings : TreeNodeDescription
     {
         private Proofing proofing;
 
-        public ProofingSettings(Container container) : base(container)
+        public ProofingSettings(Container container)
+            : base(container, CalvaTia.Common.Models.Texts.TitleFromType(typeof(Proofing)), LocalizedText.Empty)
         {
         }
 
