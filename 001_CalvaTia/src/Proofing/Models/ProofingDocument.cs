@@ -51,10 +51,13 @@ namespace CalvaTia.Proofing.Models
         public override void InitCommands()
         {
             base.InitCommands();
-            Commands.Add(new CommandCheckAllSlides(WindowContext));
-            Commands.Add(new CommandCheckSelectedSlides(WindowContext));
-            Commands.Add(new CommandClearAndRefresh(Container, this));
-            Commands.Add(new CommandCheckAllSlides(WindowContext) { Title = new LocalizedText("checkAllSlides") });
+            // Through the container's factory, so the trial limits registered for these types attach.
+            Commands.Add(Container.Factory.Create<CommandCheckAllSlides>(WindowContext));
+            Commands.Add(Container.Factory.Create<CommandCheckSelectedSlides>(WindowContext));
+            Commands.Add(Container.Factory.Create<CommandClearAndRefresh>(Container, this));
+            var refreshCheck = Container.Factory.Create<CommandCheckAllSlides>(WindowContext);
+            refreshCheck.Title = new LocalizedText("checkAllSlides");
+            Commands.Add(refreshCheck);
         }
 
         /// <summary>
