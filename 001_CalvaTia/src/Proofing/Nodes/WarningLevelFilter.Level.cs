@@ -33,10 +33,6 @@ namespace CalvaTia.Proofing.Nodes
 
             Level.PropertyChanged += (sender, args) => OnPredicateChanged();
             ShowHidden.PropertyChanged += (sender, args) => OnPredicateChanged();
-            if (GroupingType != null)
-            {
-                GroupingType.PropertyChanged += (sender, args) => OnPredicateChanged();
-            }
         }
 
         public DocObj<GroupingType> GroupingType { get; private set; }
@@ -46,7 +42,8 @@ namespace CalvaTia.Proofing.Nodes
         public DocObj<bool> ShowHidden { get; private set; }
 
         /// <summary>
-        /// Raised when the level, the show-hidden switch or the grouping changes.
+        /// Raised when the level or the show-hidden switch changes; a change of grouping regroups
+        /// the tree, which filters anew.
         /// </summary>
         public event EventHandler PredicateChanged;
 
