@@ -41,7 +41,7 @@ namespace CalvaTia.Library.Models {
             ILibraryGrouper grouper = LibraryDocument.Commands.CommandByType<CommandGroupingTypeMenu>().SelectedGrouper;
             // Mandatory grouping keys are added even with no entries, so those groups always show;
             // they then render as empty.
-            foreach (var partition in (entries.GroupBy(a => a).ConcatMissingKeys(LibraryDocument.MandatoryGroupingKeys)).OrderBy(a => a.Key, LibraryDocument.GroupingComparer)) {
+            foreach (var partition in (entries.GroupBy(a => grouper.CreateGroupingKey(a)).ConcatMissingKeys(LibraryDocument.MandatoryGroupingKeys)).OrderBy(a => a.Key, LibraryDocument.GroupingComparer)) {
                 LibraryGrouping grouping = new LibraryGrouping(Container, LibraryDocument, partition.Key, true, null, grouper);
                 // Separators go only between entries, never before the first.
                 if (result.Any() && LibraryDocument.VisibilityFeatures.IsShowingSeparators) {
