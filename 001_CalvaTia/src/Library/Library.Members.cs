@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using CalvaTia.Common.Commands;
 using CalvaTia.Library.Commands;
 using CalvaTia.Library.Index;
 using CalvaTia.Library.Interfaces;
 using CalvaTia.Library.Jobs;
 using CalvaTia.Library.Models;
+using CalvaTia.Library.Properties;
+using CalvaTia.Library.Publishing;
 using MelmeTor.IO;
 using MelmeTor.Model;
 using MelmeTor.Threading;
@@ -98,6 +101,28 @@ namespace CalvaTia.Library
             FileJobQueue.Enqueue(new LoadLibraryPathsJob(this));
             FileJobQueue.Enqueue(new CheckRebuildLuceneIndexJob(this));
             FileJobQueue.Enqueue(new ConditionalLibraryUpdateJob(this));
+            InitCommands();
+        }
+
+        /// <summary>
+        /// The library pane's toggle and type views, the publish pane's toggles and shortcuts, the
+        /// folder publish, the online content switch and the new presentation from a template.
+        /// </summary>
+        public override void InitCommands()
+        {
+            base.InitCommands();
+            Commands.Add(Container.Factory.Create<CommandToggleLibrary>(Container, new MelmeTor.Os.Hotkey(MelmeTor.Os.Modifiers.Alt, MelmeTor.Os.Keys.F12)));
+            Commands.Add(Container.Factory.Create<CommandShowLibraryType>(Container, IndexEntryType.Template, new IconId(R16.xml_images_Filter_Template_7)));
+            Commands.Add(Container.Factory.Create<CommandShowLibraryType>(Container, IndexEntryType.TOC, new IconId(R27.ms_res__16_1_icons_Filter_Toc_5)));
+            Commands.Add(Container.Factory.Create<CommandTogglePublish>(Container, PublishMode.Presentation));
+            Commands.Add(Container.Factory.Create<CommandTogglePublish>(Container, PublishMode.SelectedSlides));
+            Commands.Add(Container.Factory.Create<CommandShowOrPublish>(Container, PublishMode.Presentation));
+            Commands.Add(Container.Factory.Create<CommandShowOrPublish>(Container, PublishMode.SelectedSlides));
+            Commands.Add(Container.Factory.Create<CommandShowPublishType>(Container, typeof(PublishTypeTemplate), new IconId(R16.xml_images_Filter_Template_7)));
+            Commands.Add(Container.Factory.Create<CommandShowPublishType>(Container, typeof(PublishTypeAgenda), new IconId(R27.ms_res__16_1_icons_Filter_Toc_5)));
+            Commands.Add(Container.Factory.Create<CommandPublishDirectory>(Container));
+            Commands.Add(Container.Factory.Create<CommandToggleOnlineContent>(Container));
+            Commands.Add(Container.Factory.Create<CommandNewPresentation>(Container));
         }
 
         public override void Exit()

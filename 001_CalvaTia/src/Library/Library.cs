@@ -24,6 +24,10 @@ namespace CalvaTia.Library
             yield return Container.Factory.Create<LibraryDocument>(window, (WindowContext)window);
             yield return Container.Factory.Create<PublishDocument>(window, (WindowContext)window);
         }
+        public override IEnumerable<Component> CreateDocumentComponent(Container parent)
+        {
+            return CreateDocuments(parent);
+        }
         /// <summary>
         /// Settings tree for the library: one node with a child per library path and a manual link,
         /// then one with the content provider switches.

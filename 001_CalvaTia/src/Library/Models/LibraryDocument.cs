@@ -22,6 +22,7 @@ namespace CalvaTia.Library.Models
         public static readonly string PREFERENCE_LIBRARY_TREE_VISIBLE = "LibraryTreeVisible";
 
         private Guid searchId;
+        private readonly bool withCommands;
 
         public LibraryDocument(Container container, WindowContext context)
             : this(container, context, true, new LibraryItem.LibraryItemFeatures
@@ -35,7 +36,8 @@ namespace CalvaTia.Library.Models
         }
 
         /// <summary>
-        /// Without withCommands the document gets no commands of its own; the caller adds them.
+        /// Without withCommands the document gets no commands of its own; the caller adds them. With
+        /// them, Init creates them once the document stands in its window context.
         /// </summary>
         public LibraryDocument(Container container, WindowContext context, bool withCommands, LibraryItem.LibraryItemFeatures itemFeatures)
             : base(container, context)
@@ -51,9 +53,15 @@ namespace CalvaTia.Library.Models
             MandatoryGroupingKeys = new object[0];
             GroupingComparer = Comparer<object>.Default;
             Tree = new TreeRoot(container);
+            this.withCommands = withCommands;
+            SearchText.PropertyChanged += (sender, e) => UpdateSearch();
+        }
+
+        public override void Init()
+        {
+            base.Init();
             if (withCommands)
                 InitCommands();
-            SearchText.PropertyChanged += (sender, e) => UpdateSearch();
         }
 
         public override void InitCommands()
