@@ -28,6 +28,10 @@ namespace CalvaTia.Library
         {
             return CreateDocuments(parent);
         }
+        public override IEnumerable<TreeNode> CreateSettings()
+        {
+            return SettingsNodes;
+        }
         /// <summary>
         /// Settings tree for the library: one node with a child per library path and a manual link,
         /// then one with the content provider switches.

@@ -28,6 +28,10 @@ namespace CalvaTia.Library.Jobs
 			var paths = Paths.ToArray();
 			foreach (var path in paths)
 				path.UpdateDirectoryCache();
+			// The default folder is made once the paths know their folders; a path it brings online is checked again.
+			Library.Paths.CreateLibraryPathsIfNeeded();
+			foreach (var path in paths.Where(p => p.State.Value == LibraryPathState.Offline))
+				path.UpdateDirectoryCache();
 			LibraryPath.UpdateNestedStates(paths);
 		}
 	}

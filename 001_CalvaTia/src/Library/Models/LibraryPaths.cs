@@ -79,7 +79,6 @@ namespace CalvaTia.Library.Models {
         }
 
         public void CreateLibraryPathsIfNeeded() {
-            // Runs asynchronously so creating the directory does not block the caller.
             Execute.Call(() => {
                 DirectoryInfo dir = new Folders(Container).DefaultLibraryPath();
                 // The default folder is created only when some configured path contains it;
@@ -87,7 +86,7 @@ namespace CalvaTia.Library.Models {
                 if (ChildrenOfType<LibraryPath>().Any(a => a.Contains(dir))) {
                     FileUtils.CreateIfNotExists(dir);
                 }
-            }, Execute.Mode.Async);
+            }, Execute.Mode.Sync);
         }
 
         /// <summary>
