@@ -105,13 +105,13 @@ namespace CalvaTia.Library.Models
 
         /// <summary>
         /// True for a part that is not installed yet, or whose package file was written at
-        /// another time than the installed copy was taken from.
+        /// another time than the installed copy was taken from, to the second, as the index file keeps it.
         /// </summary>
         public bool MustInstall(PartPath part)
         {
             var installed = PartById(part.ID);
             var source = part.LocateSourceFile();
-            return installed == null || (source.Exists && source.LastWriteTime != installed.FileDate);
+            return installed == null || (source.Exists && source.LastWriteTime.Ticks / TimeSpan.TicksPerSecond != installed.FileDate.Ticks / TimeSpan.TicksPerSecond);
         }
 
         public void AddPart(LibraryPart part)
