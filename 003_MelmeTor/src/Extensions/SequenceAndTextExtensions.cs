@@ -27,10 +27,10 @@ namespace MelmeTor.Extensions
             return message != null && exception.Message != null && exception.Message.Contains(message);
         }
 
-        /// <summary>The same sequence, or one with equal items in the same order.</summary>
+        /// <summary>The same sequence, or one with equal distinct items in the same order (repeats count once).</summary>
         public static bool IsSameOrEqual<T>(this IEnumerable<T> items, IEnumerable<T> other)
         {
-            return ReferenceEquals(items, other) || (items != null && other != null && items.SequenceEqual(other));
+            return ReferenceEquals(items, other) || (items != null && other != null && items.Distinct().SequenceEqual(other.Distinct()));
         }
 
         /// <summary>True for a lazily evaluated sequence, false for a collection or array.</summary>

@@ -107,8 +107,7 @@ namespace CalvaTia.Library.Commands
             get
             {
                 // A selection whose type sequence matches no key throws, since First has no
-                // fallback. Several entries of the same type, such as two slides, do not match a
-                // single-element key.
+                // fallback. Repeated types count once, so several slides match the Slide key.
                 return Associations.First(x => x.Key.IsSameOrEqual(types)).Value;
             }
         }
