@@ -141,6 +141,7 @@ namespace CalvaTia.Library.Publishing
         public static readonly string EXTENSION_POT = ".pot";
         public static readonly string EXTENSION_PPSX = ".ppsx";
         public static readonly string EXTENSION_POTX = ".potx";
+        public static readonly string EXTENSION_PPTX = ".pptx";
         public static readonly string EXTENSION_PPTM = ".pptm";
         public static readonly string EXTENSION_POTM = ".potm";
     }

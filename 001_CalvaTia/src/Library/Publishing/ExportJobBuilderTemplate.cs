@@ -48,9 +48,12 @@ namespace CalvaTia.Library.Publishing
             };
         }
 
+        /// <summary>
+        /// A template publishes from every format its saver keeps (see PresentationSaverTemplate.MasterTypes).
+        /// </summary>
         public bool AcceptsSlide(Presentation presentation, SlideGroup group)
         {
-            return BuilderUtils.IsMaster(presentation);
+            return new PresentationSaverTemplate().MastertypeByPresentation(presentation) != null;
         }
 
         public bool MustProcessSlide(SlideGroup group)

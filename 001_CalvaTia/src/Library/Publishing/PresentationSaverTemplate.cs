@@ -41,7 +41,7 @@ namespace CalvaTia.Library.Publishing
             new MasterType
             {
                 // Macro-free sources are saved as a plain Open XML presentation.
-                Extensions = new []{ Constants.EXTENSION_PPT,Constants.EXTENSION_POT,Constants.EXTENSION_PPSX,Constants.EXTENSION_POTX},
+                Extensions = new []{ Constants.EXTENSION_PPT,Constants.EXTENSION_POT,Constants.EXTENSION_PPSX,Constants.EXTENSION_POTX,Constants.EXTENSION_PPTX},
                 Template = LibraryPart.TEMPLATE_FILENAME,
                 FileType = PpSaveAsFileType.ppSaveAsOpenXMLPresentation
             },
@@ -65,7 +65,7 @@ namespace CalvaTia.Library.Publishing
             }
 
             // Returns null when the presentation path ends in none of the listed extensions, such
-            // as an unsaved deck or .pptx, and the next line then throws.
+            // as an unsaved deck, and the next line then throws.
             var masterconfig = MastertypeByPresentation(presentation);
             var fileInfo = new FileInfo(Path.Combine(dir.FullName, masterconfig.Template));
 
