@@ -6,6 +6,7 @@ using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.Agenda.Models;
+using CalvaTia.Builder.Tasks;
 using CalvaTia.Library.Commands;
 using CalvaTia.Library.Index;
 using CalvaTia.Library.Jobs;
@@ -155,6 +156,9 @@ namespace CalvaTia.Builder.Models
 			yield return new SaveClipboard(Container);
 			foreach (BuilderNodeContent node in slideNodes)
 			{
+				// A section step's section starts at the first slide it appends (read when its tasks run).
+				var firstSlideIndex = new DocObj<int>(Container);
+				yield return new Invoke(Container, () => firstSlideIndex.Value = destination.Slides.Count + 1);
 				IndexEntry templateEntry = node.TemplateEntry();
 				// Falls back to the first picked template; with no content template chosen at all,
 				// FirstTemplate returns null and this line throws.
@@ -187,6 +191,8 @@ namespace CalvaTia.Builder.Models
 						}
 					}
 				}
+				if (node.SectionType == SectionType.Section)
+					yield return new TaskCreateSection(Container, destination, node.Annotation.Title.ToString(), firstSlideIndex);
 			}
 			yield return new RestoreClipboard(Container);
 			// The count is the number of content nodes, not of inserted slides.

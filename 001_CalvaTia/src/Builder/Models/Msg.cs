@@ -26,7 +26,7 @@ namespace CalvaTia.Builder.Models
         public const string LANGUAGE_ENGLISH = "English";
         public const string LANGUAGE_CHINESE = "Chinese";
         public const string OPTION_ALL = "All";
-        public const string PUBLISH = "Publish";
+        public const string PUBLISH = "CommandShowOrPublishPresentation";
 
         // Library folders that the steps list; NAME_OPTIONAL_SECTIONN takes the section's number.
         public const string NAME_OPTIONAL_COVER = "Cover";
