@@ -27,7 +27,15 @@ namespace CalvaTia.Library.Models
         public void RemoveAll(string path)
         {
             PresentationCache.RemoveAll(path);
-            ImageCache.RemoveAll(path);
+            // An image cache not made yet holds no image (and uninstalling a part needs no WPF).
+            if (imageCache != null)
+                RemoveImages(path);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void RemoveImages(string path)
+        {
+            imageCache.RemoveAll(path);
         }
     }
 }
