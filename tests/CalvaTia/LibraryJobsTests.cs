@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using CalvaTia.Common.Commands;
+using CalvaTia.Library.Commands;
+using CalvaTia.Library.Index;
+using CalvaTia.Library.Jobs;
+using CalvaTia.Library.Models;
+using CalvaTia.Library.Publishing;
+using CalvaTia.WindowManagement.Models;
+using MelmeTor.Model;
+using Microsoft.Office.Core;
+using Xunit;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+namespace Tests.CalvaTia
+{
+    /// <summary>
+    /// The library of the add-in's start: decks published into a folder of the test's own and installed into the
+    /// start's library parts and index (the category set on publishing tells the test's entries apart).
+    /// </summary>
+    public class LibraryJobsTests : IClassFixture<AddinStart>, IDisposable
+    {
+        readonly AddinStart start;
+        readonly Container container;
+        readonly global::CalvaTia.Library.Library library;
+        // Not under the temp folder: the library crawl skips temp, program and app data folders.
+        readonly DirectoryInfo dir = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "LibraryJobsTests_" + Guid.NewGuid().ToString("N")));
+        readonly string category = "c" + Guid.NewGuid().ToString("N");
+
+        public LibraryJobsTests(AddinStart start)
+        {
+            this.start = start;
+            container = start.Addin.Container;
+            library = container.ComponentByType<global::CalvaTia.Library.Library>();
+            // The start's own library jobs (path check, update) run first.
+            for (int idle = 0; idle < 3; idle = library.FileJobQueue.Count == 0 && library.FileJobQueue.ActionsInProgress.Value == 0 ? idle + 1 : 0)
+                Thread.Sleep(20);
+        }
+
+        public void Dispose()
+        {
+            var queue = new JobQueue(container, "LibraryFiles");
+            foreach (var part in library.Parts.InstalledParts.Where(p => p.Path.Root.StartsWith(dir.FullName)))
+                queue.Enqueue(new UninstallPartJob(container, PartUninstallReason.PartHasNoPath, null, part.Path, library.Parts, library.Index));
+            try { dir.Delete(true); } catch (IOException) { }
+        }
+
+        /// <summary>A deck of slides with these titles, saved and published into the test's folder.</summary>
+        void Publish(string file, params string[] titles)
+        {
+            var deck = start.App.Presentations.Add();
+            foreach (var title in titles)
+                deck.Slides.AddSlide(deck.Slides.Count + 1, deck.SlideMaster.CustomLayouts[2]).Shapes[1].TextFrame.TextRange.Text = title;
+            deck.SaveAs(Path.Combine(dir.FullName, file));
+            var tmp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "publish_" + Guid.NewGuid().ToString("N")));
+            new PresentationSaverDefault().SavePresentationAs(deck, tmp);
+            var job = new ExportJobDescription { PartPath = new PartPath(new FileInfo(Path.Combine(dir.FullName, Path.GetFileNameWithoutExtension(file) + "." + LibraryPart.FILE_SUFFIX))), Dir = tmp, Prototype = new IndexEntry { Category = category } };
+            IndexFile.Save(container, deck.Slides.Cast<PowerPoint.Slide>().Select(s => new ExportJobSlide(job, s, IndexEntryType.Slide).Run()).ToArray(), tmp);
+            new PartBuilderPresentation(container).Finish(tmp, new FileInfo(Path.Combine(dir.FullName, Path.GetFileNameWithoutExtension(file) + "." + LibraryPart.FILE_SUFFIX)));
+            deck.Close();
+        }
+
+        /// <summary>An update of the test's folder: crawled, its changed packages installed (a queue not started runs them at once).</summary>
+        void Update(LibraryParts parts)
+        {
+            var queue = new JobQueue(container, "LibraryFiles");
+            queue.Enqueue(new CrawlDirectoryJob(container, queue, new LibraryPath(container, dir), dir, parts, library.Index));
+        }
+
+        /// <summary>A window's context as WindowManagement makes it, with the components' documents.</summary>
+        WindowContext Window()
+        {
+            var context = container.Factory.Create<WindowContext>(container, start.App.ActiveWindow);
+            context.Init();
+            return context;
+        }
+
+        [Fact]
+        public void TheLibraryToggleIsRegisteredAndConnectPressesIt()
+        {
+            Assert.IsType<CommandToggleLibrary>(container.CommandById("CmdLibrary"));
+            start.Addin.OnToggleAction(new HostRibbonControl("CmdLibrary"), true);
+            var pane = container.ComponentByType<global::CalvaTia.WindowManagement.WindowManagement>().ActiveWindowContext.PaneBySize(PaneSize.Big);
+            Assert.True(pane.IsPaneVisible.Value);
+            Assert.Same(container.ComponentByType<LibraryDocument>(), pane.ActiveView.Value);
+        }
+
+        [Fact]
+        public void AFilterWithoutSearchTextFindsTheEntriesItAdmits()
+        {
+            Publish("sales.pptx", "Budget", "Team");
+            Publish("travel.pptx", "Holiday");
+            Update(library.Parts);
+            // A window's library document, its type filter switched on through its own command.
+            var document = Window().ComponentByType<LibraryDocument>();
+            document.Commands.CommandByType<CommandFilterTypeMenu>().Commands.OfType<CommandFilterTypeOnOff>().Single(c => c.Type == IndexEntryType.Slide).IsChecked = true;
+            document.AddFilter(new ItemFilterFactory().CreateFilterForCategory(container, category));
+
+            var found = library.Index.Find(document.SearchText.Value, document.CreateFilter());
+
+            Assert.Equal(new[] { "sales:1", "sales:2", "travel:1" }, found.Select(e => e.File + ":" + e.SlideIndex).OrderBy(a => a));
+        }
+
+        [Fact]
+        public void ASecondUpdateReinstallsNothingThatDidNotChange()
+        {
+            Publish("sales.pptx", "Budget");
+            Update(library.Parts);
+            // The parts as the next start reads them from the library's parts folder.
+            var parts = new LibraryParts(container, library.Parts.Dir);
+            parts.Load();
+            var installed = parts.InstalledParts.Where(p => p.Path.Root.StartsWith(dir.FullName)).ToArray();
+
+            Update(parts);
+
+            Assert.Single(installed);
+            Assert.Same(installed[0], parts.PartById(installed[0].Path.ID));
+        }
+
+        [Fact]
+        public void ADeckGetsItsInsertCommand()
+        {
+            var deck = new[] { new IndexEntry { Type = IndexEntryType.Deck }, new IndexEntry { Type = IndexEntryType.Deck } };
+            Assert.Contains(library.IndexEntryCommandFactory.Create(deck), c => c is CommandInsertAllSlidesFromFile);
+        }
+    }
+}
