@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using CalvaTia.Common.Commands;
 using CalvaTia.Library.Commands;
 using CalvaTia.Library.Index;
@@ -78,8 +79,10 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
-        public void TheLibraryToggleIsRegisteredAndConnectPressesIt()
+        public void TheRibbonListsTheLibraryToggleAndConnectPressesIt()
         {
+            var control = XDocument.Parse(start.RibbonXml).Descendants().Single(e => (string)e.Attribute("id") == "CmdLibrary");
+            Assert.Equal("OnToggleAction", (string)control.Attribute("onAction"));
             Assert.IsType<CommandToggleLibrary>(container.CommandById("CmdLibrary"));
             start.Addin.OnToggleAction(new HostRibbonControl("CmdLibrary"), true);
             var pane = container.ComponentByType<global::CalvaTia.WindowManagement.WindowManagement>().ActiveWindowContext.PaneBySize(PaneSize.Big);
