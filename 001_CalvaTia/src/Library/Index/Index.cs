@@ -91,9 +91,9 @@ namespace CalvaTia.Library.Index {
 
 		public string PrepareSearchTerm(string term) {
 			term = (term ?? String.Empty).Trim();
-			// An empty or blank term becomes "1", so the parser is never handed an empty string.
+			// An empty or blank term becomes "*", which every entry matches, so the parser is never handed an empty string.
 			if (term.Length == 0)
-				term = "1";
+				term = "*";
 			// Restores the declared casing of lower-cased field prefixes, e.g. "contenttext:x"
 			// becomes "contentText:x" when that is a search field; Replace is ordinal, so
 			// "ContentText:" stays as typed.
