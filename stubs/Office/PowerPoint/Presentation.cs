@@ -1,7 +1,7 @@
 // Stand-in for the host (PowerPoint), not the real interop: presentations, their page setup, sections and
 // document properties. A new presentation has one design (default Office theme) with the layouts "Title
 // Slide", "Title and Content", "Title Only" and "Blank". Save, SaveAs and SaveCopyAs write the
-// presentation's state as the stand-in's XML; Open reads only such files (a real .pptx is not read).
+// presentation's state as the stand-in's XML; Open reads such files, and a .pptx as far as HostPptx reads one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -195,22 +195,27 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Presentation Open(string FileName, MsoTriState ReadOnly = MsoTriState.msoFalse, MsoTriState Untitled = MsoTriState.msoFalse, MsoTriState WithWindow = MsoTriState.msoTrue)
         {
             string path = System.IO.Path.GetFullPath(FileName);
-            Bag bag;
+            Presentation presentation;
             try
             {
-                XElement root = XDocument.Load(path).Root;
-                if (root.Name != HostFiles.Root) throw new InvalidDataException();
-                bag = Bag.FromXml(root);
+                if (HostPptx.IsPackage(path)) presentation = HostPptx.Read(path, application);
+                else
+                {
+                    XElement root = XDocument.Load(path).Root;
+                    if (root.Name != HostFiles.Root) throw new InvalidDataException();
+                    presentation = new Presentation(Bag.FromXml(root), application);
+                }
             }
             catch (Exception e)
             {
                 throw Error("PowerPoint can't read " + path + " (" + e.GetType().Name + ").");
             }
+            Bag bag = presentation.State;
             if (Untitled == MsoTriState.msoTrue) bag["Untitled"] = "Presentation" + application.NextUntitled();
             else bag["FullName"] = path;
             bag["ReadOnly"] = ReadOnly;
             bag["Saved"] = MsoTriState.msoTrue;
-            return application.OpenPresentation(new Presentation(bag, application), WithWindow == MsoTriState.msoTrue);
+            return application.OpenPresentation(presentation, WithWindow == MsoTriState.msoTrue);
         }
     }
 
