@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Threading;
+using CalvaTia.Agenda.Models;
+using CalvaTia.Common.Models;
+using CalvaTia.Library.Models;
+using CalvaTia.PowerShapes.Models;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using Xunit;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+
+namespace Tests.CalvaTia
+{
+    /// <summary>The jobs that load a presentation from the add-in's resources, through their commands on the stand-in host.</summary>
+    public class ResourcePresentationsTests : IClassFixture<AddinStart>
+    {
+        readonly AddinStart start;
+
+        public ResourcePresentationsTests(AddinStart start) { this.start = start; }
+
+        [Fact(Skip = "Blocked beyond the resource: TaskCopyPaste selects the template in the windowless resource presentation, "
+                   + "which the host refuses; then the stand-in keeps a group of one item, and under Mono Alignment's snapping points (WPF) throw on the selection")]
+        public void InsertingAHarveyBallPutsItsShapeOnTheSlide()
+        {
+            Slide slide = start.Presentation.Slides.Add(start.Presentation.Slides.Count + 1, PpSlideLayout.ppLayoutBlank);
+            start.Presentation.ActiveWindow.Activate();
+            start.App.ActiveWindow.View.GotoSlide(slide.SlideIndex);
+            int open = start.App.Presentations.Count;
+            start.Addin.OnAction(new HostRibbonControl("CommandHarveyMenu.1"));
+            WaitFor(() => start.App.Presentations.Count == open);       // the resource presentation is released at the end
+            Assert.Equal(HarveyConsts.GUID_HARVEY4, Tag.Load<LibraryShapeTag>(slide.Shapes.Cast<Shape>().Single()).GUID);
+        }
+
+        [Fact(Skip = "Blocked beyond the resource: under Mono the agenda's Fields load WPF converters; AgendaSettings.CopyColumns throws for fields that share a switch")]
+        public void TheDefaultAgendaIsFoundAndAppliedWhereAPresentationHasNone()
+        {
+            Presentation presentation = start.App.Presentations.Add();
+            int open = start.App.Presentations.Count;
+            start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
+            WaitFor(() => start.App.Presentations.Count == open && presentation.HasAgendaLayout());
+            Assert.Equal(new[] { "agenda", "evvotix_divider" }, presentation.AgendaLayouts().Select(l => l.Name));
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++) Thread.Sleep(50);
+            Assert.True(condition());
+        }
+    }
+}
