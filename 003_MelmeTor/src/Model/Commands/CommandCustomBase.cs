@@ -71,7 +71,9 @@ namespace MelmeTor.Model.Commands
                 return;
             }
 
-            ExceptionHandler.Call(delegate { ExecuteCore(parameter); });
+            // The before and after events run inside the guard: a limitation check that cancels
+            // the command (UserCanceledException) skips ExecuteCore and the after event.
+            ExceptionHandler.Call(delegate { OnBeforeCommandExecuted(); ExecuteCore(parameter); OnAfterCommandExecuted(); });
         }
 
         public virtual void ShowPreconditionMessage(LocalizedText title)
