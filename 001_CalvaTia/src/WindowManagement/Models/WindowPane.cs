@@ -202,12 +202,7 @@ namespace CalvaTia.WindowManagement.Models
             // the model.
             if (CustomTaskPane.IsNotNull())
             {
-                // The WPF content is built lazily the first time visibility changes.
-                if (!SlideProofPane.IsInitialized)
-                {
-                    SlideProofPane.Init(this);
-                    WpfPane = SlideProofPane.MainPane;
-                }
+                InitSlideProofPane();
 
                 // If the task pane's COM object is already deleted, the guard reports a localized
                 // message instead of the raw COM error.
@@ -223,6 +218,20 @@ namespace CalvaTia.WindowManagement.Models
                     if(CustomTaskPane.Visible != IsPaneVisible.Value)
                         CustomTaskPane.Visible = IsPaneVisible.Value;
                 });
+            }
+        }
+
+        /// <summary>
+        /// The WPF content is built lazily the first time visibility changes; kept out of the
+        /// handler, so that the model loads without the view's WPF types.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void InitSlideProofPane()
+        {
+            if (!SlideProofPane.IsInitialized)
+            {
+                SlideProofPane.Init(this);
+                WpfPane = SlideProofPane.MainPane;
             }
         }
 
