@@ -389,6 +389,7 @@ namespace CalvaTia {
             Execute.Call(w.axo(1580200002), () => { 
                 if (Utils.IsNotNull(this.PptApi)) {
                     this.PptApi.CtpFactory = ctpFactoryInst;
+                    this.Container.ComponentByType<WindowManagement.WindowManagement>().InitViews();
                 }
             });
         }

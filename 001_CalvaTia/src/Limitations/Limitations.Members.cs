@@ -11,7 +11,8 @@ namespace CalvaTia.Limitations
     {
         /// <summary>
         /// Shows a licence pane in the big pane: of the active window, or with PaneMode.Exclusive
-        /// of every open window, so that no window gets past it. Without windows nothing is shown.
+        /// of every open window and of those opened later, so that no window gets past it. Before
+        /// any window (the state machine starts in Init) the first window to come shows it.
         /// </summary>
         public void ShowView(object pane, PaneMode paneMode)
         {
@@ -23,10 +24,15 @@ namespace CalvaTia.Limitations
 
             if (paneMode == PaneMode.Exclusive)
             {
+                windowManagement.DefaultView = new DefaultViewPermanent(pane, new MelmeTor.Model.DocObj<bool>(Container, false));
                 foreach (var windowContext in windowManagement.WindowContexts)
                 {
                     windowContext.ShowView(PaneSize.Big, pane);
                 }
+            }
+            else if (Utils.IsNull(windowManagement.ActiveWindowContext))
+            {
+                windowManagement.DefaultView = new DefaultViewOneTime(pane);
             }
             else
             {

@@ -118,14 +118,26 @@ namespace CalvaTia.WindowManagement
         {
             var wc = Container.Factory.Create<WindowContext>(Container, window);
             windowContexts.Add(wc);
-            wc.Init();
+            // Active before Init, so documents created during Init find their own context.
             ActiveWindowContext = wc;
+            wc.Init();
             if (Utils.IsNotNull(DefaultView))
                 DefaultView.AddWindowContext(this, wc);
             var handler = WindowContextAdded;
             if (handler != null)
                 handler(this, EventArgs.Empty);
             return wc;
+        }
+
+        /// <summary>
+        /// The host hands over its task-pane factory after OnConnection: the windows already open
+        /// get their task panes now.
+        /// </summary>
+        public void InitViews()
+        {
+            foreach (var wc in WindowContexts)
+                foreach (var pane in wc.Panes.Where(p => Utils.IsNull(p.CustomTaskPane)))
+                    pane.InitView(wc.Window);
         }
 
         void RemoveWindowContext(WindowContext wc)
@@ -162,10 +174,13 @@ namespace CalvaTia.WindowManagement
         }
 
         /// <summary>
-        /// Hides the view in every window that shows it; true when one did.
+        /// Hides the view in every window that shows it; true when one did. A hidden view is no
+        /// longer the default view of new windows.
         /// </summary>
         public bool HideView(PaneSize size, object view)
         {
+            if (Utils.IsNotNull(DefaultView) && ReferenceEquals(DefaultView.View, view))
+                DefaultView = null;
             bool hidden = false;
             foreach (var wc in WindowContexts)
                 hidden |= wc.HideView(size, view);

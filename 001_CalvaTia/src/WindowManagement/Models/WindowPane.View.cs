@@ -30,6 +30,9 @@ namespace CalvaTia.WindowManagement.Models
             Execute.Call(() => CustomTaskPane.Width = DefaultPaneWidth(), Execute.Mode.LogExceptions);
             CustomTaskPane.VisibleStateChange += OnPaneDockStateChange;
             CustomTaskPane.DockPositionStateChange += OnPaneDockStateChange;
+            // A view shown before the task pane existed shows in it now.
+            if (IsPaneVisible.Value)
+                IsPaneVisible_PropertyChanged(this, null);
         }
 
         /// <summary>
