@@ -50,7 +50,8 @@ namespace MelmeTor.Extensions
 
         public static T[] ToScalarArray<T>(this T item)
         {
-            return new[] { item };
+            // Null is no item: a null hotkey gives no hotkeys.
+            return item == null ? new T[0] : new[] { item };
         }
 
         public static IEnumerable<T> ToScalarEnumerable<T>(this T item)
