@@ -47,19 +47,16 @@ namespace MelmeTor.Web
         }
 
         /// <summary>
-        /// Posts body as JSON and returns the response text. A non-empty user is sent with
-        /// password as basic authentication.
+        /// Posts body as JSON and returns the response text. A non-empty authorization is sent as
+        /// the Authorization header as it is given (scheme and encoded credentials).
         /// </summary>
-        public string HttpPostJson(string uri, string user, string password, object body)
+        public string HttpPostJson(string uri, string authorization, string password, object body)
         {
             using (var client = new WebClient { Encoding = Encoding.UTF8 })
             {
                 client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                if (!string.IsNullOrEmpty(user))
-                {
-                    var credentials = Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + (password ?? string.Empty)));
-                    client.Headers[HttpRequestHeader.Authorization] = "Basic " + credentials;
-                }
+                if (!string.IsNullOrEmpty(authorization))
+                    client.Headers[HttpRequestHeader.Authorization] = authorization;
                 return client.UploadString(uri, "POST", ToJson(body));
             }
         }

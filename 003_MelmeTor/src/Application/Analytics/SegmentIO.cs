@@ -42,7 +42,12 @@ namespace MelmeTor.Application.Analytics
             {
                 // Track entries keep the event's LogEntry flag as LogOnly. These are the only
                 // entries still sent when AnalyticsEnabled is false.
-                var entry = new SegmentIO.SegmentIOEntry((ServiceUrl + "/v1/track"), ("basic " + GetEncodedWriteKey()), e.Properties, e.NumTimesFailed, e.LogEntry);
+                var dict = new Dictionary<string, object>();
+                dict.Add(("event"), e.Name);
+                dict.Add(("properties"), e.Properties);
+                dict.Add(("userId"), this.Context[("userId")]);
+
+                var entry = new SegmentIO.SegmentIOEntry((ServiceUrl + "/v1/track"), ("basic " + GetEncodedWriteKey()), dict, e.NumTimesFailed, e.LogEntry);
                 this.Entries.Add(entry);
 
                 SendEntries();
@@ -71,10 +76,10 @@ namespace MelmeTor.Application.Analytics
                 var dict = new Dictionary<string, object>();
                 dict.Add(("traits"), e.Properties);
                 dict.Add(("userId"), this.Context[("userId")]);
-                // e.Properties must contain "tags", or the indexer throws KeyNotFoundException
-                // before anything is queued. The tags are also copied into Context for this
-                // instance.
-                this.Context[("tags")] = e.Properties["tags"];
+                // Tags, where the event has them, are also copied into Context for this instance.
+                object tags;
+                if (e.Properties.TryGetValue(("tags"), out tags))
+                    this.Context[("tags")] = tags;
 
                 var entry = new SegmentIO.SegmentIOEntry((ServiceUrl + "/v1/identify"), ("basic " + this.GetEncodedWriteKey()), dict, 0);
                 this.Entries.Add(entry);
