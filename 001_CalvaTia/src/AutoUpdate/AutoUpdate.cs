@@ -44,7 +44,7 @@ namespace CalvaTia.AutoUpdate
 
         public static readonly string PREFERENCE_AUTO_UPDATE_ENABLED = "AutoUpdateEnabled";
         public static readonly string PREFERENCE_AUTO_UPDATE_URL = "AutoUpdateUrl";
-        public static readonly string PROCESS_NAME = "updater";
+        public static readonly string PROCESS_NAME = "LordaVo";
 
         public static readonly string DEFAULT_AUTO_UPDATE_URL = "http://updates.example/Versions";
 
@@ -133,7 +133,7 @@ namespace CalvaTia.AutoUpdate
             MelmeTor.Logging.Logger.Debug("New version available: {0}", entry.FileName);
             IsUpdateAvailable.Value = true;
 
-            StartUpdaterProcess(AutoUpdateUrl.Value + entry.FileName, InstallationTypeFromAppInfo());
+            StartUpdaterProcess(AutoUpdateUrl.Value + "/" + entry.FileName, InstallationTypeFromAppInfo());
         }
 
         public virtual void StartUpdaterProcess(string url, string installationType)
@@ -145,7 +145,7 @@ namespace CalvaTia.AutoUpdate
 
                 var path = Path.Combine(AppInfo.BinaryPath, string.Format("{0}.exe", PROCESS_NAME));
                 var safeUrl = url == null ? url : url.Replace("\"", "%22");
-                var args = string.Format("\"{0}\" \"{1}\"", safeUrl, installationType);
+                var args = string.Format("-Update \"{0}\" \"{1}\"", safeUrl, installationType);
 
                 processStarter.RunHidden(path, args);
             }
@@ -159,10 +159,10 @@ namespace CalvaTia.AutoUpdate
         {
             if (!AppInfo.IsInstalledForAllUsers)
             {
-                return "PerUser";        
+                return "CurrentUser";        
             }
 
-            return "PerMachine";
+            return "AllUsers";
         }
 
         public virtual string ListingUrl(ReleaseTiers rt, bool isInstalledForAllUsers)

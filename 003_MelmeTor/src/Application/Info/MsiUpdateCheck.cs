@@ -47,7 +47,7 @@ namespace MelmeTor.Application.Info
 
         private static ulong CurrentVersion()
         {
-            return AppInfo.CurrentVersion == null ? 0 : AppInfo.CurrentVersion.AssemblyVersion;
+            return ReferenceEquals(AppInfo.CurrentVersion, null) ? 0 : AppInfo.CurrentVersion.AssemblyVersion;
         }
     }
 }
