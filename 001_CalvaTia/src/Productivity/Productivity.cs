@@ -415,12 +415,13 @@ namespace CalvaTia.Productivity
         }
         
         /// <summary>
-        /// The same component instance is returned for every document, so command groups and
-        /// preferences are shared across presentations.
+        /// Every window gets a ProductivityDocument over this component's command groups, so groups
+        /// and preferences are shared across presentations (the component itself is not started
+        /// again in each window).
         /// </summary>
         public override IEnumerable<Component> CreateDocumentComponent(Container parent)
         {
-            return new[] {this};
+            return new[] {new ProductivityDocument(parent, (WindowManagement.Models.WindowContext)parent, CommandGroups, IsOpenWithNewPresentation)};
         }
 
         /// <summary>
