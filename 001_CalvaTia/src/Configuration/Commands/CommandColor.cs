@@ -6,7 +6,8 @@ namespace CalvaTia.Configuration.Commands
 {
     /// <summary>
     /// One colour of a configured colour gallery: ApplyColor is the colour it applies. Cast to
-    /// CommandColorBase it becomes the palette command that fills the selected shapes with it.
+    /// CommandColorBase it becomes the palette command of the gallery's CommandType (fill, font or
+    /// outline) that applies it to the selected shapes.
     /// </summary>
     public class CommandColor
     {
@@ -19,9 +20,12 @@ namespace CalvaTia.Configuration.Commands
 
         public Color ApplyColor { get; set; }
 
+        public string CommandType { get; set; }
+
         public static explicit operator CommandColorBase(CommandColor command)
         {
-            return new CommandColorFill(command.container, command.ApplyColor);
+            var type = MelmeTor.Patterns.Singleton<MelmeTor.Serialization.Xml.ClassLoader>.Instance.TypeByString(command.CommandType);
+            return (CommandColorBase)command.container.Factory.CreateByType(type, command.container, command.ApplyColor);
         }
     }
 }

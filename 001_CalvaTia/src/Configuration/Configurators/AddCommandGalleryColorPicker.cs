@@ -45,7 +45,7 @@ namespace CalvaTia.Configuration.Configurators
 	    if (AddCommandNoColor)
         _commandColorGallery.Commands.Add(Singleton<ClassLoader>.Instance.Create<CommandColorBase>(CommandType, container));
 
-      _commandColorGallery.Items.AddRange(PossibleColors.Select(c => (CommandColorBase)new CommandColor(container) { ApplyColor = c }));
+      _commandColorGallery.Items.AddRange(PossibleColors.Select(c => (CommandColorBase)new CommandColor(container) { ApplyColor = c, CommandType = CommandType }));
 
 	    _ribbon.Commands.Add(_commandColorGallery);
 	  }
