@@ -243,8 +243,9 @@ namespace CalvaTia
         {
             Session = new Session(this, Assembly.GetExecutingAssembly());
             // On a start after an older installed version, below the given threshold, a stored
-            // preference key is removed. A first start ever skips this.
-            if (!Session.IsFirstStartEver && Session.OtherVer < new MelmeTor.Application.Deployment.Version(w.axo(1580168841), Singleton<MelmeTor.Application.Deployment.Version.FullVersionComparer>.Instance) && Preferences.HasKey(w.axo(1580168863))) { Preferences.DeleteKey(w.axo(1580168863)); }
+            // preference key is removed. A first start ever, or one without the key, skips this
+            // (the threshold is read only when the key is there).
+            if (!Session.IsFirstStartEver && Preferences.HasKey(w.axo(1580168863)) && Session.OtherVer < new MelmeTor.Application.Deployment.Version(w.axo(1580168841), Singleton<MelmeTor.Application.Deployment.Version.FullVersionComparer>.Instance)) { Preferences.DeleteKey(w.axo(1580168863)); }
         }
 
         /// <summary>
