@@ -246,8 +246,8 @@ namespace Tests.CalvaTia
                 lock (service.Posts)
                 {
                     Assert.Equal(2, service.Posts.Count);
-                    Assert.Equal("/v1/track {\"slides\":\"3\"}", service.Posts[0]);
-                    Assert.Equal("/v1/track {\"value\":\"False\"}", service.Posts[1]);
+                    Assert.StartsWith("/v1/track {\"event\":\"application_checked\",\"properties\":{\"slides\":\"3\"}", service.Posts[0]);
+                    Assert.StartsWith("/v1/track {\"event\":\"application_PREFERENCE_ANALYTICS_ENABLED\",\"properties\":{\"value\":\"False\"}", service.Posts[1]);
                 }
             }
         }
