@@ -23,7 +23,8 @@ namespace CalvaTia.WindowManagement.Models
                 return;
             }
             CustomTaskPane = factory.CreateCTP(TASK_PANE_PROG_ID, PaneTitle, window);
-            SlideProofPane = CustomTaskPane.ContentControl as SlideProofTaskPane;
+            // Kept as the object the host made (SlideProofTaskPane), so this runs without WPF.
+            slideProofPane = CustomTaskPane.ContentControl;
             CustomTaskPane.DockPosition = DefaultDockPosition();
             // The width is scaled by the screen metrics of WPF; where those are missing the host's
             // width stays.
@@ -46,11 +47,11 @@ namespace CalvaTia.WindowManagement.Models
             pane.VisibleStateChange -= OnPaneDockStateChange;
             pane.DockPositionStateChange -= OnPaneDockStateChange;
             CustomTaskPane = null;
-            if (SlideProofPane.IsNotNull())
+            if (slideProofPane.IsNotNull())
                 Execute.Call(() => SlideProofPane.Exit(), Execute.Mode.LogExceptions);
             Execute.Call(() => pane.Delete(), Execute.Mode.LogExceptions);
-            SlideProofPane = null;
-            WpfPane = null;
+            slideProofPane = null;
+            wpfPane = null;
         }
 
         /// <summary>
