@@ -383,8 +383,8 @@ namespace CalvaTia.PptApi.Extensions
         /// </summary>
         public static IEnumerable<Shape> ReplaceGroupWithChildren(this Shape shapes)
         {
-            // This will iterate over groups for us, nested at multiple levels.
-            foreach (Shape shape in shapes.GroupItems)
+            // This will iterate over groups for us, nested at multiple levels; a shape that is no group stands for itself.
+            foreach (Shape shape in shapes.IsGroup() ? shapes.GroupItems.Cast<Shape>() : new[] { shapes })
             {
                 if (shape.Type == MsoShapeType.msoGroup)
                 {
