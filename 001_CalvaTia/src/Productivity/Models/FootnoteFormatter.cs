@@ -18,8 +18,8 @@ namespace CalvaTia.Productivity.Models
         }
 
         /// <summary>
-        /// Finds text runs placed at or after the first label found in text. It blanks them and
-        /// pairs each with its description.
+        /// Finds the footnote marks of the slide, the text runs that are a label, and pairs each
+        /// with its description in text.
         /// </summary>
         public virtual IEnumerable<Footnote> Sync(Slide slide, string text)
         {
@@ -27,14 +27,7 @@ namespace CalvaTia.Productivity.Models
                 .Shapes.Cast<Shape>().SelectMany(a => a.ReplaceGroupWithChildren())
                 .Where(a => a.HasTextFrame.ToBool())
                 .SelectMany(a => a.TextFrame2.TextRange.Runs().ToEnumerable(false))
-                .Where(a => a.Start >= text.IndexOf(Formatter.RegexLabel.Match(a.Text.TrimStart()).Value, StringComparison.InvariantCultureIgnoreCase));
-
-            // Cleared from last to first, so emptying a run does not shift the offsets of runs not
-            // yet cleared.
-            foreach (var textru in footnotes.Where(a => a.Text.Any()).Reverse())
-            {
-                textru.Text = string.Empty;
-            }
+                .Where(a => a.Text.Trim().Length > 0 && a.Text.Trim() == Formatter.RegexLabel.Match(a.Text).Value);
 
             return All(footnotes, text);
         }

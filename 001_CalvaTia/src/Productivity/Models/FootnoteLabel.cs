@@ -28,7 +28,7 @@ namespace CalvaTia.Productivity.Models
 
         public virtual string NextLabel(string current)
         { 
-            char next = (char)(LABEL.Replace(current, "").Last() + 1);
+            char next = (char)(current.Trim('*').Last() + 1);
             return string.Format(FORMAT, next.ToString());
         }
 
