@@ -70,7 +70,7 @@ namespace CalvaTia.Content.Commands
                     var shapeWrapper = new ShapeWrapper(MelmeTor.Model.Container.CreateTestContainer(), shape, null, null, null, ParentType.Slide, false, ShapeFeatures.Layout);
                     // The adjustment value is Index/Count, so in a series of 4 the chevrons get 0,
                     // 0.25, 0.5 and 0.75; the first one is always 0.
-                    this.m_Adjustments.Set(shapeWrapper, item.Value);
+                    this.m_Adjustments.Set(shapeWrapper, new[] { item.Value });
                 }
             }
         }
@@ -172,7 +172,7 @@ namespace CalvaTia.Content.Commands
                     TextBoxUtils.FormatBackgroundColor(shape.Fill);
                     TextBoxUtils.FormatLineColor(shape.Line);
                     var shapeWrapper = new ShapeWrapper(MelmeTor.Model.Container.CreateTestContainer(), shape, null, null, null, ParentType.Slide, false, ShapeFeatures.Layout);
-                    this.m_Adjustments.Set(shapeWrapper, item.Value);
+                    this.m_Adjustments.Set(shapeWrapper, new[] { item.Value });
                 }
             }
         }
