@@ -18,11 +18,6 @@ namespace CalvaTia.Common.Models.Properties {
         /// </summary>
         public override void Apply(OutlineStyle value) {
             var target = Target;
-            // Shapes inside SmartArt keep their line visibility.
-            if (Shape.ParentType != ParentType.SmartArt) {
-                target.Visible = value.Visible.ToTriState();
-            }
-
             target.Weight = value.Weight;
 
             if (-2 != (int)value.DashStyle) {
@@ -37,6 +32,11 @@ namespace CalvaTia.Common.Models.Properties {
 
             target.Transparency = value.Transparency;
             value.Color.Apply(target.ForeColor);
+
+            // Last, as weight and colour make the line visible again. Shapes inside SmartArt keep their line visibility.
+            if (Shape.ParentType != ParentType.SmartArt) {
+                target.Visible = value.Visible.ToTriState();
+            }
         }
 
         public override OutlineStyle FromLineFormat() {
