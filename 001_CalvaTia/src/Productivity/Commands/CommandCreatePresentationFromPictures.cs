@@ -104,7 +104,7 @@ namespace CalvaTia.Productivity.Commands
 					presResource.Presentation.SaveAs(Path.Combine(imagesDir, "tmpPres.pptx"), PpSaveAsFileType.ppSaveAsOpenXMLPresentation);
 					Logger.Debug("Presentation saved.");
 				}
-				Container.ComponentByType<CalvaTia.PptApi.PptApi>().Application.Presentations.Open(Path.Combine(imagesDir, "resultPres.pptx"));
+				Container.ComponentByType<CalvaTia.PptApi.PptApi>().Application.Presentations.Open(Path.Combine(imagesDir, "tmpPres.pptx"));
 			}
 		}
 	}
