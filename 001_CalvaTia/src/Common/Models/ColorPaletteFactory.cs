@@ -66,6 +66,7 @@ namespace CalvaTia.Common.Models
                                           {
                                               CustomColors = customColors,
                                               SchemeColors = CreateSchemeColors(d.SlideMaster),
+                                              ShadedColors = CreateShadedColors(CreateSchemeColors(d.SlideMaster)),
                                           }
                 );
         }
