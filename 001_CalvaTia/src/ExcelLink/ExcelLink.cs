@@ -36,6 +36,14 @@ namespace CalvaTia.ExcelLink
             this.Commands.Add(this.Container.Factory.Create<CommandExcelLink>(this.Container));
             this.Commands.Add(this.Container.Factory.Create<CommandExcelUpdate>(this.Container));
         }
+
+        /// <summary>
+        /// Each document gets its own record of the selected table's or chart's Excel source.
+        /// </summary>
+        public override System.Collections.Generic.IEnumerable<Component> CreateDocumentComponent(Container parent)
+        {
+            return new[] { this.Container.Factory.Create<ExcelLinkDocument>(parent) };
+        }
         #endregion
 
         #region Properties

@@ -43,7 +43,7 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>What Select made the selection: a Range or a ChartObject.</summary>
-        public object Selection { get; internal set; }
+        public dynamic Selection { get; internal set; }
 
         /// <summary>The first cell of the selected range; null while a chart is selected.</summary>
         public Range ActiveCell

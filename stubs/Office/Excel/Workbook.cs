@@ -30,12 +30,15 @@ namespace Microsoft.Office.Interop.Excel
 
         internal Worksheet Active;
         public dynamic ActiveSheet { get { return Active ?? Worksheets.Items.FirstOrDefault(); } }
+        /// <summary>The built-in document properties (Title, Author, Last Save Time, ...) kept with the workbook.</summary>
+        public dynamic BuiltinDocumentProperties { get { return new DocumentProperties(State.Child("Properties"), this); } }
 
         public void SaveAs(object Filename)
         {
             var path = System.IO.Path.GetFullPath((string)Filename);
             State["FullName"] = path;
             State["Name"] = System.IO.Path.GetFileName(path);
+            State.Child("Properties")["Last Save Time"] = DateTime.Now;
             State.ToXml("workbook").Save(path);
         }
 
@@ -46,8 +49,8 @@ namespace Microsoft.Office.Interop.Excel
                 SaveAs(Filename is string ? Filename : FullName);
             Application.Workbooks.Items.Remove(this);
             if (Application.Active == this) Application.Active = null;
-            if (Application.Selection is Range && ((Range)Application.Selection).Worksheet.Workbook == this
-                || Application.Selection is ChartObject && ((ChartObject)Application.Selection).Worksheet.Workbook == this)
+            if (Application.Selection is Range && (Application.Selection as Range).Worksheet.Workbook == this
+                || Application.Selection is ChartObject && (Application.Selection as ChartObject).Worksheet.Workbook == this)
                 Application.Selection = null;
         }
     }

@@ -34,7 +34,7 @@ namespace CalvaTia.ExcelLink.Models
                     // Tables record the selected range address; charts record the chart object's
                     // name, and a chart with no resolvable object leaves the name empty.
                     if (shape.HasTable.ToBool())
-                        tag.Range = dApp.Application.Selection.ToDynamic().Address;
+                        tag.Range = dApp.Application.Selection.Address;
                     else if (shape.HasChart.ToBool())
                     {
                         var chartObject = new SelectionExcel().ChartObjectFromSelection(dApp.Application.Selection);
@@ -43,7 +43,7 @@ namespace CalvaTia.ExcelLink.Models
                     }
 
                     tag.FilePath = dApp.Application.ActiveWorkbook.FullName;
-                    tag.WorkSheetName = dApp.Application.ActiveSheet.ToDynamic().Name;
+                    tag.WorkSheetName = dApp.Application.ActiveSheet.Name;
                     // The tag date is the local time of pasting, not of the workbook.
                     tag.TagUpdateDate = System.DateTime.Now;
                     // An unsaved workbook has an empty path, so no file date is read for it.
