@@ -17,7 +17,7 @@ namespace CalvaTia.SaveAndSend.PresentationEmailer
 {
     /// <summary>
     /// Base for the e-mail commands: the subclass writes a temp copy, then this class hands it to
-    /// the external mail sender.
+    /// the system's mail program.
     /// </summary>
     public abstract class BasePresentationEmailer : IPresentationEmailer
     {
@@ -48,17 +48,8 @@ namespace CalvaTia.SaveAndSend.PresentationEmailer
             if (!string.IsNullOrEmpty(selectionDescription))
                 title += $"\n{selectionDescription}";
 
-            var app = Path.Combine(AppInfo.BinaryPath, "EvvotixMailSender.exe");
-            // The sender takes four positional arguments; the first and third are passed empty,
-            // the second is the title and the fourth the file.
-            var arg = $"{CliArgument(null)} {CliArgument(title)} {CliArgument(null)} {CliArgument(file.FullName)}";
-
-            Logger.Debug("To create the mail:");
-            Logger.Debug("executed  : " + app);
-            Logger.Debug("arguments : " + arg);
-
-            var processStarter = Container.Factory.Create<ProcessStarter>();
-            processStarter.RunHidden(app, arg);
+            // The system's mail program, as Support's mail: no recipient, the title as subject, the file's path in the body.
+            new MelmeTor.Web.SendMapiEmail(new MelmeTor.Web.MailRecipient[0], title, null, new[] { new MelmeTor.Web.MailAttachment(file.FullName) }).ShowDialog();
         }
 
         /// <summary>
