@@ -44,7 +44,7 @@ namespace Tests.CalvaTia
         [Fact]
         public void TogglingAPowerShapesStateShowsItsNextLayer()
         {
-            Shape[] boxes = start.TwoSelectedBoxes();
+            start.TwoSelectedBoxes();
             start.Addin.OnAction(new HostRibbonControl("CommandMakePowerShape"));
             Shape group = start.Presentation.Slides[start.Presentation.Slides.Count].Shapes[1];
             group.Select();
