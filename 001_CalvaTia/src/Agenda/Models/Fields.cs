@@ -4,7 +4,7 @@ using CalvaTia.Agenda;
 using MelmeTor;
 using CalvaTia.Agenda.Models;
 using MelmeTor.Logging;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 using MelmeTor.UI.Converter;
 using CalvaTia.Agenda.Interfaces;
 using CalvaTia.PluginConvert;

@@ -5,7 +5,7 @@ using MelmeTor;
 using MelmeTor.Extensions;
 using MelmeTor.UI.Converter;
 using CalvaTia.Common.UI.Converters;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 using MelmeTor.UI.Converter;
 using System.Globalization;
 

@@ -1,12 +1,11 @@
 using System;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 namespace MelmeTor.UI.Converter
 {
     /// <summary>
     /// Maps a 1-based index to a letter, wrapping every 26. 1 gives 'A', 26 and 52 give 'Z', 27
     /// gives 'A'.
     /// </summary>
-    [ValueConversion(typeof(int), typeof(char))]
     public class IntToAbcCharConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object lowerCase, System.Globalization.CultureInfo culture)

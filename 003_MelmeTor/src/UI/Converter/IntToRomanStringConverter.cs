@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 
 namespace MelmeTor.UI.Converter
 {
@@ -9,7 +9,6 @@ namespace MelmeTor.UI.Converter
     /// Writes a number from 1 to 3999 in upper-case roman numerals, e.g. 14 gives "XIV"; other
     /// numbers give the empty text.
     /// </summary>
-    [ValueConversion(typeof(int), typeof(string))]
     public class IntToRomanStringConverter : IValueConverter
     {
         private static readonly int[] VALUES = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };

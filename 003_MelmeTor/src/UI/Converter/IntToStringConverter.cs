@@ -1,13 +1,12 @@
 using System;
 using System.Globalization;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 
 namespace MelmeTor.UI.Converter
 {
     /// <summary>
     /// Writes a number in decimal digits, e.g. 3 gives "3".
     /// </summary>
-    [ValueConversion(typeof(int), typeof(string))]
     public class IntToStringConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 
 namespace MelmeTor.UI.Converter
 {
@@ -8,7 +8,6 @@ namespace MelmeTor.UI.Converter
     /// The time of day of a DateTime as 24-hour text, e.g. "9:00" or "14:30". ConvertBack reads
     /// such text into DateTime.MinValue plus that time, or null when it is no time of day.
     /// </summary>
-    [ValueConversion(typeof(DateTime), typeof(string))]
     public class TimeOfDayToStringConverter : IValueConverter
     {
         public const string FORMAT = "H:mm";

@@ -1,12 +1,11 @@
 using System;
 using System.Globalization;
-using System.Windows.Data;
+using IValueConverter = MelmeTor.Application.Preferences.PreferencesRegistry.IValueConverter;
 using MelmeTor.Extensions;
 using MelmeTor.Patterns;
 
 namespace CalvaTia.Common.UI.Converters
 {
-	[ValueConversion(typeof(TimeSpan), typeof(string))]
 	public class TimeSpanToStringMinutesConverter : Singleton<TimeSpanToStringMinutesConverter>, IValueConverter
 	{
 		#region Public Methods
