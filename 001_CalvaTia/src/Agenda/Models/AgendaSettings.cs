@@ -144,12 +144,12 @@ namespace CalvaTia.Agenda.Models
         }
 
         /// <summary>
-        /// Returns null for mandatory fields and any field without a switch; ActiveFields checks
-        /// for this before reading the value.
+        /// The switch of the field's column, which fields sharing a name share; null for mandatory
+        /// fields, which have none; ActiveFields checks for this before reading the value.
         /// </summary>
         public DocObj<bool> IsActiveByField(Field column)
         {
-            return FieldsOnOff.FirstOrDefault(p => TagOf(p) == column.TagId);
+            return FieldsOnOff.FirstOrDefault(p => TagOf(p) == Fields.ALL.First(f => f.Name == column.Name).TagId);
         }
 
         public IEnumerable<Field> ActiveFields()
