@@ -126,11 +126,11 @@ namespace CalvaTia.Agenda.Models
 		/// Checks if a PowerPoint layout represents a specific agenda slide type.
 		/// </summary>
 		/// <param name="layout">The PowerPoint layout to check.</param>
-		/// <param name="type">The agenda slide type to check for.</param>
+		/// <param name="type">The agenda slide type to check for; Undefined, the whole agenda, stands for either type.</param>
 		/// <returns><c>true</c> if the layout represents the agenda slide type, <c>false</c> otherwise.</returns>
 		public static bool IsAgendaLayout(this Microsoft.Office.Interop.PowerPoint.CustomLayout layout, AgendaSlideType type)
 		{
-			return layout.Name.ToLayoutType() == type;
+			return type == AgendaSlideType.Undefined ? layout.IsAgendaLayout() : layout.Name.ToLayoutType() == type;
 		}
 
 		/// <summary>
