@@ -32,14 +32,15 @@ namespace Tests.CalvaTia
             Assert.Equal(HarveyConsts.GUID_HARVEY4, Tag.Load<LibraryShapeTag>(slide.Shapes.Cast<Shape>().Single()).GUID);
         }
 
-        [Fact(Skip = "Blocked beyond the resource: under Mono the agenda's Fields load WPF converters; AgendaSettings.CopyColumns throws for fields that share a switch")]
+        [Fact]
         public void TheDefaultAgendaIsFoundAndAppliedWhereAPresentationHasNone()
         {
             Presentation presentation = start.App.Presentations.Add();
+            string[] own = presentation.SlideMaster.CustomLayouts.Cast<CustomLayout>().Select(l => l.Name).ToArray();
             int open = start.App.Presentations.Count;
             start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
             WaitFor(() => start.App.Presentations.Count == open && presentation.HasAgendaLayout());
-            Assert.Equal(new[] { "agenda", "evvotix_divider" }, presentation.AgendaLayouts().Select(l => l.Name));
+            Assert.Equal(own.Concat(new[] { "agenda", "evvotix_divider" }), presentation.SlideMaster.CustomLayouts.Cast<CustomLayout>().Select(l => l.Name));
         }
 
         static void WaitFor(Func<bool> condition)
