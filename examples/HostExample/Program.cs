@@ -57,6 +57,7 @@ static class Program
             Dictionary<string, string> before = Snapshot(pres);
             if (action == "OnToggleAction") addin.OnToggleAction(control, !addin.OnGetPressed(control));
             else addin.OnAction(control);
+            System.Threading.Thread.Sleep(1000);         // the user waits while the add-in's queued work runs
             Dictionary<string, string> after = Snapshot(pres);
             var changes = after.Keys.Union(before.Keys).Where(k => !before.ContainsKey(k) || !after.ContainsKey(k) || before[k] != after[k]).ToList();
             Console.WriteLine("{0} ({1}): {2}", id, action, changes.Count == 0 ? "no change" : changes.Count + " change(s)");
@@ -69,10 +70,11 @@ static class Program
         return 0;
     }
 
-    /// <summary>Each shape of each slide: position, size, rotation, text, fill and line weight.</summary>
+    /// <summary>Each layout's shape count; each shape of each slide: position, size, rotation, text, fill and line weight.</summary>
     static Dictionary<string, string> Snapshot(Presentation pres)
     {
         var d = new Dictionary<string, string>();
+        foreach (CustomLayout layout in pres.SlideMaster.CustomLayouts) d["layout '" + layout.Name + "'"] = layout.Shapes.Count + " shape(s)";
         foreach (Slide slide in pres.Slides)
             foreach (Shape sh in slide.Shapes)
                 d[string.Format("slide {0} '{1}'", slide.SlideIndex, sh.Name)] = string.Format("({0:0.#}, {1:0.#}) {2:0.#}x{3:0.#} rot {6} text '{4}' fill {5} line {7}",
