@@ -91,7 +91,7 @@ namespace MelmeTor.Threading
 			{
 				try
 				{
-					Clipboard.Clear();
+					System.Windows.Forms.Clipboard.Clear();
 				}
 				catch
 				{
