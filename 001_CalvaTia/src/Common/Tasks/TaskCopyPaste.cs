@@ -7,24 +7,20 @@ using CalvaTia.PptApi.Extensions;
 namespace CalvaTia.Common.Tasks
 {
     /// <summary>
-    /// Two steps: select the source, then copy and paste it into the target. The copy-paste step is
-    /// wrapped in Retry so a failed clipboard attempt can run again.
+    /// Two steps: select the source, then copy and paste it into the target (a source that may sit
+    /// off the shown sheet is copied itself). The copy-paste step is wrapped in Retry so a failed
+    /// clipboard attempt can run again.
     /// </summary>
     public class TaskCopyPaste : MelmeTor.Threading.Tasks.CopyPaste
     {
         public TaskCopyPaste(Container container, Shape src, DocObj<ShapeRange> dst, Shapes target)
             : base(container)
         {
-            AddNode(new Invoke(Container, () =>
-            {
-                src.Select();
-                // Selects again at application level after selecting the source shape.
-                PowerPointFactory.Instance.Select();
-            }));
             AddNode(new Retry(Container, () =>
             {
-                // Copies whatever the application selection holds at this point, not src directly.
-                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                // Copies src itself: the host selects only shapes of the sheet a window shows, and
+                // src may sit in a presentation without a window or on a master.
+                src.Copy();
                 // The pasted shapes are written into dst for later steps to use.
                 target.PasteShapeAndPositionFromPpt(Container, dst);
             }));
@@ -48,14 +44,9 @@ namespace CalvaTia.Common.Tasks
         public TaskCopyPaste(Container container, DocObj<ShapeRange> src, DocObj<ShapeRange> dst, Shapes target)
             : base(container)
         {
-            AddNode(new Invoke(Container, () =>
-            {
-                src.Value.Select();
-                PowerPointFactory.Instance.Select();
-            }));
             AddNode(new Retry(Container, () =>
             {
-                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                src.Value.Copy();
                 target.PasteShapeAndPositionFromPpt(Container, dst);
             }));
         }
