@@ -240,7 +240,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             HostSelection.Forget(this);
             Container.Remove(State);
-            if (Group != null && Group.ItemBags.Count == 0) Group.Delete();
+            if (Group != null && Group.ItemBags.Count < 2) Group.Ungroup();     // a group keeps two shapes at least
         }
 
         public ShapeRange Duplicate()
