@@ -177,15 +177,21 @@ namespace MelmeTor.UI.ViewManager
         {
             if (model != null)
             {
-                var entry = EntryByModelType(model.GetType());
-                var window = entry.Window;
+                HideWindowOf(model);
+            }
+        }
 
-                // Uses reference equality. A different model of the same type, shown in the shared
-                // window, is left visible.
-                if (entry.Model == model && window != null)
-                {
-                    window.Visibility = Visibility.Hidden;
-                }
+        /// <summary>The WPF part of HideByModel, in its own method so that a call without a model needs no WPF.</summary>
+        void HideWindowOf(object model)
+        {
+            var entry = EntryByModelType(model.GetType());
+            var window = entry.Window;
+
+            // Uses reference equality. A different model of the same type, shown in the shared
+            // window, is left visible.
+            if (entry.Model == model && window != null)
+            {
+                window.Visibility = Visibility.Hidden;
             }
         }
 
