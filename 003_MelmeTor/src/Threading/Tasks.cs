@@ -91,12 +91,18 @@ namespace MelmeTor.Threading
 			{
 				try
 				{
-					Clipboard.Clear();
+					Clear();
 				}
 				catch
 				{
 				}
 				return false;
+			}
+
+			// WPF's clipboard in its own method, so that where WPF cannot load, clearing fails inside the try.
+			static void Clear()
+			{
+				Clipboard.Clear();
 			}
 		}
 
