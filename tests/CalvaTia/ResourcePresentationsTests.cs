@@ -19,8 +19,7 @@ namespace Tests.CalvaTia
 
         public ResourcePresentationsTests(AddinStart start) { this.start = start; }
 
-        [Fact(Skip = "Blocked beyond the resource: TaskCopyPaste selects the template in the windowless resource presentation, "
-                   + "which the host refuses; then the stand-in keeps a group of one item, and under Mono Alignment's snapping points (WPF) throw on the selection")]
+        [Fact]
         public void InsertingAHarveyBallPutsItsShapeOnTheSlide()
         {
             Slide slide = start.Presentation.Slides.Add(start.Presentation.Slides.Count + 1, PpSlideLayout.ppLayoutBlank);
