@@ -154,7 +154,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         /// <summary>The slide, layout or master the shape is on; a group's items also know their group.</summary>
         internal readonly HostSheet Sheet;
-        internal readonly Shape Group;
+        internal Shape Group;
 
         internal Shape(Bag bag, HostSheet sheet, Shape group) : base(bag, sheet)
         {
@@ -287,7 +287,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             Container.RemoveAt(index);
             Container.InsertRange(index, items);
             HostSelection.Forget(this);
-            return new ShapeRange(items.Select(b => { b.Views.Clear(); return Of(b, Sheet, Group); }), Sheet);
+            return new ShapeRange(items.Select(b => { Shape item = Of(b, Sheet, Group); item.Group = Group; return item; }), Sheet);   // references to the items stay valid
         }
 
         /// <summary>Writes a blank PNG of the shape's size: the stand-in renders nothing.</summary>
