@@ -23,6 +23,7 @@ namespace CalvaTia.PowerShapes.Tasks
             SrcPresentation = new PresentationResource(Container, HarveyConsts.DEFAULT_PRESENTATION_RESOURCE);
             SrcShape = PowerShapeModel.FindTemplateInMaster(this.SrcPresentation.Presentation, guidHarvey4);
             ThrowUtils.ThrowIfNull<InvalidOperationException>(SrcShape, "guid={0}, SrcPresentation.Presentation Name = {1}", guidHarvey4, SrcPresentation.Presentation.Name);
+            ActiveLayer = Numerator;
         }
 
         public Container Container { get; set; }
@@ -33,11 +34,13 @@ namespace CalvaTia.PowerShapes.Tasks
 
         public string GuidHarvey4 { get; set; }
 
+        public int ActiveLayer { get; set; }
+
         public Node CreateTasks()
         {
-            // An active layer of -1 and a callback that does nothing are passed on to the shape
-            // pipeline.
-            var task0 = new TasksInsertPowerShapeFromShape(Container, this.SrcShape, -1, a => { });
+            // The numerator as the active layer and a callback that does nothing are passed on to
+            // the shape pipeline.
+            var task0 = new TasksInsertPowerShapeFromShape(Container, this.SrcShape, ActiveLayer, a => { });
             return new Node(Container,
                 task0.CreateTasks(),
                 new Invoke(Container, delegate()
