@@ -28,7 +28,9 @@ namespace Tests.CalvaTia
             int open = start.App.Presentations.Count;
             start.Addin.OnAction(new HostRibbonControl("CommandHarveyMenu.1"));
             WaitFor(() => start.App.Presentations.Count == open);       // the resource presentation is released at the end
-            Assert.Equal(HarveyConsts.GUID_HARVEY4, Tag.Load<LibraryShapeTag>(slide.Shapes.Cast<Shape>().Single()).GUID);
+            Shape ball = slide.Shapes.Cast<Shape>().Single();
+            Assert.Equal(HarveyConsts.GUID_HARVEY4, Tag.Load<LibraryShapeTag>(ball).GUID);
+            Assert.EndsWith("(1)", ball.Name);                              // the layer of the numerator pressed
         }
 
         [Fact(Skip = "Blocked beyond the resource: under Mono the agenda's Fields load WPF converters; AgendaSettings.CopyColumns throws for fields that share a switch")]
