@@ -19,8 +19,7 @@ namespace Tests.CalvaTia
 
         public ResourcePresentationsTests(AddinStart start) { this.start = start; }
 
-        [Fact(Skip = "Blocked beyond the resource: TaskCopyPaste selects the template in the windowless resource presentation, "
-                   + "which the host refuses; then the stand-in keeps a group of one item, and under Mono Alignment's snapping points (WPF) throw on the selection")]
+        [Fact]
         public void InsertingAHarveyBallPutsItsShapeOnTheSlide()
         {
             Slide slide = start.Presentation.Slides.Add(start.Presentation.Slides.Count + 1, PpSlideLayout.ppLayoutBlank);
@@ -29,7 +28,9 @@ namespace Tests.CalvaTia
             int open = start.App.Presentations.Count;
             start.Addin.OnAction(new HostRibbonControl("CommandHarveyMenu.1"));
             WaitFor(() => start.App.Presentations.Count == open);       // the resource presentation is released at the end
-            Assert.Equal(HarveyConsts.GUID_HARVEY4, Tag.Load<LibraryShapeTag>(slide.Shapes.Cast<Shape>().Single()).GUID);
+            Shape ball = slide.Shapes.Cast<Shape>().Single();
+            Assert.Equal(HarveyConsts.GUID_HARVEY4, Tag.Load<LibraryShapeTag>(ball).GUID);
+            Assert.EndsWith("(1)", ball.Name);                              // the layer of the numerator pressed
         }
 
         [Fact]
