@@ -27,7 +27,8 @@ namespace CalvaTia.Library.Models {
 		/// </summary>
 		private IEnumerable<IndexEntry> entries;
 		private LibraryItemFeatures features;
-		private DocObj<BitmapSource> image;
+		// The preview (a DocObj<BitmapSource>) is held as an object and made on first use, so that the item loads without WPF.
+		private object image;
 		private bool hasOverlayBorder;
 		private bool hasWhiteTransparency;
 		private CommandCollection commands;
@@ -50,17 +51,7 @@ namespace CalvaTia.Library.Models {
 			ThrowUtils.ThrowIfTrue<ArgumentException>(entries.IsDeferred(), "The enumerable should NOT be deferred.");
 			Entries = entries;
 			Features = features;
-			/* image prepare */
-			var backingStore = new BackingStoreProvider<BitmapSource>();
-			Image = new DocObj<BitmapSource>(
-				Container,
-				backingStore
-			);
 			HasOverlayBorder = false;
-			// Parent can only be set once the DocObj exists, and the DocObj itself needs the
-			// store.
-			backingStore.Parent = Image;
-			backingStore.RequestFunc = LoadImage;
 			// Both flags must be present. Transparent alone or White alone gives false.
 			HasWhiteTransparency = (
 				entries.First().ImageHints &
@@ -112,6 +103,7 @@ namespace CalvaTia.Library.Models {
 						selection => {
 						}));
 		}
+		object IDraggable.Image { get { return Image; } }
 		#endregion IDraggable
 		#region Accessors
 		public CommandBase CommandInsertItem {
@@ -144,8 +136,21 @@ namespace CalvaTia.Library.Models {
 			set { features = value; }
 		}
 		public DocObj<System.Windows.Media.Imaging.BitmapSource> Image {
-			get { return image; }
+			get { return (DocObj<BitmapSource>)(image ?? CreateImage()); }
 			set { image = value; }
+		}
+		private object CreateImage() {
+			/* image prepare */
+			var backingStore = new BackingStoreProvider<BitmapSource>();
+			Image = new DocObj<BitmapSource>(
+				Container,
+				backingStore
+			);
+			// Parent can only be set once the DocObj exists, and the DocObj itself needs the
+			// store.
+			backingStore.Parent = Image;
+			backingStore.RequestFunc = LoadImage;
+			return image;
 		}
 		public bool HasOverlayBorder {
 			get { return hasOverlayBorder; }

@@ -112,6 +112,7 @@ namespace CalvaTia.StylePainter.Models
             }
         }        
 
+        object IDraggable.Image { get { return Image; } }
         public DocObj<BitmapSource> Image
         {
             get; set;

@@ -144,7 +144,7 @@ namespace CalvaTia.Common.UI.DragAndDrop
 			// Size must be set before position, because the position centres the window on the
 			// pointer using that size.
 			dragAndDropOverlay.Position.Value = DragAndDropWindowPosition(e);
-			dragAndDropOverlay.ImageSource.Value = DataContext.Image.Value;
+			dragAndDropOverlay.ImageSource.Value = ((DocObj<System.Windows.Media.Imaging.BitmapSource>)DataContext.Image).Value;
 			dragAndDropOverlay.HasBorder.Value = DataContext.HasOverlayBorder;
 			dragAndDropOverlay.OwnerHwnd.Value = DataContext.WindowContext.Window.HWND;
 			
@@ -181,7 +181,7 @@ namespace CalvaTia.Common.UI.DragAndDrop
 		/// </summary>
 		private static Size DragAndDropWindowSize(WindowContext windowContext, IDraggable draggable)
 		{
-			var imageSource = draggable.Image.Value;
+			var imageSource = ((DocObj<System.Windows.Media.Imaging.BitmapSource>)draggable.Image).Value;
 			if (draggable is LibrarySlide)
 			{
 				return new Size(126, 126 / imageSource.Width * imageSource.Height);

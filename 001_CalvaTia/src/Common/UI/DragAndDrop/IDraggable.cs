@@ -9,7 +9,9 @@ namespace CalvaTia.Common.UI.DragAndDrop
 		MelmeTor.Model.Container Container { get; }
 		WindowContext WindowContext { get; }
 		bool IsSupportingDragNDrop { get; }
-		MelmeTor.Model.DocObj<BitmapSource> Image { get; }
+		// The preview (a DocObj<BitmapSource>) as an object: a WPF type in this signature keeps every draggable from
+		// loading where WPF is missing (Mono), though only dragging needs it.
+		object Image { get; }
 		// Needed for Drag&Drop:		
 		MelmeTor.Model.Commands.CommandBase CreateDropCommand(RectF rect);
 		// Needed for Undo-Drop:
