@@ -29,6 +29,8 @@ namespace MelmeTor.Model.Commands
         override protected void SetIsChecked(bool value)
         {
             IsCheckedValue.Value = value;
+            // A menu of these toggles keeps one checked, its selection, by this notice.
+            NotifyIsCheckedChanged();
         }
 
         public T Value
