@@ -11,6 +11,7 @@ using CalvaTia.Library.Models;
 using CalvaTia.Library.Publishing;
 using CalvaTia.WindowManagement.Models;
 using MelmeTor.Model;
+using MelmeTor.Model.Commands;
 using Microsoft.Office.Core;
 using Xunit;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
@@ -104,6 +105,23 @@ namespace Tests.CalvaTia
             var found = library.Index.Find(document.SearchText.Value, document.CreateFilter());
 
             Assert.Equal(new[] { "sales:1", "sales:2", "travel:1" }, found.Select(e => e.File + ":" + e.SlideIndex).OrderBy(a => a));
+        }
+
+        [Fact]
+        public void AFilterWithoutSearchTextListsTheEntriesItAdmitsGroupedByTheChosenGrouper()
+        {
+            Publish("sales.pptx", "Budget", "Team");
+            Publish("travel.pptx", "Holiday");
+            Update(library.Parts);
+            var document = Window().ComponentByType<LibraryDocument>();
+            document.Commands.CommandByType<CommandGroupingTypeMenu>().Commands.OfType<CommandCustomOnOffValue<ILibraryGrouper>>().Single(c => c.Value is LibraryGrouperFile).IsChecked = true;
+            document.Commands.CommandByType<CommandFilterTypeMenu>().Commands.OfType<CommandFilterTypeOnOff>().Single(c => c.Type == IndexEntryType.Slide).IsChecked = true;
+            document.AddFilter(new ItemFilterFactory().CreateFilterForCategory(container, category));
+
+            for (int wait = 0; wait < 250 && document.Children.Count < 5; wait++)
+                Thread.Sleep(20);
+
+            Assert.Equal(new[] { "sales", "sales:1", "sales:2", "travel", "travel:1" }, document.Children.Select(n => n is LibraryItem ? ((LibraryItem)n).Entries.Single().File + ":" + ((LibraryItem)n).Entries.Single().SlideIndex : ((LibraryGrouping)n).Key.ToString()));
         }
 
         [Fact]
