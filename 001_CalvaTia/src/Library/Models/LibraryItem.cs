@@ -131,6 +131,12 @@ namespace CalvaTia.Library.Models {
 			get { return entries; }
 			set { entries = value; }
 		}
+		/// <summary>
+		/// The first entry, which the item stands for (the builder's selection matches its items by it).
+		/// </summary>
+		public override object DataSource {
+			get { return Entries.First(); }
+		}
 		public LibraryItemFeatures Features {
 			get { return features; }
 			set { features = value; }
