@@ -117,8 +117,8 @@ namespace CalvaTia.Builder.Models
 
 		public virtual BuilderNodeAgenda NodeWithSelectedAgenda(AgendaSlideType type)
 		{
-			// Only the first agenda node of each type is used; later ones are ignored.
-			return Process.AllChildren().OfType<BuilderNodeAgenda>().Where(a => a.LayoutType == type).FirstOrDefault();
+			// Only the first agenda node of each type with a pick is used; later ones are ignored.
+			return Process.AllChildren().OfType<BuilderNodeAgenda>().Where(a => a.LayoutType == type && a.Selection.Children.Any()).FirstOrDefault();
 		}
 
 		public virtual BuilderNodeInformation NodeInformation()
