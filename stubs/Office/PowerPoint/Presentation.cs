@@ -294,6 +294,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public int AddBeforeSlide(int SlideIndex, string sectionName = "")
         {
             if (SlideIndex < 1 || SlideIndex > SlideBags.Count) throw HostObject.Error("Slide index out of range.");
+            if (Sections.Count == 0 && SlideIndex == 1) return AddSection(1, sectionName);
             if (Sections.Count == 0) AddSection(1, "Default Section");
             Bag slide = SlideBags[SlideIndex - 1];
             int oldId = HostObject.To<int>(slide["Section"]);

@@ -271,6 +271,10 @@ namespace Microsoft.Office.Interop.PowerPoint
             for (int i = 0; i < items.Count; i++)
             {
                 Bag bag = presentation.NewSlideBag(items[i].Clone());
+                // A pasted slide joins the section of the slide before its place, as an inserted one does.
+                bag.Remove("Section");
+                Bag before = at > 0 ? list[at - 1] : list.Count > 0 ? list[0] : null;
+                if (before != null && before.ContainsKey("Section")) bag["Section"] = before["Section"];
                 CustomLayout layout = presentation.LayoutByKey(HostObject.To<int>(bag["LayoutKey"]));
                 if (layout == null || layout.Name != layoutNames[i])
                 {
