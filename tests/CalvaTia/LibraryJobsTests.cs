@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using CalvaTia.Builder.Models;
 using CalvaTia.Common.Commands;
 using CalvaTia.Library.Commands;
 using CalvaTia.Library.Index;
@@ -50,17 +51,21 @@ namespace Tests.CalvaTia
         }
 
         /// <summary>A deck of slides with these titles, saved and published into the test's folder.</summary>
-        void Publish(string file, params string[] titles)
+        void Publish(string file, params string[] titles) { Publish(IndexEntryType.Slide, file, titles); }
+
+        /// <summary>The same, its slides published as entries of that type, its file in a subfolder where it names one.</summary>
+        void Publish(IndexEntryType type, string file, params string[] titles)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir.FullName, file)));
             var deck = start.App.Presentations.Add();
             foreach (var title in titles)
                 deck.Slides.AddSlide(deck.Slides.Count + 1, deck.SlideMaster.CustomLayouts[2]).Shapes[1].TextFrame.TextRange.Text = title;
             deck.SaveAs(Path.Combine(dir.FullName, file));
             var tmp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "publish_" + Guid.NewGuid().ToString("N")));
             new PresentationSaverDefault().SavePresentationAs(deck, tmp);
-            var job = new ExportJobDescription { PartPath = new PartPath(new FileInfo(Path.Combine(dir.FullName, Path.GetFileNameWithoutExtension(file) + "." + LibraryPart.FILE_SUFFIX))), Dir = tmp, Prototype = new IndexEntry { Category = category } };
-            IndexFile.Save(container, deck.Slides.Cast<PowerPoint.Slide>().Select(s => new ExportJobSlide(job, s, IndexEntryType.Slide).Run()).ToArray(), tmp);
-            new PartBuilderPresentation(container).Finish(tmp, new FileInfo(Path.Combine(dir.FullName, Path.GetFileNameWithoutExtension(file) + "." + LibraryPart.FILE_SUFFIX)));
+            var job = new ExportJobDescription { PartPath = new PartPath(new FileInfo(Path.ChangeExtension(Path.Combine(dir.FullName, file), LibraryPart.FILE_SUFFIX))), Dir = tmp, Prototype = new IndexEntry { Category = category } };
+            IndexFile.Save(container, deck.Slides.Cast<PowerPoint.Slide>().Select(s => new ExportJobSlide(job, s, type).Run()).ToArray(), tmp);
+            new PartBuilderPresentation(container).Finish(tmp, new FileInfo(Path.ChangeExtension(Path.Combine(dir.FullName, file), LibraryPart.FILE_SUFFIX)));
             deck.Close();
         }
 
@@ -138,6 +143,35 @@ namespace Tests.CalvaTia
 
             Assert.Single(installed);
             Assert.Same(installed[0], parts.PartById(installed[0].Path.ID));
+        }
+
+        [Fact]
+        public void TheBuilderGeneratesADeckWithItsSections()
+        {
+            Publish(IndexEntryType.Template, @"Cover\plain.pptx", "Cover");
+            Publish(@"Section01\sales.pptx", "Budget", "Team");
+            Publish(@"Section02\travel.pptx", "Holiday");
+            Update(library.Parts);
+            // The builder as its ribbon command makes it; the user picks the cover's template and the two sections' slides.
+            var builder = container.Factory.Create<BuilderDocument>(container);
+            var steps = builder.Process.AllChildren().OfType<BuilderNodeContent>().Where(s => new[] { "Cover", "Section01", "Section02" }.Contains(s.Folder)).ToArray();
+            foreach (var step in steps)
+            {
+                for (int wait = 0; wait < 250 && !step.Library.ChildrenOfType<LibraryItem>().Any(); wait++)
+                    Thread.Sleep(20);
+                foreach (var item in step.Library.ChildrenOfType<LibraryItem>().ToArray())
+                    item.IsSelected.Value = true;
+            }
+            var finish = builder.Process.AllChildren().OfType<BuilderNodeFinalization>().Single();
+            finish.FilePath.Value = Path.Combine(dir.FullName, "built.pptx");
+
+            finish.CommandBuilderGenerate.Execute(null);
+
+            PowerPoint.Presentation built = null;
+            for (int wait = 0; wait < 250 && built == null; wait++, Thread.Sleep(20))
+                built = start.App.Presentations.Cast<PowerPoint.Presentation>().FirstOrDefault(p => p.FullName == finish.FilePath.Value);
+            Assert.Equal(3, built.Slides.Count);
+            Assert.Equal(new[] { steps[1].Annotation.Title + ":1", steps[2].Annotation.Title + ":3" }, Enumerable.Range(1, built.SectionProperties.Count).Select(i => built.SectionProperties.Name(i) + ":" + built.SectionProperties.FirstSlide(i)));
         }
 
         [Fact]
