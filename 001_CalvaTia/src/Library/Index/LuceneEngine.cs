@@ -364,6 +364,9 @@ namespace CalvaTia.Library.Index
                 {
                     this.queryParser = null;
                 }
+
+                // The field parsers hold the analyzer just released.
+                this.fieldQueryParsers.Clear();
             }
         }
 
