@@ -148,9 +148,9 @@ namespace Tests.CalvaTia
         [Fact]
         public void TheBuilderGeneratesADeckWithItsSections()
         {
-            Publish(IndexEntryType.Template, @"Cover\plain.pptx", "Cover");
-            Publish(@"Section01\sales.pptx", "Budget", "Team");
-            Publish(@"Section02\travel.pptx", "Holiday");
+            Publish(IndexEntryType.Template, "Cover/plain.pptx", "Cover");
+            Publish("Section01/sales.pptx", "Budget", "Team");
+            Publish("Section02/travel.pptx", "Holiday");
             Update(library.Parts);
             // The builder as its ribbon command makes it; the user picks the cover's template and the two sections' slides.
             var builder = container.Factory.Create<BuilderDocument>(container);
@@ -159,7 +159,7 @@ namespace Tests.CalvaTia
             {
                 for (int wait = 0; wait < 250 && !step.Library.ChildrenOfType<LibraryItem>().Any(); wait++)
                     Thread.Sleep(20);
-                foreach (var item in step.Library.ChildrenOfType<LibraryItem>().ToArray())
+                foreach (var item in step.Library.ChildrenOfType<LibraryItem>().Where(i => i.Entries.First().Root.StartsWith(dir.FullName)).ToArray())
                     item.IsSelected.Value = true;
             }
             var finish = builder.Process.AllChildren().OfType<BuilderNodeFinalization>().Single();
