@@ -36,8 +36,10 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
-        public void EveryCallbackTheRibbonNamesIsAMethodOfConnect()
+        public void EveryIdIsAnXmlNameAndEveryCallbackTheRibbonNamesIsAMethodOfConnect()
         {
+            Assert.All(Ids(ribbon.Root), id => System.Xml.XmlConvert.VerifyNCName(id));
+            Assert.Equal("Insert >> Oval", start.Addin.Container.CommandById(System.Xml.XmlConvert.EncodeLocalName("Insert >> Oval")).Id);
             var callbacks = ribbon.Descendants().Attributes()
                 .Where(a => a.Name.LocalName.StartsWith("get") || a.Name.LocalName.StartsWith("on")).Select(a => a.Value).Distinct();
             Assert.All(callbacks, name => Assert.NotNull(typeof(global::CalvaTia.Connect).GetMethod(name)));

@@ -77,6 +77,7 @@ namespace MelmeTor.Model {
     #region Commands  
     /*_________________________________________________________________________________________*/
     public virtual CommandBase CommandById(string id) {
+      id = System.Xml.XmlConvert.DecodeName(id); // a ribbon id, encoded as an XML name
       CommandPath path = new CommandPath(id);
       // The first command in AllComponents order whose id matches wins, so a command in this
       // container hides one with the same id in a parent. A command whose whole id is the given

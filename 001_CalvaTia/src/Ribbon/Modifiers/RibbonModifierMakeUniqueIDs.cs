@@ -9,7 +9,7 @@ using MelmeTor.Model;
 namespace CalvaTia.Ribbon.Modifiers
 {
 	/// <summary>
-	/// Makes sure all ids are unique.
+	/// Makes sure all ids are unique XML names.
 	/// </summary>
 	public class RibbonModifierMakeUniqueIDs : IRibbonModifier
 	{
@@ -33,6 +33,10 @@ namespace CalvaTia.Ribbon.Modifiers
 					}
 				}
 			}
+			// The host takes only XML names as ids: a command id with spaces or '>' ("Insert >> Oval") is
+			// encoded, and Container.CommandById decodes it.
+			foreach (var attribute in xml.Descendants().Select(a => a.Attribute("id")).Where(a => a.IsNotNull()))
+				attribute.Value = System.Xml.XmlConvert.EncodeLocalName(attribute.Value);
 		}
 	}
 }
