@@ -73,10 +73,11 @@ namespace CalvaTia.Productivity.Commands
       Node task = new Node(Container);
       foreach (Shape shape in shapes.Where(shape => shape.HasTextFrame.ToBool()))
       {
-        // Copying and reading back the selection are retried together, since the copy only becomes
-        // usable once it is the current selection.
+        // Copying, pasting and reading back the selection are retried together, since the copy only
+        // becomes usable once it is the current selection.
         task.AddNode(new Retry(Container,
           new Invoke(Container, template.Copy),
+          new Invoke(Container, () => Container.App().ec().View.Paste()),
           new Invoke(Container, () =>
             {
               // srcCopy is shared across iterations; it is safe only because each shape's copy
@@ -92,6 +93,7 @@ namespace CalvaTia.Productivity.Commands
             // and width.
             CopySize(shape, srcCopy);
             CopyName(shape, srcCopy);
+            DeleteShape(shape);
           }));
       }
       Container.ProcessSlicedInUiThread(task, OnError);
