@@ -40,9 +40,19 @@ namespace MelmeTor.Threading
 			container.ComponentByType<WorkerThreadPool>().UiThread.BeginInvoke(() =>
 				{
 					var hasMore = false;
-					// The lambda assigns hasMore inside the watch, so hasMore must be read only
-					// after this line.
-					var watch = new LockTimeWatch(() => hasMore = work.Tasks.Process());
+					LockTimeWatch watch;
+					try
+					{
+						// The lambda assigns hasMore inside the watch, so hasMore must be read only
+						// after this line.
+						watch = new LockTimeWatch(() => hasMore = work.Tasks.Process());
+					}
+					catch (Exception ex) when (work.ExceptionHandler != null)
+					{
+						// A failing slice ends the work and goes to its handler.
+						work.ExceptionHandler(ex);
+						return;
+					}
 					if (hasMore)
 					{
 						// Requeuing instead of looping lets other dispatcher work run between
@@ -59,8 +69,7 @@ namespace MelmeTor.Threading
 		}
 
 		/// <summary>
-		/// The exception handler is stored on the Work but not called along this path, so an
-		/// exception from a slice leaves the dispatcher callback.
+		/// An exception from a slice stops the work and goes to onException.
 		/// </summary>
 		public static void ProcessSlicedInUiThread(Container container, TaskBase node, Action<Exception> onException)
 		{
