@@ -79,8 +79,9 @@ namespace MelmeTor.UI.ViewManager
             var entry = EntryByModelType(model.GetType());
             // Forced on so the DataContext set here survives the first hide.
             entry.KeepModelViewLinkAfterHide = true;
-            entry.Window = WindowFactory.CreateWindow(entry);
-            entry.Window.DataContext = model;
+            var window = WindowFactory.CreateWindow(entry);
+            entry.Window = window;
+            window.DataContext = model;
         }
 
         public void UnloadAllWindows()
@@ -101,15 +102,7 @@ namespace MelmeTor.UI.ViewManager
                 if (windowRegistryEntry == null || windowRegistryEntry.Window == null)
                     return;
 
-                // The handlers are removed before Hide, so the visibility handler does not run for
-                // this hide. The window is dropped even when the entry would keep it.
-                windowRegistryEntry.Window.Loaded -= WindowOnLoaded;
-                windowRegistryEntry.Window.IsVisibleChanged -= OnWindowIsVisibleChanged;
-
-                windowRegistryEntry.Window.Hide();
-                windowRegistryEntry.Window.DataContext = null;
-                windowRegistryEntry.Window = null;
-                windowRegistryEntry.Model = null;
+                UnloadWindowOf(windowRegistryEntry);
             }
             catch (Exception ex)
             {
@@ -117,6 +110,22 @@ namespace MelmeTor.UI.ViewManager
                 // unregistered type.
                 Logger.LogException(ex);
             }
+        }
+
+        /// <summary>The WPF part of UnloadWindow, in its own method so that an entry without a window needs no WPF.</summary>
+        void UnloadWindowOf(ViewRegistryEntry windowRegistryEntry)
+        {
+            var window = (WindowBase)windowRegistryEntry.Window;
+
+            // The handlers are removed before Hide, so the visibility handler does not run for
+            // this hide. The window is dropped even when the entry would keep it.
+            window.Loaded -= WindowOnLoaded;
+            window.IsVisibleChanged -= OnWindowIsVisibleChanged;
+
+            window.Hide();
+            window.DataContext = null;
+            windowRegistryEntry.Window = null;
+            windowRegistryEntry.Model = null;
         }
     
         #endregion
@@ -167,10 +176,17 @@ namespace MelmeTor.UI.ViewManager
 
             if (window != null)
             {
-                // Hiding raises IsVisibleChanged, which runs the cleanup in
-                // OnWindowIsVisibleChanged.
-                window.Visibility = Visibility.Hidden;
+                HideWindow(window);
             }
+        }
+
+        /// <summary>
+        /// Hiding raises IsVisibleChanged, which runs the cleanup in OnWindowIsVisibleChanged. WPF
+        /// in its own method, so that hiding a view without a window needs none.
+        /// </summary>
+        static void HideWindow(object window)
+        {
+            ((Window)window).Visibility = Visibility.Hidden;
         }
 
         public virtual void HideByModel(object model)
@@ -191,20 +207,30 @@ namespace MelmeTor.UI.ViewManager
             // window, is left visible.
             if (entry.Model == model && window != null)
             {
-                window.Visibility = Visibility.Hidden;
+                ((Window)window).Visibility = Visibility.Hidden;
             }
         }
 
         public bool IsShown(Type modelType)
         {
             var window = EntryByModelType(modelType).Window;
-            return window != null && window.IsVisible;
+            return window != null && WindowIsVisible(window);
+        }
+
+        static bool WindowIsVisible(object window)
+        {
+            return ((Window)window).IsVisible;
         }
 
         public bool IsActive(Type modelType)
         {
             var window = EntryByModelType(modelType).Window;
-            return window != null && window.IsActive;
+            return window != null && WindowIsActive(window);
+        }
+
+        static bool WindowIsActive(object window)
+        {
+            return ((Window)window).IsActive;
         }
         
         private WindowBase WindowByModel(object model)
@@ -219,28 +245,29 @@ namespace MelmeTor.UI.ViewManager
                 windowCreated = true;
             }
 
+            var window = (WindowBase)entry.Window;
             entry.Model = model;
 
-            if (entry.Window.DataContext != entry.Model)
+            if (window.DataContext != entry.Model)
             {
-                entry.Window.DataContext = entry.Model;
+                window.DataContext = entry.Model;
             }
 
             // The hide handler removes both subscriptions, so they are added again once for each
             // show cycle. A window that is already visible is not subscribed twice.
-            if (windowCreated || !entry.Window.IsVisible)
+            if (windowCreated || !window.IsVisible)
             {
-                entry.Window.Loaded += WindowOnLoaded;
-                entry.Window.IsVisibleChanged += OnWindowIsVisibleChanged;
+                window.Loaded += WindowOnLoaded;
+                window.IsVisibleChanged += OnWindowIsVisibleChanged;
             }
 
             // Runs on every call, before Show calls ShowWithMode.
             if (Utils.IsNotNull(entry.OnAfterShow))
             {
-                entry.OnAfterShow(entry.Window);
+                entry.OnAfterShow(window);
             }
             
-            return entry.Window;
+            return window;
         }
 
         private void WindowOnLoaded(object sender, RoutedEventArgs routedEventArgs)
@@ -258,12 +285,12 @@ namespace MelmeTor.UI.ViewManager
             {
                 var entry = EntryByCachedWindow(window);
 
-                entry.Window.IsVisibleChanged -= OnWindowIsVisibleChanged;
-                entry.Window.Loaded -= WindowOnLoaded;
+                window.IsVisibleChanged -= OnWindowIsVisibleChanged;
+                window.Loaded -= WindowOnLoaded;
 
                 if (!entry.KeepModelViewLinkAfterHide)
                 {
-                    entry.Window.DataContext = null;
+                    window.DataContext = null;
 
                 }
 

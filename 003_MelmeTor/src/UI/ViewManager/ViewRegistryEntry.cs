@@ -16,7 +16,8 @@ namespace MelmeTor.UI.ViewManager {
         private WindowAlignmentVertical vertical;
         private WindowAlignmentHorizontal horizontal;
         private object model;
-        private WindowBase window;
+        // The window as an object (a WindowBase), so that the entry loads without WPF.
+        private object window;
         private bool allowUnload;
         private Action<WindowBase> onAfterShow;
 
@@ -59,7 +60,7 @@ namespace MelmeTor.UI.ViewManager {
             set { model = value; }
         }
 
-        public WindowBase Window {
+        public object Window {
             get { return window; }
             set { window = value; }
         }
@@ -81,7 +82,7 @@ namespace MelmeTor.UI.ViewManager {
         /// entry's Vertical and Horizontal. Window must be set.
         /// </summary>
         public void Align() {
-            Window.Align();
+            ((WindowBase)Window).Align();
         }
     }
 }
