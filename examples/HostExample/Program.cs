@@ -70,16 +70,17 @@ static class Program
         return 0;
     }
 
-    /// <summary>Each layout's shape count; each shape of each slide: position, size, rotation, text, fill and line weight.</summary>
+    /// <summary>Each layout's shape count; each shape of each slide: position, size, rotation and flips, text, fill, line weight and z-order position.</summary>
     static Dictionary<string, string> Snapshot(Presentation pres)
     {
         var d = new Dictionary<string, string>();
         foreach (CustomLayout layout in pres.SlideMaster.CustomLayouts) d["layout '" + layout.Name + "'"] = layout.Shapes.Count + " shape(s)";
         foreach (Slide slide in pres.Slides)
             foreach (Shape sh in slide.Shapes)
-                d[string.Format("slide {0} '{1}'", slide.SlideIndex, sh.Name)] = string.Format("({0:0.#}, {1:0.#}) {2:0.#}x{3:0.#} rot {6} text '{4}' fill {5} line {7}",
+                d[string.Format("slide {0} '{1}'", slide.SlideIndex, sh.Name)] = string.Format("({0:0.#}, {1:0.#}) {2:0.#}x{3:0.#} rot {6}{8}{9} text '{4}' fill {5} line {7} z {10}",
                     sh.Left, sh.Top, sh.Width, sh.Height, sh.HasTextFrame == MsoTriState.msoTrue ? sh.TextFrame.TextRange.Text : "",
-                    sh.Fill.Visible == MsoTriState.msoTrue ? "#" + sh.Fill.ForeColor.RGB.ToString("X6") : "none", sh.Rotation, sh.Line.Weight);
+                    sh.Fill.Visible == MsoTriState.msoTrue ? "#" + sh.Fill.ForeColor.RGB.ToString("X6") : "none", sh.Rotation, sh.Line.Weight,
+                    sh.HorizontalFlip == MsoTriState.msoTrue ? " flipH" : "", sh.VerticalFlip == MsoTriState.msoTrue ? " flipV" : "", sh.ZOrderPosition);
         return d;
     }
 

@@ -218,6 +218,8 @@ namespace Microsoft.Office.Interop.PowerPoint
             items = bags.Select(b => b.Clone()).ToList();
         }
 
+        internal static bool HoldsSlides { get { return kind == "Slides"; } }
+
         internal static void CopyShapes(IEnumerable<Shape> shapes) { Put("Shapes", shapes.Select(s => s.State)); }
         internal static void CopySlides(IEnumerable<Slide> slides)
         {
