@@ -60,7 +60,7 @@ namespace CalvaTia.Colors.Models
             if (Attribute.IsNotNull() && Attribute.Has(shape))
             {
                 var color = (Color)Attribute.Get(shape);
-                foreach (var commandColorBase in AllColors.SelectMany(o => o.Commands).Where(commandColorBase => commandColorBase.Color == color))
+                foreach (var commandColorBase in AllColors.SelectMany(o => o.Commands).Where(commandColorBase => Equals(commandColorBase.Color, color)))
                 {
                     commandColorBase.NotifySelectedColorChanged(true);
                 }

@@ -14,9 +14,10 @@ namespace CalvaTia.Common.Models
         Children    = 1 << 5,
         Special     = 1 << 6,
         /// <summary>
-        /// What the colour commands read: fill and outline (Formatting) and the text's font colour (TextBasic).
+        /// What the colour commands read: fill and outline (Formatting) and the text's font colour, from
+        /// the font formats that only TextFull loads.
         /// </summary>
-        Color       = Formatting | TextBasic,
+        Color       = Formatting | TextBasic | TextFull,
         /// <summary>
         /// Equals 127, which sets all seven bits from Layout to Special. A new feature bit needs
         /// this shift raised by one.
