@@ -7,11 +7,11 @@ namespace CalvaTia.Agenda.Models
     public partial class AgendaSlideBuilder
     {
         /// <summary>
-        /// A builder for the agenda slides that the presentation's settings ask for, dividers when
-        /// they are on, else the table of contents; it is initialized at once.
+        /// A builder for the agenda slides of one type in the window's presentation; it is
+        /// initialized at once.
         /// </summary>
-        public AgendaSlideBuilder(Container container, DocObj<AgendaEntries> entries, DocumentWindow window)
-            : this(container, window.Presentation, AgendaSettings.Create(container, window.Presentation).Dividers.Value ? AgendaSlideType.Divider : AgendaSlideType.TOC)
+        public AgendaSlideBuilder(Container container, DocObj<AgendaEntries> entries, DocumentWindow window, AgendaSlideType type)
+            : this(container, window.Presentation, type)
         {
             Entries = entries;
             Process(CreateTaskInit(), RethrowException);

@@ -88,9 +88,15 @@ namespace CalvaTia.Agenda.Tasks
 
 					List<AgendaSlide> allAgendaSlides = new List<AgendaSlide>();
 
-					AgendaSlideBuilder agendaSlideBuilder = new AgendaSlideBuilder(Container, allAgendaEntries, WindowManagement.ActiveWindowContext.Window);
+					// A builder for each type of agenda slide that the settings switch on: the table of
+					// contents first, then the dividers.
+					AgendaSettings settings = AgendaSettings.Create(Container, Presentation);
+					foreach (AgendaSlideType type in new[] { AgendaSlideType.TOC, AgendaSlideType.Divider }.Where(type => (type == AgendaSlideType.TOC ? settings.TOC : settings.Dividers).Value))
+					{
+						AgendaSlideBuilder agendaSlideBuilder = new AgendaSlideBuilder(Container, allAgendaEntries, WindowManagement.ActiveWindowContext.Window, type);
 
-					allAgendaSlides.AddRange(agendaSlideBuilder.CreateAgendaSlides(allAgendaEntries));
+						allAgendaSlides.AddRange(agendaSlideBuilder.CreateAgendaSlides(allAgendaEntries));
+					}
 
 					foreach (var slide in allAgendaSlides)
 					{
