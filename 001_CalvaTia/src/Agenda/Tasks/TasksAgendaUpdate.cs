@@ -106,7 +106,9 @@ namespace CalvaTia.Agenda.Tasks
 						slide.String.DocumentId = Presentation.FullName;
 					}
 
-					return CreateAgendaEntriesTasks(allAgendaSlides, allAgendaEntries, Container.ComponentByType<Agenda>().Settings);
+					// The rows link to the slides' places once the agenda slides stand; the slide that
+					// was selected is selected again at the end.
+					return new Node(Container, AddMissingSectionMarker(allAgendaEntries), CreateAgendaEntriesTasks(allAgendaSlides, allAgendaEntries, Container.ComponentByType<Agenda>().Settings), MoveSlidesToCorrectPosition(lastSlideIndex));
 				}));
 			}
 
