@@ -147,7 +147,8 @@ namespace CalvaTia.Agenda.Models
             IEnumerable<AgendaEntry> newlyAdded = Enumerable.Empty<AgendaEntry>();
 
             // The first section, a new agenda or single-row mode lists only main sections. In
-            // every other case only subsections are listed.
+            // every other case the subsections are listed alone where their template stands alone,
+            // else every entry.
             if(current.IsFirstSection)
             {
                 newlyAdded = entries.Where(a => a.IsMainSection);
@@ -162,7 +163,7 @@ namespace CalvaTia.Agenda.Models
             }
             else
             {
-                newlyAdded = entries.Where(a => !a.IsMainSection);
+                newlyAdded = entries.Where(a => !IsShowingSubsectionAlone || !a.IsMainSection);
             }
 
             foreach (AgendaEntry entry in newlyAdded)
