@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.PowerPoint;
 using CalvaTia.PptApi.Extensions;
+using MelmeTor.Extensions;
 using MelmeTor.Math;
 
 namespace CalvaTia.Agenda.Models {
     public class AgendaShapeRowLayout {
         public AgendaShapeRowLayout(Shape[] shapes) {
             Cells = Enumerable.Range(0, shapes.Length)
-                .Select(a => new Cell { Shape = shapes[a] })
+                .Select(a => new Cell { Shape = shapes[a], IsExpanding = shapes[a].ShapeText().ContainsIgnoreCase(AgendaShape.TEXT_TAG) })
                 .ToArray();
             // The row spans from the first shape's left edge to the last shape's right edge, so
             // the array must be non-empty.
