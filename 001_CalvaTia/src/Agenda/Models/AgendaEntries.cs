@@ -28,12 +28,12 @@ namespace CalvaTia.Agenda.Models
 			SubTimeSlot  = MainTimeSlot;
 			foreach ( var section in sections )
 			{
-				// Order matters: numbers are set, then the entry is added, then the number is
-				// rolled back for agenda starts, and then time advances.
+				// Order matters: numbers are set, then rolled back for agenda starts, then the
+				// entry is added, and then time advances.
 				SetSectionNumber( section );
 				SetSubsectionNumber( section );
-				SetSectionNumber( sections, section );
 				ResetSectionNumberForNonAgenda( section );
+				SetSectionNumber( sections, section );
 				SetTimeSlot( section );
 			}
 		}
@@ -43,8 +43,8 @@ namespace CalvaTia.Agenda.Models
 			if ( section.SectionName.IsStartingNewAgenda )
 			{
 				SubsectionNumber = 0;
-				// The number is raised here and taken back after the entry is added, so an agenda
-				// start does not use up a section number.
+				// The number is raised here and taken back before the entry is added, so an agenda
+				// start neither uses up a section number nor shares the next section's.
 				SectionNumber    = SectionNumber + 1;
 			}
 			else if ( section.SectionName.IsSubsection )
