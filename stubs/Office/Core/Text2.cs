@@ -46,16 +46,21 @@ namespace Microsoft.Office.Core
     {
         internal readonly TextFrame2 Frame;
         internal readonly int From;
-        internal readonly int Size;
+        internal int Size { get { return size[0]; } }
+        private readonly int[] size;
         private readonly List<int[]> items;
 
         internal TextRange2(TextFrame2 frame, int from, int size, List<int[]> items = null)
-            : base(write => frame.Model.RunsFor(from, size, write), frame)
+            : this(frame, from, new[] { size }, items) { }
+
+        /// <summary>The size is held in a cell that the range's runs read, so setting Text resizes both.</summary>
+        private TextRange2(TextFrame2 frame, int from, int[] size, List<int[]> items)
+            : base(write => frame.Model.RunsFor(from, size[0], write), frame)
         {
             Frame = frame;
             From = from;
-            Size = size;
-            this.items = items ?? new List<int[]> { new[] { from, size } };
+            this.size = size;
+            this.items = items ?? new List<int[]> { new[] { from, size[0] } };
         }
 
         public object Parent { get { return Frame; } }
@@ -66,7 +71,7 @@ namespace Microsoft.Office.Core
         public string Text
         {
             get { return Frame.Model.Text.Substring(From, Size); }
-            set { Frame.Model.Replace(From, Size, value); }
+            set { Frame.Model.Replace(From, Size, value); size[0] = TextModel.Normalize(value).Length; }
         }
 
         public MsoLanguageID LanguageID { get => Get(MsoLanguageID.msoLanguageIDEnglishUS); set => Set(value); }

@@ -34,23 +34,20 @@ namespace CalvaTia.Productivity.Models
 
         public virtual IEnumerable<Footnote> All(IEnumerable<TextRange2> footnotes, string text)
         {
-            int position = 0;
             var result = new List<Footnote>();
 
             foreach (var note in footnotes)
             {
                 // The description is the text after this label up to the next label. In "*a foo *b
-                // bar", *a gets "foo".
-                int length = text.IndexOf(note.Text.Trim(), position);
+                // bar", *a gets "foo". Marks need not stand in label order, so each label is looked
+                // for in the whole text.
+                int length = text.IndexOf(note.Text.Trim());
                 length += note.Text.Length;
 
                 var match = Formatter.RegexLabel.Match(text, length);
 
                 int next = match.Success ? match.Index : text.Length;
                 result.Add(new Footnote(note, text.Substring(length, next - length).Trim()));
-
-                // The search resumes here, so repeated label texts resolve in order.
-                position = length;
             }
 
             return result;
