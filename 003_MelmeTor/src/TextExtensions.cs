@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using MelmeTor.Application.Localization;
 
 namespace MelmeTor
@@ -24,10 +25,10 @@ namespace MelmeTor
             return relative.Length == 0 ? "." : relative;
         }
 
-        /// <summary>True for ".", "/", "\", "./" or ".\" (the same folder).</summary>
+        /// <summary>True for a folder path that stays or only goes up: ".", "/", "./", "../", "../../" (the same folder or one above it).</summary>
         public static bool IsDotOrSlash(this string path)
         {
-            return path == "." || path == "/" || path == "\\" || path == "./" || path == ".\\";
+            return path.Split('/', '\\').All(a => a == "." || a == ".." || a.Length == 0);
         }
 
         private static string WithSeparator(string folder)

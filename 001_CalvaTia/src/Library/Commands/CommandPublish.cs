@@ -323,7 +323,7 @@ namespace CalvaTia.Library.Commands
         private LibraryPath LibraryPart(System.IO.FileInfo file)
         {
             return Library().Paths.ChildrenOfType<LibraryPath>()
-                .FirstOrDefault(a => a.File.FullName.RelativeTo(file).IsDotOrSlash());
+                .FirstOrDefault(a => a.File.IsNotNull() && a.File.FullName.RelativeTo(file).IsDotOrSlash());
         }
 
         private IEnumerable<IndexEntryType> PublishTypes(System.IO.FileInfo file)

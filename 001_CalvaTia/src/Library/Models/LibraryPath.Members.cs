@@ -16,7 +16,7 @@ namespace CalvaTia.Library.Models
         }
 
         /// <summary>
-        /// The library's folder as a file system entry (see Dir).
+        /// The library's folder as a file system entry (see Dir); null while the path has no folder.
         /// </summary>
         public FileSystemInfo File
         {
