@@ -56,24 +56,28 @@ namespace CalvaTia.Placeholder.Commands
     }
 
     /// <summary>
-    /// Builds one Invoke node per visible presentation-wide shape on the master whose name equals a
-    /// menu command title; shapes without such a command are skipped.
+    /// Builds two nodes per visible presentation-wide shape on the master whose name equals a menu
+    /// command's placeholder name: its text placeholders are replaced, then the command's insert
+    /// task refreshes the shape in place; shapes without such a command are skipped.
     /// </summary>
     public TaskBase CreateTask()
     {
       var nodeRoot = new Node(Container);
+      var pptSlide = PptApi.SelectedSlide(true);
 
-      foreach(STPpt.Shape pptShape in PptApi.SelectedSlide(true).Master.Shapes)
+      foreach(STPpt.Shape pptShape in pptSlide.Master.Shapes)
       {
         if(IsPresentationWide(pptShape))
         {
-          // The match is by exact title text against the shape name, so renaming a master shape
-          // detaches it from its command.
-          var command = Container.CommandByType<CommandMenuPlaceholder>().Commands.FirstOrDefault(cmd => cmd.Title.ToString() == pptShape.Name);
+          // The match is by exact placeholder name against the shape name, so renaming a master
+          // shape detaches it from its command.
+          var command = Container.CommandByType<CommandMenuPlaceholder>().Commands.OfType<CommandInsertSpPlaceholder>().FirstOrDefault(cmd => cmd.PlaceholderName == pptShape.Name);
 
           if(Utils.IsNotNull(command))
           {
-            nodeRoot.AddNode(new Invoke(Container, () => command.Trigger(pptShape)));
+            nodeRoot.AddNode(new Invoke(Container, () => Helper.ReplacePlaceholders(Container, pptShape)));
+
+            nodeRoot.AddNode(command.CreateInsertTask(pptSlide, false, true));
           }
         }
       }
