@@ -89,7 +89,17 @@ namespace CalvaTia.Placeholder.Commands
                                                      }),
                             new Invoke(Container, () =>
                                                      {
-                                                         PptApi.SelectedSlide(true).Shapes.Paste();
+                                                         Shapes shapes = PptApi.SelectedSlide(true).Shapes;
+
+                                                         // The name is taken before the paste, so the
+                                                         // pasted copy does not count itself.
+                                                         string name = TargetTextBoxName(shapes);
+
+                                                         Shape shape = shapes.Paste()[1];
+
+                                                         SetShapePositionAndSizeAndVisibility(shape);
+                                                         shape.Name = name;
+                                                         shape.Select();
                                                      })
                 );
         }
