@@ -7,9 +7,9 @@ using CalvaTia.PptApi.Extensions;
 namespace CalvaTia.Common.Tasks
 {
     /// <summary>
-    /// Two steps: select the source, then copy and paste it into the target (a source that may sit
-    /// off the shown sheet is copied itself). The copy-paste step is wrapped in Retry so a failed
-    /// clipboard attempt can run again.
+    /// Copies the source itself, not the window's selection (the host selects only shapes of the
+    /// sheet a window shows), and pastes it into the target. The copy-paste step is wrapped in Retry
+    /// so a failed clipboard attempt can run again.
     /// </summary>
     public class TaskCopyPaste : MelmeTor.Threading.Tasks.CopyPaste
     {
@@ -29,14 +29,9 @@ namespace CalvaTia.Common.Tasks
         public TaskCopyPaste(Container container, DocObj<Shape> src, DocObj<ShapeRange> dst, Shapes target)
             : base(container)
         {
-            AddNode(new Invoke(Container, () =>
-            {
-                src.Value.Select();
-                PowerPointFactory.Instance.Select();
-            }));
             AddNode(new Retry(Container, () =>
             {
-                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                src.Value.Copy();
                 target.PasteShapeAndPositionFromPpt(Container, dst);
             }));
         }
@@ -58,14 +53,9 @@ namespace CalvaTia.Common.Tasks
         public TaskCopyPaste(Container container, DocObj<ShapeRange> src, DocObj<ShapeRange> dst, DocObj<CustomLayout> target)
             : base(container)
         {
-            AddNode(new Invoke(Container, () =>
-            {
-                src.Value.Select();
-                PowerPointFactory.Instance.Select();
-            }));
             AddNode(new Retry(Container, () =>
             {
-                PowerPointFactory.Instance.Selection.ShapeRange.Copy();
+                src.Value.Copy();
                 target.Value.Shapes.PasteShapeAndPositionFromPpt(Container, dst);
             }));
         }
