@@ -217,10 +217,14 @@ namespace CalvaTia {
             Execute.Call(() => {
                 MelmeTor.Model.Commands.CommandBase command = this.Container.CommandById(control.Id);
                 if (Utils.IsNotNull(command) && command.CanExecute(null)) {
-                    // On/off commands take their state from the host's pressed flag instead of
-                    // running Execute. Any other command is executed on every toggle.
+                    // A custom on/off command whose state differs from the host's pressed flag runs
+                    // as a command, so its before and after events fire; running flips its state to
+                    // the flag. A plain on/off command takes the flag. Any other command is executed
+                    // on every toggle.
                     if (command is MelmeTor.Model.Commands.CommandCustomOnOff) {
-                        (command as MelmeTor.Model.Commands.CommandCustomOnOff).IsChecked = isPressed;
+                        if ((command as MelmeTor.Model.Commands.CommandCustomOnOff).IsChecked != isPressed) {
+                            command.Execute(null);
+                        }
                     }
                     else if (command is MelmeTor.Model.Commands.CommandOnOff) {
                         (command as MelmeTor.Model.Commands.CommandOnOff).IsChecked = isPressed;
