@@ -64,7 +64,7 @@ namespace CalvaTia.TemplateChanger.Commands
         /// </summary>
         void DisplayMessages(int designsToDeleteCount)
         {
-            Container.ComponentByType<UiHub.UiHub>().Display.AddMessage(new TextMessage(Container, Icons.None, designsToDeleteCount != 0 ? new LocalizedText(GetType().Name + ".ResultTitleFailed") : ExceptionGuardCatchAndShowMessage.DEFAULT_TITLE, designsToDeleteCount == 0 ? new LocalizedText(GetType().Name + ".ResultMessageFailed") : new LocalizedTextFormatted(GetType().Name + ".ResultMessageSucceessful", new object[] { designsToDeleteCount }), typeof(CommandFinalize), typeof(TemplateChangerDocument), null));
+            Container.ComponentByType<UiHub.UiHub>().Display.AddMessage(new TextMessage(Container, Icons.None, designsToDeleteCount == 0 ? new LocalizedText(GetType().Name + ".ResultTitleFailed") : ExceptionGuardCatchAndShowMessage.DEFAULT_TITLE, designsToDeleteCount == 0 ? new LocalizedText(GetType().Name + ".ResultMessageFailed") : new LocalizedTextFormatted(GetType().Name + ".ResultMessageSucceessful", new object[] { designsToDeleteCount }), typeof(CommandFinalize), typeof(TemplateChangerDocument), null));
         }
 
         public TemplateChangerDocument TemplateChangerDocument
