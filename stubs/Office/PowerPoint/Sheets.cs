@@ -1,6 +1,7 @@
 // Stand-in for the host (PowerPoint), not the real interop: the sheets that hold shapes (slides, custom
 // layouts, masters, notes pages), designs and their collections. A slide refers to its layout by the
-// layout's key; a slide made from a layout gets copies of the layout's placeholders.
+// layout's key; a slide made from a layout gets copies of the layout's placeholders, a slide moved onto
+// another layout copies of those it lacks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,13 +57,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         /// <summary>Copies the layout's placeholders onto a new slide (not date, footer and slide number,
-        /// which the slide's headers and footers show).</summary>
-        internal void CopyPlaceholders(HostSheet from)
+        /// which the slide's headers and footers show), but for one of each type listed in present.</summary>
+        internal void CopyPlaceholders(HostSheet from, List<PpPlaceholderType> present = null)
         {
             var footers = new[] { PpPlaceholderType.ppPlaceholderDate, PpPlaceholderType.ppPlaceholderFooter, PpPlaceholderType.ppPlaceholderSlideNumber };
             foreach (Bag shape in from.ShapeBags.Where(b => HostObject.To<MsoShapeType>(b["Type"]) == MsoShapeType.msoPlaceholder
                                                              && !footers.Contains(HostObject.To<PpPlaceholderType>(b.Child("Placeholder")["Type"]))))
             {
+                if (present != null && present.Remove(HostObject.To<PpPlaceholderType>(shape.Child("Placeholder")["Type"]))) continue;
                 Bag copy = Prepare(shape.Clone());
                 copy.Remove("Tags");
                 copy["Text"] = new Bag();
@@ -92,7 +94,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         public CustomLayout CustomLayout
         {
             get { return Pres.LayoutByKey(Get(0, "LayoutKey")); }
-            set { Set(value.Key, "LayoutKey"); }
+            set
+            {
+                // As PowerPoint does, the slide gets the new layout's placeholders that it lacks.
+                var present = ShapeBags.Where(b => HostObject.To<MsoShapeType>(b["Type"]) == MsoShapeType.msoPlaceholder)
+                    .Select(b => HostObject.To<PpPlaceholderType>(b.Child("Placeholder")["Type"])).ToList();
+                Set(value.Key, "LayoutKey");
+                CopyPlaceholders(value, present);
+            }
         }
 
         public Design Design { get { return CustomLayout.Design; } }
