@@ -84,18 +84,22 @@ namespace CalvaTia.TemplateChanger.Processors
 
     /// <summary>
     /// Pairs every source and destination shape, child shapes included, that wrap the same
-    /// underlying object. Unmatched shapes give no pair, and the cost grows with the product of
-    /// both counts.
+    /// underlying object; an unmatched source shape gives a pair with a null After, an unmatched
+    /// destination shape (added by the change) one with a null Before. The cost grows with the
+    /// product of both counts.
     /// </summary>
     public static IEnumerable<Transformation<IShape>> CreateTransformations(Shapes src, Shapes dst)
     {
       return new Shapes(src.Items).Once().AppendChildShapes().Apply(srcShapes =>
       {
         var dstShapes = new Shapes(dst.Items).Once().AppendChildShapes();
-        return from srcShape in srcShapes
+        var comparer = new Shapes.ShapeComparerUnderlyingObject();
+        return (from srcShape in srcShapes
                from dstShape in dstShapes
-               where new Shapes.ShapeComparerUnderlyingObject().Equals(srcShape, dstShape)
-               select new Transformation<IShape>(srcShape, dstShape);
+               where comparer.Equals(srcShape, dstShape)
+               select new Transformation<IShape>(srcShape, dstShape))
+               .Concat(srcShapes.Where(a => !dstShapes.Contains(a, comparer)).Select(a => new Transformation<IShape>(a, null)))
+               .Concat(dstShapes.Where(a => !srcShapes.Contains(a, comparer)).Select(a => new Transformation<IShape>(null, a)));
       });
     }
 
