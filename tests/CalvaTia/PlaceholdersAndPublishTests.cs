@@ -5,7 +5,6 @@ using System.Threading;
 using CalvaTia.Library.Commands;
 using CalvaTia.Library.Jobs;
 using CalvaTia.Library.Models;
-using CalvaTia.Placeholder.Commands;
 using MelmeTor.Model;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
@@ -40,10 +39,7 @@ namespace Tests.CalvaTia
             confidential.Name = "@ $Confidential [all slides]$";
             confidential.TextFrame2.TextRange.Text = "Confidential {date}dd.MM.yyyy{/date}";
             NewSlide();
-            // The menu as the ribbon opens it, then its update entry pressed.
-            start.Addin.OnGetDynamicMenuContent(new HostRibbonControl("CommandMenuPlaceholder"));
-            var menu = start.Addin.Container.CommandByType<CommandMenuPlaceholder>().Commands.ToList();
-            start.Addin.OnAction(new HostRibbonControl("CommandMenuPlaceholder." + menu.FindIndex(c => c is CommandUpdatePlaceholders)));
+            start.Addin.OnAction(new HostRibbonControl("CommandUpdatePlaceholders"));
             for (int wait = 0; wait < 100 && confidential.TextFrame2.TextRange.Text.Contains("{date}"); wait++) Thread.Sleep(20);
 
             Assert.Equal("Confidential " + DateTime.Now.ToString("dd.MM.yyyy"), confidential.TextFrame2.TextRange.Text);

@@ -65,6 +65,10 @@ namespace CalvaTia.Placeholder.Commands
       var nodeRoot = new Node(Container);
       var pptSlide = PptApi.SelectedSlide(true);
 
+      // The menu's entries follow the master only once it is updated, which opening it does; the
+      // update button on the ribbon may be pressed before.
+      Container.CommandByType<CommandMenuPlaceholder>().Update();
+
       foreach(STPpt.Shape pptShape in pptSlide.Master.Shapes)
       {
         if(IsPresentationWide(pptShape))
