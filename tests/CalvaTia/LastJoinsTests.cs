@@ -11,7 +11,7 @@ using Tasks = MelmeTor.Threading.Tasks;
 
 namespace Tests.CalvaTia
 {
-    /// <summary>The default text box, the task chains' error handlers, windows opened after the start and the palettes' font colour, on the add-in as the start creates it.</summary>
+    /// <summary>The default text box, the task chains' error handlers, windows opened and closed after the start and the palettes' font colour, on the add-in as the start creates it.</summary>
     public class LastJoinsTests : IClassFixture<AddinStart>
     {
         readonly AddinStart start;
@@ -55,6 +55,17 @@ namespace Tests.CalvaTia
                 var windows = own.Addin.Container.ComponentByType<WindowManagement>();
                 Assert.Same(second, windows.ActiveWindowContext.Presentation);
                 Assert.Same(windows.ActiveWindowContext, windows.WindowContextByPresentation(second));
+            }
+        }
+
+        [Fact]
+        public void ClosingTheActivePresentationHandsTheContextBackToTheWindowLeft()
+        {
+            using (var own = new AddinStart())
+            {
+                Presentation second = own.App.Presentations.Add();
+                second.Close();
+                Assert.Same(own.Presentation, own.Addin.Container.ComponentByType<WindowManagement>().ActiveWindowContext.Presentation);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading;
+using CalvaTia.StylePainter.Commands;
 using CalvaTia.StylePainter.Models;
 using CalvaTia.TemplateChanger.Models;
 using MelmeTor.Model.Commands;
@@ -10,7 +11,7 @@ using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace Tests.CalvaTia
 {
-    /// <summary>Style creation and the template changer, each on an add-in started as PowerPoint starts it.</summary>
+    /// <summary>Style creation, navigation and editing, and the template changer, each on an add-in started as PowerPoint starts it.</summary>
     public class StylesAndTemplatesTests
     {
         [Fact]
@@ -18,13 +19,54 @@ namespace Tests.CalvaTia
         {
             using (var start = new AddinStart())
             {
-                start.TwoSelectedBoxes()[0].Select();
-                start.Addin.OnToggleAction(new HostRibbonControl("CmdCreateStyle"), true);
-                CustomLayout layout = null;
-                for (int i = 0; i < 100 && (layout == null || layout.Shapes.Count == 0); i++, Thread.Sleep(50))
-                    layout = start.Presentation.StyleLayouts().FirstOrDefault();
+                CustomLayout layout = CreateStyle(start);
                 Assert.Equal("First box", Assert.Single(layout.Shapes.Cast<Shape>()).TextFrame.TextRange.Text);
                 Assert.Same(layout, start.App.ActiveWindow.View.Slide);
+            }
+        }
+
+        /// <summary>The first box made a style through the ribbon; the style layout, shown in master view.</summary>
+        static CustomLayout CreateStyle(AddinStart start)
+        {
+            start.TwoSelectedBoxes()[0].Select();
+            start.Addin.OnToggleAction(new HostRibbonControl("CmdCreateStyle"), true);
+            CustomLayout layout = null;
+            for (int i = 0; i < 100 && (layout == null || layout.Shapes.Count == 0); i++, Thread.Sleep(50))
+                layout = start.Presentation.StyleLayouts().FirstOrDefault();
+            return layout;
+        }
+
+        [Fact]
+        public void NextAndPreviousStyleWalkTheStyleLayoutsShapesWrapping()
+        {
+            using (var start = new AddinStart())
+            {
+                CustomLayout layout = CreateStyle(start);
+                layout.Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 500, 100, 80, 80);  // the user draws a second style
+                layout.Shapes[1].Select();
+                start.Addin.OnAction(new HostRibbonControl("CommandChangeStyleNext"));
+                Assert.Equal(layout.Shapes[2].Id, start.App.ActiveWindow.Selection.ShapeRange[1].Id);
+                start.Addin.OnAction(new HostRibbonControl("CommandChangeStyleNext"));
+                Assert.Equal(layout.Shapes[1].Id, start.App.ActiveWindow.Selection.ShapeRange[1].Id);
+                start.Addin.OnAction(new HostRibbonControl("CommandChangeStylePrevious"));
+                Assert.Equal(layout.Shapes[2].Id, start.App.ActiveWindow.Selection.ShapeRange[1].Id);
+            }
+        }
+
+        [Fact]
+        public void EditingAStyleShowsTheStyleLayoutAndSelectsTheStyle()
+        {
+            using (var start = new AddinStart())
+            {
+                CustomLayout layout = CreateStyle(start);
+                start.App.ActiveWindow.View.GotoSlide(1);
+                // The styles list's edit, as StyleTreeNode.Commands makes it (the node holds a WPF image, which Mono cannot load).
+                start.Addin.Container.Factory.Create<CommandEditStyle>(start.Addin.Container, layout.Shapes[1]).Execute(null);
+                DocumentWindow window = start.App.ActiveWindow;
+                for (int i = 0; i < 100 && window.Selection.Type != PpSelectionType.ppSelectionShapes; i++) Thread.Sleep(50);
+                Assert.Same(layout, window.View.Slide);
+                Assert.Equal(PpViewType.ppViewSlideMaster, window.ViewType);
+                Assert.Equal(layout.Shapes[1].Id, window.Selection.ShapeRange[1].Id);
             }
         }
 

@@ -291,7 +291,9 @@ namespace CalvaTia.PptApi
 				object slide = window.View.Slide;
 				// No slide in the current view, for example when no slide is shown, gives null.
 				if (!slide.IsNotNull()) return null;
-				// The layout is looked up by the name of the slide's custom layout, read through
+				// A view on a layout (master view) shows the layout itself.
+				if (slide is CustomLayout) return (CustomLayout)slide;
+				// Else the layout is looked up by the name of the slide's custom layout, read through
 				// dynamic binding because View.Slide is typed as object.
 				return Application.ActivePresentation.Layout((string)slide.ToDynamic().CustomLayout.Name);
 			}

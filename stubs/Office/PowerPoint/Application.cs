@@ -77,7 +77,8 @@ namespace Microsoft.Office.Interop.PowerPoint
                 window.Closed = true;
             }
             PresentationList.Remove(presentation);
-            if (wasActive && WindowList.Count > 0) WindowList.Last().Activate();
+            // The window left last becomes the active one: PowerPoint raises WindowActivate for it.
+            if (wasActive && WindowList.Count > 0) ((Application)this).RaiseWindowActivate(WindowList.Last().Presentation, WindowList.Last());
         }
     }
 

@@ -44,11 +44,12 @@ namespace CalvaTia.StylePainter.Commands
 
         public Node CreateTasks()
         {
-            // The order matters: the window is shown and the create-style document toggled before
-            // the shape is selected in it.
+            // The order matters: the window is shown, the create-style document toggled and the
+            // shape's layout shown before the shape is selected in it.
             var t = new Node(Container);
             t.AddNode(new Invoke(Container, InitCreateStyleWindow));
             t.AddNode(Container.CommandByType<CommandToggleCreateStyleDocument>().CreateTasks(false));
+            t.AddNode(new Invoke(Container, () => ((CustomLayout)SourceShape.Parent).Select()));
             t.AddNode(new TaskSelectShapes(Container, new DocObj<ShapeRange>(Container, SourceShape.ShapeRange())));
             return t;
         }
