@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using global::CalvaTia.Agenda.Commands;
 using MelmeTor.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
@@ -16,31 +17,71 @@ namespace Tests.CalvaTia
 
         public AgendaSlidesTests(AddinStart start) { this.start = start; }
 
-        [Fact]
-        public void TheUpdateMakesTheContentsAndADividerForEachLaterSectionEachListingTheSectionsLinkedToTheirFirstSlides()
+        static string[] Rows(Slide slide)
+        {
+            return slide.Shapes.Cast<Shape>().Where(s => s.Name.StartsWith("agenda_s_"))
+                .Select(s => s.Name + " " + s.TextFrame.TextRange.Text + " " + s.ActionSettings[PpMouseActivation.ppMouseClick].Hyperlink.SubAddress).ToArray();
+        }
+
+        void Wait(Func<bool> condition)
+        {
+            // Read on the add-in's screen thread, between the update's steps.
+            IDispatcher ui = start.Addin.Container.ComponentByType<WorkerThreadPool>().UiThread;
+            bool done = false;
+            for (int i = 0; i < 200 && !done; i++, Thread.Sleep(50))
+                ui.Invoke(() => done = condition(), "test");
+        }
+
+        /// <summary>Sections 'Intro', 'Results' and 'Outlook' of two slides each, in place of what the deck held, and the update pressed.</summary>
+        Presentation UpdatedSectionsDeck()
         {
             Presentation deck = start.Presentation;
+            while (deck.SectionProperties.Count > 0) deck.SectionProperties.Delete(1, true);
+            while (deck.Slides.Count > 0) deck.Slides[1].Delete();
             foreach (string title in new[] { "Intro 1", "Intro 2", "Results 1", "Results 2", "Outlook 1", "Outlook 2" })
                 deck.Slides.AddSlide(deck.Slides.Count + 1, deck.SlideMaster.CustomLayouts[2]).Shapes[1].TextFrame.TextRange.Text = title;
             deck.SectionProperties.AddBeforeSlide(1, "Intro");
             deck.SectionProperties.AddBeforeSlide(3, "Results");
             deck.SectionProperties.AddBeforeSlide(5, "Outlook");
             start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
-            // Read on the add-in's screen thread, between the update's steps.
-            IDispatcher ui = start.Addin.Container.ComponentByType<WorkerThreadPool>().UiThread;
-            Func<Slide, string[]> rows = slide => slide.Shapes.Cast<Shape>().Where(s => s.Name.StartsWith("agenda_s_"))
-                .Select(s => s.Name + " " + s.TextFrame.TextRange.Text + " " + s.ActionSettings[PpMouseActivation.ppMouseClick].Hyperlink.SubAddress).ToArray();
-            bool done = false;
-            for (int i = 0; i < 200 && !done; i++, Thread.Sleep(50))
-                ui.Invoke(() => done = deck.Slides.Count == 9 && rows(deck.Slides[7]).Length == 3, "test");
+            Wait(() => deck.Slides.Count == 9 && Rows(deck.Slides[7]).Length == 3);
+            return deck;
+        }
+
+        [Fact]
+        public void TheUpdateMakesTheContentsAndADividerForEachLaterSectionEachListingTheSectionsLinkedToTheirFirstSlides()
+        {
+            Presentation deck = UpdatedSectionsDeck();
 
             Assert.Equal(new[] { "", "", "agenda", "evvotix_divider", "", "", "evvotix_divider", "", "" },
                 deck.Slides.Cast<Slide>().Select(s => s.CustomLayout.Name.StartsWith("Title") ? "" : s.CustomLayout.Name));
             string[] links = Enumerable.Range(1, 3).Select(i => deck.Slides[deck.SectionProperties.FirstSlide(i)]).Select(s => s.SlideID + "," + s.SlideIndex + ",-").ToArray();
             Func<int, string[]> listing = current => new[] { "Intro", "Results", "Outlook" }.Select((name, i) => (i == current ? "agenda_s_2 " : "agenda_s_1 ") + name + " " + links[i]).ToArray();
-            Assert.Equal(listing(-1), rows(deck.Slides[3]));    // the contents, at the end of the first section
-            Assert.Equal(listing(1), rows(deck.Slides[4]));     // opening Results
-            Assert.Equal(listing(2), rows(deck.Slides[7]));     // opening Outlook
+            Assert.Equal(listing(-1), Rows(deck.Slides[3]));    // the contents, at the end of the first section
+            Assert.Equal(listing(1), Rows(deck.Slides[4]));     // opening Results
+            Assert.Equal(listing(2), Rows(deck.Slides[7]));     // opening Outlook
+        }
+
+        [Fact]
+        public void ASectionAddedAfterTheLastIsListedOnEveryAgendaSlideAndGetsItsDividerOnceItHasSlides()
+        {
+            Presentation deck = UpdatedSectionsDeck();
+            start.Addin.OnToggleAction(new HostRibbonControl("CmdAgenda"), true);
+            start.App.ActiveWindow.View.GotoSlide(8);
+            var window = start.Addin.Container.ComponentByType<global::CalvaTia.WindowManagement.WindowManagement>().ActiveWindowContext;
+            window.CommandByType<CommandAgendaEditAndAddSection>().Execute(null);
+            Wait(() => deck.SectionProperties.Count == 4 && Rows(deck.Slides[7]).Length == 4);
+
+            Assert.Equal("New Section Name", deck.SectionProperties.Name(4));
+            Assert.All(new[] { 3, 4, 7 }, i => Assert.Equal("agenda_s_1 New Section Name ", Rows(deck.Slides[i]).Last()));
+
+            deck.Slides[9].MoveToSectionStart(4);
+            start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
+            Wait(() => deck.Slides.Count == 10 && Rows(deck.Slides[9]).Length == 4);
+            Slide divider = deck.Slides[deck.SectionProperties.FirstSlide(4)];
+            Assert.Equal("evvotix_divider", divider.CustomLayout.Name);
+            Assert.Equal(new[] { "1", "1", "1", "2" }.Select(n => "agenda_s_" + n + " New Section Name " + divider.SlideID + "," + divider.SlideIndex + ",-"),
+                new[] { 3, 4, 7, divider.SlideIndex }.Select(i => Rows(deck.Slides[i]).Last()));
         }
     }
 }

@@ -6,6 +6,7 @@ using CalvaTia.Library.Commands;
 using CalvaTia.Library.Jobs;
 using CalvaTia.Library.Models;
 using MelmeTor.Model;
+using MelmeTor.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Xunit;
@@ -63,6 +64,32 @@ namespace Tests.CalvaTia
 
             Assert.Equal("Revenue*a rose strongly*b", body.Text);
             Assert.Equal("Source: company data\r*a revenue note\r*b growth note", footnote.TextFrame2.TextRange.Text);
+        }
+
+        [Fact]
+        public void ANoteAddedBeforeAnExistingMarkTakesTheFirstLabel()
+        {
+            Slide slide = NewSlide();
+            var body = slide.Shapes[2].TextFrame2.TextRange;
+            body.Text = "Revenue grew strongly. Costs fell sharply.";
+            var footnote = slide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 66, 490, 828, 40);
+            footnote.Name = "Footnote";
+            footnote.TextFrame2.TextRange.Text = "Source: company data";
+            foreach (var add in new[] { Tuple.Create(9, 13, "first note"), Tuple.Create(1, 7, "second note") })
+            {
+                body.Characters(add.Item1, add.Item2).Select();
+                start.Addin.OnAction(new HostRibbonControl("CommandAddFootnote"));
+                // The add runs in slices on the add-in's screen thread; its last step leaves a space after the new label.
+                IDispatcher ui = start.Addin.Container.ComponentByType<WorkerThreadPool>().UiThread;
+                bool done = false;
+                for (int i = 0; i < 200 && !done; i++, Thread.Sleep(20))
+                    ui.Invoke(() => done = footnote.TextFrame2.TextRange.Text.EndsWith(" ") || footnote.TextFrame2.TextRange.Text.Contains(" \r"), "test");
+                // The note typed at the caret the add leaves there.
+                footnote.TextFrame2.TextRange.Characters(1, start.App.ActiveWindow.Selection.TextRange2.Start - 1).InsertAfter(add.Item3);
+            }
+
+            Assert.Equal("Revenue*a grew strongly*b. Costs fell sharply.", body.Text);
+            Assert.Equal("Source: company data\r*a second note\r*b first note", footnote.TextFrame2.TextRange.Text);
         }
 
         [Fact]

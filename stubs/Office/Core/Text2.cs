@@ -1,6 +1,7 @@
 // Stand-in for the host (Office runtime), not the real interop: TextFrame2, TextRange2, Font2,
-// ParagraphFormat2 and BulletFormat2 as views over the shape's TextModel. Nothing is laid out: the Bound*
-// values of a range are the frame's inner box (shape box less margins).
+// ParagraphFormat2 and BulletFormat2 as views over the shape's TextModel. A range's BoundLeft and BoundTop
+// follow its place in the frame (TextModel.Place); its BoundWidth and BoundHeight are the frame's inner box
+// (shape box less margins).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,22 +46,22 @@ namespace Microsoft.Office.Core
     public partial class TextRange2 : HostObject, IEnumerable
     {
         internal readonly TextFrame2 Frame;
-        internal readonly int From;
-        internal int Size { get { return size[0]; } }
-        private readonly int[] size;
+        internal int From { get { return cell[0]; } }
+        internal int Size { get { return cell[1]; } }
+        private readonly int[] cell;
         private readonly List<int[]> items;
 
         internal TextRange2(TextFrame2 frame, int from, int size, List<int[]> items = null)
-            : this(frame, from, new[] { size }, items) { }
+            : this(frame, frame.Model.Track(from, size), items) { }
 
-        /// <summary>The size is held in a cell that the range's runs read, so setting Text resizes both.</summary>
-        private TextRange2(TextFrame2 frame, int from, int[] size, List<int[]> items)
-            : base(write => frame.Model.RunsFor(from, size[0], write), frame)
+        /// <summary>Start and length are held in a cell that the range's runs read and that the text model moves
+        /// when text before the range changes, so the range follows its text.</summary>
+        private TextRange2(TextFrame2 frame, int[] cell, List<int[]> items)
+            : base(write => frame.Model.RunsFor(cell[0], cell[1], write), frame)
         {
             Frame = frame;
-            From = from;
-            this.size = size;
-            this.items = items ?? new List<int[]> { new[] { from, size[0] } };
+            this.cell = cell;
+            this.items = items ?? new List<int[]> { cell };
         }
 
         public object Parent { get { return Frame; } }
@@ -71,15 +72,15 @@ namespace Microsoft.Office.Core
         public string Text
         {
             get { return Frame.Model.Text.Substring(From, Size); }
-            set { Frame.Model.Replace(From, Size, value); size[0] = TextModel.Normalize(value).Length; }
+            set { Frame.Model.Replace(From, Size, value); }
         }
 
         public MsoLanguageID LanguageID { get => Get(MsoLanguageID.msoLanguageIDEnglishUS); set => Set(value); }
         public Font2 Font { get { return Sub("Font", bags => new Font2(bags, this)); } }
         public ParagraphFormat2 ParagraphFormat { get { return new ParagraphFormat2(write => Frame.Model.ParasFor(From, Size), this); } }
 
-        public float BoundLeft { get { return Frame.InnerBox()[0]; } }
-        public float BoundTop { get { return Frame.InnerBox()[1]; } }
+        public float BoundLeft { get { return Frame.InnerBox()[0] + Frame.Model.Place(From)[0]; } }
+        public float BoundTop { get { return Frame.InnerBox()[1] + Frame.Model.Place(From)[1]; } }
         public float BoundWidth { get { return Frame.InnerBox()[2]; } }
         public float BoundHeight { get { return Frame.InnerBox()[3]; } }
 
@@ -100,7 +101,7 @@ namespace Microsoft.Office.Core
             if (start > 0)
                 spans = spans.Skip(start - 1).Take(length < 0 ? 1 : length).ToList();
             if (spans.Count == 0)
-                return new TextRange2(Frame, Math.Min(From + Size, From), 0, spans);
+                return new TextRange2(Frame, Math.Min(From + Size, From + Math.Max(0, start - 1)), 0, spans);
             int end = spans[spans.Count - 1][0] + spans[spans.Count - 1][1];
             return new TextRange2(Frame, spans[0][0], end - spans[0][0], spans);
         }

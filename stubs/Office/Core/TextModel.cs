@@ -31,6 +31,47 @@ namespace Microsoft.Office.Core
 
         internal string Text { get { return string.Concat(Runs.Select(TextOf)); } }
 
+        /// <summary>The (start, length) cells of the ranges made over this text, held weakly and kept beside the
+        /// state (not saved): Replace moves them as PowerPoint's ranges follow their text.</summary>
+        private List<WeakReference<int[]>> Tracked
+        {
+            get
+            {
+                object list;
+                if (!Frame.Views.TryGetValue(typeof(TextModel), out list))
+                    Frame.Views[typeof(TextModel)] = list = new List<WeakReference<int[]>>();
+                return (List<WeakReference<int[]>>)list;
+            }
+        }
+
+        internal int[] Track(int start, int length)
+        {
+            var cell = new[] { start, length };
+            Tracked.Add(new WeakReference<int[]>(cell));
+            return cell;
+        }
+
+        /// <summary>Where position stands from the frame's inner top left, in points: each character half its
+        /// font size wide, each line (ended by '\r' or '\v') 1.2 times its largest font size high, no wrapping.</summary>
+        internal float[] Place(int position)
+        {
+            float x = 0, y = 0, line = 0;
+            int offset = 0;
+            foreach (Bag run in Runs)
+            {
+                object font, size;
+                float points = run.TryGetValue("Font", out font) && ((Bag)font).TryGetValue("Size", out size) ? HostObject.To<float>(size) : 18f;
+                foreach (char c in TextOf(run))
+                {
+                    if (offset++ >= position) return new[] { x, y };
+                    line = Math.Max(line, points);
+                    if (c == '\r' || c == '\v') { y += 1.2f * line; x = line = 0; }
+                    else x += points / 2;
+                }
+            }
+            return new[] { x, y };
+        }
+
         /// <summary>Index of the run that starts at position (splitting one if needed).</summary>
         private int SplitAt(int position)
         {
@@ -119,6 +160,20 @@ namespace Microsoft.Office.Core
             int paragraph = ParagraphIndexAt(old, start);
             int removedBreaks = old.Substring(start, length).Count(c => c == '\r');
             int addedBreaks = text.Count(c => c == '\r');
+            // Ranges after the change move by it, one holding it grows or shrinks with it; text inserted at a
+            // range's edge stays outside it, and the range replaced takes the new text.
+            int stop = start + length, delta = text.Length - length;
+            Tracked.RemoveAll(reference =>
+            {
+                int[] cell;
+                if (!reference.TryGetTarget(out cell)) return true;
+                int from = cell[0], to = cell[0] + cell[1];
+                if (from == start && to == stop) { cell[1] = text.Length; return false; }
+                cell[0] = from < start ? from : from >= stop ? from + delta : start;
+                to = to <= start ? to : to >= stop ? to + delta : start + text.Length;
+                cell[1] = Math.Max(0, to - cell[0]);
+                return false;
+            });
 
             int first = SplitAt(start);
             int end = SplitAt(start + length);

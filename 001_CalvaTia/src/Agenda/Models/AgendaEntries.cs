@@ -68,8 +68,8 @@ namespace CalvaTia.Agenda.Models
 		{
 			bool hasSlides = section.SlidesCount > 0;
 			// A section with no slides but with subsections jumps to the next section's first
-			// slide; this assumes such a section exists.
-			int firstSlideIndex = hasSlides || !section.HasSubSections ? section.FirstSlide : sections[section.Index].FirstSlide;
+			// slide; the last section, with no next one, keeps its own.
+			int firstSlideIndex = hasSlides || !section.HasSubSections || !sections.IsValidSectionIndex( section.Index + 1 ) ? section.FirstSlide : sections[section.Index].FirstSlide;
 			// Example: the main section starts 9:00 and lasts 60 minutes; its first subsection
 			// also starts 9:00, and after 20 minutes the next one starts 9:20.
 			DateTime timeSlot = section.SectionName.IsSubsection ? SubTimeSlot : MainTimeSlot;
