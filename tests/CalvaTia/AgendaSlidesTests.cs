@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using System.Threading;
 using global::CalvaTia.Agenda.Commands;
-using MelmeTor.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Xunit;
@@ -23,15 +21,6 @@ namespace Tests.CalvaTia
                 .Select(s => s.Name + " " + s.TextFrame.TextRange.Text + " " + s.ActionSettings[PpMouseActivation.ppMouseClick].Hyperlink.SubAddress).ToArray();
         }
 
-        void Wait(Func<bool> condition)
-        {
-            // Read on the add-in's screen thread, between the update's steps.
-            IDispatcher ui = start.Addin.Container.ComponentByType<WorkerThreadPool>().UiThread;
-            bool done = false;
-            for (int i = 0; i < 200 && !done; i++, Thread.Sleep(50))
-                ui.Invoke(() => done = condition(), "test");
-        }
-
         /// <summary>Sections 'Intro', 'Results' and 'Outlook' of two slides each, in place of what the deck held, and the update pressed.</summary>
         Presentation UpdatedSectionsDeck()
         {
@@ -44,7 +33,7 @@ namespace Tests.CalvaTia
             deck.SectionProperties.AddBeforeSlide(3, "Results");
             deck.SectionProperties.AddBeforeSlide(5, "Outlook");
             start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
-            Wait(() => deck.Slides.Count == 9 && Rows(deck.Slides[7]).Length == 3);
+            start.WaitOnUiThread(() => deck.Slides.Count == 9 && Rows(deck.Slides[7]).Length == 3);
             return deck;
         }
 
@@ -70,14 +59,14 @@ namespace Tests.CalvaTia
             start.App.ActiveWindow.View.GotoSlide(8);
             var window = start.Addin.Container.ComponentByType<global::CalvaTia.WindowManagement.WindowManagement>().ActiveWindowContext;
             window.CommandByType<CommandAgendaEditAndAddSection>().Execute(null);
-            Wait(() => deck.SectionProperties.Count == 4 && Rows(deck.Slides[7]).Length == 4);
+            start.WaitOnUiThread(() => deck.SectionProperties.Count == 4 && Rows(deck.Slides[7]).Length == 4);
 
             Assert.Equal("New Section Name", deck.SectionProperties.Name(4));
             Assert.All(new[] { 3, 4, 7 }, i => Assert.Equal("agenda_s_1 New Section Name ", Rows(deck.Slides[i]).Last()));
 
             deck.Slides[9].MoveToSectionStart(4);
             start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
-            Wait(() => deck.Slides.Count == 10 && Rows(deck.Slides[9]).Length == 4);
+            start.WaitOnUiThread(() => deck.Slides.Count == 10 && Rows(deck.Slides[9]).Length == 4);
             Slide divider = deck.Slides[deck.SectionProperties.FirstSlide(4)];
             Assert.Equal("evvotix_divider", divider.CustomLayout.Name);
             Assert.Equal(new[] { "1", "1", "1", "2" }.Select(n => "agenda_s_" + n + " New Section Name " + divider.SlideID + "," + divider.SlideIndex + ",-"),

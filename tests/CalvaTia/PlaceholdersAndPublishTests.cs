@@ -6,7 +6,6 @@ using CalvaTia.Library.Commands;
 using CalvaTia.Library.Jobs;
 using CalvaTia.Library.Models;
 using MelmeTor.Model;
-using MelmeTor.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Xunit;
@@ -80,10 +79,7 @@ namespace Tests.CalvaTia
                 body.Characters(add.Item1, add.Item2).Select();
                 start.Addin.OnAction(new HostRibbonControl("CommandAddFootnote"));
                 // The add runs in slices on the add-in's screen thread; its last step leaves a space after the new label.
-                IDispatcher ui = start.Addin.Container.ComponentByType<WorkerThreadPool>().UiThread;
-                bool done = false;
-                for (int i = 0; i < 200 && !done; i++, Thread.Sleep(20))
-                    ui.Invoke(() => done = footnote.TextFrame2.TextRange.Text.EndsWith(" ") || footnote.TextFrame2.TextRange.Text.Contains(" \r"), "test");
+                start.WaitOnUiThread(() => footnote.TextFrame2.TextRange.Text.EndsWith(" ") || footnote.TextFrame2.TextRange.Text.Contains(" \r"));
                 // The note typed at the caret the add leaves there.
                 footnote.TextFrame2.TextRange.Characters(1, start.App.ActiveWindow.Selection.TextRange2.Start - 1).InsertAfter(add.Item3);
             }

@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 using Extensibility;
+using MelmeTor.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Xunit;
@@ -29,6 +31,15 @@ namespace Tests.CalvaTia
             RibbonXml = Addin.GetCustomUI("Microsoft.PowerPoint.Presentation");
             Addin.OnLoad(new HostRibbonUI());
             Addin.CTPFactoryAvailable(new HostCTPFactory());
+        }
+
+        /// <summary>Waits for a job that runs in slices, reading the condition on the add-in's screen thread between its steps.</summary>
+        public void WaitOnUiThread(Func<bool> condition)
+        {
+            IDispatcher ui = Addin.Container.ComponentByType<WorkerThreadPool>().UiThread;
+            bool done = false;
+            for (int i = 0; i < 200 && !done; i++, Thread.Sleep(50))
+                ui.Invoke(() => done = condition(), "test");
         }
 
         /// <summary>A new slide with two boxes, both selected as the user would select them.</summary>
