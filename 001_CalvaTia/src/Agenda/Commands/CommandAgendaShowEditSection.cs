@@ -71,10 +71,18 @@ namespace CalvaTia.Agenda.Commands
 			var mergedSections        = new Sections( sections, true );
 			// Matching is by section name, so two sections with the same name can hide the one
 			// that was merged away.
-			var firstDifferentSection = secObj.First( s => !mergedSections.Any( m => m.SectionName.Name == s.SectionName.Name ) );
-			// The undo must come after the merged state is read, or the comparison sees the
-			// original sections again.
-			PptApi.Undo();
+			Section firstDifferentSection;
+			try
+			{
+				firstDifferentSection = secObj.First( s => !mergedSections.Any( m => m.SectionName.Name == s.SectionName.Name ) );
+			}
+			finally
+			{
+				// The undo must come after the merged state is read, or the comparison sees the
+				// original sections again. A merge that took no section away has nothing to undo.
+				if ( mergedSections.Count < secObj.Count() )
+					PptApi.Undo();
+			}
 			return firstDifferentSection.PptIndex;
 		}
 	}
