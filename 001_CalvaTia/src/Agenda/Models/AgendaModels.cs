@@ -31,7 +31,7 @@ namespace CalvaTia.Agenda.Models {
         public void AddHyperlink(int slideId, int slideIndex) {
             foreach (var cell in Cells.Where(a => a.IsVisible)) {
                 var action = cell.Shape.ActionSettings[PpMouseActivation.ppMouseClick];
-                action.Action = PpActionType.ppActionNamedSlideShow;
+                action.Action = PpActionType.ppActionHyperlink;
                 action.Hyperlink.Address = null;
                 // Only visible cells get the click action; hidden cells keep their current
                 // settings.
