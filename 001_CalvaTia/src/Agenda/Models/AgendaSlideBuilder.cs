@@ -262,13 +262,21 @@ namespace CalvaTia.Agenda.Models
         }
         void Init()
         {
+            if (Templates != null)
+            {
+                foreach (var template in Templates)
+                {
+                    template.Delete();
+                }
+                Templates = null;
+            }
             Layouts = CustomLayouts();
             ThrowUtils.ThrowIfFalse<InvalidOperationException>(Layouts.Any(), Resources.SlideAgenda_CreateTaskInit_todo__No_corresponding_slide_templates_found_in_the_Presentation___Add_one_and_try_again_);
             AddTemplateSlides();
         }
         void Exit()
         {
-            ThrowUtils.ThrowIfFalse<InvalidOperationException>(IsInitialized, $"{typeof(AgendaSlideBuilder)} {Resources.AgendaSlideBuilder_IsInitialized__not_initialized_yet}.");
+            ThrowUtils.ThrowIfFalse<InvalidOperationException>(IsInitialized || Templates != null, $"{typeof(AgendaSlideBuilder)} {Resources.AgendaSlideBuilder_IsInitialized__not_initialized_yet}.");
             // The flag is cleared before the deletes, so the builder counts as uninitialized even
             // if a delete throws partway through.
             IsInitialized = false;
