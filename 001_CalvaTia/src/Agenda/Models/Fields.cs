@@ -143,7 +143,7 @@ namespace CalvaTia.Agenda.Models
                 // For "x_{act}/{end}" the template is "{act}/{end}". If there is no underscore,
                 // IndexOf returns -1, so the whole format is used.
                 var key = s.SectionNameFormat.Substring(s.SectionNameFormat.IndexOf("_", StringComparison.Ordinal) + 1);
-                var text = (lowerCase) ? key.ToLower() : key.ToUpper();
+                var text = key;
                 //this is the number of the section(!) from first section to this entry
 
                 var currentSectionIndex = 0;
@@ -180,10 +180,6 @@ namespace CalvaTia.Agenda.Models
                         var section = sections[i];
                         if (section.Start <= e.Start)
                         {
-                            // When subsections are not used, this clears the entry's Name for
-                            // every section that matches. The TEXT field shown afterwards then
-                            // reads this emptied name.
-                            e.Name = String.Empty;
                             currentSectionIndex = i + 1;
                         }
                     }
@@ -195,6 +191,7 @@ namespace CalvaTia.Agenda.Models
                 // Adding "" turns a null from the converter into an empty string.
                 text = text.Replace("{act}", converter.Convert(currentSectionIndex, typeof(string), null, null) + "");
                 text = text.Replace("{end}", converter.Convert(sectionAll, typeof(string), null, null) + "");
+                text = (lowerCase) ? text.ToLower() : text.ToUpper();
 
                 // Only logs when the hidden-section check fails; the text is still returned.
                 if (!HiddenSectionCheck(s, e))
