@@ -84,16 +84,16 @@ namespace CalvaTia.Agenda.Models
 
         public void UpdateDurationsFromSubsections()
         {
-            foreach (var f in GroupSections())
+            foreach (var f in GroupSections().SelectMany(g => g, (g, s) => new { g.Key, Section = s }).GroupBy(x => x.Key, x => x.Section))
             {
-                // Sets a group's duration only when at least one member has a duration. The sum is
+                // Sets a group's duration only when at least one subsection has a duration. The sum is
                 // in whole minutes, so seconds are dropped. For example, 10 min and 15 min give 25
-                // min. The key is also a member of its own group, so its old duration is part of
+                // min. The key is also a member of its own group, so it is left out of
                 // the sum.
-                if(f.Any(a => a.SectionName.Duration.HasValue))
+                if(f.Any(a => a != f.Key && a.SectionName.Duration.HasValue))
                 {
                     f.Key.SectionName.Duration =
-                        new System.TimeSpan(0, f.Where(a => a.SectionName.Duration.HasValue).Sum(a => (int)a.SectionName.Duration.Value.TotalMinutes), 0);
+                        new System.TimeSpan(0, f.Where(a => a != f.Key && a.SectionName.Duration.HasValue).Sum(a => (int)a.SectionName.Duration.Value.TotalMinutes), 0);
                     f.Key.Name = f.Key.SectionName.ToString();
                 }
                 
