@@ -123,10 +123,12 @@ namespace CalvaTia.Alignment.Commands
                 AnchorPosition = layout.CalloutAnchor(shapes, PptToScreenConverter)};
             
             var callout = new LayoutCallout(Container, CurrentGap);
-            // Each change to the chooser's value applies the same layout to the same shapes again.
+            // Each change to the chooser's value applies a layout with the new gap to the same shapes.
             callout.PptValueChooser.ValuePoints.PropertyChanged += (sender, args) => {
                 args.VerifyIsPropertyValue("Value");
-                layout.Apply(shapes, PptApi.SelectedShapesCache.SelectionMode);
+                var gap = Convert.ToSingle(callout.PptValueChooser.ValuePoints.Value);
+                Container.Factory.Create<LayoutDistributeResize>(Position0, Position1, Size, gap)
+                    .Apply(shapes, PptApi.SelectedShapesCache.SelectionMode);
             };
 
             Model.Content = callout;
