@@ -12,6 +12,8 @@ namespace CalvaTia.Alignment.Models
     {
         private static readonly BaseUnit[] Units = { new UnitCentimeters(), new UnitInches(), new UnitPoints() };
 
+        private bool updatingValueStr;
+
         public PptValueChooser(Container container, DocObj<float> valuePoints)
             : base(container)
         {
@@ -43,7 +45,17 @@ namespace CalvaTia.Alignment.Models
             // typed keeps its form and setting it does not bounce back through
             // ValueStr_PropertyChanged.
             if (!Unit.ValueT.IsValid(ValueStr.Value) || Unit.ValueT.StringToPoints(ValueStr.Value) != ValuePoints.Value)
-                ValueStr.Value = Unit.ValueT.PointsToString(ValuePoints.Value);
+            {
+                updatingValueStr = true;
+                try
+                {
+                    ValueStr.Value = Unit.ValueT.PointsToString(ValuePoints.Value);
+                }
+                finally
+                {
+                    updatingValueStr = false;
+                }
+            }
         }
 
         /// <summary>
@@ -53,7 +65,7 @@ namespace CalvaTia.Alignment.Models
         {
             // Text that does not parse is kept as typed and the points value stays at its last
             // valid value.
-            if (Unit.ValueT.IsValid(ValueStr.Value))
+            if (!updatingValueStr && Unit.ValueT.IsValid(ValueStr.Value))
                 ValuePoints.Value = Unit.ValueT.StringToPoints(ValueStr.Value);
         }
 
