@@ -15,7 +15,7 @@ namespace CalvaTia.Analytics {
 	/// Central analytics component. Every event goes through Identify, Alias or Track, and each is
 	/// dropped while Queue is null.
 	/// </summary>
-	public class Analytics : Component, IAnalytics {
+	public partial class Analytics : Component, IAnalytics {
 		public static readonly string PREFERENCE_ANALYTICS_ENABLED = "PREFERENCE_ANALYTICS_ENABLED";
 
 		public Analytics(Container container) : base(container) {
