@@ -28,7 +28,7 @@ namespace CalvaTia.Analytics {
 			return new AnalyticsEvent(string.Empty, new Dictionary<string, string>() {
 				//Static info, probably tied to the install.
 				{AnalyticsUserId.PREFERENCE_ANALYTICS_USER_ID, id},
-				{Analytics.PREFERENCE_ANALYTICS_ENABLED, (!preferences.Get(AppPreferences.GENERAL_DEBUGMODE_ENABLED, true)) + ""},
+				{Analytics.PREFERENCE_ANALYTICS_ENABLED, analytics.AnalyticsEnabled.Value + ""},
 				{"PowerPoint version", pptApi.PPTVersion + ""},
 				{"Windows version", AppInfo.WindowsVersion + ""},
 				{"CalvaTia version", AppInfo.CurrentVersion.VersionText},
