@@ -16,7 +16,7 @@ using Container = MelmeTor.Model.Container;
 
 namespace CalvaTia.AutoUpdate
 {
-    public class AutoUpdate : Component
+    public partial class AutoUpdate : Component
     {
         private DocObj<bool> isAutoUpdateEnabled;
         private DocObj<bool> isUpdateAvailable;
