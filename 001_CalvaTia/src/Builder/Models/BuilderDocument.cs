@@ -134,8 +134,8 @@ namespace CalvaTia.Builder.Models {
 
 		public BuilderFilterChooser CreateChooserOrientation () {
 			return CreateItemFilterChooser (false,
-			                                BuilderFilterNode.CreateItemFilter (Container, new LocalizedText (Msg.ORIENTATION_PORTRAIT), () => CreateItemLandscape ()),
-			                                BuilderFilterNode.CreateItemFilter (Container, new LocalizedText (Msg.ORIENTATION_LANDSCAPE), () => CreateItemPortrait ()));
+			                                BuilderFilterNode.CreateItemFilter (Container, new LocalizedText (Msg.ORIENTATION_PORTRAIT), () => CreateItemPortrait ()),
+			                                BuilderFilterNode.CreateItemFilter (Container, new LocalizedText (Msg.ORIENTATION_LANDSCAPE), () => CreateItemLandscape ()));
 		}
 
 		public BuilderFilterChooser CreateChooserLanguage () {
@@ -156,11 +156,11 @@ namespace CalvaTia.Builder.Models {
 			                                                  MsoLanguageID.msoLanguageIDEnglishUS,
 			                                                  MsoLanguageID.msoLanguageIDEnglishZimbabwe),
 			                                CreateItemFilter (Msg.LANGUAGE_CHINESE,
-			                                                  MsoLanguageID.msoLanguageIDGerman,
-			                                                  MsoLanguageID.msoLanguageIDGermanAustria,
-			                                                  MsoLanguageID.msoLanguageIDGermanLiechtenstein,
-			                                                  MsoLanguageID.msoLanguageIDGermanLuxembourg,
-			                                                  MsoLanguageID.msoLanguageIDSwissGerman));
+			                                                  MsoLanguageID.msoLanguageIDSimplifiedChinese,
+			                                                  MsoLanguageID.msoLanguageIDTraditionalChinese,
+			                                                  MsoLanguageID.msoLanguageIDChineseHongKongSAR,
+			                                                  MsoLanguageID.msoLanguageIDChineseMacaoSAR,
+			                                                  MsoLanguageID.msoLanguageIDChineseSingapore));
 		}
 
 		/// <summary>
