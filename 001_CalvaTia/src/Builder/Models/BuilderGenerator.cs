@@ -161,8 +161,8 @@ namespace CalvaTia.Builder.Models
 				yield return new Invoke(Container, () => firstSlideIndex.Value = destination.Slides.Count + 1);
 				IndexEntry templateEntry = node.TemplateEntry();
 				// Falls back to the first picked template; with no content template chosen at all,
-				// FirstTemplate returns null and this line throws.
-				if (templateEntry.IsNull()) templateEntry = FirstTemplate().Entries.First();
+				// FirstTemplate returns null and the entry stays null.
+				if (templateEntry.IsNull() && FirstTemplate().IsNotNull()) templateEntry = FirstTemplate().Entries.First();
 				foreach (LibraryItem selectedLibraryItem in node.Selection.Children)
 				{
 					// An item with no entries gets the node's own source entry so Entries can
