@@ -222,7 +222,7 @@ namespace CalvaTia.Builder.Models
                 var thisIndex     = this.PrevWhere(a => a is BuilderNodeContent);
                 var prevPage      = thisIndex as BuilderNodeContent;
 
-                var prevFields    = thisIndex.IsNotNull()
+                var prevFields    = thisIndex.IsNotNull() && prevPage.Filter.IsNotNull()
                     ? prevPage.Filter.AllChildren().OfType<BuilderFilterField>()
                     : Enumerable.Empty<BuilderFilterField>();
 
