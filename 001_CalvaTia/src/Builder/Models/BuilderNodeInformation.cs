@@ -75,19 +75,19 @@ namespace CalvaTia.Builder.Models
 				   // both properties are set.
 				   Children.FirstOrDefault( node => node.Name == StringConstant.AuthorName )
 					       .GetCast<TreeNodeString>()
-					       .Data.Value = presentation.BuiltInDocumentProperties[StringConstant.AuthorName] + ", " + presentation.BuiltInDocumentProperties[StringConstant.CompanyName];
+					       .Data.Value = presentation.BuiltInDocumentProperties[StringConstant.AuthorName].Value + ", " + presentation.BuiltInDocumentProperties[StringConstant.CompanyName].Value;
 				   Children.FirstOrDefault( node => node.Name == StringConstant.ProducerName )
 					       .GetCast<TreeNodeString>()
-					       .Data.Value = presentation.BuiltInDocumentProperties[StringConstant.LastAuthorName];
+					       .Data.Value = presentation.BuiltInDocumentProperties[StringConstant.LastAuthorName].Value;
 				   // The date node is cast to its DocObj value, unlike the string nodes, which go
 				   // through Data.
 				   Children.FirstOrDefault( node => node.Name == StringConstant.CreationDateName )
 					       .GetCast<TreeNodeData>()
 					       .GetCast<DocObj<System.DateTime>>()
-					       .Value = presentation.BuiltInDocumentProperties[StringConstant.CreationDateName];
+					       .Value = presentation.BuiltInDocumentProperties[StringConstant.CreationDateName].Value;
 				   Children.FirstOrDefault( node => node.Name == StringConstant.TagsName )
 					       .GetCast<TreeNodeString>()
-					       .Data.Value = presentation.BuiltInDocumentProperties[StringConstant.TagsName];
+					       .Data.Value = presentation.BuiltInDocumentProperties[StringConstant.TagsName].Value;
 			   } );
 		}
 	}
