@@ -55,7 +55,9 @@ namespace CalvaTia.Builder.Models {
 					}
 				} else if (e is TreeNodeRemovedMessage) {
 					foreach (TreeNode removedNode in (e as TreeNodeRemovedMessage).Nodes) {
-						this.RemovePreview(((LibraryItem)removedNode));
+						if (this.Children.OfType<BuilderPreview>().Any(o => ReferenceEquals(o.LibraryItem, removedNode))) {
+							this.RemovePreview(((LibraryItem)removedNode));
+						}
 					}
 				}
 				// The flag is recomputed once, after the whole batch is processed. It is true
