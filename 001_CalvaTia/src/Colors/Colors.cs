@@ -8,7 +8,7 @@ using CalvaTia.Settings;
 
 namespace CalvaTia.Colors
 {
-  public class Colors : Component
+  public partial class Colors : Component
   {
     public Colors(Container container) : base(container)
     {
