@@ -58,7 +58,7 @@ namespace CalvaTia.Common.Attributes.Base
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GetType().GetHashCode() ^ (Attribute == null ? 0 : Attribute.GetHashCode());
         }
 
         public override bool Equals(object target)
