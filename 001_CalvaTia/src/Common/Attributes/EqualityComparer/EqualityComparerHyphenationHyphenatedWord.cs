@@ -22,7 +22,7 @@ namespace CalvaTia.Common.Attributes.EqualityComparer
 
     public int GetHashCode(object obj)
     {
-      return (obj as Hyphenation).HyphenatedWord.Aggregate(0, (a, b) => a * 397 ^ b.GetHashCode());
+      return (obj as Hyphenation).HyphenatedWord.Aggregate(0, (a, b) => a * 397 ^ StringComparer.CurrentCultureIgnoreCase.GetHashCode(b));
     }
   }
 }
