@@ -14,10 +14,10 @@ namespace CalvaTia.Common.Attributes.EqualityComparer
         }
 
         /// <summary>
-        /// The hash ignores the rounding used by Equals, so equal-after-rounding margins may hash
-        /// differently.
+        /// All margins share one hash, so margins that Equals matches after rounding always hash
+        /// alike.
         /// </summary>
         public int GetHashCode(object obj)
-        { return obj.GetHashCode(); }
+        { return 0; }
     }
 }
