@@ -179,20 +179,12 @@ namespace CalvaTia.Common.Attributes
 
 
             /// <summary>
-            /// XOR makes the hash independent of the order the entries are enumerated in.
+            /// Equals compares only shared keys, so dictionaries with different key sets can be
+            /// equal; the returned hash is therefore the same for every dictionary.
             /// </summary>
             public int GetHashCode(object obj)
             {
-                var dictTarget = obj as Dictionary<IAttribute, object>;
-
-                int hashCode = 0;
-
-                foreach (var keyValue in dictTarget)
-                {
-                    var key = keyValue.Key;
-                    hashCode ^= key.Name.GetHashCode() ^ key.ValueEqualityComparerEquals.GetHashCode(keyValue.Value);
-                }
-                return hashCode;
+                return 0;
             }
         }
 
