@@ -37,7 +37,7 @@ namespace CalvaTia.Common.Attributes.Shape {
                 }
             }
             // Otherwise the first font format's colour stands for the whole shape.
-            return shape.TextFrame.FontFormats.First().Color;
+            return shape.TextFrame.FontFormats.FirstOrDefault().IfNotNull(a => a.Color, null);
         }
 
         /// <summary>
