@@ -119,10 +119,9 @@ namespace CalvaTia.Common.Attributes.Shape
 
         IShape PositionShapeSearch(IShape a)
         {
-            // The position test calls this.Get on the same shape, which goes through
-            // GetShapeSearch again.
+            // The position test reads the wrapped attribute directly on the same shape.
             return (a as TreeNode).ParentOfType<IPresentation>().MasterShapes.FirstOrDefault(b => b.Name == a.Name &&
-                                        (this.Get(a) as ShapeValueContainer).Position == (Attribute.Get(b) as ShapeValueContainer).Position);
+                                        (Attribute.Get(a) as ShapeValueContainer).Position == (Attribute.Get(b) as ShapeValueContainer).Position);
         }
 
         [SerializeAttribute(IsMandatory = false)]
