@@ -32,9 +32,8 @@ namespace CalvaTia.Common.Attributes.TextRun
             var result = textRun.TextFrame.Shape;
 
             var pres = (result as TreeNode).ParentOfType<CalvaTia.Common.Interfaces.IPresentation>();
-            // Has checks that either key exists, but Get reads both. A design with only one of the
-            // two fonts throws in Get.
-            return pres.MasterFontHeader.ContainsKey(result.DesignName) || pres.MasterFontBody.ContainsKey(result.DesignName);
+            // Has checks that both keys exist, since Get reads both.
+            return pres.MasterFontHeader.ContainsKey(result.DesignName) && pres.MasterFontBody.ContainsKey(result.DesignName);
         }
 
         /// <summary>
