@@ -39,9 +39,9 @@ namespace CalvaTia.Common.Commands
                 var targetCommand = component.Commands.FirstOrDefault(
                     mc => mc.Title.Id == typeof(TCommand).Name);
 
-                // FirstOrDefault may return null here, and the result is used without a null
-                // check.
-                if (targetCommand.CanExecute(null))
+                // FirstOrDefault may return null here, so the result is checked before it is
+                // used.
+                if (Utils.IsNotNull(targetCommand) && targetCommand.CanExecute(null))
                 {
                     Container.ComponentByType<WindowManagement.WindowManagement>().ShowViewAndExecute(PaneSize.Big, component, targetCommand);
                 }
