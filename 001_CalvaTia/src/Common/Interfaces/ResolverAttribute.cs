@@ -44,7 +44,7 @@ namespace CalvaTia.Common.Interfaces {
         #endregion
         #region Methods - implementation - Object
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return Attribute.GetHashCode();
         }
         public override bool Equals(object obj) {
             return Equals(obj as ResolverAttribute);
