@@ -178,7 +178,7 @@ namespace CalvaTia.Common.Models
 					bulletFormat.Font.Name = FontName;
 				}
 			}
-			if (Features.IsSet(BulletFormatFeatures.FontName))
+			if (Features.IsSet(BulletFormatFeatures.Character))
 			{
 				// A character of -1 leaves the paragraph character as it is.
 				if ((Character != -1) && bulletFormat.Character != Character)
@@ -280,6 +280,10 @@ namespace CalvaTia.Common.Models
 
 			public int GetHashCode(BulletFormat x)
 			{
+				if (IsNoneOrNoBullet(x.Type))
+				{
+					return x.Type.GetHashCode();
+				}
 				return x.Type.GetHashCode() ^
 				       x.FontName.SafeGetHashCode() ^
 				       x.Character.GetHashCode() ^
@@ -331,9 +335,7 @@ namespace CalvaTia.Common.Models
 
 			public int GetHashCode(BulletFormat x)
 			{
-				return x.Type.GetHashCode() ^
-				       x.FontName.SafeGetHashCode() ^
-				       x.Character.GetHashCode();
+				return x.Type.GetHashCode();
 			}
 		}
 
