@@ -70,16 +70,17 @@ namespace CalvaTia.Common.Models.Charts
             double majorUnit = axis.MajorUnit;
 
             // Values run from minimum up to maximum in major-unit steps, e.g. 0, 20, 40, 60, 80,
-            // 100 for a 0 to 100 scale with unit 20. Repeated floating-point addition can drift,
-            // so the last step may be skipped, and a zero or negative major unit never ends the
-            // loop.
+            // 100 for a 0 to 100 scale with unit 20. Each value is computed from the minimum and a
+            // small tolerance keeps the last step despite rounding; a zero or negative major unit
+            // gives no labels.
             var value = minimum;
-            while (value <= maximum)
+            var step = 0;
+            while (majorUnit > 0 && value <= maximum + majorUnit * 1e-9)
             {
                 // Uses the current culture's default number format, which may differ from what the
                 // chart displays.
                 _labels.Add(value.ToString());
-                value += majorUnit;
+                value = minimum + ++step * majorUnit;
             }
 
             BuildText();
