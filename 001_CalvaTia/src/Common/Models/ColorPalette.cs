@@ -61,7 +61,8 @@ namespace CalvaTia.Common.Models
         {
             // SequenceEqual is order-sensitive, so the same colors in a different order compare
             // unequal.
-            return SchemeColors.SequenceEqual(other.SchemeColors) &&
+            return other != null &&
+                   SchemeColors.SequenceEqual(other.SchemeColors) &&
                    ShadedColors.SequenceEqual(other.ShadedColors) &&
                    AdditionalColors.SequenceEqual(other.AdditionalColors) &&
                    Utils.AreEqual(IsStandardColorScheme, other.IsStandardColorScheme) &&
