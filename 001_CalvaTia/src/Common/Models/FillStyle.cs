@@ -156,6 +156,10 @@ namespace CalvaTia.Common.Models
 
         public override int GetHashCode()
         {
+            if (!IsActualVisible())
+            {
+                return 0;
+            }
             return Visible.GetHashCode() ^
                    Type.GetHashCode() ^
                    TextureType.GetHashCode() ^
