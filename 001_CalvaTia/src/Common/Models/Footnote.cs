@@ -28,7 +28,7 @@ namespace CalvaTia.Common.Models
 
         public override bool Equals(object obj)
         {
-            return base.Equals(obj);
+            return obj is Footnote && this.Equals((Footnote)obj);
         }
 
         public bool Equals(Footnote other)
@@ -46,7 +46,7 @@ namespace CalvaTia.Common.Models
         {
             // The hash mixes the same three fields the typed Equals compares, so equal footnotes
             // hash alike.
-            return this.Index.GetHashCode()
+            return (this.Index == null ? 0 : this.Index.GetHashCode())
                 ^ this.IsFooter.GetHashCode()
                 ^ this.IsReliable.GetHashCode();
         }
