@@ -85,7 +85,7 @@ namespace CalvaTia.Common.Models {
 				&& Links.SequenceEqual(other.Links);
 		}
 		public override int GetHashCode() {
-			return HyphenatedWord.Aggregate(0, (a, b) => a * 397 ^ b.GetHashCode()) ^ Links.Aggregate(0, (a, b) => a * 397 ^ b.GetHashCode());
+			return HyphenatedWord.Aggregate(0, (a, b) => a * 397 ^ System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(b)) ^ Links.Aggregate(0, (a, b) => a * 397 ^ b.GetHashCode());
 		}
 		public override string ToString() {
 			var sb = new StringBuilder();
