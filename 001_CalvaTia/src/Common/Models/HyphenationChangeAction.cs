@@ -40,8 +40,7 @@ namespace CalvaTia.Common.Models
                     // is set back to the old one so the model matches the text.
                     if (IsCapitalized(this.OldHyphenation.FragmentCapitalizations[i + 1]))
                     {
-                        if (IsCapitalized(this.NewHyphenation.FragmentCapitalizations[i + 1]))
-                            this.ChangeCapitalization(i + 1);
+                        this.ChangeCapitalization(i + 1);
                     }
                     else
                         this.NewHyphenation.FragmentCapitalizations[i + 1] = this.OldHyphenation.FragmentCapitalizations[i + 1];
