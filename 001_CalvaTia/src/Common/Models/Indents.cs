@@ -29,12 +29,12 @@ namespace CalvaTia.Common.Models
 
         public void ApplyTo(ParagraphFormat2 pf)
         {
-            if (pf.LeftIndent != LeftIndent && !LeftIndent.AreEqual(int.MinValue))
+            if (pf.LeftIndent != LeftIndent && !LeftIndent.AreEqual(float.MinValue))
             {
                 pf.LeftIndent = LeftIndent;
             }
 
-            if (pf.FirstLineIndent != FirstLineIndent && !FirstLineIndent.AreEqual(int.MinValue))
+            if (pf.FirstLineIndent != FirstLineIndent && !FirstLineIndent.AreEqual(float.MinValue))
             {
                 pf.FirstLineIndent = FirstLineIndent;
             }
@@ -48,9 +48,13 @@ namespace CalvaTia.Common.Models
 
         public static Indents Scale(Indents indents, float value)
         {
-            // Both values are multiplied as stored, so a float.MinValue marker does not survive:
-            // times 0.5 it halves, times 2 it overflows to negative infinity.
-            return new Indents(indents.LeftIndent*value, indents.FirstLineIndent*value);
+            // Set values are multiplied; a float.MinValue marker is kept as unset.
+            return new Indents(ScaleValue(indents.LeftIndent, value), ScaleValue(indents.FirstLineIndent, value));
+        }
+
+        private static float ScaleValue(float indent, float value)
+        {
+            return indent == float.MinValue ? float.MinValue : indent*value;
         }
 
         public override bool Equals(object obj)
