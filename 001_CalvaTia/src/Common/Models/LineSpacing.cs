@@ -20,14 +20,14 @@ namespace CalvaTia.Common.Models
 
         public LineSpacing(ParagraphFormat pf)
         {
-            // Only msoTrue gives Lines. msoFalse and any other tri-state value give Points.
-            Unit = pf.LineRuleWithin == MsoTriState.msoTrue ? LineSpacingUnit.Lines : LineSpacingUnit.Points;
+            // Only msoTrue gives Line. msoFalse and any other tri-state value give Point.
+            Unit = pf.LineRuleWithin == MsoTriState.msoTrue ? LineSpacingUnit.Line : LineSpacingUnit.Point;
             Value = pf.SpaceWithin;
         }
 
         public LineSpacing(Microsoft.Office.Core.ParagraphFormat2 pf)
         {
-            Unit = pf.LineRuleWithin == MsoTriState.msoTrue ? LineSpacingUnit.Lines : LineSpacingUnit.Points;
+            Unit = pf.LineRuleWithin == MsoTriState.msoTrue ? LineSpacingUnit.Line : LineSpacingUnit.Point;
             Value = pf.SpaceWithin;
         }
 
