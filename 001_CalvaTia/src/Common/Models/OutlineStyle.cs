@@ -238,7 +238,11 @@ namespace CalvaTia.Common.Models
 
         public override int GetHashCode()
         {
-            return (Color.SafeGetHashCode() ^ Weight.GetHashCode() ^ DashStyle.GetHashCode() ^
+            if (!Visible)
+            {
+                return 0;
+            }
+            return (Color.SafeGetHashCode() ^ DashStyle.GetHashCode() ^
                 ArrowStyle.SafeGetHashCode() ^ Visible.GetHashCode() ^ Transparency.GetHashCode());
         }
 
