@@ -44,9 +44,9 @@ namespace CalvaTia.Common.Models.Properties
             switch (borderWeight)
             {
                 case XlBorderWeight.xlHairline:     return 0.5f;
-                case XlBorderWeight.xlMedium:       return 1;
-                case XlBorderWeight.xlThick:        return 2;
-                case XlBorderWeight.xlThin:         return 3;
+                case XlBorderWeight.xlThin:         return 1;
+                case XlBorderWeight.xlMedium:       return 2;
+                case XlBorderWeight.xlThick:        return 3;
 
                 default: throw new ArgumentOutOfRangeException(nameof(borderWeight));
             }
