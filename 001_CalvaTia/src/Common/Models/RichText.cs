@@ -36,7 +36,6 @@ namespace CalvaTia.Common.Models
             return Value.AreEqual(other.Value);
         }
 
-        // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Value?.GetHashCode() ?? 0;
     }
 }
