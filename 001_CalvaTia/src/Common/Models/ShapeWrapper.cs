@@ -529,6 +529,7 @@ namespace CalvaTia.Common.Models
                 {
                     EnsureIsWritable();
                     Shape.Flip(MsoFlipCmd.msoFlipHorizontal);
+                    _isFlippedHorizontal = value;
                     _state = ShapeState.Dirty;
                 }
             }
@@ -554,6 +555,7 @@ namespace CalvaTia.Common.Models
                 {
                     EnsureIsWritable();
                     Shape.Flip(MsoFlipCmd.msoFlipVertical);
+                    _isFlippedVertical = value;
                     _state = ShapeState.Dirty;
                 }
             }
