@@ -88,6 +88,7 @@ namespace CalvaTia.Common.Models {
                     if (target.MarginRight != this.DataMargins.Right) {
                         target.MarginRight = this.DataMargins.Right;
                     }
+                    this.State = ShapeState.Dirty;
                     // Runs after all four sides are written, so the shape's dimensions reflect the
                     // final margins.
                     this.Shape.UpdateDimensions();
