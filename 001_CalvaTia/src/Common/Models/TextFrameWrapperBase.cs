@@ -70,10 +70,10 @@ namespace CalvaTia.Common.Models {
 				if ((Shape.Features & ShapeFeatures.TextFull) == ShapeFeatures.TextFull) {
 					UpdateText();
 
-					// Runs are rebuilt before paragraphs, so placeholder font formats are resolved
-					// against the paragraphs cached on the previous update.
-					UpdateTextRuns();
+					// Paragraphs are rebuilt before runs, so placeholder font formats are resolved
+					// against the current paragraphs.
 					UpdateParagraphs();
+					UpdateTextRuns();
 					UpdateTextLines();
 
 					UpdateMathZones();
@@ -380,8 +380,8 @@ namespace CalvaTia.Common.Models {
 
 				pf.IndentLevel = oldIndentLevel;
 
-				if (oldIndentLevel > 1 && bullet.Type != MsoBulletType.msoBulletUnnumbered) // restoring the indent level may change the bullet type, so it is set back to "unnumbered"...
-					bullet.Type = MsoBulletType.msoBulletUnnumbered;
+				if (oldIndentLevel > 1 && bullet.Type != MsoBulletType.msoBulletNone) // restoring the indent level may change the bullet type, so it is set back to "none"...
+					bullet.Type = MsoBulletType.msoBulletNone;
 
 				State = ShapeState.Dirty;
 			}
