@@ -102,7 +102,7 @@ namespace CalvaTia.Common.Models
 				return this.ToTextConverter.Convert(this).ToString();
 			if (this.Data != null)
 				return this.Data.ToString();
-			return this.TextFrame.Text;
+			return this.Text;
 		}
 
 		public bool IsMatching(TreeNode other)
