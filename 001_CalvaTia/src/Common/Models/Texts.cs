@@ -15,10 +15,10 @@ namespace CalvaTia.Common.Models {
         }
 
         /// <summary>
-        /// The args are not forwarded, so this always yields a plain LocalizedText.
+        /// The args are forwarded, so this yields a formatted text when any are given.
         /// </summary>
         public static LocalizedText Name<T>(params object[] args) {
-            return NameFromType(typeof(T));
+            return NameFromType(typeof(T), args);
         }
 
         public static LocalizedText NameFromType(Type type, params object[] args) {
@@ -63,8 +63,8 @@ namespace CalvaTia.Common.Models {
         /// </summary>
         public static LocalizedText Property<T>(Expression<Func<T, object>> property, params object[] args) {
             var propertyName = ((MemberExpression)property.Body).Member.Name;
-            // The args are dropped here too, so the key is always built without formatting.
-            return Of(typeof(T).Name + Constants.Suffix_Property + propertyName, new object[0]);
+            // The args are forwarded, so the key is formatted when any are given.
+            return Of(typeof(T).Name + Constants.Suffix_Property + propertyName, args);
         }
 
         public static string None() {
