@@ -211,7 +211,7 @@ namespace CalvaTia.Common.Navigators
         {
             get
             {
-                return (Content as ICommands)
+                return !(Content is ICommands) ? null : (Content as ICommands)
                     .AllCommands()
                     .OfType<CommandWarningContinue>()
                     .FirstOrDefault();
