@@ -46,7 +46,7 @@ namespace CalvaTia.Common.Nodes
 
         public void RemoveNodeRange(IEnumerable<TreeNode> nodes, TreeNode target)
         {
-            foreach (var node in nodes)
+            foreach (var node in nodes.ToArray())
             {
                 if (node.Parent != null)
                 {
