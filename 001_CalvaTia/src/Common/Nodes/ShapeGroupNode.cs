@@ -89,7 +89,7 @@ namespace CalvaTia.Common.Nodes
         {
             if (other == null || !(other is ShapeGroupNode))
                 return false;
-            return Children.OfType<IMatchable>().Any(a => a.IsMatching(other));
+            return Children.OfType<IMatchable>().Any(a => other.Children.Any(b => a.IsMatching(b)));
         }
 
         /// <summary>

@@ -167,14 +167,14 @@ namespace CalvaTia.Common.Nodes
         public IEnumerable<float> FontSizes => FontFormats.Select(a => a.Size).Distinct();
 
         /// <summary>
-        /// Counts as matching when any child matches; a child only matches another run node, so a
-        /// group given as the argument has to pass through each child's own test.
+        /// Counts as matching when any child matches a child of the group given as the argument;
+        /// a child only matches another run node.
         /// </summary>
         public bool IsMatching(TreeNode other)
         {
             if (other == null || !(other is TextRunGroupNode))
                 return false;
-            return Children.Cast<IMatchable>().Any(a => a.IsMatching(other));
+            return Children.Cast<IMatchable>().Any(a => other.Children.Any(b => a.IsMatching(b)));
         }
 
         /// <summary>
