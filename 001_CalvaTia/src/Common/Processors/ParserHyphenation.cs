@@ -24,6 +24,10 @@ namespace CalvaTia.Common.Processors
 
         public IEnumerable<object> ParseShape(IShape shape)
         {
+            if (!shape.HasTextFrame)
+            {
+                yield break;
+            }
             var text = shape.TextFrame.Text;
             // Each search starts one past the previous hyphen, so every hyphen in the text yields
             // at most one run.
