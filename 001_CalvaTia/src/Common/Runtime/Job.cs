@@ -198,8 +198,9 @@ namespace CalvaTia.Common.Runtime
                     lastOutput = t.Output;
                 }
             } catch (Exception e) {
-                if(ExceptionHandler != null){
-                    ExceptionHandler(e);
+                if(ExceptionHandler == null || !ExceptionHandler(e)){
+                    Exit();
+                    throw;
                 }
             }
             Exit();
