@@ -48,13 +48,13 @@ namespace CalvaTia.Common.UI
             {
                 if (!IsEnabled)
                 {
-                    // The grey copy and mask are built once, on the first disabled render, and
-                    // reused; a later change of Source keeps the cached grey copy.
-                    if (_greyImage.IsNull())
+                    // The grey copy and mask are built on the first disabled render and reused;
+                    // they are rebuilt when Source has changed since they were built.
+                    if (_greyImage.IsNull() || ((FormatConvertedBitmap)_greyImage).Source != bmp)
                     {
                         // Captured only once, before the mask is replaced, so re-enabling restores
                         // the mask the control had originally.
-                        if (_opacityMask.IsNull())      // Keep original Mask
+                        if (_opacityMask.IsNull() && _imageMask.IsNull())      // Keep original Mask
                             _opacityMask = OpacityMask;
 
                         _imageMask = new ImageBrush(bmp);
