@@ -86,8 +86,12 @@ namespace CalvaTia.Common.UI.DragAndDrop
 			{
 				// The overlay is hidden and capture released before the drop runs, so a failing
 				// drop still ends the drag.
+				var wasDragging = _doAndDrop;
 				DragAndDropEnd();
-				DragAndDropExecuteDrop(e);
+				if (wasDragging && IsMouseInsidePowerPoint(e))
+				{
+					DragAndDropExecuteDrop(e);
+				}
 			});
 		}
 
