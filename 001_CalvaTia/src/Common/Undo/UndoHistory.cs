@@ -54,9 +54,9 @@ namespace CalvaTia.Common.Undo
             // remove all following actions
             int indexOfCurrentTransaction = this.Transactions.IndexOfRef( this.CurrentTransaction );
             // Drops every transaction after the current one, so starting new work discards the
-            // redo branch. When nothing has been applied, IndexOfRef gives -1 and nothing is
-            // removed.
-            while ( indexOfCurrentTransaction >= 0 && this.Transactions.Count - 1 > indexOfCurrentTransaction )
+            // redo branch. When nothing has been applied, IndexOfRef gives -1 and every
+            // transaction is removed.
+            while ( this.Transactions.Count - 1 > indexOfCurrentTransaction )
             {
                 this.Transactions.RemoveLast();
             }
@@ -119,15 +119,18 @@ namespace CalvaTia.Common.Undo
                 this.CurrentTransaction = this.Transactions.First();
                 indexCurrentTransaction = 0;
             }
+            else
+            {
+                int indexNextTransaction = indexCurrentTransaction + 1;
+                // On the last transaction the pointer stays put, so a second Redo runs Do on that same
+                // transaction again.
+                if ( indexNextTransaction < this.Transactions.Count )
+                {
+                    this.CurrentTransaction = this.Transactions.ElementAt( indexNextTransaction );
+                }
+            }
 
             this.CurrentTransaction.Do();
-            int indexNextTransaction = indexCurrentTransaction + 1;
-            // On the last transaction the pointer stays put, so a second Redo runs Do on that same
-            // transaction again.
-            if ( indexNextTransaction < this.Transactions.Count )
-            {
-                this.CurrentTransaction = this.Transactions.ElementAt( indexNextTransaction );
-            }
 
             this.OnAfterUndoRedo();
         }
