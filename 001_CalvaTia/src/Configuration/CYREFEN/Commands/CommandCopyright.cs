@@ -101,12 +101,12 @@ namespace CalvaTia.Configuration.CYREFEN.Commands
                 var country = countryAndLanguages.ContainsKey(DefaultCountry) ? DefaultCountry : string.Empty;
                 var language = string.Empty;
 
-                if (copyright.IsNotNull())
+                // Only a shape name that parses like a library title, with at least three
+                // quote-separated parts, sets country and language; other names keep the defaults.
+                if (copyright.IsNotNull() && copyright.Name.Split(new[] { '"' }, StringSplitOptions.RemoveEmptyEntries).Length > 2)
                 {
                     var countryAndLanguage = ToCountryAndLanguage(copyright.Name.ToScalarArray()).FirstOrDefault();
 
-                    // Assumes the shape name parses like a library title; a name without at least
-                    // three quote-separated parts throws here.
                     country = countryAndLanguage.Key;
                     language = countryAndLanguage.Value.First();
                 }
