@@ -11,11 +11,16 @@ namespace CalvaTia.Configuration.CYREFEN.Comparer
 
         public int Compare(Palette x, Palette y)
         {
-            // Any non-standard-theme palette sorts after a custom palette; all other pairs fall
+            // Any other non-standard-theme palette sorts after a custom palette; all other pairs fall
             // back to the default ordering.
-            if (x.PaletteType != PaletteType.StandardTheme && y.PaletteType == PaletteType.Custom)
+            if (x.PaletteType != PaletteType.StandardTheme && x.PaletteType != PaletteType.Custom && y.PaletteType == PaletteType.Custom)
             {
                 return 1;
+            }
+
+            if (x.PaletteType == PaletteType.Custom && y.PaletteType != PaletteType.StandardTheme && y.PaletteType != PaletteType.Custom)
+            {
+                return -1;
             }
 
             return PaletteSortingComparerDefault.Instance.Compare(x, y);
