@@ -57,9 +57,9 @@ namespace CalvaTia.Configuration.Configurators
         protected override void UnconfigureImpl(Container container)
         {
             Ribbon.Ribbon ribbon = container.ComponentByType<Ribbon.Ribbon>();
-            // Restores the complete ribbon and the "Home" tab only when the style is no longer
-            // None.
-            if (ribbon.RibbonStyle.Value != RibbonStyle.None)
+            // Restores the complete ribbon and the "Home" tab only when this configurator replaced
+            // the ribbon.
+            if (!Utils.IsNull(_replacedSlideProofRibbon) && _replacedSlideProofRibbon.Value)
             {
                 _replacedSlideProofRibbon.Value = false;
                 ribbon.RibbonStyle.Value = RibbonStyle.Complete;
