@@ -17,7 +17,7 @@ namespace CalvaTia.Configuration.IxdavelStore
         /// Command that repurposes the built-in HyperlinkInsert control so that it runs
         /// SP_CommandSendLogAsEmail.
         /// </summary>
-        public static readonly XElement COMMAND_SEND_LOG_AS_EMAIL = XElement.Parse(string.Format("<command xmlns=\"http://schemas.microsoft.com/office/{0}\" idMso=\"HyperlinkInsert\" onAction=\"SP_CommandSendLogAsEmail\"/>", RibbonXmlUtils.NAMESPACE_CUSTOMUI));
+        public static readonly XElement COMMAND_SEND_LOG_AS_EMAIL = XElement.Parse(string.Format("<command xmlns=\"{0}\" idMso=\"HyperlinkInsert\" onAction=\"SP_CommandSendLogAsEmail\"/>", RibbonXmlUtils.NAMESPACE_CUSTOMUI));
 
         public IxdavelStoreDE(Container container) : base(container)
         {

@@ -26,7 +26,7 @@ namespace CalvaTia.Configuration.RENREMEX
         public static readonly XElement MENU_CHANGE_TEMPLATE =
             XElement.Parse(
                 string.Format(
-                    "<menu xmlns=\"http://schemas.microsoft.com/office/{0}\" id=\"menuChangeTemplate\" size=\"normal\" Imagemso=\"PlaceholderInsert\" label=\"Change template\"><button id=\"buttonChooseTemplateAllSlides\" size=\"normal\" onAction=\"SP_CommandChangeTemplateAllSlides\" Imagemso=\"LibraryIcon\" label=\"Change all slides\"/></menu> ", 
+                    "<menu xmlns=\"{0}\" id=\"menuChangeTemplate\" size=\"normal\" imageMso=\"PlaceholderInsert\" label=\"Change template\"><button id=\"buttonChooseTemplateAllSlides\" size=\"normal\" onAction=\"SP_CommandChangeTemplateAllSlides\" imageMso=\"LibraryIcon\" label=\"Change all slides\"/></menu> ", 
                     RibbonXmlUtils.NAMESPACE_CUSTOMUI));
 
         public override void Init()
