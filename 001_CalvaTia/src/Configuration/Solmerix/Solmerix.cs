@@ -138,8 +138,8 @@ namespace CalvaTia.Configuration.Solmerix
 
         private static XElement RibbonGallery(string redirectionId)
         {
-            // Produces the same separator element name as RibbonSeparator, carrying only an id.
-            XElement result = new XElement(RibbonXmlUtils.NAMESPACE_CUSTOMUI + RibbonXmlUtils.ELEMENT_NAME_SEPARATOR);
+            // Produces a gallery element, carrying only an id.
+            XElement result = new XElement(RibbonXmlUtils.NAMESPACE_CUSTOMUI + "gallery");
             result.AddAttribute(RibbonXmlUtils.ATTRIBUTE_NAME_ID, redirectionId);
             return result;
         }
