@@ -330,9 +330,10 @@ namespace CalvaTia {
         public bool OnGetPressed(Microsoft.Office.Core.IRibbonControl control) {
             return Execute.Call(() => {
                 MelmeTor.Model.Commands.CommandBase command = this.Container.CommandById(control.Id);
-                // Only CommandCustomOnOff reports a pressed state. A CommandOnOff always shows as
-                // unpressed here, even though OnToggleAction sets its IsChecked.
-                return command is MelmeTor.Model.Commands.CommandCustomOnOff && (command as MelmeTor.Model.Commands.CommandCustomOnOff).IsChecked;
+                // CommandCustomOnOff and CommandOnOff report their IsChecked, as set by
+                // OnToggleAction, as the pressed state.
+                return (command is MelmeTor.Model.Commands.CommandCustomOnOff && (command as MelmeTor.Model.Commands.CommandCustomOnOff).IsChecked)
+                    || (command is MelmeTor.Model.Commands.CommandOnOff && (command as MelmeTor.Model.Commands.CommandOnOff).IsChecked);
             });
         }
 
