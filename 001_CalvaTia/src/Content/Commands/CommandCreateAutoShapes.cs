@@ -114,14 +114,15 @@ namespace CalvaTia.Content.Commands {
             Microsoft.Office.Interop.PowerPoint.Slide slide = null;
 
             foreach (Microsoft.Office.Core.MsoAutoShapeType types in EnumExtensions.Values<Microsoft.Office.Core.MsoAutoShapeType>()) {
-                // A new slide is appended when there is no slide yet, or when the current row
-                // would end below the layout height. The position then resets to the top-left.
-                if (Utils.IsNull(slide) || top + height > slide.CustomLayout.Height) {
+                // A new slide is appended when there is no slide yet, or when the current row, or
+                // the row a wrap would move to, would end below the layout height. The position
+                // then resets to the top-left.
+                if (Utils.IsNull(slide) || top + height > slide.CustomLayout.Height || (left + width > slide.CustomLayout.Width && top + height + seperate + height > slide.CustomLayout.Height)) {
                     slide = p.Slides.Add(p.Slides.Count + 1, Microsoft.Office.Interop.PowerPoint.PpSlideLayout.ppLayoutTitleOnly);
                     left = top = 0;
                 }
-                // Wrapping happens after the slide check, so the slide check sees the row before
-                // this step moves down.
+                // Wrapping happens after the slide check, so the slide check also tests the row
+                // this step moves down to.
                 if (left + width > slide.CustomLayout.Width) {
                     left = 0;
                     top += height + seperate;
