@@ -85,6 +85,7 @@ namespace CalvaTia.Library.Commands
             // written.
             if (file.IsNull())
             {
+                ClearPresCache(presentation);
                 return;
             }
 
