@@ -50,7 +50,7 @@ namespace CalvaTia.Library.Jobs
 
         public override int GetHashCode()
         {
-            return Utils.SafeGetHashCode(this.Path) ^ Utils.SafeGetHashCode(this.Parts) ^ Utils.SafeGetHashCode(this.Index);
+            return Utils.SafeGetHashCode(this.Parts) ^ Utils.SafeGetHashCode(this.Index);
         }
 
         public override bool Equals(object obj)
