@@ -56,7 +56,7 @@ namespace CalvaTia.Library.Models
                     {
                         // When loading throws, Result is not set, so the callback is never invoked
                         // and nothing is cached.
-                        var src2 = args.Result as BitmapSource;
+                        var src2 = args.Error == null ? args.Result as BitmapSource : null;
                         if (Utils.IsNotNull(src2))
                         {
                             Cache.Set(path, src2);
