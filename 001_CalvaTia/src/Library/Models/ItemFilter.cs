@@ -93,7 +93,7 @@ namespace CalvaTia.Library.Models
 
 		public override int GetHashCode()
 		{
-			return Icon.GetHashCode() ^ Title.SafeGetHashCode() ^ Group.SafeGetHashCode();
+			return Icon.Value.GetHashCode() ^ Title.SafeGetHashCode() ^ Group.SafeGetHashCode();
 		}
 
 		public override string ToString()
