@@ -72,7 +72,7 @@ namespace CalvaTia.Library.Models
 
 		public override int GetHashCode()
 		{
-			return Data.SafeGetHashCode();
+			return Title.SafeGetHashCode();
 		}
 
 
