@@ -268,7 +268,7 @@ namespace CalvaTia.Library.Models
             var libraryItems = Enumerable.Empty<LibraryNode>();
             // When expanded the items sit in the parent after this node, not in the children, so
             // they are read from there.
-            if (IsExpanded.Value)
+            if (IsExpanded.Value && Parent.IsNotNull())
             {
                 libraryItems = AncestorLibraryItems();
             }
