@@ -72,7 +72,7 @@ namespace CalvaTia.Library.Models {
 		public override bool Equals(object obj) {
 			return Equals(obj as LibraryGroupingKey);
 		}
-		public override int GetHashCode() { return Utils.SafeGetHashCode(Title); }
+		public override int GetHashCode() { return Utils.SafeGetHashCode(Data) ^ Icon.GetHashCode(); }
 
 		public override string ToString() { return Title; }
 		#region IEquatable
