@@ -169,7 +169,7 @@ namespace CalvaTia.Library.Models
                 delegate
                 {
                     this.Logger.Debug("+++++++++");
-                    if (!this.IsDirectoryOfInterest(e.FullPath, true))
+                    if (!this.IsDirectoryOfInterest(new FileInfo(e.FullPath).DirectoryName, true))
                     {
                         return;
                     }
