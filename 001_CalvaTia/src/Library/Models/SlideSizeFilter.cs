@@ -58,9 +58,9 @@ namespace CalvaTia.Library.Models
 		{
 			var deletedNames = entries.Select(l => l.File).Distinct();
 
-			// Both sides of the comparison use the same entry, so as written this condition is
-			// false for every entry.
-			var filteredParts = (from entry in entries.GroupBy(selector).Where(g => deletedNames.Contains(g.First().File)).SelectMany(g => g) where ComparisonName(entry.File) != ComparisonName(entry.File) select entry).ToArray();
+			// Within each group, every entry after the first whose comparison name matches the
+			// first entry's comparison name is filtered out.
+			var filteredParts = (from grp in entries.GroupBy(selector).Where(g => deletedNames.Contains(g.First().File)) from entry in grp.Skip(1) where ComparisonName(entry.File) == ComparisonName(grp.First().File) select entry).ToArray();
 
 			// Except uses the entries' equality, so entries that compare equal collapse into one,
 			// and NumDuplicates counts those too.
