@@ -196,14 +196,13 @@ namespace CalvaTia.Library.Models
 
         /// <summary>
         /// Walks a name path such as ["A","B"]: if this node is named "A", every descendant named
-        /// "B" is yielded. Each element is compared with this node's name, so a repeated name can
-        /// yield the same match more than once.
+        /// "B" is yielded. Only the first element is compared with this node's name.
         /// </summary>
         public IEnumerable<TreeNodeBase> Resolve(IEnumerable<string> elements)
         {
             if (elements != null)
             {
-                foreach (var element in elements)
+                foreach (var element in elements.Take(1))
                 {
                     // Throws when this node has no path, because Path.Name is read directly.
                     if (element.Equals(Path.Name))
