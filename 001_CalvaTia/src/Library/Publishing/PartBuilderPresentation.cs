@@ -90,12 +90,18 @@ namespace CalvaTia.Library.Publishing
             }
 
             // Process reads the presentation, so it must run before the rewritten copy is closed.
-            var entries = Process(publishType, presentation, tmpDir, partPath, existingEntryTypes);
-
-            if (Utils.IsNotNull(rewriter))
+            IEnumerable<IndexEntry> entries;
+            try
             {
-                presentation.Close();
-                presentation = null;
+                entries = Process(publishType, presentation, tmpDir, partPath, existingEntryTypes);
+            }
+            finally
+            {
+                if (Utils.IsNotNull(rewriter))
+                {
+                    presentation.Close();
+                    presentation = null;
+                }
             }
 
             IndexFile.Save(Container, entries, tmpDir);
