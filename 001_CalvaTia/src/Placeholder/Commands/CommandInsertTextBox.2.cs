@@ -26,6 +26,10 @@ namespace CalvaTia.Placeholder.Commands
       var textBoxId    = Resources.CommandInsertTextBoxLabel.ToLocalizedText().Id;
       var pptApi       = Container.ComponentByType<PptApi.PptApi>();
       var pptSlide     = pptApi.SelectedSlide(true);
+      if (pptSlide == null)
+      {
+        return;
+      }
       var stPpt        = pptApi.Application;
       var defaultShape = stPpt.Presentation().DefaultShape();
       // The size comes from the default shape of the presentation, so new text boxes follow its
