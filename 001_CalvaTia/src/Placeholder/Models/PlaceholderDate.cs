@@ -39,7 +39,7 @@ namespace CalvaTia.Placeholder.Models
 
       // The date format is the text between the open and close markers and is passed to
       // DateTime.ToString for the current local time.
-      var strFormat = shape.ShapeText().Substring(startIndexOfFormat + PlaceholderOpen.Length, endIndexOfFormat - startIndexOfFormat - PlaceholderClose.Length + 1);
+      var strFormat = shape.ShapeText().Substring(startIndexOfFormat + PlaceholderOpen.Length, endIndexOfFormat - startIndexOfFormat - PlaceholderOpen.Length);
 
       return DateTime.Now.ToString(strFormat);
     }
