@@ -202,6 +202,7 @@ namespace CalvaTia.PowerShapes.Models
                                 Count = tpowerShapeModel.EntriesExShapes().Length;
                                 // Disposes any default presentation the template lookup opened.
                                 tpowerShapeModel.Clean();
+                                Clean();
                         }
                         else
                         {

@@ -23,6 +23,7 @@ namespace CalvaTia.PowerShapes.Tasks
             // Bounds and z-order are captured now so the replacement can take the same place after
             // the old shape has been deleted.
             OldShape = model.Shape;
+            Model = model;
             Parent = model.TemplateModel();
             DstShapes = OldShape.Shapes();
             Rect = OldShape.Rect();
@@ -69,13 +70,15 @@ namespace CalvaTia.PowerShapes.Tasks
                     NewShape.SetZOrder(ZOrderPosition);
                     NewShape.Select();
                 }),
-                new Invoke(Container, Parent.Clean),
+                new Invoke(Container, Model.Clean),
 
                 new ClearClipboard(Container),
                 new MelmeTor.Threading.Tasks.GC(Container));
         }
 
         public PowerShapeModel Parent { get; set; }
+
+        public PowerShapeModel Model { get; set; }
 
         public Shape OldShape { get; set; }
 
