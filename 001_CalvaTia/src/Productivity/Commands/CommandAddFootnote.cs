@@ -134,10 +134,10 @@ namespace CalvaTia.Productivity.Commands
     public virtual void SelectNewFootnote(Shape footnotePlaceholder, string newNumber)
     {
       var footnoteText = footnotePlaceholder.TextFrame2.TextRange.Text;
-      // Index of the first occurrence of the new label, so an equal string earlier in the text
-      // would move the insertion point. The space inserted after the label leaves an empty spot
+      // Index of the new label at the start of a paragraph, so digits inside another footnote's
+      // text are not taken for it. The space inserted after the label leaves an empty spot
       // for the user to type the note.
-      var footnoteTextIndex = footnoteText.IndexOf(newNumber) + newNumber.Length;
+      var footnoteTextIndex = IndexOfLabel(footnoteText, newNumber) + newNumber.Length;
       footnoteText = footnoteText.Insert(footnoteTextIndex, " ");
       // Characters() is 1-based, so adding 2 to the 0-based index points past the inserted space.
       footnoteTextIndex += 2;
@@ -189,6 +189,16 @@ namespace CalvaTia.Productivity.Commands
     {
       PptApi.Undo();
       base.OnError(ex);
+    }
+
+    static int IndexOfLabel(string text, string label)
+    {
+      if (text.StartsWith(label, StringComparison.Ordinal))
+      {
+        return 0;
+      }
+      var index = text.IndexOf("\r" + label, StringComparison.Ordinal);
+      return index >= 0 ? index + 1 : text.IndexOf(label);
     }
 
     static bool IsSuperscript(Selection selection)
