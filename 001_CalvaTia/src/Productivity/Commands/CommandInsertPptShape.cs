@@ -133,7 +133,7 @@ namespace CalvaTia.Productivity.Commands
                     }
                     break;
                 case PpSelectionType.ppSelectionSlides:
-                    if (selectionType != PpSelectionType.ppSelectionNone)
+                    if (selectionType != PpSelectionType.ppSelectionNone && selectionType != PpSelectionType.ppSelectionSlides)
                     {
                         ResetToggleState();
                         SetIsChecked(false);
