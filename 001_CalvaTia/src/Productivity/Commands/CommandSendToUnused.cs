@@ -97,7 +97,7 @@ namespace CalvaTia.Productivity.Commands
 		public virtual void MoveSlides(IEnumerable<Slide> slides, int sectionIndex)
 		{
 			// Slides already in the target section are skipped so their order is kept.
-			foreach (Slide slide in slides)
+			foreach (Slide slide in slides.OrderByDescending(s => s.SlideIndex).ToList())
 				if (slide.sectionIndex != sectionIndex)
 					slide.MoveToSectionStart(sectionIndex);
 		}
