@@ -364,13 +364,20 @@ namespace CalvaTia.Proofing.Models
             {
                 TreeNode placeholdersNode = TreeNodeUtils.Create("Placeholders");
                 node.AddNode(placeholdersNode);
-                // This loop has no per-shape guard, so a single failing placeholder throws out of
-                // CreateShapes and discards the whole list.
+                // Each placeholder is guarded like the shapes above, so a single failing
+                // placeholder is logged and skipped.
                 foreach (Shape shape in shapes.Placeholders)
                 {
                     // Placeholders are wrapped with a null slide and ParentType.Placeholders,
                     // whatever the parent kind of the owning collection.
-                    placeholdersNode.AddNode(CreateShape(shape, null, presentation, ParentType.Placeholders));
+                    try
+                    {
+                        placeholdersNode.AddNode(CreateShape(shape, null, presentation, ParentType.Placeholders));
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Debug(ex.Message);
+                    }
                 }
             }
 
