@@ -334,7 +334,7 @@ namespace CalvaTia.Proofing.Nodes
 					var more = output.Parent;
 					// If the item is the only child of its parent, the parent is removed instead,
 					// so no empty group is left behind.
-					RemoveDelayed(more.Children.Count == 1 ? more : output);
+					RemoveDelayed(more.Children.Count == 1 && more != this ? more : output);
 				}
 			}
 		}
