@@ -49,7 +49,7 @@ namespace CalvaTia.Proofing.Rules.Expressions
       return new EvaluationResult
                {Result = false, Fix = () =>
                  {
-                   foreach (var evaluation in evaluations.Where(x => !x.Result))
+                   foreach (var evaluation in evaluations.Where(x => !x.Result && x.Fix != null))
                    {
                      evaluation.Fix();
                    }
