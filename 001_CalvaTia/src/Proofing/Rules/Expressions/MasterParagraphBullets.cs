@@ -17,7 +17,7 @@ namespace CalvaTia.Proofing.Rules.Expressions
   {
     public MasterParagraphBullets(Container container) : base(container) { }
 
-    public bool Supports(object obj) => true;
+    public bool Supports(object obj) => obj is IShape;
 
     public EvaluationResult Evaluate(object obj)
     {

@@ -14,11 +14,10 @@ namespace CalvaTia.Proofing.Rules.Expressions
   {
     public ResetParagraphBullets(Container container) : base(container) { }
 
-    public bool Supports(object obj) => true;
+    public bool Supports(object obj) => obj is IShape;
 
     public EvaluationResult Evaluate(object obj)
     {
-      // Assumes the target is a shape; any other object fails at the text frame access.
       var shape = obj as IShape;
 
       foreach (var p in shape.TextFrame.Paragraphs)
