@@ -79,8 +79,8 @@ namespace CalvaTia.Proofing.Rules.Expressions
 			{
 				result.Result = expectedValues.Any(v => Attribute.ValueEqualityComparerEqualsConsistent.Equals(value, v));
 				// A fix is offered only for writable attributes whose value type BestFitChooser
-				// supports; a null value throws here.
-				if(!result.Result && !Attribute.IsReadOnly && Singleton<BestFitChooser>.Instance.IsTypeSupported(value.GetType()))
+				// supports; a null value gets no fix.
+				if(!result.Result && !Attribute.IsReadOnly && value != null && Singleton<BestFitChooser>.Instance.IsTypeSupported(value.GetType()))
 				{
 					// The fix writes the closest expected value rather than an arbitrary one.
 					result.ValueTarget = Singleton<BestFitChooser>.Instance.GetValue(value, expectedValues);
