@@ -33,7 +33,7 @@ namespace CalvaTia.Proofing.Rules.Expressions
             var value = Attribute.Get(target) as string;
             // IsMatch succeeds if the pattern occurs anywhere in the text, unless the pattern
             // anchors itself.
-            return new EvaluationResult {Result = MatchRegex.IsMatch(value), Attribute = Attribute};
+            return new EvaluationResult {Result = value != null && MatchRegex.IsMatch(value), Attribute = Attribute};
         }
 
         public enum MatchType
