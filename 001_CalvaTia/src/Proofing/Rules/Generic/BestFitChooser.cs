@@ -60,14 +60,14 @@ namespace CalvaTia.Proofing.Rules.Generic
 			public object Choose(object value, IEnumerable<object> values)
 			{
 				var comparer = (FontEmphasis)value;
-				// Matches get key 0 and the rest key 1, but the descending order puts key 1 first,
-				// so a non-matching candidate wins whenever one exists. Throws on an empty set or
+				// Matches get key 0 and the rest key 1, and the ascending order puts key 0 first,
+				// so a matching candidate wins whenever one exists. Throws on an empty set or
 				// a non-FontEmphasis element.
 				return
 					values
 						.Cast<FontEmphasis>()
 						.GroupBy(x => comparer != null && comparer.Level != null && Equals(comparer.Level.Value, x.Level != null ? x.Level.Value: null) ? 0: 1)
-						.OrderByDescending(x => x.Key)
+						.OrderBy(x => x.Key)
 						.First()
 						.First();
 			}
