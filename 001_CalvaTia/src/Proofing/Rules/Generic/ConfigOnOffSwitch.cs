@@ -18,6 +18,8 @@ namespace CalvaTia.Proofing.Rules.Generic
 
 		private bool _isEnabled;
 
+		private readonly Dictionary<RuleProcessor, bool> _originalStates = new Dictionary<RuleProcessor, bool>();
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ConfigOnOffSwitch"/> class.
 		/// </summary>
@@ -94,6 +96,7 @@ namespace CalvaTia.Proofing.Rules.Generic
 				foreach (var processor in processors)
 				{
 					// Enables or disables rule.
+					_originalStates[processor] = processor.Config.IsEnabled.Value;
 					processor.Config.IsEnabled.Value = this.IsEnabled;
 				}
 				
@@ -110,9 +113,12 @@ namespace CalvaTia.Proofing.Rules.Generic
 				foreach (var processor in FindProcessorsOf(root))
 				{
 					// Restores original value.
-					processor.Config.IsEnabled.Value = !this.IsEnabled;
+					bool original;
+					if (_originalStates.TryGetValue(processor, out original))
+						processor.Config.IsEnabled.Value = original;
 				}
 				
+				_originalStates.Clear();
 				this.RunOnce = true;
 			}
 		}
