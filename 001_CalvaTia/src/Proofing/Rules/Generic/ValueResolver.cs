@@ -306,7 +306,7 @@ namespace CalvaTia.Proofing.Rules.Generic
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return path == null ? 0 : path.GetHashCode();
         }
 
         public override bool Equals(object obj)
