@@ -25,7 +25,7 @@ namespace CalvaTia.Proofing.Rules
     
       // A null sorts after any rule; two nulls compare equal, and the chain stops here because
       // every later step reads members of both.
-      if ( Utils.IsNull(x) || Utils.IsNull(y) ) { result = (Utils.IsNull(x) ? 1 : 0) + (Utils.IsNull(y) ? -1 : 0); }
+      if ( Utils.IsNull(x) || Utils.IsNull(y) ) { return (Utils.IsNull(x) ? 1 : 0) + (Utils.IsNull(y) ? -1 : 0); }
     
       if ( result == 0 ) { result = Singleton<ComparerWarningType>.Instance.Compare(x.WarningType, y.WarningType); }
       if ( result == 0 ) { result = Singleton<ComparerWarningLevel>.Instance.Compare(x.Level.Value, y.Level.Value); }
