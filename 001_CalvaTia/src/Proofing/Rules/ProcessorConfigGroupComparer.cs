@@ -27,7 +27,7 @@ namespace CalvaTia.Proofing.Rules
       if ( Utils.IsNull(x) || Utils.IsNull(y) ) { result = (Utils.IsNull(x) ? 1 : 0) + (Utils.IsNull(y) ? -1 : 0); }
     
       // A missing title is passed as null, which the string comparer places before any string.
-      if ( result == 0 ) { result = System.StringComparer.InvariantCultureIgnoreCase.Compare(
+      if ( result == 0 && Utils.IsNotNull(x) ) { result = System.StringComparer.InvariantCultureIgnoreCase.Compare(
                                       Utils.IsNotNull(x.Title.Value) ? x.Title.Value.ToString() : null ,
                                       Utils.IsNotNull(y.Title.Value) ? y.Title.Value.ToString() : null ); }
     
