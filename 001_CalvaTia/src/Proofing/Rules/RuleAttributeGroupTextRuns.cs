@@ -94,7 +94,7 @@ namespace CalvaTia.Proofing.Rules
                 var candidateShapes = PreProcessor.ExtractProcessFilter(node.CollectShapes(), grouperContext);
 				// The warning stays valid only while the shapes it covers, re-extracted in the
 				// same grouper context, still show more than one value.
-				return GroupItems(candidateShapes).ToArray().Count() <= 1;
+				return GroupItems(candidateShapes).ToArray().Count() > 1;
 			}
             bool NoText(TextRun run) => string.IsNullOrEmpty(run.Text) || run.Text.IsWhitespace();
 
