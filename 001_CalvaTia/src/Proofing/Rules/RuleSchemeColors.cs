@@ -205,7 +205,7 @@ namespace CalvaTia.Proofing.Rules
             var elements = filtered.Concat(TextRunParser.Process(filtered)).ToArray();
             // Valid as long as any attribute still finds the flagged colour on any element; with
             // an empty attribute array it is always false.
-            return attributes.None(a => elements.Any(a2 => CheckFunc(a2, a) && a.ValueEqualityComparerEquals.Equals(color, a.Get(a2))));
+            return attributes.Any(a => a != null && elements.Any(a2 => CheckFunc(a2, a) && a.ValueEqualityComparerEquals.Equals(color, a.Get(a2))));
         }
 
         private bool SerializationModeSet()
@@ -215,7 +215,7 @@ namespace CalvaTia.Proofing.Rules
 
         /// <summary>
         /// Returns null when the serialization mode setting is on (its default), leaving null
-        /// entries that ChangeValidator passes on to CheckFunc.
+        /// entries that ChangeValidator skips.
         /// </summary>
         private IAttribute AttributeMap(Item item)
         {
