@@ -27,8 +27,8 @@ namespace CalvaTia.Proofing.Rules
 		}
 
 		/// <summary>
-		/// Runs every ready parser at each character index, then runs the parsers marked ApplyOnce
-		/// a second time from index zero, so an ApplyOnce parser can report errors twice. Yields
+		/// Runs every ready parser not marked ApplyOnce at each character index, then runs the
+		/// parsers marked ApplyOnce once from index zero. Yields
 		/// nothing when the text is null or empty.
 		/// </summary>
 		public IEnumerable<IError> FindErrors(IShape shape)
@@ -39,6 +39,7 @@ namespace CalvaTia.Proofing.Rules
 			{
                 IParser[] parsers = Parsers.OfType<IParser>()
                     .Where(p => p.IsReady)
+                    .Where(p => p.ApplyOnce != true)
                     .ToArray();
 
                 for (int si = 0; si < text.Length; si++)
