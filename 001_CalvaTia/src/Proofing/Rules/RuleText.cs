@@ -583,7 +583,7 @@ namespace CalvaTia.Proofing.Rules
 				// A configured Message is shown verbatim. Without one, a localized "write X
 				// instead of Y" text is built.
 				Message		= String.IsNullOrEmpty(m.Message) 
-							? (LocalizedText)new LocalizedTextFormatted("Anstelle von '%' schreibt man '%'", m.Right)
+							? (LocalizedText)new LocalizedTextFormatted("Anstelle von '%' schreibt man '%'", m.Wrong, m.Right)
 							: new UnlocalizedText(m.Message);
 				Offset		= 0;
 				Source		= m.Wrong;
@@ -655,7 +655,7 @@ namespace CalvaTia.Proofing.Rules
 					// file name suffix in front of the period?
 					|| text.ExtractWord(index).MightEndOnFileSuffix() || TopLevelDomains.ContainsDomainEnding(text.ExtractWord(index)) 
 
-					|| !MISSING_PERIOD.All(word => { return text.Contains(word); });
+					|| MISSING_PERIOD.Any(word => { return text.Contains(word); });
 
 				return isValid ? CheckResult.Valid : CheckResult.Invalid;
 			}
@@ -858,7 +858,7 @@ namespace CalvaTia.Proofing.Rules
 				Preview		= " ?";
 				Offset		= -1;
 				Parser		= parser;
-				TextRun		= new TextRun(Container.Empty, tr, new Range<Int32>(index + Offset, 3));
+				TextRun		= new TextRun(Container.Empty, tr, new Range<Int32>(index + Offset, 2));
 			}
 		}
 
@@ -924,7 +924,7 @@ namespace CalvaTia.Proofing.Rules
 				CheckResult	= CheckResult.Invalid;
 				Message		= new LocalizedText("Zeichensetzung: Überflüssiges Leerzeichen vor Komma");
 				Target		= ", ";
-				Source		= " ,";
+				Source		= " , ";
 				Preview		= " ,";
 				Offset		= -1;
 				Parser		= parser;
@@ -962,7 +962,7 @@ namespace CalvaTia.Proofing.Rules
 				Preview		= " !";
 				Offset		= -1;
 				Parser		= parser;
-				TextRun		= new TextRun(Container.Empty, tr, new Range<Int32>(index + Offset, 3));
+				TextRun		= new TextRun(Container.Empty, tr, new Range<Int32>(index + Offset, 2));
 			}
 		}
 
@@ -1234,7 +1234,7 @@ namespace CalvaTia.Proofing.Rules
 				CheckResult	= CheckResult.Invalid;
 				Message		= new LocalizedText("Zeichensetzung: Leerzeichen nach und nicht vor der Klammer");
 				Target		= " (";
-				Source		= " (";
+				Source		= "( ";
 				Preview		= " ( ";
 				Offset		= 0;
 				Parser		= parser;
