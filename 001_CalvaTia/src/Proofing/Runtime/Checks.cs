@@ -125,14 +125,14 @@ namespace CalvaTia.Proofing.Runtime {
 
 		/// <summary>
 		/// A resource counts as an excluded colour scheme when its key starts with the prefix;
-		/// values that are not of type Values come through as null.
+		/// values that are not of type Values are skipped.
 		/// </summary>
 		public static IEnumerable<Values> QueryExcludedColorSchemes(TreeNode checks) {
 			return checks.AllNodes()
 				.OfType<RuleSet>()
 				.SelectMany(x => x.Resources)
 				.Where(x => x.Key.StartsWith(EXCLUDED_COLOR_SCHEME_PREFIX))
-				.Select(x => x.Value as Values);
+				.Select(x => x.Value).OfType<Values>();
 		}
 	}
 
