@@ -72,7 +72,7 @@ namespace CalvaTia.Proofing.Warnings
                     var m1 = Utils.IfNotNull(n1 as GroupingNodeMessage, x => x.Title.Value) ?? Utils.IfNotNull(n1 as WarningNode, x => x.Message);
 
                     // Ties in severity fall back to alphabetical message text.
-                    result = m0.ToString().CompareTo(m1.ToString());
+                    result = (m0 == null ? string.Empty : m0.ToString()).CompareTo(m1 == null ? string.Empty : m1.ToString());
                 }
                 
                 return result;
