@@ -77,7 +77,7 @@ namespace CalvaTia.Ribbon.Modifiers
 		public void RemoveContextMenus(XElement xml)
 		{
 			// Only the local name is compared, so a match is found in any namespace.
-			foreach (var menu in xml.Descendants().Where(a=>a.Name.LocalName=="contextMenux").ToArray()) {
+			foreach (var menu in xml.Descendants().Where(a=>a.Name.LocalName=="contextMenus").ToArray()) {
 				menu.Remove();
 			}
 		}
