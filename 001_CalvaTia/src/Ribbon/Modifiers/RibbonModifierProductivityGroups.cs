@@ -16,7 +16,7 @@ namespace CalvaTia.Ribbon.Modifiers
     /// Adds one ribbon group per productivity command group to the home tab, chaining each new
     /// group after the previous one so the groups keep their source order.
     /// </summary>
-    public class RibbonModifierProductivityGroups : IRibbonModifier
+    public partial class RibbonModifierProductivityGroups : IRibbonModifier
     {
         #region ### Constructor ###
         public RibbonModifierProductivityGroups(Container container)
