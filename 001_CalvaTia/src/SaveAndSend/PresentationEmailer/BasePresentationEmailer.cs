@@ -104,7 +104,7 @@ namespace CalvaTia.SaveAndSend.PresentationEmailer
             // The suffix marks the attachment as a copy, distinct from the original file name.
             const string suffix = " (only copy)";
             var activePresentation = Container.ComponentByType<PptApi.PptApi>().Application.ActivePresentation;
-            var name = activePresentation.NameWithoutPptExtensions() + suffix;
+            var name = activePresentation.NameWithoutPptExtensions() + suffix + ".pdf";
             var tmpFile = new TmpFile(Container, name);
             PresentationSaveUtils.SaveCopyAsPdf(activePresentation, range, tmpFile.File.File.FullName);
 
