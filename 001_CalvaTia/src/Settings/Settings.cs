@@ -12,7 +12,7 @@ using MelmeTor.Model.Commands;
 using MelmeTor.Os;
 
 namespace CalvaTia.Settings {
-  public class Settings : Component {
+  public partial class Settings : Component {
     #region dependencies
     AutoUpdate.AutoUpdate autoUpdate_;
     Limitations.Limitations limitations_;
