@@ -34,7 +34,7 @@ namespace CalvaTia.StylePainter.Application
 	
 		public override int GetHashCode()
 		{
-			return Style.SafeGetHashCode() ^ Src.SafeGetHashCode() ^ Dst.SafeGetHashCode();
+			return Style.SafeGetHashCode() ^ (Src?.UnderlyingObject).SafeGetHashCode() ^ (Dst?.UnderlyingObject).SafeGetHashCode();
 		}
 	}
 }
