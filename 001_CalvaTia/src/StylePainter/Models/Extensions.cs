@@ -84,11 +84,12 @@ namespace CalvaTia.StylePainter.Models
             StylePainterTag tag = null;
             if(shape.IsGroup())
             {
-                // For a group, a tag on the group itself is ignored. Only the children's named
-                // tags are read, and duplicates are merged by case-insensitive name.
+                // For a group, the children's named tags are read first, and duplicates are merged
+                // by case-insensitive name. The group's own tag is used when they give none.
                 tag = shape.FlattenGroupShape().Select(childShape => Tag.Load<StylePainterTag>(childShape))
                     .Where(genTag => genTag.IsNameDefined)
-                    .Distinct(StylePainterTag.ComparerNames.Instance).SafeSingleOrDefault();
+                    .Distinct(StylePainterTag.ComparerNames.Instance).SafeSingleOrDefault()
+                    ?? (Tag.Has<StylePainterTag>(shape) ? Tag.Load<StylePainterTag>(shape) : null);
             } else
             {
                 tag = Tag.Load<StylePainterTag>(shape);
