@@ -94,7 +94,7 @@ namespace CalvaTia.StylePainter.Models
 
             public int GetHashCode(StylePainterTag tag)
             {
-                return tag.Name.GetHashCode();
+                return StringComparer.InvariantCultureIgnoreCase.GetHashCode(tag.Name);
             }
         }
         #endregion
