@@ -71,9 +71,10 @@ namespace CalvaTia.StylePainter.Models
                 Category = String.Empty,                
             };            
             var indexEntry = new IndexEntry();
-            // new Guid() is always the all-zero Guid, so every node shares the same preview file
-            // name in the temp folder.
-            indexEntry.Title = new Guid().ToString();
+            // As a style entry, the preview file is named after the title; a fresh Guid gives
+            // every export its own preview file name in the temp folder.
+            indexEntry.Type = IndexEntryType.Style;
+            indexEntry.Title = Guid.NewGuid().ToString();
             var displayName = Path.Combine(exportJobDescription.Dir.FullName,
                                            new PreviewFileName(indexEntry).Name);
             // Any previous file is deleted so a failed export cannot leave an older preview to be
