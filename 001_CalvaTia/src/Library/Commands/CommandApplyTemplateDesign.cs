@@ -37,10 +37,11 @@ namespace CalvaTia.Library.Commands
             // Designs must be loaded before the view is shown and before ValueStr is set, since
             // the value is matched against the loaded designs.
             templateChangerDocument.Design.LoadDesigns(libraryPresentation);
+            var designName = templateChangerDocument.Design.ValueStr;
             base.Container.ComponentByType<WindowManagement.WindowManagement>().ShowView(PaneSize.Big, templateChangerDocument);
-            // The first design of the library presentation is preselected; a presentation with no
-            // designs throws here.
-            templateChangerDocument.Design.ValueStr = libraryPresentation.Designs.ToEnumerable<Design>(false).First().Name;
+            // Showing the view resets the chooser, so the copy of the library presentation's first
+            // design that LoadDesigns selected is preselected again.
+            templateChangerDocument.Design.ValueStr = designName;
         }
     }
 }

@@ -41,15 +41,16 @@ namespace CalvaTia.TemplateChanger.Models
 		{
 			var designs = presentation.Designs;
 			var windowDesigns = TemplateChangerDocument.WindowContext.Presentation.Designs;
+			var clones = new System.Collections.Generic.List<Microsoft.Office.Interop.PowerPoint.Design>();
 			foreach (Microsoft.Office.Interop.PowerPoint.Design design in designs)
 			{
 				// Copies each design of the source presentation into the window's presentation, so
 				// the chooser lists it after Update.
-				windowDesigns.Clone(design);
+				clones.Add(windowDesigns.Clone(design));
 			}
 			Update();
 			// Selects the first design of the source file; throws if that file has no designs.
-			ValueStr = designs.ToEnumerable<Microsoft.Office.Interop.PowerPoint.Design>().First().Name;
+			ValueStr = clones.First().Name;
 		}
 
 		public void Design_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
