@@ -143,7 +143,7 @@ namespace CalvaTia.TemplateChanger.Models
                 {
                     // Any selection outside slide view, or an empty one, maps to -1, which matches
                     // no slide and clears the current slide.
-                    NavigateToSlide(e.SlideRange.SlideNumber);
+                    NavigateToSlide(e.SlideRange.SlideIndex);
                 }
                 else
                 {
