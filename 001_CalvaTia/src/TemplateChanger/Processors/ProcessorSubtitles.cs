@@ -54,11 +54,11 @@ namespace CalvaTia.TemplateChanger.Processors
             title.TextFrame.Text += Environment.NewLineUnix + Environment.NewLineUnix + subtitle.TextFrame.Text;
             title.TextFrame.SetFontSize(Range<int>.Create(0, charLengthTitle), 14.0f);
             title.TextFrame.SetFontSize(Range<int>.Create(charLengthTitle, 2), 8.0f);
-            // Starting at the title length plus 3 shifts the subtitle range by one: for a
-            // 10-character title, the subtitle text begins at index 12, but this range starts at
-            // 13.
-            title.TextFrame.SetFontSize(Range<int>.Create(charLengthTitle + 3, charLengthSubtitle), 18.0f);
-            title.TextFrame.SetFontEmphasis(Range<int>.Create(charLengthTitle + 3, charLengthSubtitle), FontEmphasis.Bold);
+            // Starting at the title length plus 2 aligns the subtitle range: for a
+            // 10-character title, the subtitle text begins at index 12, and this range starts at
+            // 12.
+            title.TextFrame.SetFontSize(Range<int>.Create(charLengthTitle + 2, charLengthSubtitle), 18.0f);
+            title.TextFrame.SetFontEmphasis(Range<int>.Create(charLengthTitle + 2, charLengthSubtitle), FontEmphasis.Bold);
         }
     }
 }
