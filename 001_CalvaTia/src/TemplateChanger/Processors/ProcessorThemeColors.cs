@@ -15,7 +15,7 @@ namespace CalvaTia.TemplateChanger.Processors
     /// Remaps colours on shapes, child shapes and text runs onto the theme palette of the shape's
     /// design before transformation.
     /// </summary>
-    public class ProcessorThemeColors : ProcessorBase
+    public partial class ProcessorThemeColors : ProcessorBase
     {
         private IAttribute[] attributes;
         private IEnumerable<ThemeColorsAttributeMapping> mappings;
