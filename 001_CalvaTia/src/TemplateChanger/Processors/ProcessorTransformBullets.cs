@@ -114,7 +114,7 @@ namespace CalvaTia.TemplateChanger.Processors
     public FontFormat TransformFontFormat(FontFormat f, FontFormats beforeFontFormats, FontFormats afterFontFormats)
     {
       var beforeFontFormat = beforeFontFormats.FirstByIndent(f.Indent);
-      var afterFontFormat = afterFontFormats.FirstByIndent(f.Indent);
+      var afterFontFormat = afterFontFormats?.FirstByIndent(f.Indent);
 
       if (Utils.IsNull(beforeFontFormat) && Utils.IsNull(afterFontFormat))
       {
