@@ -128,7 +128,7 @@ namespace CalvaTia.UI
       // Setting Source loads the dictionary early, so the first use is quicker; the object is then
       // thrown away.
       var rd = new ResourceDictionary();
-      rd.Source = new Uri("/CalvaTia/UI/XAML/ProofingSlideItem.xaml");
+      rd.Source = new Uri("/CalvaTia;component/UI/XAML/ProofingSlideItem.xaml", UriKind.Relative);
     }
 
     public void ExitDispatcher()
