@@ -10,6 +10,8 @@ namespace LordaVo
         {
             using (RegistryKey parentKey = rootKey.OpenSubKey(subKeyName))
             {
+                if (parentKey == null)
+                    yield break;
                 foreach (string name in parentKey.GetSubKeyNames())
                 {
                     using (RegistryKey childKey = parentKey.OpenSubKey(name))

@@ -720,8 +720,11 @@ namespace LordaVo
         private static IEnumerable<Tuple<RegistryKey, RegistryKey, RegistryKey, string>> SubKeys(Microsoft.Win32.RegistryKey key0, string path)
         {
             RegistryKey parentKey = key0.OpenSubKey(path);
-            // If the path does not exist, OpenSubKey returns null and this line throws. The
-            // exception reaches Write's per-collector catch and is logged there.
+            // If the path does not exist, OpenSubKey returns null and nothing is yielded.
+            if (parentKey == null)
+            {
+                yield break;
+            }
             string[] subKeyNames = parentKey.GetSubKeyNames();
             for (int index = 0; index < subKeyNames.Length; index++)
             {
