@@ -72,7 +72,11 @@ namespace LordaVo
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
             }
             Process process = Process.Start(startInfo);
-            process.WaitForExit(INSTALL_TIMEOUT);
+            if (!process.WaitForExit(INSTALL_TIMEOUT))
+            {
+                Logger.Instance.Debug("{0}: msiexec did not exit within {1} ms", typeof (Updater).Name, INSTALL_TIMEOUT);
+                return;
+            }
             if (process.ExitCode == 0)
             {
                 Logger.Instance.Debug("{0}: msiexec returns ExitCode={1}", typeof (Updater).Name, process.ExitCode);
@@ -86,14 +90,14 @@ namespace LordaVo
         public static string MsiexecCommand(string msi, string log, bool quiet)
         {
             StringBuilder s = new StringBuilder("/i ");
-            if (quiet)
-            {
-                s.Append("/quiet ");
-            }
-            s.Append("REINSTALLMODE=vamus  ");
             s.Append('\"');
             s.Append(msi);
             s.Append('\"');
+            if (quiet)
+            {
+                s.Append(" /quiet");
+            }
+            s.Append(" REINSTALLMODE=vamus");
             if (!String.IsNullOrEmpty(log))
             {
                 s.Append(" /L*v ");
