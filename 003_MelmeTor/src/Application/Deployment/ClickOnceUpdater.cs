@@ -20,8 +20,8 @@ namespace MelmeTor.Application.Deployment
 
         /// <summary>
         /// The counter is static and shared by CheckForUpdate and Update across all instances. Work
-        /// starts only when Inc returns 0; on any other result the call returns and its callback is
-        /// never invoked.
+        /// starts only when Inc returns 1, i.e. no check or update is running; the counter is zeroed
+        /// when it reports. On any other result the call returns and its callback is never invoked.
         /// </summary>
         static AtomicCounter numAttempts = new AtomicCounter(new MelmeTor.Model.Container());
 
@@ -32,13 +32,14 @@ namespace MelmeTor.Application.Deployment
         {
             if (CheckForUpdateHelper.IsClickOnceAppInstalled)
             {
-                if (numAttempts.Inc() == 0)
+                if (numAttempts.Inc() == 1)
                 {
                     var helper = new CheckForUpdateHelper();
                     // The helper disposes itself after reporting, which detaches it from the
                     // deployment events.
                     helper.AddCheckForUpdateCallback(delegate(Boolean updateAvailable, String availableVersion)
                     {
+                        numAttempts.Zerorize();
                         if (callback != null) callback(updateAvailable, availableVersion);
                         helper.Dispose();
                     });
@@ -76,7 +77,7 @@ namespace MelmeTor.Application.Deployment
         {
             if (UpdateHelper.IsClickOnceAppInstalled)
             {
-                if (numAttempts.Inc() == 0)
+                if (numAttempts.Inc() == 1)
                 {
                     var helper = new UpdateHelper();
 
@@ -87,6 +88,7 @@ namespace MelmeTor.Application.Deployment
 
                     helper.AddUpdateCompletedCallback(new UpdateCallback(delegate(Boolean successful)
                     {
+                        numAttempts.Zerorize();
                         if (completedCallback != null) completedCallback(successful);
                         helper.Dispose();
                     }));
