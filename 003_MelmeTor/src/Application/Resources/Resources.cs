@@ -54,13 +54,15 @@ namespace MelmeTor.Application.Resources
 			try
 			{
 				using (Stream s = Open(name))
-					return new Bitmap(s);
+				using (var b = new Bitmap(s))
+					return new Bitmap(b);
 			}
 			catch
 			{
 				Logger.Debug(string.Format("Can't load embedded resource '{0}'.", name));
-				// Falls back to a placeholder image; if that is missing too, this recurses until
-				// the stack overflows.
+				// Falls back to a placeholder image; if that is missing too, the error is rethrown.
+				if (name == "invalid_res.png")
+					throw;
 				return LoadBitmap("invalid_res.png");
 			}
 		}
@@ -75,6 +77,8 @@ namespace MelmeTor.Application.Resources
 			catch
 			{
 				Logger.Debug(string.Format("Can't load embedded resource '{0}'.", name));
+				if (name == "invalid_res.png")
+					throw;
 				return LoadBitmapSource("invalid_res.png");
 			}
 		}
