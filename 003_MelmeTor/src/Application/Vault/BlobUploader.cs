@@ -38,11 +38,11 @@ namespace MelmeTor.Application.Vault
 
 		public void Upload()
 		{
-			// An empty file gives zero blocks, so it takes the multi-block path and uploads
-			// nothing.
+			// An empty file gives zero blocks, so it is sent in one request like a single-block
+			// file.
 			var blocks = CreateBlocks(File.Length, blockSize);
 
-			if (blocks.Count() == 1)
+			if (blocks.Count() <= 1)
 				HttpUtils.UploadAzureFile(Uri, File);
 			else
 				foreach (var block in blocks)
