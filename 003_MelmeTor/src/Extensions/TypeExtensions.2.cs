@@ -28,7 +28,7 @@ namespace MelmeTor.Extensions
 		public static IEnumerable<Type> BaseTypesUntil(this Type handle, Type until)
 		{
 			// Walks the same chain as BaseTypes, nearest base first.
-			for (Type baseType = handle.BaseType; Utils.IsNotNull(baseType); baseType = baseType.BaseType)
+			for (Type baseType = handle.BaseType; Utils.IsNotNull(baseType) && baseType != until; baseType = baseType.BaseType)
 			{
 				yield return baseType;
 			}
