@@ -26,9 +26,10 @@ namespace MelmeTor.Extensions
             if (type.IsGenericType)
             {
                 string name = type.GetGenericTypeDefinition().Name;
+                int tick = name.IndexOf('`');
                 // Cuts the arity suffix, so List`1 of int becomes "List<Int32>"; a nested type
-                // with no '`' in its own name would throw.
-                return string.Format(@"{0}<{1}>", name.Substring(0, name.IndexOf('`')),
+                // with no '`' in its own name keeps its name whole.
+                return string.Format(@"{0}<{1}>", tick < 0 ? name : name.Substring(0, tick),
                     type.GetGenericArguments().Select(a => a.DevelopmentName()).Join(@", "));
             }
             return type.Name;
