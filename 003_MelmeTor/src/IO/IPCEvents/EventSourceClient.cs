@@ -117,10 +117,16 @@ namespace MelmeTor.IO.IPCEvents
                         Arguments = string.IsNullOrEmpty(arguments) ? null : arguments,
                         RedirectStandardOutput = true
                     });
-                // Output is capped at 3000 characters; appends beyond that throw inside the output
+                // Output is capped at 3000 characters; output beyond that is dropped by the output
                 // handler.
                 var builder = new StringBuilder(100, 3000);
-                DataReceivedEventHandler outputHandler = (s, e) => { builder.Append(e.Data); };
+                DataReceivedEventHandler outputHandler = (s, e) =>
+                {
+                    if (e.Data != null)
+                    {
+                        builder.Append(e.Data, 0, System.Math.Min(e.Data.Length, builder.MaxCapacity - builder.Length));
+                    }
+                };
                 try
                 {
                     process.OutputDataReceived += outputHandler;
