@@ -149,7 +149,10 @@ namespace MelmeTor.IO.NamedPipes {
         /// Runs on the thread that runs the pump.
         /// </summary>
         private void OnMessageReceived(byte[] messageBuffer) {
-            MessageReceived(this, new MessageReceivedEventArgs(messageBuffer));
+            EventHandler<MessageReceivedEventArgs> handler = MessageReceived;
+            if (handler != null) {
+                handler(this, new MessageReceivedEventArgs(messageBuffer));
+            }
         }
     }
 }
