@@ -92,9 +92,12 @@ namespace MelmeTor.IO.NamedPipes
 
                         // Read the body
                         message.Data = new byte[bodyLength];
-                        // One Read call must return the whole body; fewer bytes count as a
-                        // disconnect.
-                        if (m_stream.Read(message.Data, 0, bodyLength) != bodyLength)
+                        // Reads repeat until the whole body has arrived; a stream end before
+                        // that counts as a disconnect.
+                        int bodyRead = 0, n;
+                        while (bodyRead < bodyLength && (n = m_stream.Read(message.Data, bodyRead, bodyLength - bodyRead)) > 0)
+                            bodyRead += n;
+                        if (bodyRead != bodyLength)
                         {
                             // assume the other process disconnected
                             return null;
