@@ -49,7 +49,7 @@ namespace MelmeTor.Model.Commands
           // Only the sender stays checked and all others are cleared, so a checked toggle that is
           // set again just checks itself again, and clearing the sender leaves none checked.
           foreach(CommandCustomOnOff command in CommandsOnOff)
-            command.IsChecked = (command == sender);
+            command.IsChecked = (command == sender) && command.IsChecked;
         }
         
         InternalNotifyPropertyChanged("SelectedCommand");
