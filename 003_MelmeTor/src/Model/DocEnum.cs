@@ -56,9 +56,8 @@ namespace MelmeTor.Model {
         }
 
         public int Index {
-            // This is the underlying numeric value, which matches the position in Values only for
-            // enums numbered 0, 1, 2 and so on without gaps.
-            get { return Convert.ToInt32(Value); }
+            // This is the position of the current value in Values, whatever its numeric value.
+            get { return Array.IndexOf(Values, Value); }
             // The value set here is used as a position in Values; for an enum numbered {0, 5},
             // setting 5 throws and setting 1 gives the member numbered 5.
             set { Value = (T) Enum.GetValues(typeof (T)).GetValue(Convert.ToInt32(value)); }
