@@ -72,6 +72,7 @@ namespace MelmeTor.Model
 		public DocObjChooser(Container container, IBackingStore<int> backingStore)
 			: base(container, backingStore)
 		{
+			InitialItems = Enumerable.Empty<KeyValuePair<string, T>>();
 		}
 
 		public Dictionary<string, T> ToDictionary()
@@ -195,7 +196,7 @@ namespace MelmeTor.Model
 		{
 			get
 			{
-				return IsUndefined ? null : ValueT.GetType();
+				return IsDefined ? ValueT.GetType() : null;
 			}
 
 			set
@@ -302,7 +303,7 @@ namespace MelmeTor.Model
 
 		public void Prev()
 		{
-			if (Value == 0)
+			if (Value <= 0)
 				Value = _items.Count - 1;
 			else
 				--Value;
