@@ -29,7 +29,7 @@ namespace MelmeTor.Os.Registry
 				{
 					// Each listed subkey name is put into the pattern by regex, first match only.
 					// The rewritten path is then queried again recursively.
-					Regex regex = new Regex($@"((?<=\\){initSubKey}(?=\\))");
+					Regex regex = new Regex($@"(?<=^{Regex.Escape(initSubKey)})\*");
 					var replaceString = regex.Replace(pattern, subKey, 1);
 					foreach (var value in regAccess.QueryValues(baseKey, replaceString.ToString(), valueName))
 					{
