@@ -239,7 +239,7 @@ namespace MelmeTor.Os
 			/// </summary>
 			public void Execute()
 			{
-				foreach(var e in _entries)
+				foreach(var e in _entries.ToArray())
 				{
 					e.Execute();
 				}
