@@ -544,8 +544,12 @@ namespace MelmeTor.Serialization.Xml
     {
         public override void Append(Container container, System.Xml.Linq.XElement parent, SerializeProperty property, object target)
         {
-            // A null value throws in the loop, so the property must hold a list.
+            // A null value writes nothing.
             System.Collections.IList list = property.Property.GetValue(target, null) as System.Collections.IList;
+            if (list == null)
+            {
+                return;
+            }
             foreach (object obj in list)
             {
                 parent.Add(XmlSerializer.ToXml(obj, container));
