@@ -96,9 +96,9 @@ namespace MelmeTor.Serialization.Xml
             {
                 foreach (string path in Serialize.Path.SplitByPeriod())
                 {
-                    // Each step reads pivalue from the original target, not from the previous
-                    // instance. Only a single-segment path therefore resolves as a true chain.
-                    instance = pivalue.GetValue(target, null);
+                    // Each step reads pivalue from the previous instance, so the path resolves
+                    // as a chain.
+                    instance = pivalue.GetValue(instance, null);
                     pivalue = instance.GetType().GetProperty(path);
                 }
             }
