@@ -30,8 +30,8 @@ namespace MelmeTor.Threading
 			{
 				lastAdded = DateTime.Now;
 				handlerqueue.Enqueue(obj);
+				handlerevent.Set();
 			}
-			handlerevent.Set();
 		}
 		
 		public T DequeueLast()
@@ -53,6 +53,8 @@ namespace MelmeTor.Threading
 				{
 					obj = handlerqueue.Dequeue();
 				}
+				if (!Abort)
+					handlerevent.Reset();
 			}
 			return obj;
 		}
