@@ -62,8 +62,8 @@ namespace MelmeTor.Threading
 		{
 			var thread = ToMtaThread(action);
 			// The extra 10 ms lets the inner timed wait report its result before the join gives
-			// up. A timeout of -1 (Infinite) becomes 9, which bounds the join at 9 ms.
-			thread.Join(timeoutMilliseconds + 10); //+10 is extra time
+			// up. A timeout of -1 (Infinite) makes the join wait without a bound.
+			thread.Join(timeoutMilliseconds == Timeout.Infinite ? Timeout.Infinite : timeoutMilliseconds + 10); //+10 is extra time
 			return thread;
 		}
 
