@@ -68,6 +68,7 @@ namespace MelmeTor.Threading
 			}
 			else if (callback != null)
 			{
+				_callbackAbort = null;
 				callback();
 			}
 		}
@@ -172,11 +173,12 @@ namespace MelmeTor.Threading
 				_works.RemoveRangeRef(_works.Where(w => w == o).ToArray());
 				isEmpty = _works.Count() == 0;
 			}
-			// _callbackAbort is never cleared, so it can fire again each later time the list
-			// empties.
-			if (isEmpty && _callbackAbort != null)
+			// _callbackAbort is cleared before it runs, so it fires once per Abort.
+			var callbackAbort = _callbackAbort;
+			if (isEmpty && callbackAbort != null)
 			{
-				_callbackAbort();
+				_callbackAbort = null;
+				callbackAbort();
 			}
 		}
 
