@@ -41,15 +41,23 @@ namespace MelmeTor.UI.Behaviors
         protected virtual void OnDetaching()
         {
             AssociatedObject.Unloaded -= OnAssociatedObjectUnloaded;
+            AssociatedObject.Loaded -= OnAssociatedObjectLoaded;
         }
 
         /// <summary>
-        /// After Unloaded the handlers are gone, but AssociatedObject still points at the element.
+        /// After Unloaded the handlers are gone until the element is loaded again, but AssociatedObject still points at the element.
         /// Setting a new value later calls OnDetaching a second time.
         /// </summary>
         private void OnAssociatedObjectUnloaded(object sender, RoutedEventArgs e)
         {
             OnDetaching();
+            AssociatedObject.Loaded += OnAssociatedObjectLoaded;
+        }
+
+        private void OnAssociatedObjectLoaded(object sender, RoutedEventArgs e)
+        {
+            AssociatedObject.Loaded -= OnAssociatedObjectLoaded;
+            OnAttached();
         }
     }
 
