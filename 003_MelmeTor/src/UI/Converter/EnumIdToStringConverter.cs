@@ -21,7 +21,7 @@ namespace MelmeTor.UI.Converter
             {
                 return string.Empty;
             }
-            ThrowUtils.ThrowIfFalse<ArgumentOutOfRangeException>(!Enum.IsDefined(enumType, value), "Enum {0} does not define this value.", enumType.Name);
+            ThrowUtils.ThrowIfFalse<ArgumentOutOfRangeException>(Enum.IsDefined(enumType, value), "Enum {0} does not define this value.", enumType.Name);
             // Looks up the name by position among the enum's declared values, so the value is
             // treated as an index. For values 0,1,2, the value 1 gives the second name.
             return Enum.GetName(enumType, Enum.GetValues(enumType).GetValue((int)value));
