@@ -16,8 +16,12 @@ namespace MelmeTor.UI.Converter
         }
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Returns the parameter's number, so a radio-style binding writes its own id back.
-            return Parse(parameter);
+            // When checked, returns the parameter's number, so a radio-style binding writes its own id back.
+            if (value is bool && (bool)value)
+            {
+                return Parse(parameter);
+            }
+            return Binding.DoNothing;
         }
         private static int Parse(object value)
         {
