@@ -197,6 +197,7 @@ namespace MelmeTor.UI.CustomWindow
             // refresh the buttons and the resize thumbs.
             DependencyPropertyDescriptor.FromProperty(ResizeModeProperty, typeof(EssentialWindow))
                 .AddValueChanged(this, onResizeModeChanged);
+            Closed += onClosed;
 
             //当窗体大小状态改变
             StateChanged += onStateChanged;
@@ -579,9 +580,9 @@ namespace MelmeTor.UI.CustomWindow
                     break;
                 case ResizeMode.CanMinimize:
                     {
-                        // CanMinimize hides minimize and keeps maximize.
-                        MinimizeButtonState = WindowButtonState.None;
-                        MaximizeButtonState = WindowButtonState.Normal;
+                        // CanMinimize keeps minimize and hides maximize.
+                        MinimizeButtonState = WindowButtonState.Normal;
+                        MaximizeButtonState = WindowButtonState.None;
 
                         CloseButtonState = WindowButtonState.Normal;
 
@@ -820,6 +821,12 @@ namespace MelmeTor.UI.CustomWindow
                 updateWindowButtonsState();
                 onWindowStateChanged();
             }
+        }
+
+        private void onClosed(object sender, EventArgs e)
+        {
+            DependencyPropertyDescriptor.FromProperty(ResizeModeProperty, typeof(EssentialWindow))
+                .RemoveValueChanged(this, onResizeModeChanged);
         }
 
         private void onWindowStateChanged(object sender, EventArgs e)
