@@ -99,9 +99,8 @@ namespace MelmeTor.UI.CustomWindow
                 // keeping the right edge still; e.g. a 20 unit drag right on a 400 wide window
                 // gives width 380 and Left plus 20.
                 resizingWindowWidth(m_originSize.Width - deltaX);
-                // Left still moves once the width hits MinWidth, so the right edge can drift at
-                // the minimum size.
-                m_window.Left = m_originLocationPoint.X + deltaX;
+                // Left follows the applied width, so the right edge stays put at the minimum size.
+                m_window.Left = m_originLocationPoint.X + (m_originSize.Width - m_window.Width);
             }
             else if ((thumb.getResizingPosition() & WindowResizingPosition.Right) == WindowResizingPosition.Right)
             {
@@ -111,7 +110,7 @@ namespace MelmeTor.UI.CustomWindow
             if ((thumb.getResizingPosition() & WindowResizingPosition.Top) == WindowResizingPosition.Top)
             {
                 resizingWindowHeight((m_originSize.Height - deltaY));
-                m_window.Top = m_originLocationPoint.Y + deltaY;
+                m_window.Top = m_originLocationPoint.Y + (m_originSize.Height - m_window.Height);
             }
             else if ((thumb.getResizingPosition() & WindowResizingPosition.Bottom) == WindowResizingPosition.Bottom)
             {
