@@ -44,7 +44,13 @@ namespace MelmeTor.UI
             // or empty name joins nothing.
             if(!string.IsNullOrEmpty(oldGroupName))
             {
-                ClearOption(item);
+                var registry = item.Parent == null ? null : GetOptionGroupRegistry(item.Parent);
+                HashSet<MenuItem> oldMembers;
+                if (registry != null && registry.TryGetValue(oldGroupName, out oldMembers) && oldMembers.Remove(item))
+                {
+                    item.Checked -= OptionMenuItemSelfChecked;
+                    item.Unchecked -= OptionMenuItemSelfUnchecked;
+                }
             }
             if(!string.IsNullOrEmpty(newGroupName))
             {
