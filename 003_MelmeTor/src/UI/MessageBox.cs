@@ -35,7 +35,7 @@ namespace MelmeTor.UI
             }
             
 
-            windowToRedirect.Hide();
+            windowToRedirect.Close();
         }
 
         public static MessageBoxResult ShowMessage(LocalizedText text, MessageBoxButton button)
@@ -51,7 +51,7 @@ namespace MelmeTor.UI
             {
                 result = System.Windows.MessageBox.Show(owner, text.ToString(), GetMessageBoxTitle(), button);
             }
-            windowToRedirect.Hide();
+            windowToRedirect.Close();
 
             return result;
         }
