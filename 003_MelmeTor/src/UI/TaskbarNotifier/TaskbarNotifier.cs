@@ -104,9 +104,9 @@ namespace MelmeTor.UI.TaskbarNotifier
             {
                 // With TotalFadeOutDuration set, three quarters of the computed span go to the
                 // first fade-out stage and one quarter to the last. Example: total 2000, fade in
-                // 200, hold 400, decay 200 gives 2000 - 200 + 400 + 200 = 2400, so 1800 here and
-                // 600 in FadeOutEndDuration. The Max keeps the result from going negative.
-                if (TotalFadeOutDuration > 0) return System.Math.Max(TotalFadeOutDuration - FadeInDuration + HoldDuration + DecayDuration, 0) / 4 * 3;
+                // 200, hold 400, decay 200 gives 2000 - 200 - 400 - 200 = 1200, so 900 here and
+                // 300 in FadeOutEndDuration. The Max keeps the result from going negative.
+                if (TotalFadeOutDuration > 0) return System.Math.Max(TotalFadeOutDuration - FadeInDuration - HoldDuration - DecayDuration, 0) / 4 * 3;
                 else return (double)GetValue(FadeOutBeginDurationProperty); 
             }
             set { SetValue(FadeOutBeginDurationProperty, value); }
@@ -122,7 +122,7 @@ namespace MelmeTor.UI.TaskbarNotifier
             {
                 // The other quarter of the span computed in FadeOutBeginDuration, so the two
                 // stages always add up to that span when TotalFadeOutDuration is positive.
-                if (TotalFadeOutDuration > 0) return System.Math.Max(TotalFadeOutDuration - FadeInDuration + HoldDuration + DecayDuration, 0) / 4;
+                if (TotalFadeOutDuration > 0) return System.Math.Max(TotalFadeOutDuration - FadeInDuration - HoldDuration - DecayDuration, 0) / 4;
                 else return (double)GetValue(FadeOutEndDurationProperty); 
             }
             set { SetValue(FadeOutEndDurationProperty, value); }
