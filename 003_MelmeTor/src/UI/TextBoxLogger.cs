@@ -41,7 +41,7 @@ namespace MelmeTor.UI
 
     private void WriteInternal(object value)
     {
-      myInfrastructure.Enqueue(value.ToString());
+      myInfrastructure.Enqueue(Convert.ToString(value));
       if (myWriter != null)
       {
         // The lock keeps writes from different threads from mixing in the file; the flush after
