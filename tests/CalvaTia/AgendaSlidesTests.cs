@@ -52,6 +52,28 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void EachRowOfTheContentsIsAHyperlinkToItsSection()
+        {
+            Presentation deck = UpdatedSectionsDeck();
+
+            Assert.All(deck.Slides[3].Shapes.Cast<Shape>().Where(s => s.Name.StartsWith("agenda_s_")),
+                s => Assert.Equal(PpActionType.ppActionHyperlink, s.ActionSettings[PpMouseActivation.ppMouseClick].Action));
+        }
+
+        [Fact]
+        public void TheUpdateGivesANumberedSectionTheSumOfItsSubsectionsDurations()
+        {
+            Presentation deck = UpdatedSectionsDeck();
+            deck.SectionProperties.Rename(2, "2 Results");
+            deck.SectionProperties.AddBeforeSlide(5, "2.1 Costs | 10 min");
+            deck.SectionProperties.AddBeforeSlide(6, "2.2 Sales | 15 min");
+            start.Addin.OnAction(new HostRibbonControl("CommandAgendaUpdate"));
+            start.WaitOnUiThread(() => deck.Slides.Count == 10 && Rows(deck.Slides[3]).Length == 5);
+
+            Assert.Equal("2 Results | 25min", deck.SectionProperties.Name(2));
+        }
+
+        [Fact]
         public void ASectionAddedAfterTheLastIsListedOnEveryAgendaSlideAndGetsItsDividerOnceItHasSlides()
         {
             Presentation deck = UpdatedSectionsDeck();

@@ -5,6 +5,7 @@ using CalvaTia.Common.Attributes.Shape;
 using CalvaTia.Common.Attributes.TextRun;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
+using CalvaTia.Common.Models.Charts;
 using CalvaTia.Common.Processors;
 using CalvaTia.Common.Undo;
 using CalvaTia.PptApi.Commands;
@@ -17,6 +18,7 @@ using Xunit;
 using PptApiComponent = CalvaTia.PptApi.PptApi;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using TextRun = CalvaTia.Common.Models.TextRun;
+using XlAxisType = Microsoft.Office.Interop.PowerPoint.XlAxisType;
 
 namespace Tests.CalvaTia
 {
@@ -161,6 +163,31 @@ namespace Tests.CalvaTia
 
             var hyphenation = new TextRunHyphenation(container);
             Assert.Equal(new[] { 3, 1 }, found.GroupBy(hyphenation.Get, hyphenation.ValueEqualityComparerSimilar).Select(g => g.Count()));
+        }
+
+        [Fact]
+        public void ValueAxisLabelsRunUpToTheMaximumInFractionalSteps()
+        {
+            var axis = (Axis)slide.Shapes.AddChart2(-1, XlChartType.xlColumnClustered, 10, 10, 300, 200).Chart.Axes(XlAxisType.xlValue, XlAxisGroup.xlPrimary);
+            axis.MinimumScale = 0;
+            axis.MaximumScale = 0.3;
+            axis.MajorUnit = 0.1;
+
+            var labels = new ChartAxisWrapper(container, axis, XlAxisType.xlValue, 1, null).TextFrame.Text;
+            Assert.Equal(4, labels.Split('\u2502').Length);                 // 0, 0.1, 0.2 and 0.3
+        }
+
+        [Fact]
+        public void ResettingABulletAtALowerLevelRemovesItAndKeepsTheLevel()
+        {
+            Shape box = Text("Intro\rPoint");
+            box.TextFrame.TextRange.Paragraphs(2).ParagraphFormat.Bullet.Type = MsoBulletType.msoBulletUnnumbered;
+            box.TextFrame.TextRange.Paragraphs(2).IndentLevel = 2;
+            IShape shape = Wrap(ShapeFeatures.All, box)[0];
+
+            shape.TextFrame.ResetBullet(shape.TextFrame.Paragraphs.Last().Range);
+            Assert.Equal(MsoBulletType.msoBulletNone, box.TextFrame.TextRange.Paragraphs(2).ParagraphFormat.Bullet.Type);
+            Assert.Equal(2, box.TextFrame.TextRange.Paragraphs(2).IndentLevel);
         }
 
         [Fact]

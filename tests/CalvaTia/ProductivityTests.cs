@@ -227,6 +227,23 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void SlidesSentToUnusedKeepTheirOrder()
+        {
+            Application app;
+            NewSlide(out app);
+            var presentation = app.ActivePresentation;
+            foreach (var title in new[] { "one", "two", "three", "four" })
+                presentation.Slides.AddSlide(presentation.Slides.Count + 1, presentation.SlideMaster.CustomLayouts[2]).Shapes[1].TextFrame.TextRange.Text = title;
+            presentation.Slides.Range(new[] { 3, 4 }).Select();
+            var container = Start(app);
+
+            container.CommandByType<CommandSendToUnused>().Execute(null);
+            // The two slides moved into the unused section, which ends the deck, in their order.
+            Assert.Equal(new[] { "two", "three" }, presentation.Slides.Cast<Slide>().Skip(3).Select(s => s.Shapes[1].TextFrame.TextRange.Text));
+            Assert.Equal(2, presentation.SectionProperties.SlidesCount(presentation.SectionProperties.Count));
+        }
+
+        [Fact]
         public void TextBoxMarginsSetToZero()
         {
             Application app;

@@ -106,6 +106,22 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void TextRuleFlagsAMissingSpaceAfterAPeriodAndFixesASpaceBeforeAQuestionMark()
+        {
+            Assert.Equal(CheckResult.Invalid, new RuleText.MissingSpaceAfterPeriodParser().IsError(null, "Ende.Danach", 4));
+
+            var undo = container.Factory.Create<global::CalvaTia.Common.Undo.UndoHistory>(container);  // as in a window's context
+            container.Components.AddNode(undo);
+            undo.StartTransaction();
+            Shape box = Box(18);
+            box.TextFrame.TextRange.Text = "Was ? Nichts";
+            var parser = new RuleText.SpaceBeforeQuestionMarkParser();
+            Assert.Equal(CheckResult.Invalid, parser.IsError(null, "Was ? Nichts", 4));
+            new RuleText.SpaceBeforeQuestionMarkError(parser, Wrap(box).TextFrame, 4, CheckResult.Invalid).Fix();
+            Assert.Equal("Was? Nichts", box.TextFrame.TextRange.Text);
+        }
+
+        [Fact]
         public void StyleOfAStyleShapeIsAppliedToTheSelectedShapes()
         {
             Shape styleShape = Box(28);
@@ -168,6 +184,18 @@ namespace Tests.CalvaTia
             processor.IsEnabled.Value = true;
             root.ProcessAfter(change);
             Assert.Equal(0, moved.Shapes.Count);
+        }
+
+        [Fact]
+        public void MergingASubtitleIntoTheTitleSizesAndBoldsTheWholeSubtitle()
+        {
+            Shape title = Box(30);
+            new ProcessorSubtitles(container).MergeTitleWithSubtitle(Wrap(title), Wrap(Box(30)));
+
+            Assert.Equal("text\r\rtext", title.TextFrame.TextRange.Text);
+            TextRange subtitle = title.TextFrame.TextRange.Characters(7, 4);
+            Assert.Equal(18f, subtitle.Font.Size);
+            Assert.Equal(MsoTriState.msoTrue, subtitle.Font.Bold);
         }
     }
 }

@@ -157,6 +157,14 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void TheStepDownTo2007DropsTheContextMenus()
+        {
+            var doc = XDocument.Parse("<customUI xmlns='" + CustomUi + "'><ribbon/><contextMenus><contextMenu idMso='ContextMenuShape'/></contextMenus></customUI>");
+            new RibbonModifier2010To2007().Modify(doc.Root);
+            Assert.Equal(new[] { "ribbon" }, doc.Root.Elements().Select(e => e.Name.LocalName));
+        }
+
+        [Fact]
         public void FinderModifiersTouchOnlyTheFirstMatch()
         {
             XNamespace ns = CustomUi;

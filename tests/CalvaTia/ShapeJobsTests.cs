@@ -63,5 +63,14 @@ namespace Tests.CalvaTia
             start.Addin.Container.CommandById("CommandGenerateContent").Execute(null);
             Assert.Equal(slides + 55, start.Presentation.Slides.Count);
         }
+
+        [Fact]
+        public void CreateAutoShapesKeepsEveryShapeInsideItsSlide()
+        {
+            Presentation presentation = new Application().Presentations.Add();
+            presentation.PageSetup.SlideWidth = 720;                         // 4:3, six cells a row
+            ((global::CalvaTia.Content.Commands.CommandCreateAutoShapes)start.Addin.Container.CommandById("CommandCreateAutoShapes")).CreateAutoShapes(presentation);
+            Assert.All(presentation.Slides.Cast<Slide>(), slide => Assert.All(slide.Shapes.Cast<Shape>(), shape => Assert.True(shape.Top + shape.Height <= slide.CustomLayout.Height, shape.Name)));
+        }
     }
 }

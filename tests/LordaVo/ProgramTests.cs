@@ -90,6 +90,12 @@ namespace Tests.LordaVo
         }
 
         [Fact]
+        public void TheInstallerCommandLineNamesThePackageRightAfterTheInstallSwitch()
+        {
+            Assert.StartsWith("/i \"setup.msi\" ", Updater.MsiexecCommand("setup.msi", "setup.log", true));
+        }
+
+        [Fact]
         public void PageCommandsTakeNoArguments()
         {
             Assert.Equal(0, Program.Main(new[] { "-SlideProofThankYouPage" }));

@@ -78,6 +78,18 @@ namespace Tests.MelmeTor
         }
 
         [Fact]
+        public void XmlSerializerSkipsANullList()
+        {
+            ClassLoader.Instance.Init(typeof(FrameworkTests).Assembly);
+            var container = new Container();
+            var xml = new Outer { X = 2, Items = null }.ToXml(container);
+
+            var back = XmlSerializer.FromXml<Outer>(container, xml.ToString());
+            Assert.Equal(2, back.X);
+            Assert.Empty(back.Items);
+        }
+
+        [Fact]
         public void PreferencesMemorySetGetDelete()
         {
             IPreferences prefs = new PreferencesMemory();
