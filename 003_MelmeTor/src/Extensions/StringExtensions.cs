@@ -26,17 +26,17 @@ namespace MelmeTor.Extensions
         /// One-element separator arrays for the SplitBy methods, held static so each call reuses
         /// them.
         /// </summary>
-        private static readonly string[] arr = new[] {"."};
-        private static readonly string[] ars = new[] {","};
-        private static readonly string[] art = new[] {"|"};
-        private static readonly string[] aru = new[] {";"};
-        private static readonly string[] arv = new[] {":"};
-        private static readonly string[] arw = new[] {"\r\n"};
-        private static readonly string[] arx = new[] {@"/"};
-        private static readonly string[] ary = new[] {@"\"};
-        private static readonly string[] arz = new[] {"_"};
-        private static readonly string[] asa = new[] {"-"};
-        private static readonly string[] asb = new[] {" "};
+        private static readonly string[] PERIOD = new[] {"."};
+        private static readonly string[] COMMA = new[] {","};
+        private static readonly string[] PIPE = new[] {"|"};
+        private static readonly string[] SEMICOLON = new[] {";"};
+        private static readonly string[] COLON = new[] {":"};
+        private static readonly string[] NEWLINE = new[] {"\r\n"};
+        private static readonly string[] SLASH = new[] {@"/"};
+        private static readonly string[] BACKSLASH = new[] {@"\"};
+        private static readonly string[] UNDERSCORE = new[] {"_"};
+        private static readonly string[] MINUS = new[] {"-"};
+        private static readonly string[] SPACE = new[] {" "};
 
         /// <summary>
         /// Includes non-breaking space, vertical tab and a right-to-left mark, so it covers more
@@ -59,7 +59,7 @@ namespace MelmeTor.Extensions
         /// Built from SENTENCE, which already holds '\0' in place of the ellipsis, so IsPunctuation
         /// returns true for '\0'.
         /// </summary>
-        private static readonly Char[] asc = (SENTENCE.Concat(QUOTES).Concat(MATH).Concat(BRACKETS)).ToArray();
+        private static readonly Char[] PUNCTUATION = (SENTENCE.Concat(QUOTES).Concat(MATH).Concat(BRACKETS)).ToArray();
 
         /// <summary>
         /// Maps wildcard tokens to regex fragments; the first key is a regex class, not a plain
@@ -340,7 +340,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByPeriod(this string text)
         {
-            return text.SplitAndTrim(arr);
+            return text.SplitAndTrim(PERIOD);
         }
 
         #endregion
@@ -349,7 +349,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByComma(this string text)
         {
-            return text.SplitAndTrim(ars);
+            return text.SplitAndTrim(COMMA);
         }
 
         #endregion
@@ -358,7 +358,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByPipe(this string text)
         {
-            return text.SplitAndTrim(art);
+            return text.SplitAndTrim(PIPE);
         }
 
         #endregion
@@ -367,7 +367,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitBySemicolon(this string text)
         {
-            return text.SplitAndTrim(aru);
+            return text.SplitAndTrim(SEMICOLON);
         }
 
         #endregion
@@ -376,7 +376,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByColon(this string text)
         {
-            return text.SplitAndTrim(arv);
+            return text.SplitAndTrim(COLON);
         }
 
         #endregion
@@ -387,7 +387,7 @@ namespace MelmeTor.Extensions
         {
             // Unlike the other splits, this keeps empty lines and does not trim each line; it
             // splits only on CRLF, so lone '\n' breaks stay in the lines.
-            return text.Trim().Split(arw, StringSplitOptions.None);
+            return text.Trim().Split(NEWLINE, StringSplitOptions.None);
         }
 
         #endregion
@@ -396,7 +396,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitBySlash(this string text)
         {
-            return text.SplitAndTrim(arx);
+            return text.SplitAndTrim(SLASH);
         }
 
         #endregion
@@ -405,7 +405,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByBackslash(this string text)
         {
-            return text.SplitAndTrim(ary);
+            return text.SplitAndTrim(BACKSLASH);
         }
 
         #endregion
@@ -414,7 +414,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByUnderscore(this string text)
         {
-            return text.SplitAndTrim(arz);
+            return text.SplitAndTrim(UNDERSCORE);
         }
 
         #endregion
@@ -423,7 +423,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitByMinus(this string text)
         {
-            return text.SplitAndTrim(asa);
+            return text.SplitAndTrim(MINUS);
         }
 
         #endregion
@@ -432,7 +432,7 @@ namespace MelmeTor.Extensions
 
         public static IEnumerable<string> SplitBySpace(this string text)
         {
-            return text.SplitAndTrim(asb);
+            return text.SplitAndTrim(SPACE);
         }
 
         #endregion
@@ -822,7 +822,7 @@ namespace MelmeTor.Extensions
             // turned into spaces.
             if (!string.IsNullOrEmpty(text) && LINEBREAKS_C.Any(x => text.Contains(x)))
             {
-                foreach (var x in arw)
+                foreach (var x in NEWLINE)
                 {
                     text = text.Replace(x, " ");
                 }
@@ -915,7 +915,7 @@ namespace MelmeTor.Extensions
 
         public static bool IsPunctuation(this char c)
 		{
-			return asc.Contains(c);
+			return PUNCTUATION.Contains(c);
 		}
 
         public static bool IsPeriod(this char c)
@@ -1012,7 +1012,7 @@ namespace MelmeTor.Extensions
                 var builder = new StringBuilder();
                 // Split on CRLF only, though '\n' is the test; '\r' left over from a lone-LF split
                 // is removed by Trim. The output joins lines with '\n'.
-                var split = text.Split(arw, StringSplitOptions.None);
+                var split = text.Split(NEWLINE, StringSplitOptions.None);
                 for (var i = 0; i < split.Length; i++)
                 {
                     var part = split[i].Trim();

@@ -34,8 +34,8 @@ namespace MelmeTor.Os
 
         private void InstallHook()
         {
-            _hookHandle = u.pt(KeyboardHookId, _hookProc,
-                IntPtr.Zero, u.pt());
+            _hookHandle = ShortcutHookNativeMethods.SetWindowsHookEx(KeyboardHookId, _hookProc,
+                IntPtr.Zero, ShortcutHookNativeMethods.GetCurrentThreadId());
         }
 
         private void RemoveHook()
@@ -43,7 +43,7 @@ namespace MelmeTor.Os
             // A hook that was never installed (its constructor failed) has nothing to remove; the
             // finalizer of such an object must not throw.
             if (_hookHandle == IntPtr.Zero) return;
-            u.pt(_hookHandle);
+            ShortcutHookNativeMethods.UnhookWindowsHookEx(_hookHandle);
             _hookHandle = IntPtr.Zero;
         }
 
@@ -51,7 +51,7 @@ namespace MelmeTor.Os
         {
             // Negative codes are passed straight through without being inspected.
             if (nCode < 0)
-                return (int) u.pt(_hookHandle, nCode, wParam, lParam);
+                return (int) ShortcutHookNativeMethods.CallNextHookEx(_hookHandle, nCode, wParam, lParam);
 
             if (nCode == 0)
             {
@@ -79,7 +79,7 @@ namespace MelmeTor.Os
                             Logging.Logger.LogException(ex);
                         }
             }
-            return (int) u.pt(_hookHandle, nCode, wParam, lParam);
+            return (int) ShortcutHookNativeMethods.CallNextHookEx(_hookHandle, nCode, wParam, lParam);
         }
 
         private bool ModifiersMatch(long keyFlags)
