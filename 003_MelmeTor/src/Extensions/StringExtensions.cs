@@ -65,7 +65,7 @@ namespace MelmeTor.Extensions
         /// Maps wildcard tokens to regex fragments; the first key is a regex class, not a plain
         /// wildcard, and is replaced literally in the text.
         /// </summary>
-        private static Dictionary<string, string> asd = new Dictionary<string, string> {{@"[^\-]", @"[\w\-]"}, {@"*", @"[\w\-]*"}, {@"?", @"[\w\-]"}};
+        private static Dictionary<string, string> WILDCARDS = new Dictionary<string, string> {{@"[^\-]", @"[\w\-]"}, {@"*", @"[\w\-]*"}, {@"?", @"[\w\-]"}};
 
         #endregion
 
@@ -734,7 +734,7 @@ namespace MelmeTor.Extensions
 
         public static bool ContainsWildcards(this string pattern)
         {
-            return asd.Keys.Any(t => pattern.Contains(t));
+            return WILDCARDS.Keys.Any(t => pattern.Contains(t));
         }
 
         #endregion
@@ -744,7 +744,7 @@ namespace MelmeTor.Extensions
         public static string RemoveWildcards(this string pattern)
         {
             var temp = pattern;
-            foreach (var wildcard in asd)
+            foreach (var wildcard in WILDCARDS)
             {
                 if (temp.Contains(wildcard.Key))
                 {
@@ -774,7 +774,7 @@ namespace MelmeTor.Extensions
                 @")";
             // Dictionary order decides which key is replaced first; the inserted "[\w\-]"
             // fragments contain no '*' or '?', so later keys do not rewrite them.
-            foreach (var wildcard in asd)
+            foreach (var wildcard in WILDCARDS)
             {
                 if (temp.Contains(wildcard.Key))
                 {

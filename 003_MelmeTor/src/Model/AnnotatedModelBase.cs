@@ -12,8 +12,8 @@ namespace MelmeTor.Model
         /// </summary>
         public Annotation Annotation
         {
-            get { return (Annotation)_annotation; }
-            set { _annotation = (Annotation)value; }
+            get { return _annotation; }
+            set { _annotation = value; }
         }
     }
 }

@@ -108,7 +108,7 @@ namespace MelmeTor.Os
 		{
 			// RegisterHotKey needs a window handle. Showing the window once creates the hwnd, and
 			// the handle stays valid after Hide.
-			HidwarWindow = new Window
+			HiddenWindow = new Window
 			{
 				AllowsTransparency = true,
 				Background = Brushes.Transparent,
@@ -123,9 +123,9 @@ namespace MelmeTor.Os
 			//Creates the Windows form.
 			//It actaullay only HAV to hande the properties used here,
 			//like hwnd
-			HidwarWindow.Show();
-			HidwarWindowHandle = new WindowInteropHelper(HidwarWindow);
-			HidwarWindow.Hide();
+			HiddenWindow.Show();
+			HiddenWindowHandle = new WindowInteropHelper(HiddenWindow);
+			HiddenWindow.Hide();
 
 			// WM_HOTKEY is posted to the registering thread's queue, so that thread must pump
 			// messages through the WPF dispatcher for presses to arrive.
@@ -140,14 +140,14 @@ namespace MelmeTor.Os
 			{
 				foreach (var entry in e.OldItems.Cast<Entry>())
 				{
-					UnregisterHotKey(HidwarWindowHandle.Handle, entry.Id);
+					UnregisterHotKey(HiddenWindowHandle.Handle, entry.Id);
 				}
 			}
 			if (e.NewItems != null)
 			{
 				foreach (var entry in e.NewItems.Cast<Entry>())
 				{
-					RegisterHotKey(HidwarWindowHandle.Handle, entry.Id, ConvertToNativeModifiers(entry.Hotkey.Modifiers), (uint)entry.Hotkey.Key);
+					RegisterHotKey(HiddenWindowHandle.Handle, entry.Id, ConvertToNativeModifiers(entry.Hotkey.Modifiers), (uint)entry.Hotkey.Key);
 				}
 			}
 		}
@@ -264,9 +264,9 @@ namespace MelmeTor.Os
 
 		#region Property-Fields
 
-		private Window HidwarWindow
+		private Window HiddenWindow
 		{ get; set; }
-		private WindowInteropHelper HidwarWindowHandle
+		private WindowInteropHelper HiddenWindowHandle
 		{ get; set; }
 		#endregion
 	}

@@ -260,11 +260,9 @@ namespace MelmeTor.Text
         public static IEnumerable<Word> ExcludedWords 
             (this string text, IEnumerable<string> capitalizedWords)
         {
-            var rtn = text.Words()
+            return text.Words()
                 .Where(word => word.IsExcludedWord(text))
                 .ToArray();
-
-            return rtn;
         }
 
         public static IEnumerable<Word> SplitHyphenatedWords(this IEnumerable<Word> words)

@@ -122,8 +122,7 @@ namespace MelmeTor.UI {
                 maxY = System.Math.Max(maxY, r.Bottom);
             }
 
-            var ret = new Size(maxX - minX, maxY - minY);
-            return ret;
+            return new Size(maxX - minX, maxY - minY);
         }
 
         /// <summary>

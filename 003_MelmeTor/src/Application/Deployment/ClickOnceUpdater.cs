@@ -262,9 +262,7 @@ namespace MelmeTor.Application.Deployment
             {
                 if (UpdateProgressCallbacks != null)
                 {
-                    // BytesCompleted is cast to Int64 and ProgressPercentage to Int32 to match the
-                    // callback signature.
-                    UpdateProgressCallbacks((Int64)e.BytesCompleted, e.BytesTotal, (Int32)e.ProgressPercentage);
+                    UpdateProgressCallbacks(e.BytesCompleted, e.BytesTotal, e.ProgressPercentage);
                 }
             }
 

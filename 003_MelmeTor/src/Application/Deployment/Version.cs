@@ -100,53 +100,53 @@ namespace MelmeTor.Application.Deployment
             return Comparer.Compare(this, other);
         }
 
-        public static bool operator <(Version emp1, Version emp2)
+        public static bool operator <(Version v1, Version v2)
         {
-            CheckSameComparer(emp1, emp2);
-            return emp1.CompareTo(emp2) < 0;
+            CheckSameComparer(v1, v2);
+            return v1.CompareTo(v2) < 0;
         }
 
-        public static bool operator >(Version emp1, Version emp2)
+        public static bool operator >(Version v1, Version v2)
         {
-            CheckSameComparer(emp1, emp2);
-            return emp1.CompareTo(emp2) > 0;
+            CheckSameComparer(v1, v2);
+            return v1.CompareTo(v2) > 0;
         }
 
         /// <summary>
         /// This goes through the comparer, so it can disagree with Equals. Both operands must be
         /// non-null, since their Comparer is read.
         /// </summary>
-        public static bool operator ==(Version emp1, Version emp2)
+        public static bool operator ==(Version v1, Version v2)
         {
-            CheckSameComparer(emp1, emp2);
-            return emp1.CompareTo(emp2) == 0;
+            CheckSameComparer(v1, v2);
+            return v1.CompareTo(v2) == 0;
         }
 
-        public static bool operator !=(Version emp1, Version emp2)
+        public static bool operator !=(Version v1, Version v2)
         {
-            CheckSameComparer(emp1, emp2);
-            return emp1.CompareTo(emp2) != 0;
+            CheckSameComparer(v1, v2);
+            return v1.CompareTo(v2) != 0;
         }
 
-        public static bool operator <=(Version emp1, Version emp2)
+        public static bool operator <=(Version v1, Version v2)
         {
-            CheckSameComparer(emp1, emp2);
-            return emp1.CompareTo(emp2) <= 0;
+            CheckSameComparer(v1, v2);
+            return v1.CompareTo(v2) <= 0;
         }
 
-        public static bool operator >=(Version emp1, Version emp2)
+        public static bool operator >=(Version v1, Version v2)
         {
-            CheckSameComparer(emp1, emp2);
-            return emp1.CompareTo(emp2) >= 0;
+            CheckSameComparer(v1, v2);
+            return v1.CompareTo(v2) >= 0;
         }
 
         #endregion
 
         #region Production Code
-        private static void CheckSameComparer(Version emp1, Version emp2)
+        private static void CheckSameComparer(Version v1, Version v2)
         {
             // ReSharper disable PossibleUnintendedReferenceComparison
-            ThrowUtils.ThrowIfFalse<ArgumentException>((object)emp1.Comparer == (object)emp2.Comparer, "Versions use different comparers.", new object[0]);
+            ThrowUtils.ThrowIfFalse<ArgumentException>((object)v1.Comparer == (object)v2.Comparer, "Versions use different comparers.", new object[0]);
             // ReSharper restore PossibleUnintendedReferenceComparison
         }
 

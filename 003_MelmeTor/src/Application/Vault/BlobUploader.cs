@@ -67,9 +67,7 @@ namespace MelmeTor.Application.Vault
 			// Example: 10 MB with 4 MB blocks gives 3 blocks, at 0, 4 MB and 8 MB, of 4, 4 and 2
 			// MB.
 			var noOfBlocks = (long)(Math.Ceiling((double)(fileLen) / (double)(blockSize)));
-			var lst = Enumerable.Range(0, (int)noOfBlocks).Select(a => new KeyValuePair<long, long>(a * blockSize, fileLen - (a * blockSize) >= blockSize ? blockSize : fileLen - (a * blockSize)));
-
-			return lst;
+			return Enumerable.Range(0, (int)noOfBlocks).Select(a => new KeyValuePair<long, long>(a * blockSize, fileLen - (a * blockSize) >= blockSize ? blockSize : fileLen - (a * blockSize)));
 		}
 	}
 

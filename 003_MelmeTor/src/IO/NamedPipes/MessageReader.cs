@@ -64,7 +64,7 @@ namespace MelmeTor.IO.NamedPipes
                 }
 
                 // If the message has a body..
-                if ((MessageType)message.Type == MessageType.Data)
+                if (message.Type == MessageType.Data)
                 {
                     // Read the body length
                     if (m_stream.Read(m_headerBuffer, 0, 4) != 4)

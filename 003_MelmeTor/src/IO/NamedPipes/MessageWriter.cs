@@ -30,7 +30,7 @@ namespace MelmeTor.IO.NamedPipes
                 SetNextMessageNumber(nextMessageNumber + 1);
 
                 // Send the message type.
-                byte[] messageTypeBuffer = BitConverter.GetBytes(((MessageType)message.Type).ToInt());
+                byte[] messageTypeBuffer = BitConverter.GetBytes(message.Type.ToInt());
                 m_stream.Write(messageTypeBuffer, 0, messageTypeBuffer.Length);
 
                 // Send the sequence number.
@@ -38,7 +38,7 @@ namespace MelmeTor.IO.NamedPipes
                 m_stream.Write(sequenceBuffer, 0, sequenceBuffer.Length);
 
                 // Only Data frames carry a length and body; other types are eight bytes in all.
-                if ((MessageType)message.Type == MessageType.Data)
+                if (message.Type == MessageType.Data)
                 {
                     // Send the data length.
                     byte[] dataLengthBuffer = BitConverter.GetBytes(message.Data.Length);

@@ -25,7 +25,7 @@ namespace MelmeTor.Serialization.Xml
         /// subclass of a listed type is not found here, except for Type, which PreprocessType
         /// folds.
         /// </summary>
-        private static Dictionary<Type, PrimitiveInfo> cic = new PrimitiveInfo[]
+        private static Dictionary<Type, PrimitiveInfo> primitives = new PrimitiveInfo[]
         {
             new PrimitiveInfo(typeof(string), m => m.ToString(), s => s),
             new PrimitiveInfo(typeof(string[]), m => string.Join(MelmeTor.aj.rq(-1496291304), (string[])m), (s) => s.Split(new char[]
@@ -45,7 +45,7 @@ namespace MelmeTor.Serialization.Xml
 
         public bool Supports(Type t)
         {
-            return cic.ContainsKey(this.PreprocessType(t));
+            return primitives.ContainsKey(this.PreprocessType(t));
         }
 
         /// <summary>
@@ -54,12 +54,12 @@ namespace MelmeTor.Serialization.Xml
         /// </summary>
         public string Write(Type t, object value)
         {
-            return cic[PreprocessType(t)].Write(value);
+            return primitives[PreprocessType(t)].Write(value);
         }
 
         public object Read(Type t, string value)
         {
-            return cic[PreprocessType(t)].Read(value);
+            return primitives[PreprocessType(t)].Read(value);
         }
 
         /// <summary>

@@ -77,8 +77,7 @@ namespace MelmeTor.Serialization.Xml
         public Object FindTarget(Object target)
         {
             PropertyInfo propertyInfo;
-            Object instance = getTargetInfo(target, out propertyInfo);            
-            return instance;
+            return getTargetInfo(target, out propertyInfo);
         }
 
         #endregion
