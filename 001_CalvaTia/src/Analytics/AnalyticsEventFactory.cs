@@ -40,8 +40,8 @@ namespace CalvaTia.Analytics {
 				{AppPreferences.EMAIL_NEWSLETTER, preferences.Get(AppPreferences.EMAIL_NEWSLETTER, !Utils.IsDebug()) + ""},
 				{"PREFERENCE_APPLICATION_LANGUAGE", tier},
 				//Dynamic info, reported after the user has done actions.
-				{"no_of_checks", ((ObservedCommandCheckAllSlides)analytics.Types.FirstOfType<ObservedCommandCheckAllSlides>()).NumChecks.Value + ""},
-				{"no_of_fixes", ((ObservedCommandWarningFix)analytics.Types.FirstOfType<ObservedCommandWarningFix>()).NumFixes.Value + ""},
+				{"no_of_checks", analytics.Types.FirstOfType<ObservedCommandCheckAllSlides>().NumChecks.Value + ""},
+				{"no_of_fixes", analytics.Types.FirstOfType<ObservedCommandWarningFix>().NumFixes.Value + ""},
 				{"application_language", lang},
 				{"order_distinct_root_id", tier}
 			});

@@ -46,7 +46,7 @@ namespace CalvaTia.Agenda.Commands
         private int CalculateInsertionIndex(AgendaDocument agendaDocument) {
             // Returns a 1-based position just after the current section, or after the last section
             // when none is valid; e.g. 3 sections and no valid one gives 4.
-            return  (agendaDocument.AgendaSection.Value.IsValid.Value ? agendaDocument.AgendaSection.Value.PptSectionIndex : ((Container as WindowContext).Presentation as Microsoft.Office.Interop.PowerPoint.Presentation).SectionProperties.Count) + 1;
+            return  (agendaDocument.AgendaSection.Value.IsValid.Value ? agendaDocument.AgendaSection.Value.PptSectionIndex : (Container as WindowContext).Presentation.SectionProperties.Count) + 1;
         }
         #endregion
     }

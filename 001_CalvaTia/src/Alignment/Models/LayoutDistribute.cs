@@ -78,7 +78,7 @@ namespace CalvaTia.Alignment.Models
         public bool IsDistributed(IEnumerable<IShape> shapesOrdered)
         {
             bool isDistributed = true;
-			var serr = CalculateGap(shapesOrdered);
+			var gap = CalculateGap(shapesOrdered);
 			// Expected start of each shape is accumulated from the first shape; the last shape is
 			// skipped because it fixes the end.
 			float next = (float)Position0.Get(shapesOrdered.First()); 
@@ -87,7 +87,7 @@ namespace CalvaTia.Alignment.Models
             {
                 var cur = Position0.Get(element);
                 isDistributed &= Position0.ValueEqualityComparerEquals.Equals(cur, next);
-				next += (float)Size.Get(element) + serr;
+				next += (float)Size.Get(element) + gap;
             }
 
             return isDistributed;
@@ -130,11 +130,11 @@ namespace CalvaTia.Alignment.Models
 
 			// The first shape is set to its own start; every later shape except the last follows
 			// with the gap, leaving the last in place.
-			float cander = (float)Position0.Get(shapesOrdered.First());
+			float next = (float)Position0.Get(shapesOrdered.First());
             foreach (var elem in shapesOrdered.SkipLast())
             {
-                Position0.Set(elem, cander);
-                cander += (float)Size.Get(elem) + gap;
+                Position0.Set(elem, next);
+                next += (float)Size.Get(elem) + gap;
             }
         }
 
@@ -149,8 +149,7 @@ namespace CalvaTia.Alignment.Models
 			
 			// Free space divided among count minus one gaps, e.g. span 0..100 with sizes 20,20,20
 			// gives (100-0-60)/2 = 20. One shape divides by zero.
-			var gap = (end - beg - sum) / (shapesOrdered.Count() - 1);
-			return gap;
+			return (end - beg - sum) / (shapesOrdered.Count() - 1);
         }
 
 		/// <summary>Gets the middle of a shape along the layout axis.</summary>

@@ -12,11 +12,11 @@ namespace CalvaTia.Analytics.Models {
 		public ObservedLoadLibraryPathsJob(Container container, Analytics analytics) : base(container, analytics, typeof(LoadLibraryPathsJob)) {}
 
 		public override void ObjectCreated(object target) {
-			LoadLibraryPathsJob teacher = (LoadLibraryPathsJob) target;
+			LoadLibraryPathsJob job = (LoadLibraryPathsJob) target;
 			// Runs outside Execute.Call, so an exception here reaches the job's AfterRun caller.
-			teacher.AfterRun += (sender, e) => {
+			job.AfterRun += (sender, e) => {
 				//Send an event for each web path.
-				teacher.Paths.Where(x => x.HasPath() && x.IsWebPath()).Each(x => {
+				job.Paths.Where(x => x.HasPath() && x.IsWebPath()).Each(x => {
 					this.Analytics.Track(AnalyticsEventFactory.Create(this.Type.FullName, new Dictionary<string, string>() {
 						{"path", x.Path.Value}
 					}));

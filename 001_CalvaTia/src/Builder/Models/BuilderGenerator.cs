@@ -177,7 +177,7 @@ namespace CalvaTia.Builder.Models
 						// are skipped.
 						if (entry.IsNotNull() && entry.Type.IsAnyOf(IndexEntryType.Slide, IndexEntryType.SlideLayout))
 						{
-							var task = Container.Factory.Create<CommandInsertSlideByEntries>(Container, entry.ToScalarArray(), destination, node) as CommandInsertSlideByEntries;
+							var task = Container.Factory.Create<CommandInsertSlideByEntries>(Container, entry.ToScalarArray(), destination, node);
 							task.CommandInsertSlide.Template = templateEntry;
 							task.LoadSlideMasterOnly = node.SlideMasterOnly.Value;
 							task.LoadAllLayouts = node.AllLayouts.Value;

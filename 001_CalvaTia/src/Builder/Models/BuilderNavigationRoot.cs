@@ -33,7 +33,7 @@ namespace CalvaTia.Builder.Models
             ClearNode();
             // Reverse puts the root first, so rows run from the top level down to the selected
             // step; nodes with no builder children add no row.
-            foreach (TreeNode treeNode in BuilderRoot.Selection.Value.ThisAndAncestors().Reverse().ToArray().Where(gh => gh.ChildrenOfType<BuilderNodeBase>().Any()))
+            foreach (TreeNode treeNode in BuilderRoot.Selection.Value.ThisAndAncestors().Reverse().ToArray().Where(node => node.ChildrenOfType<BuilderNodeBase>().Any()))
             {
                 this.AddNode(new BuilderNavigationNodes(this.Container, treeNode.ChildrenOfType<BuilderNodeBase>().Select(a => new BuilderNavigationNode(this.Container, a))));
             }

@@ -55,7 +55,7 @@ namespace CalvaTia.Common.Attributes
             if (Utils.IsNotNull(arg)) {
                 // The argument is written by reflection, so the created type must expose a public
                 // settable TargetSchemeName, otherwise this line throws.
-                attr.GetType().GetProperty("TargetSchemeName").SetValue(attr, (string)arg, null);
+                attr.GetType().GetProperty("TargetSchemeName").SetValue(attr, arg, null);
             }
             
             return attr;

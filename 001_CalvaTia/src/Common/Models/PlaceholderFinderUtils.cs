@@ -85,7 +85,7 @@ public class PptToScreenConverter : MelmeTor.Model.IConverter<PointF, PointF>{
   /// </summary>
   public PointF Convert(PointF p){
   var dw = WindowContext.IsNotNull()?
-  WindowContext.Window : PptApi.Application.ActiveWindow as DocumentWindow;
+  WindowContext.Window : PptApi.Application.ActiveWindow;
   return Execute.Call(()=>
   (PointF)PointExtensions.PptToPixel(p,dw).CastTo(typeof(PointF)),
   Execute.Mode.Debug)??p;
@@ -188,8 +188,8 @@ public class PresentationWrapper : MelmeTor.Model.TreeNode, CalvaTia.Common.Inte
   /// True adds a wrapper for the slide's slide-number placeholder; false removes the matching
   /// wrapper.
   /// </summary>
-  private void SynchroniseSlides(ShapeWrapper shape, Boolean iterate){
-  if (iterate){
+  private void SynchroniseSlides(ShapeWrapper shape, Boolean insert){
+  if (insert){
   SynchroniseSlides(shape.Slide, shape.Presentation);
   } else { SynchroniseSlides(shape.Slide); }
   }

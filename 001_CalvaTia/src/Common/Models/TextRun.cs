@@ -88,7 +88,7 @@ namespace CalvaTia.Common.Models
 
 		public T DataC<T>()
 		{
-			return (T)(Object)this.Data;
+			return (T)this.Data;
 		}
 
 		public override void Activate()

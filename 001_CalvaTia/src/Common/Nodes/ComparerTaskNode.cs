@@ -72,16 +72,16 @@ namespace CalvaTia.Common.Nodes {
             if (tree.Children.Any()) {
                 return GetMetadataSlide(tree.Children.First());
             } else {
-                CalvaTia.Common.Models.SlideIndex datas = CalvaTia.Common.Models.SlideIndex.INVALID;
+                CalvaTia.Common.Models.SlideIndex slideNumber = CalvaTia.Common.Models.SlideIndex.INVALID;
 
                 if (tree is ShapeNode) {
-                    datas = (tree as ShapeNode).Shape.SlideNumber;
+                    slideNumber = (tree as ShapeNode).Shape.SlideNumber;
                 } else if (tree is TextRunNode) {
-                    datas = (tree as TextRunNode).TextRun.TextFrame.Shape.SlideNumber;
+                    slideNumber = (tree as TextRunNode).TextRun.TextFrame.Shape.SlideNumber;
                 }
 
                 // 2048 marks a shape not placed on a slide, so it sorts after slides.
-                return datas.Type == ParentType.Slide ? datas.Index : 2048;
+                return slideNumber.Type == ParentType.Slide ? slideNumber.Index : 2048;
             }
 
         }
@@ -94,15 +94,15 @@ namespace CalvaTia.Common.Nodes {
         private float GetMetadataX(TreeNode tree) {
 
             if (tree is ShapeNode) {
-                CalvaTia.Common.Interfaces.IShape pptx = (tree as ShapeNode).Shape;
+                CalvaTia.Common.Interfaces.IShape shape = (tree as ShapeNode).Shape;
                 // Y is weighted by 1000 so the key orders top to bottom first, then left to right;
                 // e.g. (10, 5) gives 5010 and (500, 4) gives 4500, so the second comes first.
-                return pptx.Position.X + pptx.Position.Y * 1000;
+                return shape.Position.X + shape.Position.Y * 1000;
             }
 
             if (tree is TextRunNode) {
-                CalvaTia.Common.Interfaces.IShape pptx = (tree as TextRunNode).TextRun.TextFrame.Shape;
-                return pptx.Position.X + pptx.Position.Y * 1000;
+                CalvaTia.Common.Interfaces.IShape shape = (tree as TextRunNode).TextRun.TextFrame.Shape;
+                return shape.Position.X + shape.Position.Y * 1000;
             }
             
             if (tree.Children.Any()) { return GetMetadataX(tree.Children.First()); }

@@ -18,7 +18,7 @@ namespace CalvaTia.Common.Runtime
         public TaskRunner(DateTime startTime, bool runSliced)
         {
             _lastSlice = startTime;
-            _timeSlice = new TimeSpan(0, 0, 0, 0, (int)Constants.TIMESLICE);
+            _timeSlice = new TimeSpan(0, 0, 0, 0, Constants.TIMESLICE);
             _runSliced = runSliced;
         }
 

@@ -35,7 +35,7 @@ namespace CalvaTia.Configuration.Configurators
             LocalizedText dummyTitle = new LocalizedText(string.Format(Localization.Productivity_RemoveProductivityHomeTabGroup, Localization.Productivity_TabGroupWrongConfig, this.Title));
             // First throws when no Home group carries this exact localized title, so a title that
             // matches nothing fails at init rather than being ignored.
-            CommandGroup groupToRemove = productivity.CommandGroups.First(group => (dummyTitle == group.Title && (CalvaTia.Common.Models.Category)group.Category == CalvaTia.Common.Models.Category.Home));
+            CommandGroup groupToRemove = productivity.CommandGroups.First(group => (dummyTitle == group.Title && group.Category == CalvaTia.Common.Models.Category.Home));
             productivity.CommandGroups.Remove(groupToRemove);
         }
 

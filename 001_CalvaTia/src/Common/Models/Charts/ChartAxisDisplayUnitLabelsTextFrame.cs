@@ -9,8 +9,8 @@ namespace CalvaTia.Common.Models.Charts
     /// </summary>
     public class ChartAxisDisplayUnitLabelsTextFrame : ChartReadonlyTextFrameBase
     {
-        public ChartAxisDisplayUnitLabelsTextFrame(ChartAxisDisplayUnitLabelWrapper legend)
-            : base(legend)
+        public ChartAxisDisplayUnitLabelsTextFrame(ChartAxisDisplayUnitLabelWrapper label)
+            : base(label)
         {
         }
 

@@ -11,7 +11,7 @@ namespace CalvaTia.Common.Models.Charts
 	/// </summary>
 	public class ChartDataLabelTextFrame : ChartReadonlyTextFrameBase
 	{
-		public ChartDataLabelTextFrame(ChartDataLabelWrapper legend) : base(legend) { }
+		public ChartDataLabelTextFrame(ChartDataLabelWrapper dataLabel) : base(dataLabel) { }
 
 		protected override Power.ChartFont ChartFont => (Shape as ChartDataLabelWrapper).Shape.Font;
 

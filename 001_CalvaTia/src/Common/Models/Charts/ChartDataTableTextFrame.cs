@@ -11,7 +11,7 @@ namespace CalvaTia.Common.Models.Charts
 	/// </summary>
 	public class ChartDataTableTextFrame : ChartReadonlyTextFrameBase
 	{
-		public ChartDataTableTextFrame(ChartDataTableWrapper legend) : base(legend) { }
+		public ChartDataTableTextFrame(ChartDataTableWrapper dataTable) : base(dataTable) { }
 
 		protected override Power.ChartFont ChartFont => (Shape as ChartDataTableWrapper).Shape.Font;
 
