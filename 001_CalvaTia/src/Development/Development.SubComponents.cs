@@ -20,8 +20,7 @@ namespace CalvaTia.Development
         public override IEnumerable<Component> GetSubComponents(Context context)
         {
             // The cast assumes that the context passed in is a WindowContext.
-            var document1 = Container.Factory.Create<DevelopmentDocument>(context, (WindowContext)context);
-            yield return document1;
+            yield return Container.Factory.Create<DevelopmentDocument>(context, (WindowContext)context);
         }
     }
 }

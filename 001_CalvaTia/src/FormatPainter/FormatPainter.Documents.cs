@@ -20,8 +20,7 @@ namespace CalvaTia.FormatPainter
         {
             // The cast to WindowContext assumes that this component is always created with a
             // window context.
-            var fPainterDoc = Container.Factory.Create<FormatPainterDocument>(context, (WindowContext)context);
-            yield return fPainterDoc;
+            yield return Container.Factory.Create<FormatPainterDocument>(context, (WindowContext)context);
         }
     }
     

@@ -112,14 +112,14 @@ namespace CalvaTia.Library
         {
             base.InitCommands();
             Commands.Add(Container.Factory.Create<CommandToggleLibrary>(Container, new MelmeTor.Os.Hotkey(MelmeTor.Os.Modifiers.Alt, MelmeTor.Os.Keys.F12)));
-            Commands.Add(Container.Factory.Create<CommandShowLibraryType>(Container, IndexEntryType.Template, new IconId(R16.xml_images_Filter_Template_7)));
-            Commands.Add(Container.Factory.Create<CommandShowLibraryType>(Container, IndexEntryType.TOC, new IconId(R27.ms_res__16_1_icons_Filter_Toc_5)));
+            Commands.Add(Container.Factory.Create<CommandShowLibraryType>(Container, IndexEntryType.Template, new IconId(FilterIcons.xml_images_Filter_Template_7)));
+            Commands.Add(Container.Factory.Create<CommandShowLibraryType>(Container, IndexEntryType.TOC, new IconId(TocIcons.ms_res__16_1_icons_Filter_Toc_5)));
             Commands.Add(Container.Factory.Create<CommandTogglePublish>(Container, PublishMode.Presentation));
             Commands.Add(Container.Factory.Create<CommandTogglePublish>(Container, PublishMode.SelectedSlides));
             Commands.Add(Container.Factory.Create<CommandShowOrPublish>(Container, PublishMode.Presentation));
             Commands.Add(Container.Factory.Create<CommandShowOrPublish>(Container, PublishMode.SelectedSlides));
-            Commands.Add(Container.Factory.Create<CommandShowPublishType>(Container, typeof(PublishTypeTemplate), new IconId(R16.xml_images_Filter_Template_7)));
-            Commands.Add(Container.Factory.Create<CommandShowPublishType>(Container, typeof(PublishTypeAgenda), new IconId(R27.ms_res__16_1_icons_Filter_Toc_5)));
+            Commands.Add(Container.Factory.Create<CommandShowPublishType>(Container, typeof(PublishTypeTemplate), new IconId(FilterIcons.xml_images_Filter_Template_7)));
+            Commands.Add(Container.Factory.Create<CommandShowPublishType>(Container, typeof(PublishTypeAgenda), new IconId(TocIcons.ms_res__16_1_icons_Filter_Toc_5)));
             Commands.Add(Container.Factory.Create<CommandPublishDirectory>(Container));
             Commands.Add(Container.Factory.Create<CommandToggleOnlineContent>(Container));
             Commands.Add(Container.Factory.Create<CommandNewPresentation>(Container));

@@ -113,7 +113,7 @@ namespace CalvaTia.Content.Commands {
             float left = 0, top = 0, width = 100, height = 100, seperate = 5;
             Microsoft.Office.Interop.PowerPoint.Slide slide = null;
 
-            foreach (Microsoft.Office.Core.MsoAutoShapeType types in EnumExtensions.Values<Microsoft.Office.Core.MsoAutoShapeType>()) {
+            foreach (Microsoft.Office.Core.MsoAutoShapeType type in EnumExtensions.Values<Microsoft.Office.Core.MsoAutoShapeType>()) {
                 // A new slide is appended when there is no slide yet, or when the current row, or
                 // the row a wrap would move to, would end below the layout height. The position
                 // then resets to the top-left.
@@ -130,10 +130,10 @@ namespace CalvaTia.Content.Commands {
 
                 // Mixed and NotPrimitive are not drawable shape types, so they are skipped. Their
                 // cell is still consumed below, which leaves a gap.
-                if (types != Microsoft.Office.Core.MsoAutoShapeType.msoShapeMixed && types != Microsoft.Office.Core.MsoAutoShapeType.msoShapeNotPrimitive) {
+                if (type != Microsoft.Office.Core.MsoAutoShapeType.msoShapeMixed && type != Microsoft.Office.Core.MsoAutoShapeType.msoShapeNotPrimitive) {
                     // The shape is named from its enum name: the prefix is stripped, camel case is
                     // split into words, and the words are rejoined.
-                    slide.Shapes.AddShape(types, left, top, width, height).Name = types.ToString().StripBegin(w.axo(1580173454)).SplitCamelCase().Join(w.axo(1580183530));
+                    slide.Shapes.AddShape(type, left, top, width, height).Name = type.ToString().StripBegin(w.axo(1580173454)).SplitCamelCase().Join(w.axo(1580183530));
                 }
 
                 left += width + seperate;

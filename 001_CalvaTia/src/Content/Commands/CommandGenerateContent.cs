@@ -833,8 +833,7 @@ namespace CalvaTia.Content.Commands
             var gridH = new TextBoxHeaderedHorizontal(inserterHeaderItem, inserterHeaderItem);
             var gridVChevron = new TextBoxHeaderedVertical(chevron, inserterHeaderItem);
 
-            var ws = new WorkspaceExtractorBodyPlaceholder();
-            var r = ws.Extract(presentation, slide);
+            var r = new WorkspaceExtractorBodyPlaceholder().Extract(presentation, slide);
             // The inserters are shared objects, so each variant reuses the same chevron and header
             // inserters.
             var variants = Enumerable.Empty<IInserter>()

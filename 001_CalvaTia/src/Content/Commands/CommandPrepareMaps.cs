@@ -45,18 +45,18 @@ namespace CalvaTia.Content.Commands
                 var items = y.GroupItems.ToEnumerable<Shape>(false).ToArray();
                 s.AppendPrefixed("Selection: ", "Grouped {0} -> {1}, deleted {2}".StringFormat(items0.Length, items.Length, items0.Length - items.Length), 1);
                 {
-                    // max and min track the smallest and largest piece size, but they are never
+                    // min and max track the smallest and largest piece size, but they are never
                     // reported.
-                    var max = float.MaxValue;
-                    var min = float.MinValue;
+                    var min = float.MaxValue;
+                    var max = float.MinValue;
                     int n = 0;
                     foreach (var x in items)
                     {
                         // A piece counts as too small only when both its width and its height are
                         // below 4.
                         var width = System.Math.Max(x.Width, x.Height);
-                        max = System.Math.Min(max, width);
-                        min = System.Math.Max(min, width);
+                        min = System.Math.Min(min, width);
+                        max = System.Math.Max(max, width);
                         if (width < 4)
                         {
                             n++;

@@ -20,8 +20,8 @@ namespace CalvaTia.Content.Commands
         /// </summary>
         protected override void ExecuteCore(object value)
         {
-            var presentations = Container.ComponentByType<PptApi.PptApi>().Application.ActivePresentation;
-            foreach (var item in GetTagCollections(presentations))
+            var presentation = Container.ComponentByType<PptApi.PptApi>().Application.ActivePresentation;
+            foreach (var item in GetTagCollections(presentation))
             {
                 new TagsWrapper(item).DeleteAll();
             }
@@ -32,7 +32,7 @@ namespace CalvaTia.Content.Commands
         /// </summary>
         private IEnumerable<Microsoft.Office.Interop.PowerPoint.Tags> GetTagCollections(Microsoft.Office.Interop.PowerPoint.Presentation presentation)
         {
-                   var list = new[]
+                   return new[]
                     {
                         presentation.Tags
                     }
@@ -43,7 +43,6 @@ namespace CalvaTia.Content.Commands
                                                                                    },
                                                                                slide.Shapes.ToEnumerable<Microsoft.Office.Interop.PowerPoint.Shape>(false).Select(
                                                                                    s => s.Tags))));
-                    return list;
         }
     }
 }

@@ -23,8 +23,7 @@ namespace CalvaTia.FormatPainter.Models
                 // error.
                 if (a.Has(dst))
                 {
-                    object v = values[a];
-                    a.Set(dst, v);
+                    a.Set(dst, values[a]);
                 }
             }
         }

@@ -62,12 +62,11 @@ namespace CalvaTia.Library.Commands
 
         protected override void ExecuteCore(object param)
         {
-            var fileName = CanExecute(Path);
+            var fileName = FirstExistingFileName(Path);
 
             if (!string.IsNullOrEmpty(fileName))
             {
-                var ppt = Container.ComponentByType<PptApi.PptApi>();
-                var app = ppt.Application;
+                var app = Container.ComponentByType<PptApi.PptApi>().Application;
 
                 // Only opens the file when no open presentation matches, so an item already open
                 // is activated instead of opened twice.
@@ -96,7 +95,7 @@ namespace CalvaTia.Library.Commands
         /// Returns the first existing candidate file, or null when none exists, which makes the
         /// command do nothing.
         /// </summary>
-        private string CanExecute(PartPath a)
+        private string FirstExistingFileName(PartPath a)
         {
             return FileNames(a).FirstOrDefault(b => File.Exists(b));
         }

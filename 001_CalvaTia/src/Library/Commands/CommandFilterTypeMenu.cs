@@ -13,11 +13,11 @@ namespace CalvaTia.Library.Commands
         public CommandFilterTypeMenu(Container container)
             : base(container)
         {
-            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Template, new IconId(R16.xml_images_Filter_Template_7)));
-            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Slide, new IconId(R16.xml_images_Filter_Slide_16)));
-            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Deck, new IconId(R16.xml_images_Filter_Deck_9)));
-            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Shape, new IconId(R16.xml_images_Filter_Shape_9)));
-            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.TOC, new IconId(R27.ms_res__16_1_icons_Filter_Toc_5)));
+            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Template, new IconId(FilterIcons.xml_images_Filter_Template_7)));
+            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Slide, new IconId(FilterIcons.xml_images_Filter_Slide_16)));
+            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Deck, new IconId(FilterIcons.xml_images_Filter_Deck_9)));
+            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.Shape, new IconId(FilterIcons.xml_images_Filter_Shape_9)));
+            Commands.Add(Container.Factory.Create<CommandFilterTypeOnOff>(container, IndexEntryType.TOC, new IconId(TocIcons.ms_res__16_1_icons_Filter_Toc_5)));
         }
     }
 }

@@ -68,14 +68,14 @@ namespace CalvaTia.Library.Commands
             ThrowUtils.ThrowIfNull<InvalidOperationException>(entry, string.Format("Cannot resolve entry '{0}'.", IndexEntryResolver.ToString()));
             Container.ComponentByType<PptApi.PptApi>().StartUndo(Title.ToString());
 
-            var state = Container.ComponentByType<WindowManagement.WindowManagement>().ActiveWindowContext;
-            var window = state.Window;
+            var context = Container.ComponentByType<WindowManagement.WindowManagement>().ActiveWindowContext;
+            var window = context.Window;
 
             // One past the selection, so the new slide follows the selected one.
             var slideIndex = window.SelectedSlideIndex() + 1;
 
             var node = new Node(Container,
-                new TaskInsertSlide(Container, entry, state.Presentation, slideIndex, IsKeepingSourceFormatting),
+                new TaskInsertSlide(Container, entry, context.Presentation, slideIndex, IsKeepingSourceFormatting),
                 new Invoke(Container, () => window.View.GotoSlide(slideIndex)),
                 new ClearClipboard(Container),
                 new GC(Container));

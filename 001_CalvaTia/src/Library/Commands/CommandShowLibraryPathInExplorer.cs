@@ -47,7 +47,7 @@ namespace CalvaTia.Library.Commands
 
         protected override void ExecuteCore(object param)
         {
-            var executable = "explorer.exe";
+            var executable = Programs.WindowsExplorer;
             // The folder is quoted so paths with spaces stay one argument; /select highlights the
             // folder itself inside its parent.
             var args = "/e, /select, \"" + Path.Dir().FullName + "\"";

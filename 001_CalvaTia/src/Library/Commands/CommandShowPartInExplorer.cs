@@ -61,7 +61,7 @@ namespace CalvaTia.Library.Commands
 
         protected override void ExecuteCore(object param)
         {
-            var executable = "explorer.exe";
+            var executable = Programs.WindowsExplorer;
             var args = "/e, /select, \"" + SourcePathFileInfo(Entry).FullName + "\"";
 
             Container.Factory.Create<ProcessStarter>().Run(executable, args);

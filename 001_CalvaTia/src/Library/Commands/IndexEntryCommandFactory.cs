@@ -97,9 +97,7 @@ namespace CalvaTia.Library.Commands
         {
             var indexEntryTypes = entries.Select(x => x.Type);
             var commandFactoryTypes = FilterSuppressedCommands(this[indexEntryTypes]);
-            var commands = commandFactoryTypes.Select(x => Container.Factory.CreateByType(x, Container, entries)).Cast<CommandBase>();
-
-            return commands;
+            return commandFactoryTypes.Select(x => Container.Factory.CreateByType(x, Container, entries)).Cast<CommandBase>();
         }
 
         public List<Type> this[IEnumerable<IndexEntryType> types]

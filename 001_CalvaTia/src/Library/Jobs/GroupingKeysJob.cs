@@ -14,9 +14,9 @@ namespace CalvaTia.Library.Jobs
 	/// </summary>
 	public class GroupingKeysJob : JobBase
 	{
-		public GroupingKeysJob(LibraryDocument library) : base(library.Container)
+		public GroupingKeysJob(LibraryDocument libraryDocument) : base(libraryDocument.Container)
 		{
-			LibraryDocument = library;
+			LibraryDocument = libraryDocument;
 			Grouper = LibraryDocument.Commands.CommandByType<Commands.CommandGroupingTypeMenu>().SelectedGrouper;
 			MustAlwaysRun = true;
 		}

@@ -19,12 +19,12 @@ namespace CalvaTia.Library.Jobs
       {
       }
 
-      public WebSearchJob(LibraryDocument library, Guid groupId) : base(library.Container)
+      public WebSearchJob(LibraryDocument libraryDocument, Guid groupId) : base(libraryDocument.Container)
       {
-         LibraryDocument = library;
+         LibraryDocument = libraryDocument;
          // The search text is copied now, so later typing does not change what this job searches
          // for.
-         SearchText = library.SearchText.Value;
+         SearchText = libraryDocument.SearchText.Value;
          GroupId = groupId;
          MustAlwaysRun = false;
       }

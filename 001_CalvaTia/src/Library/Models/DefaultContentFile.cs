@@ -23,11 +23,10 @@ namespace CalvaTia.Library.Models
         /// </summary>
         public virtual void Update()
         {
-            // The name says source, but this is the destination folder that files are copied into.
-            var source = AppInfo.AppDataPath;
+            var destination = AppInfo.AppDataPath;
             foreach (var file in Files(AppInfo.BinaryPath))
             {
-                var dest = Path.Combine(source, file.Name);
+                var dest = Path.Combine(destination, file.Name);
                 // The message is formatted here, unlike DefaultContent, which passes its arguments
                 // to Logger.Debug.
                 Logger.Debug(string.Format(Secrets.LOG_DEFAULT_CONTENT_COPIED, Secrets.LOG_DEFAULT_CONTENT_FILE, dest));

@@ -232,20 +232,20 @@ namespace CalvaTia.Library.Models
         public virtual string CreatePublishDisplayPath()
         {
             string displayPath = string.Empty;
-            var mlibrary = string.Empty;
+            var rootPath = string.Empty;
 
             if (Utils.IsNotNull(SelectedNode.Value))
             {
-                mlibrary = LibraryRoot().Path.FullName;
+                rootPath = LibraryRoot().Path.FullName;
             }
             else if (Utils.IsNotNull(PublishPath.Value))
             {
-                mlibrary = PublishPath.Value.Root;
+                rootPath = PublishPath.Value.Root;
             }
 
-            if (!string.IsNullOrEmpty(mlibrary))
+            if (!string.IsNullOrEmpty(rootPath))
             {
-                var path = Container.ComponentByType<Library>().Paths.FindLibraryPath(mlibrary);
+                var path = Container.ComponentByType<Library>().Paths.FindLibraryPath(rootPath);
                 // Dereferences PublishPath.Value even when the root came from the selected node.
                 displayPath = System.IO.Path.Combine(path.Name.ToString(), 
                         System.IO.Path.Combine(PublishPath.Value.SplitPath()), 

@@ -117,15 +117,15 @@ namespace CalvaTia.Library.Models
             }
         }
 
-        private void SetInstallPreconditions( IndexFile index, PartPath part, LibraryParts partDir )
+        private void SetInstallPreconditions( IndexFile index, PartPath part, LibraryParts parts )
         {
             // Template copies and the backstage flag are set only when the part holds at least one
             // template entry.
             if ( index.Entries.Any( a => a.Type == IndexEntryType.Template ) )
             {
-                AddPowerPointUserTemplate( part, partDir );
-                AddDefaultTemplateIfPPT2016( part, partDir );
-                InstallerExtensions.SetBackstageInRegistry( RegAccess, partDir.PPTVersion, true );
+                AddPowerPointUserTemplate( part, parts );
+                AddDefaultTemplateIfPPT2016( part, parts );
+                InstallerExtensions.SetBackstageInRegistry( RegAccess, parts.PPTVersion, true );
             }
         }
 

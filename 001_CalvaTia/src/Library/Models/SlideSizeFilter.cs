@@ -56,11 +56,11 @@ namespace CalvaTia.Library.Models
 		// ==================== ==================== ==================== ==================== ==================== 
 		public virtual Result Run(IEnumerable<IndexEntry> entries, Func<IndexEntry, object> selector)
 		{
-			var deletedNames = entries.Select(l => l.File).Distinct();
+			var fileNames = entries.Select(l => l.File).Distinct();
 
 			// Within each group, every entry after the first whose comparison name matches the
 			// first entry's comparison name is filtered out.
-			var filteredParts = (from grp in entries.GroupBy(selector).Where(g => deletedNames.Contains(g.First().File)) from entry in grp.Skip(1) where ComparisonName(entry.File) == ComparisonName(grp.First().File) select entry).ToArray();
+			var filteredParts = (from grp in entries.GroupBy(selector).Where(g => fileNames.Contains(g.First().File)) from entry in grp.Skip(1) where ComparisonName(entry.File) == ComparisonName(grp.First().File) select entry).ToArray();
 
 			// Except uses the entries' equality, so entries that compare equal collapse into one,
 			// and NumDuplicates counts those too.

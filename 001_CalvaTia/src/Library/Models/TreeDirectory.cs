@@ -44,17 +44,17 @@ namespace CalvaTia.Library.Models
 		// ==================== ==================== ==================== ==================== ==================== 
 		public override FilterBase CreateFilter()
 		{
-			var			path			= new FilterNode(Container);
-			path.AddPath(BuildPath());
+			var			filter			= new FilterNode(Container);
+			filter.AddPath(BuildPath());
 
 			// Outside a library, the filter carries only the relative path and no root.
 			var			library			= ParentOfType<TreeLibrary>();
 			if (library.IsNotNull())
 			{
-				path.AddRoot(library.Path.FullName);
+				filter.AddRoot(library.Path.FullName);
 			}
 
-			return path;
+			return filter;
 		}
 
 		

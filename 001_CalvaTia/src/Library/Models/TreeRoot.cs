@@ -23,25 +23,25 @@ namespace CalvaTia.Library.Models
                 int ret = 0;
                 // Assumes both nodes are TreeLibrary; any other node fails here on a null
                 // reference.
-                var xType = (x as TreeLibrary).LibraryPath.Name;
-                var yType = (y as TreeLibrary).LibraryPath.Name;
+                var xName = (x as TreeLibrary).LibraryPath.Name;
+                var yName = (y as TreeLibrary).LibraryPath.Name;
                 //lokalisierte Elemente vorn
-                if (xType.GetType() == typeof(LocalizedText) && yType.GetType()== typeof(UnlocalizedText))
+                if (xName.GetType() == typeof(LocalizedText) && yName.GetType()== typeof(UnlocalizedText))
                 {
                     ret = -1;
                 }
-                else if (xType.GetType() == typeof(UnlocalizedText) && yType.GetType() == typeof(LocalizedText))
+                else if (xName.GetType() == typeof(UnlocalizedText) && yName.GetType() == typeof(LocalizedText))
                 {
                     ret = 1;
                 }
-                else if (xType.GetType() == typeof(UnlocalizedText) && yType.GetType() == typeof(UnlocalizedText))
+                else if (xName.GetType() == typeof(UnlocalizedText) && yName.GetType() == typeof(UnlocalizedText))
                 {
-                    ret = xType.CompareTo(yType);
+                    ret = xName.CompareTo(yName);
                 }
-                else if (xType.GetType() == typeof(LocalizedText) && yType.GetType() == typeof(LocalizedText))
+                else if (xName.GetType() == typeof(LocalizedText) && yName.GetType() == typeof(LocalizedText))
                 {
-                    var xRank = LibraryPaths.PATHS.IndexOf(xType);
-                    var yRank = LibraryPaths.PATHS.IndexOf(yType);
+                    var xRank = LibraryPaths.PATHS.IndexOf(xName);
+                    var yRank = LibraryPaths.PATHS.IndexOf(yName);
                     return xRank.CompareTo(yRank);
                 }
                 else throw new NotSupportedException();

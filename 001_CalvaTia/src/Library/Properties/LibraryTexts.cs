@@ -20,7 +20,7 @@ namespace CalvaTia.Library.Properties
     }
 
     /// <summary>Icon resource ids of the filter buttons.</summary>
-    public static class R16
+    public static class FilterIcons
     {
         public static readonly string xml_images_Filter_Template_7 = "ms-res:/16/1/PresentationIcons/Filter_Template.xml";
         public static readonly string xml_images_Filter_Slide_16 = "ms-res:/16/1/PresentationIcons/Filter_Slide.xml";
@@ -28,7 +28,7 @@ namespace CalvaTia.Library.Properties
         public static readonly string xml_images_Filter_Shape_9 = "ms-res:/16/1/PresentationIcons/Filter_Shape.xml";
     }
 
-    public static class R27
+    public static class TocIcons
     {
         public static readonly string ms_res__16_1_icons_Filter_Toc_5 = "ms-res:/16/1/icons/Filter_Toc.xml";
     }

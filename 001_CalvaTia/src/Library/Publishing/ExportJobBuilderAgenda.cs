@@ -42,21 +42,21 @@ namespace CalvaTia.Library.Publishing
             {
 
             var agendaSlides = group.Count();
-            // Several agenda slides in one group are published as a set sharing one CID; a lone
-            // slide keeps the shared description unchanged.
-            var suppressTyp = agendaSlides > 1;
-            if (suppressTyp)
+            // Several agenda slides in one group are published as a set sharing one group id; a
+            // lone slide keeps the shared description unchanged.
+            var publishAsSet = agendaSlides > 1;
+            if (publishAsSet)
                 {
                 var coverId = GuidFactory.Create().ToString();
                 return group.Select(delegate(Slide slide, int index)
                     {
-                    // Each slide gets its own clone so that setting DisableTyp and CID does not
-                    // change the shared description or the other jobs.
+                    // Each slide gets its own clone so that setting GroupIndex and GroupId does
+                    // not change the shared description or the other jobs.
                     var d = description.Clone();
                     // The position in the group is zero-based here, so the first slide of a set
-                    // gets DisableTyp 0, unlike the deck builder, which starts at 1.
-                    d.DisableTyp = index;
-                    d.CID = coverId;
+                    // gets GroupIndex 0, unlike the deck builder, which starts at 1.
+                    d.GroupIndex = index;
+                    d.GroupId = coverId;
                     return new ExportJobSlide(d, slide, EntryType(slide.CustomLayout.Name));
                     }).ToArray();
                 }

@@ -32,16 +32,16 @@ namespace CalvaTia.Library.Publishing
 
         public IEnumerable<IExportJob> Build(ExportJobDescription description, SlideGroup groups)
             {
-            var cid = Guid.NewGuid().ToString();
+            var groupId = Guid.NewGuid().ToString();
             var max = groups.Count();
 
             return groups.Select(delegate (Slide slide, int index)
                 {
                 var d = description.Clone();
                 // Deck positions are one-based: a three-slide deck gives 1, 2, 3, all under one
-                // new CID.
-                d.DisableTyp = index + 1;
-                d.CID = cid;
+                // new group id.
+                d.GroupIndex = index + 1;
+                d.GroupId = groupId;
                 return new ExportJobSlide(d, slide, IndexEntryType.Deck);
                 }).ToArray();
             }

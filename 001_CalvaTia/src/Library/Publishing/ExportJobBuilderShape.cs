@@ -101,7 +101,7 @@ namespace CalvaTia.Library.Publishing
 
         public IndexEntry CreateEntry(ExportJobDescription description, Slide slide, string notes, int numShapes, Shape shape)
         {
-            var entry = new IndexEntry
+            return new IndexEntry
                             {
                                 GUID = Tag.Load<LibraryShapeTag>(shape).GUID,
                                 Root = description.PartPath.Root,
@@ -122,7 +122,6 @@ namespace CalvaTia.Library.Publishing
                                 LayoutHints = numShapes == 1 ? LayoutHints.Wide : LayoutHints.Wide | LayoutHints.HighShapeCount,
                                 Language = shape.LanguageID(true)
                             };
-            return entry;
         }
 
         public IndexEntry CorrectEntryPowerShape(IndexEntry entry, Shape shape)
@@ -165,8 +164,8 @@ namespace CalvaTia.Library.Publishing
                     {
                     // This changes the entry objects in place; it works because allJobs was made
                     // into an array in CreateJobs, so the returned jobs are the same objects.
-                    var job = titleGroup.ElementAt(i).Entry;
-                    job.Title = new DuplicateShapeName(job.Title, i).ToString();
+                    var entry = titleGroup.ElementAt(i).Entry;
+                    entry.Title = new DuplicateShapeName(entry.Title, i).ToString();
                     }
                 }
             return allJobs;

@@ -43,7 +43,7 @@ namespace CalvaTia.Library.Publishing
             {
                 new ExportJobSlide(
                     description,
-                    (Slide)groups.Single(),
+                    groups.Single(),
                     EntryTypes.First())
             };
         }
@@ -60,7 +60,7 @@ namespace CalvaTia.Library.Publishing
         {
             // Only a group made of the first slide alone is processed, so a template yields at
             // most one job.
-            return group.Count() == 1 && ((Slide) group.Single()).SlideIndex == 1;
+            return group.Count() == 1 && group.Single().SlideIndex == 1;
         }
 
         public IndexEntryType[] EntryTypes

@@ -6,7 +6,7 @@ namespace CalvaTia.Library.Publishing
         /// Position of the slide in its set (group index of the entry). Setting it gives this
         /// description its own copy of the prototype first, so a shared prototype stays as it is.
         /// </summary>
-        public int DisableTyp
+        public int GroupIndex
         {
             get { return Prototype == null ? 0 : Prototype.GroupIndex; }
             set
@@ -17,9 +17,9 @@ namespace CalvaTia.Library.Publishing
         }
 
         /// <summary>
-        /// ID of the set the slide belongs to (group ID of the entry); set like DisableTyp.
+        /// ID of the set the slide belongs to (group ID of the entry); set like GroupIndex.
         /// </summary>
-        public string CID
+        public string GroupId
         {
             get { return Prototype == null ? null : Prototype.GroupId; }
             set

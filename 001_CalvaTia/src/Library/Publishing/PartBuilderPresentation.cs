@@ -146,7 +146,7 @@ namespace CalvaTia.Library.Publishing
         {
             var pptVersion = presentation.Application.ToVersion();
             var author = BuilderUtils.Properties(presentation).Get(Evvotix.Constants.DOCPROPERTY_AUTHOR, String.Empty);
-            var entries = new List<IExportJob>();
+            var jobs = new List<IExportJob>();
             var builders = Builders(publishType, presentation, existingEntryTypes);
             var groupedSlides = Group(presentation, builders);
 
@@ -158,7 +158,7 @@ namespace CalvaTia.Library.Publishing
 
                 if (Utils.IsNotNull(builder))
                 {
-                    var job = new ExportJobDescription
+                    var description = new ExportJobDescription
                     {
                         PPTVersion = pptVersion,
                         PartPath = partPath,
@@ -174,18 +174,18 @@ namespace CalvaTia.Library.Publishing
                         }
                     };
 
-                    entries.AddRange(builder.Build(job, group));
+                    jobs.AddRange(builder.Build(description, group));
                 }
             }
 
             if (WithUI)
             {
-                ConfirmationTooManyEntries(Container, entries);
+                ConfirmationTooManyEntries(Container, jobs);
             }
 
             // ToArray forces every job to run here, once, rather than lazily when the index is
             // saved.
-            return entries.Select(a => a.Run()).ToArray();
+            return jobs.Select(a => a.Run()).ToArray();
         }
 
         /// <summary>
@@ -223,8 +223,7 @@ namespace CalvaTia.Library.Publishing
                 }
             }
 
-            var result = builders.OrderBy(builder => builder, new ExportJobBuilderComparer());
-            return result.ToArray();
+            return builders.OrderBy(builder => builder, new ExportJobBuilderComparer()).ToArray();
         }
 
         /// <summary>

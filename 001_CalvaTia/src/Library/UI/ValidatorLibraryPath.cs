@@ -60,7 +60,7 @@ namespace CalvaTia.Library.UI
         {
             // Starts as invalid with the network path message; only a successful check below
             // replaces it.
-            var result = new ValidationResult(false, ((string)Attach.ValidationPpixNetworkPath));
+            var result = new ValidationResult(false, Attach.ValidationPpixNetworkPath);
             try
             {
                 var path = value as string;

@@ -201,10 +201,10 @@ namespace CalvaTia.Placeholder.Commands
 
             // The query is lazy, so the Any test and the deletion each enumerate the shapes again,
             // and the deletion sees the state at the time the task runs.
-            IEnumerable<Shape> deleteSlides = FindInsertedPlaceholders(true);
-            if (deleteSlides.Any())
+            IEnumerable<Shape> toDelete = FindInsertedPlaceholders(true);
+            if (toDelete.Any())
             {
-                statement.AddNode(new Invoke(Container, () => deleteSlides.ForEach(a => a.Delete())));
+                statement.AddNode(new Invoke(Container, () => toDelete.ForEach(a => a.Delete())));
             }
 
             return statement;
@@ -237,7 +237,7 @@ namespace CalvaTia.Placeholder.Commands
             // Names come from the presentation's own slide master; duplicates collapse to one menu
             // entry and the list is sorted by name.
             return
-                 ((Master)presentation.SlideMaster).Shapes
+                 presentation.SlideMaster.Shapes
                  .ToEnumerable(true)
                  .Where(a => !IsPlaceholder(a))
                  .Select(a => a.Name)

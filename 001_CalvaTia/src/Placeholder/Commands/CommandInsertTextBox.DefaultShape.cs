@@ -30,11 +30,10 @@ namespace CalvaTia.Placeholder.Commands
       {
         return;
       }
-      var stPpt        = pptApi.Application;
-      var defaultShape = stPpt.Presentation().DefaultShape();
+      var defaultShape = pptApi.Application.Presentation().DefaultShape();
       // The size comes from the default shape of the presentation, so new text boxes follow its
       // dimensions.
-      var defaultTextBox = (STPpt.Shape)pptSlide.Shapes.AddTextbox(STCore.MsoTextOrientation.msoTextOrientationHorizontal, 0, 0, defaultShape.Width, defaultShape.Height); // Until now, negative left and top values can't be returned, so 0,0 is the best point
+      var defaultTextBox = pptSlide.Shapes.AddTextbox(STCore.MsoTextOrientation.msoTextOrientationHorizontal, 0, 0, defaultShape.Width, defaultShape.Height); // Until now, negative left and top values can't be returned, so 0,0 is the best point
 
       defaultTextBox.Name = textBoxId;
     }

@@ -195,13 +195,13 @@ namespace CalvaTia.PowerShapes.Models
                         // state layers.
                         if (Tag.Load<PowerShapeTag>(Shape).IsConsolidated)
                         {
-                                PowerShapeModel tpowerShapeModel = TemplateModel();
+                                PowerShapeModel templateModel = TemplateModel();
                                 // Shift is the lowest layer index, so layers 3, 4 and 5 map to
                                 // values 0, 1 and 2, and Count is 3.
-                                Shift(tpowerShapeModel.EntriesExShapes().Min(entry => entry.Key));
-                                Count = tpowerShapeModel.EntriesExShapes().Length;
+                                Shift(templateModel.EntriesExShapes().Min(entry => entry.Key));
+                                Count = templateModel.EntriesExShapes().Length;
                                 // Disposes any default presentation the template lookup opened.
-                                tpowerShapeModel.Clean();
+                                templateModel.Clean();
                                 Clean();
                         }
                         else
@@ -220,8 +220,7 @@ namespace CalvaTia.PowerShapes.Models
                 {
                         if (Tag.Load<PowerShapeTag>(Shape).IsConsolidated)
                         {
-                                TasksReplacePowerShape taskReplacePowerShape = new TasksReplacePowerShape(Container, this, value);
-                                Node taskTasksReplacePowerShape = taskReplacePowerShape.CreateTasks();
+                                Node taskTasksReplacePowerShape = new TasksReplacePowerShape(Container, this, value).CreateTasks();
                                 taskTasksReplacePowerShape.TransactionCounter = Container.ComponentByType<PowerShapes>().TransactionCounter;
                                 TaskBase.ProcessSlicedInUiThread(Container, taskTasksReplacePowerShape, OnError);
                                 return;
@@ -282,8 +281,8 @@ namespace CalvaTia.PowerShapes.Models
                 /// </summary>
                 public static PPTShape FindTemplateInMaster(Presentation presentation, string guid)
                 {
-                        var isTemplateShape = presentation.SlideMaster.Shapes.ToEnumerable<PPTShape>(true).Where(shape => Tag.Has<PowerShapeTag>(shape) && Tag.Has<LibraryShapeTag>(shape));
-                        return isTemplateShape.FirstOrDefault(shape => Tag.Load<LibraryShapeTag>(shape).GUID == guid);
+                        var templateShapes = presentation.SlideMaster.Shapes.ToEnumerable<PPTShape>(true).Where(shape => Tag.Has<PowerShapeTag>(shape) && Tag.Has<LibraryShapeTag>(shape));
+                        return templateShapes.FirstOrDefault(shape => Tag.Load<LibraryShapeTag>(shape).GUID == guid);
                 }
 
                 public static PPTShape FindTemplateInLibrary(Container container, string guid)

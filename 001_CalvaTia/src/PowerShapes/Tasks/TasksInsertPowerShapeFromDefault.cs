@@ -40,9 +40,8 @@ namespace CalvaTia.PowerShapes.Tasks
         {
             // The numerator as the active layer and a callback that does nothing are passed on to
             // the shape pipeline.
-            var task0 = new TasksInsertPowerShapeFromShape(Container, this.SrcShape, ActiveLayer, a => { });
             return new Node(Container,
-                task0.CreateTasks(),
+                new TasksInsertPowerShapeFromShape(Container, this.SrcShape, ActiveLayer, a => { }).CreateTasks(),
                 new Invoke(Container, delegate()
                                           {
                                               // Runs after the insert tasks, so the template deck

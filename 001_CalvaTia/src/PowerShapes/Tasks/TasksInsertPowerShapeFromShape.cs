@@ -66,7 +66,7 @@ namespace CalvaTia.PowerShapes.Tasks
             // laid out and selected.
             return new Node(Container,
                             new TaskDeletePowerShapeMaster(Container, DstPresentation, SrcShape.Name),
-                            new TaskCopyPaste(Container, SrcShape, DstShape0, ((Presentation)DstPresentation).SlideMaster.Shapes),
+                            new TaskCopyPaste(Container, SrcShape, DstShape0, DstPresentation.SlideMaster.Shapes),
                             new TaskFinishPowerShapeMaster(Container, DstPresentation, DstShape0, ActiveLayer),
                             new TaskCopyPaste(Container, DstShape0, DstShape1, DstShapes),
                             new TaskConsolidatePowerShape(Container, DstShape1, ActiveLayer),
