@@ -48,7 +48,7 @@ namespace CalvaTia.Common.Models
         {
             if (SupportsThemeColors)
             {
-                return ColorFactory.Create(colorFormat.RGB, (MsoThemeColorIndex)colorFormat.ObjectThemeColor, colorFormat.Brightness, colorFormat.TintAndShade);
+                return ColorFactory.Create(colorFormat.RGB, colorFormat.ObjectThemeColor, colorFormat.Brightness, colorFormat.TintAndShade);
             }
             else
             {

@@ -16,7 +16,7 @@ namespace CalvaTia.Productivity
         /// <summary>
         /// The active window (its selection is what the user works on).
         /// </summary>
-        public static DocumentWindow ec(this Application application)
+        public static DocumentWindow ActiveDocumentWindow(this Application application)
         {
             return application.ActiveWindow;
         }

@@ -24,8 +24,7 @@ namespace CalvaTia.TemplateChanger
         public override IEnumerable<Component> MvvmChildren(Context context)
         {
             // Throws InvalidCastException unless the context is a WindowContext.
-            var model = Container.Factory.Create<TemplateChangerDocument>(context, (WindowContext)context);
-            yield return model;
+            yield return Container.Factory.Create<TemplateChangerDocument>(context, (WindowContext)context);
         }
     }    
 }

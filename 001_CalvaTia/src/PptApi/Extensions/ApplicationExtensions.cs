@@ -332,10 +332,10 @@ namespace CalvaTia.PptApi.Extensions
             {
                 if (application.IsSlideOrLayoutOrSlideMasterViewActive())
                 {
-                    Version version2007 = application.ToVersion();
+                    Version version = application.ToVersion();
                     // On 2007 a text selection inside SmartArt skips the single-frame shortcut and
                     // falls through to the shape-based collection.
-                    bool isPPT2007 = version2007 == PPTVersions.VERSION_2007;
+                    bool isPPT2007 = version == PPTVersions.VERSION_2007;
 
                     Selection selection = application.ActiveWindow.Selection;
 

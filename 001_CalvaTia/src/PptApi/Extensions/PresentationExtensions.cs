@@ -59,8 +59,7 @@ namespace CalvaTia.PptApi.Extensions
         public static string UnifiedFullName(this Presentation presentation, Container container)
         {
             var pathConverter = new NetworkPathConverter(container);
-            var path = pathConverter.UnifyFile(presentation.FullName).FullName;
-            return path;
+            return pathConverter.UnifyFile(presentation.FullName).FullName;
         }
 
         public static LibraryPart TryGetLibraryPart(this Presentation presentation, Container container)

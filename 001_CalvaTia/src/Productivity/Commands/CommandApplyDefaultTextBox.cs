@@ -77,12 +77,12 @@ namespace CalvaTia.Productivity.Commands
         // becomes usable once it is the current selection.
         task.AddNode(new Retry(Container,
           new Invoke(Container, template.Copy),
-          new Invoke(Container, () => Container.App().ec().View.Paste()),
+          new Invoke(Container, () => Container.App().ActiveDocumentWindow().View.Paste()),
           new Invoke(Container, () =>
             {
               // srcCopy is shared across iterations; it is safe only because each shape's copy
               // step runs right before its own transfer step.
-              srcCopy = Container.App().ec().Selection.ShapeRange[1];
+              srcCopy = Container.App().ActiveDocumentWindow().Selection.ShapeRange[1];
               srcCopy.Select(MsoTriState.msoTrue);
             })));
         task.AddNode(new Invoke(Container, () =>

@@ -25,11 +25,11 @@ namespace CalvaTia.Productivity.Commands
 		{
 			var pres = Container.ComponentByType<PptApi.PptApi>().Application.ActivePresentation;
 			// Текст в макетах слайдов
-			InsertTextInShapes(((Presentation)pres).Designs.ToEnumerable<Design>().Select(it => it.SlideMaster.Shapes));
+			InsertTextInShapes(pres.Designs.ToEnumerable<Design>().Select(it => it.SlideMaster.Shapes));
 			// Текст в макетах разметки слайдов
-			InsertTextInShapes(((Presentation)pres).Designs.ToEnumerable<Design>().SelectMany(it => it.SlideMaster.CustomLayouts.ToEnumerable<CustomLayout>()).Select(it => it.Shapes));
+			InsertTextInShapes(pres.Designs.ToEnumerable<Design>().SelectMany(it => it.SlideMaster.CustomLayouts.ToEnumerable<CustomLayout>()).Select(it => it.Shapes));
 			// Текст слайдов
-			InsertTextInShapes(((Presentation)pres).Slides.ToEnumerable<Slide>().Select(it => it.Shapes));
+			InsertTextInShapes(pres.Slides.ToEnumerable<Slide>().Select(it => it.Shapes));
 		}
 
 		/// <summary>

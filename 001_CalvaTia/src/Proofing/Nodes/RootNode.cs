@@ -266,7 +266,7 @@ namespace CalvaTia.Proofing.Nodes
 				// level <= 3, nextLevel ends at 3 and the entry offers level 4.
 				while (hiddenCount == 0 && nextLevel < 3)
 				{
-					hiddenCount = ChildrenNodes.OfType<WarningNode>().Count(o => ((WarningNode) o).CheckProcessor.ProductContext.WarningLevel <= nextLevel + 1);
+					hiddenCount = ChildrenNodes.OfType<WarningNode>().Count(o => o.CheckProcessor.ProductContext.WarningLevel <= nextLevel + 1);
 					nextLevel++;
 				}
 

@@ -166,9 +166,7 @@ namespace CalvaTia.Proofing.Rules
                 var newCreatedCases = allCases.Except(warningCases);
                 newCreatedCases = from a in newCreatedCases where this.IsValid(new[] { (IShape)a }) != CheckResult.Invalid select a;
 
-                var result = newCreatedCases.Any();
-
-                return !result;
+                return !newCreatedCases.Any();
             };
 
             this.AddGroupsCommands(warning, groups);

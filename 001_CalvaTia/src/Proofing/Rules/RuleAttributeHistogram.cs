@@ -153,8 +153,7 @@ namespace CalvaTia.Proofing.Rules
 					return valueChooser;
 				}
 
-				var result = context.Container.Factory.CreateDocObjChooser(context.Container, GetValueChooser(context), CommandCaptions.Fix(), false);
-				return result;
+				return context.Container.Factory.CreateDocObjChooser(context.Container, GetValueChooser(context), CommandCaptions.Fix(), false);
 			}
 
 			public static ChooserCommandBuilderDefault Instance => instance;

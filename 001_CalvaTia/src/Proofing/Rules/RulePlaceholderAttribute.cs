@@ -100,25 +100,25 @@ namespace CalvaTia.Proofing.Rules
             return ret;
         }
 
-        private ShapeGroupNode CreateGroupNode( IGrouping<object, IShape> a, int b, object c )
+        private ShapeGroupNode CreateGroupNode( IGrouping<object, IShape> bucket, int bucketCount, object layoutValue )
         {
             Container container = Container;
-            var shapes = a.ToShapeNodes(Container);
+            var shapes = bucket.ToShapeNodes(Container);
             ConverterShapeNode converter = Singleton<ConverterShapeNode>.Instance;
             // A group gets the full group label when it holds more than one shape or when there is
             // more than one group. A single group with one shape gets a static label instead.
-            ShapeGroupNode ret = new ShapeGroupNode(container, shapes, converter, a.Count() > 1 || b > 1 ? (IConverter<TreeNode, LocalizedText>)Singleton<ConverterGroupNode>.Instance : new ConverterTreeNodeStaticText("есть"), a.Key, Attribute.ValueToVisualConverter.Convert(a.Key));
+            ShapeGroupNode ret = new ShapeGroupNode(container, shapes, converter, bucket.Count() > 1 || bucketCount > 1 ? (IConverter<TreeNode, LocalizedText>)Singleton<ConverterGroupNode>.Instance : new ConverterTreeNodeStaticText("есть"), bucket.Key, Attribute.ValueToVisualConverter.Convert(bucket.Key));
             // IsValid is set only when a layout value was passed in, which means it is left unset
             // in the no-default case.
-            if ( c.IsNotNull() ) { ret.IsValid = Attribute.ValueEqualityComparerEquals.Equals(a.Key, c); }
+            if ( layoutValue.IsNotNull() ) { ret.IsValid = Attribute.ValueEqualityComparerEquals.Equals(bucket.Key, layoutValue); }
             return ret;
         }
 
-        private ShapeGroupNode CreateDefaultGroupNode( IShape a, object b )
+        private ShapeGroupNode CreateDefaultGroupNode( IShape placeholder, object layoutValue )
         {
             // The default group wraps the layout placeholder itself and is always valid, because
             // it defines the reference value.
-            return new ShapeGroupNode(Container, new ShapeNode(Container, a), Attribute.NodeDescriptionConverter, new ConverterTreeNodeStaticText("по умолчанию"), b, Attribute.ValueToVisualConverter.Convert(b)) {IsValid = true};
+            return new ShapeGroupNode(Container, new ShapeNode(Container, placeholder), Attribute.NodeDescriptionConverter, new ConverterTreeNodeStaticText("по умолчанию"), layoutValue, Attribute.ValueToVisualConverter.Convert(layoutValue)) {IsValid = true};
         }
 
         protected override LocalizedText WarningMessage( WarningNode warning )

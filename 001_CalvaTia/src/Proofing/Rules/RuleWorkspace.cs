@@ -58,7 +58,7 @@ namespace CalvaTia.Proofing.Rules
         protected override IEnumerable<TreeNode> ProcessCore(TreeNode node)
         {
             // Unapproved shapes are passed through unchanged and get no workspace warning.
-            bool unapproved = (bool)node.GetProperty<bool>(SlideProofSchema.ShapeIsUnapproved);
+            bool unapproved = node.GetProperty<bool>(SlideProofSchema.ShapeIsUnapproved);
             ShapeWrapper shape = node.GetProperty<ShapeWrapper>(SlideProofSchema.Shape);
             if (unapproved)
             {

@@ -49,10 +49,10 @@ namespace CalvaTia.Proofing.Runtime
             var idx = 0;
             foreach (var shape in shapes.SelectMany(c => c.Shapes.Append(c)))
                 shape.Ordinal = idx++;
-            CSO.AddRange(shapes);
+            OutputShapes.AddRange(shapes);
         }
 
-        private List<IShape> CSO => Output as List<IShape>;
+        private List<IShape> OutputShapes => Output as List<IShape>;
 
         private MicroSlice[] microslices;
 

@@ -42,7 +42,7 @@ namespace CalvaTia.Proofing.Warnings
             var wn = node as WarningNode ?? node.AllNodes().OfType<WarningNode>().FirstOrDefault();
             // With no warning found, the node falls into the default category rather than getting
             // a null key.
-            return Utils.IsNotNull(wn) ? (WarningCategory)wn.CheckProcessor.Config.WarningCategory : default(WarningCategory);
+            return Utils.IsNotNull(wn) ? wn.CheckProcessor.Config.WarningCategory : default(WarningCategory);
         }
 
         public override bool IsMatchingGroupingNode(GroupingNode node, object key)

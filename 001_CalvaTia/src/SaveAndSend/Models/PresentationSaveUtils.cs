@@ -65,8 +65,7 @@ namespace CalvaTia.SaveAndSend.Models
                 // The path is passed through the network path converter before its folder is
                 // taken.
                 var mappedFile = fileUtils.UnifyFile(file);
-                var directory = Path.GetDirectoryName(mappedFile.FullName);
-                return directory;
+                return Path.GetDirectoryName(mappedFile.FullName);
             }
             catch (Exception ex)
             {

@@ -20,8 +20,7 @@ namespace CalvaTia.StylePainter.Models
 
         public StylePainterTag() : base(TAG)
         {
-            var attributes = emptyAttributes;
-            this.Attributes = attributes;
+            this.Attributes = emptyAttributes;
         }
 
         public StylePainterTag(StylePainterTag other) : this()

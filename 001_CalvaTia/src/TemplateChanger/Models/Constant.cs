@@ -8,7 +8,7 @@ namespace CalvaTia.TemplateChanger.Models
 		/// <summary>
 		/// The default processor tree, loaded by TemplateChangerDocument.
 		/// </summary>
-		public const int StringId0 = 0;
+		public const int DefaultProcessorsId = 0;
 	}
 
 	/// <summary>

@@ -74,7 +74,7 @@ namespace CalvaTia.TemplateChanger.Models
 
         public IEnumerable<TreeNode> LoadProcessors(Container container)
         {
-            return ProcessorNode.LoadProcessors(container, Assembly.ForResourceId(Constant.StringId0));
+            return ProcessorNode.LoadProcessors(container, Assembly.ForResourceId(Constant.DefaultProcessorsId));
         }
 
         public IEnumerable<TreeNode> CreateProcessorSettings()

@@ -45,7 +45,7 @@ namespace CalvaTia.TemplateChanger.Models
             Design design1 = designs.FirstOrDefault(a => a.Name == document.Design.ValueStr);
             ThemeColor themeColor = this.CalculateThemeColor(design1, this.Mapping.To);
             // Offers every default theme colour of the target design as a choice.
-            var all = MsoThemeColorIndexExtensions.DefaultColors().Select(a => this.CalculateThemeColor(design1, (MsoThemeColorIndex)a));
+            var all = MsoThemeColorIndexExtensions.DefaultColors().Select(a => this.CalculateThemeColor(design1, a));
             this.ToColor = new DocObjChooser<ThemeColor>(Container, all, themeColor);
             // Choosing another colour writes its index back into the mapping.
             ToColor.PropertyChanged += (a, b) => Mapping.To = ToColor.ValueT.ThemeColorIndex; 

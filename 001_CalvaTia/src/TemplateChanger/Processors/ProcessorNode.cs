@@ -34,8 +34,7 @@ namespace CalvaTia.TemplateChanger.Processors
         {
             // The resource name is given without its extension; ".xml" is appended.
             var root = container.ComponentByType<Resources>().LoadXML(name + ".xml").Root;
-            var processors = XmlSerializer.FromXml<ProcessorNode>(container, root).ClearNode();
-            return processors;
+            return XmlSerializer.FromXml<ProcessorNode>(container, root).ClearNode();
         }
 
         /// <summary>
@@ -46,7 +45,7 @@ namespace CalvaTia.TemplateChanger.Processors
         {
             foreach (var node in processors.ToEnumerable<ProcessorBase>(false))
             {
-                var processor = ChildrenOfType<ProcessorBase>().FirstOrDefault(a => a.IsReplaceable(node)) as ProcessorBase;
+                var processor = ChildrenOfType<ProcessorBase>().FirstOrDefault(a => a.IsReplaceable(node));
 
                 if (processor.IsNotNull())
                 {
