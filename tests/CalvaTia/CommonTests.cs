@@ -6,6 +6,7 @@ using CalvaTia.Common.Attributes.TextRun;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.Common.Models.Charts;
+using CalvaTia.Common.Nodes;
 using CalvaTia.Common.Processors;
 using CalvaTia.Common.Undo;
 using CalvaTia.PptApi.Commands;
@@ -251,6 +252,43 @@ namespace Tests.CalvaTia
             onLayout.Select();
             Assert.False(inSlideView.CanExecute());
             Assert.Equal(new[] { onLayout.Id }, pptApi.SelectedShapes().Select(s => s.Id));
+        }
+
+        [Fact]
+        public void AHiddenOutlineStaysHiddenAndADepthIsWrittenWithoutAContourColour()
+        {
+            Shape box = Box(10);
+            new OfficeShapeWrapper(container, box, ParentType.Slide, null, null, null).OutlineStyle.Value =
+                new OutlineStyle(new Color(0xFF000000), 2f, MsoLineDashStyle.msoLineSolid, null, false, 0f);
+            Assert.Equal(MsoTriState.msoFalse, box.Line.Visible);
+
+            var threeD = new ThreeD(box.ThreeD) { Visible = true, Depth = 36f, ContourColor = null };
+            threeD.Apply(box.ThreeD);
+            Assert.Equal(36f, box.ThreeD.Depth);
+        }
+
+        [Fact]
+        public void AGroupMatchesOnlyThroughItsChildrenAndIsReadOnceItsUnreadTaskGoes()
+        {
+            Assert.False(new GroupingNode(container, new GroupingNode(container)).IsMatching(new TreeNode(container)));
+
+            var read = new TaskNode(container);
+            read.ReadState.Value = ReadState.Read;
+            var unread = new TaskNode(container);
+            var group = new GroupingNode(container, read, unread);
+            Assert.Equal(ReadState.Unread, group.ReadState.Value);
+            group.RemoveNode(unread);
+            Assert.Equal(ReadState.Read, group.ReadState.Value);
+        }
+
+        [Fact]
+        public void ATextRunGroupMarksEachOfItsRunsOnTheirSlide()
+        {
+            TextRun[] runs = Numbers(Text("Sum 12 and 34"));
+            var group = new TextRunGroupNode(container);
+            group.AddNodeRange(runs.Select(r => new TextRunNode(container, r)));
+            Assert.Equal(2, group.CreateIndicatorsForSlide(runs[0].TextFrame.Shape.SlideNumber).Count());
+            Assert.Single(new global::CalvaTia.Common.Nodes.ShapeNode(container, runs[0].TextFrame.Shape).CreateIndicatorsForSlide(runs[0].TextFrame.Shape.SlideNumber));
         }
     }
 }

@@ -172,6 +172,11 @@ namespace Tests.CalvaTia
                 built = start.App.Presentations.Cast<PowerPoint.Presentation>().FirstOrDefault(p => p.FullName == finish.FilePath.Value);
             Assert.Equal(3, built.Slides.Count);
             Assert.Equal(new[] { steps[1].Annotation.Title + ":1", steps[2].Annotation.Title + ":3" }, Enumerable.Range(1, built.SectionProperties.Count).Select(i => built.SectionProperties.Name(i) + ":" + built.SectionProperties.FirstSlide(i)));
+            // The information step takes the deck's title from its first slide once the deck is saved.
+            var title = builder.Process.AllChildren().OfType<BuilderNodeInformation>().Single().ChildrenOfType<TreeNodeString>().First();
+            for (int wait = 0; wait < 250 && title.Data.Value == ""; wait++)
+                Thread.Sleep(20);
+            Assert.Equal("Budget", title.Data.Value);
         }
 
         [Fact]

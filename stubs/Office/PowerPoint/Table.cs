@@ -223,8 +223,9 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         internal static void Fill(Presentation presentation)
         {
-            foreach (string name in new[] { "Title", "Subject", "Author", "Keywords", "Comments" })
+            foreach (string name in new[] { "Title", "Subject", "Author", "Keywords", "Comments", "Company", "Last Author" })
                 presentation.State.Child("Properties")[name] = "";
+            presentation.State.Child("Properties")["Creation Date"] = DateTime.Now;
             Design design = presentation.Designs.Add("Office Theme");
             Master master = design.SlideMaster;
             AddPlaceholder(master, PpPlaceholderType.ppPlaceholderTitle);

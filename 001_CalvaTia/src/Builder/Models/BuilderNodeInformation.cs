@@ -40,7 +40,7 @@ namespace CalvaTia.Builder.Models
 				new LocalizedText(string.Format( StringConstant.TreeDescriptionTemplate, StringConstant.Information, name )),
 				new LocalizedText(string.Format( StringConstant.TreeNameTemplate, StringConstant.Information, name )),
 				new DocObj<string>(Container, string.Empty) 
-                );
+                ) { Tag = name };
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace CalvaTia.Builder.Models
 			return new TreeNodeData(Container,
 				new LocalizedText(string.Format( StringConstant.TreeDescriptionTemplate, StringConstant.Information, name )),
 				new LocalizedText(string.Format( StringConstant.TreeNameTemplate, StringConstant.Information, name ))
-                , new DocObj<System.DateTime>(Container, System.DateTime.Now));
+                , new DocObj<System.DateTime>(Container, System.DateTime.Now)) { Tag = name };
 		}
 
 		/// <summary>

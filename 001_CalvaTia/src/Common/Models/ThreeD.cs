@@ -78,8 +78,9 @@ namespace CalvaTia.Common.Models
                 {
                     ContourColor.Apply(format.ContourColor);
                     format.ContourWidth = ContourWidth;
-                    format.Depth = Depth;
                 }
+
+                format.Depth = Depth;
 
                 if (ExtrusionColor.IsNotNull())
                 {

@@ -92,10 +92,8 @@ namespace CalvaTia.Common.Nodes
         /// <returns><c>True</c> if a matching child node was found.</returns>
         public bool IsMatching(TreeNode other)
         {
-            // Compares children and the argument as TaskList references; children or an argument
-            // that are not TaskList both yield null, and null == null counts as a match.
             return this.Children.OfType<IMatchable>()
-                .Any(m => (m as TaskNode) == (other as TaskNode));
+                .Any(m => m.IsMatching(other));
         }
 
         /// <summary>
@@ -141,11 +139,11 @@ namespace CalvaTia.Common.Nodes
                 if (!isUpdatingBlocked)
                 {                 
                     // Removal only drops group-level commands when no remaining task still offers
-                    // the matching kind; nothing is added back here, and the read state is not
-                    // recomputed on removal.
+                    // the matching kind; nothing is added back here.
                     this.RemoveGroupCommand();
                     this.RemoveHideAllCommand();
                     this.UpdateState();
+                    this.UpdateReadState();
                 }
             }
 

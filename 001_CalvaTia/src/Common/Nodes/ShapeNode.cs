@@ -104,7 +104,7 @@ namespace CalvaTia.Common.Nodes
         {
             var shapesPerSlide = GroupBySlide();
             var slidesWithIndicators = shapesPerSlide.Select(s => s.Key).ToArray();
-            return from slide in shapesPerSlide where slide.Key == slideNumber from x in slide.SelectMany(s => s.CreateIndicatorsForSlide(slideNumber)) select x;
+            return from slide in shapesPerSlide where slide.Key == slideNumber from x in slide.SelectMany(s => s.CreateIndicators()) select x;
         }
 
         /// <summary>
@@ -286,15 +286,17 @@ namespace CalvaTia.Common.Nodes
 
             public IEnumerable<ScreenIndicator> Create(OutputNode node)
             {
-                yield break;
+                var textRun = (node as TextRunNode).TextRun;
+                // A zero-length run cannot be marked as text, so the containing shape is marked.
+                yield return textRun.Range.Length > 0 ? new ScreenIndicator(textRun) : new ScreenIndicator(textRun.TextFrame.Shape);
             }
 
             #endregion
         }
 
         /// <summary>
-        /// Returns no groups, so a single run node draws no indicators by itself; grouping happens
-        /// in TextRunGroupNode.
+        /// Returns no groups, so a single run node gives no indicators for a slide by itself;
+        /// grouping happens in TextRunGroupNode.
         /// </summary>
         public override IEnumerable<IGrouping<SlideIndex, TaskChildNode>> GroupBySlide()
 		{

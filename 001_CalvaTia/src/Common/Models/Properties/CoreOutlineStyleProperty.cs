@@ -17,7 +17,6 @@ namespace CalvaTia.Common.Models.Properties
 		public override void Apply(OutlineStyle value)
 		{
 			var line = GetLineFormat();
-			line.Visible = value.Visible.ToTriState();
 			line.Weight = value.Weight;
 			line.DashStyle = value.DashStyle;
 			// Arrowheads are written only when the style has them and the shape can carry them.
@@ -27,6 +26,8 @@ namespace CalvaTia.Common.Models.Properties
 			}
 			line.Transparency = value.Transparency;
 			value.Color.Apply(line.ForeColor);
+			// Last, as weight and colour make the line visible again.
+			line.Visible = value.Visible.ToTriState();
 		}
 		public override OutlineStyle FromLineFormat()
 		{
