@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using CalvaTia.Common.Attributes.Shape;
+using CalvaTia.Common.ClientServer;
 using CalvaTia.Common.Interfaces;
 using CalvaTia.Common.Models;
 using CalvaTia.FormatPainter.Models;
 using CalvaTia.Proofing.Rules;
+using CalvaTia.Proofing.Rules.Generic;
+using CalvaTia.Proofing.Rules.Groupers;
 using CalvaTia.StylePainter.Application;
 using CalvaTia.StylePainter.Creation;
 using CalvaTia.StylePainter.Models;
@@ -16,6 +19,7 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Xunit;
 using GroupNode = CalvaTia.Common.Nodes.GroupNode;
+using PointF = MelmeTor.Math.PointF;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using WarningNode = CalvaTia.Proofing.Nodes.WarningNode;
 
@@ -57,10 +61,14 @@ namespace Tests.CalvaTia
         /// </summary>
         RuleAttributeGroupShapes FontSizeRule()
         {
+            return InASet(new RuleAttributeGroupShapes(container, new ShapeFontSize(container)));
+        }
+
+        T InASet<T>(T rule) where T : RuleProcessor
+        {
             var proofing = container.Factory.Create<global::CalvaTia.Proofing.Proofing>(container);
             container.Components.AddNode(proofing);
             proofing.CreateMembers();
-            var rule = new RuleAttributeGroupShapes(container, new ShapeFontSize(container));
             new RuleSet(container, new Processor[] { rule }) { Config = new ProcessorConfig(container) };
             return rule;
         }
@@ -103,6 +111,77 @@ namespace Tests.CalvaTia
             // A single editable shape off the layout has no impact; a read-only one is left out.
             Assert.Equal(CheckResult.InvalidButNoImpact, rule.IsValid(new[] { layout, Wrap(Box(24)) }));
             Assert.Equal(CheckResult.Valid, rule.IsValid(new[] { Wrap(Box(18)), Wrap(Box(18)), Wrap(Box(24), isReadOnly: true) }));
+        }
+
+        [Fact]
+        public void SwitchesWithRunOnceOffApplyTheirValueOnAttachAndRestoreItOnDetach()
+        {
+            var rule = FontSizeRule();
+            rule.Config.WarningCode = "FontSize";
+            rule.Config.SuppressesOtherWarningCodes = "A";
+            var set = (RuleSet)rule.Parent;
+            set.Resources["set"] = new CheckPropertySet(container) { RunOnce = false, WarningCode = "FontSize", Path = "Config.SuppressesOtherWarningCodes", Type = "String", Value = "B" };
+            set.Resources["off"] = new ConfigOnOffSwitch { RunOnce = false, WarningCode = "FontSize", IsEnabled = false };
+            var root = new RuleSetRoot(container);
+
+            root.AddNode(set);
+            Assert.Equal("B", rule.Config.SuppressesOtherWarningCodes);
+            Assert.False(rule.Config.IsEnabled.Value);
+            root.Children.Remove(set);
+            Assert.Equal("A", rule.Config.SuppressesOtherWarningCodes);
+            Assert.True(rule.Config.IsEnabled.Value);
+        }
+
+        [Fact]
+        public void WorkspaceWarningHoldsUntilItsFixMovesTheShapeInside()
+        {
+            var deck = new PresentationWrapper(container) { SlideSize = new PointF(720, 540) };
+            var rule = InASet(new RuleWorkspace(container));
+            deck.AddNode(rule.Parent);
+            Shape box = Box(18);
+            box.Left = 680;
+            IShape shape = Wrap(box);
+
+            var warning = (WarningNode)Assert.Single(rule.Process(new global::CalvaTia.Common.Nodes.ShapeNode(container, shape)));
+            Assert.True(warning.IsValid());
+            new RuleWorkspace.ResolverMove(rule).CreateFix(shape, deck.SlideSize)();
+            Assert.False(warning.IsValid());
+        }
+
+        [Fact]
+        public void SlideNumberWarningHoldsUntilTheSlideShowsItsNumber()
+        {
+            var deck = new PresentationWrapper(container);
+            IShape shape = Wrap(Box(18));
+            deck.AddNode((TreeNode)shape);
+            var warning = InASet(new RuleSlideNumberMissing(container)).CreateWarning(shape, deck, true);
+
+            Assert.True(warning.IsValid());
+            slide.HeadersFooters.SlideNumber.Visible = MsoTriState.msoTrue;
+            deck.AddNode((TreeNode)Wrap(slide.Shapes.Cast<Shape>().Last()));
+            Assert.False(warning.IsValid());
+        }
+
+        [Fact]
+        public void ColorPaletteFilterLeavesOutThePlaceholdersAsItsGroupingDoes()
+        {
+            Slide titled = pres.Slides.Add(2, PpSlideLayout.ppLayoutTitleOnly);
+            var deck = new PresentationWrapper(container) { ColorPalettes = new Dictionary<string, ColorPalette> { { titled.Design.Name, new ColorPalette(null, null, null, true, true) } } };
+            var title = new ShapeWrapper(container, titled.Shapes[1], titled, null, pres, ParentType.Slide, false);
+            var box = new ShapeWrapper(container, titled.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 100, 100, 40), titled, null, pres, ParentType.Slide, false);
+            deck.AddNodeRange(new TreeNode[] { title, box });
+            object[] items = { title, box };
+            var grouper = new GrouperByColorPalette();
+
+            Client.Serve(deck);
+            try
+            {
+                Assert.Equal(new object[] { box }, grouper.Filter(items, Assert.Single(grouper.Group(items)).Key));
+            }
+            finally
+            {
+                Client.Serve(null);
+            }
         }
 
         [Fact]

@@ -138,10 +138,10 @@ namespace CalvaTia.Proofing.Commands {
     private static XElement XMLNodeOfWarningNode(WarningNode warningNode, string path) {
       var nodeElement = new XElement(NODE);
       nodeElement.AddAttribute(REPORT_PATH, path);
-      nodeElement.AddAttribute("name", warningNode.CheckProcessor.Config.WarningCode);
+      nodeElement.AddAttribute("code", warningNode.CheckProcessor.Config.WarningCode);
       nodeElement.AddAttribute("type", warningNode.CheckProcessor.Config.WarningType);
-      nodeElement.AddAttribute("code", warningNode.CheckProcessor.Config.WarningCategory);
-      nodeElement.AddAttribute("referenceList", warningNode.WarningLevel);
+      nodeElement.AddAttribute("category", warningNode.CheckProcessor.Config.WarningCategory);
+      nodeElement.AddAttribute("level", warningNode.WarningLevel);
       nodeElement.AddAttribute(NodeFieldNames.WARNINGDETAILS_MESSAGE, warningNode.Message);
       nodeElement.AddAttribute(NodeFieldNames.WARNINGDETAILS_DETAILS, GetXElementValue(warningNode.Details));
       nodeElement.AddAttribute(NodeFieldNames.WARNINGDETAILS_STATE, warningNode.State.Value);

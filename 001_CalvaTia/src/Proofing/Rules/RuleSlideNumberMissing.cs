@@ -86,15 +86,16 @@ namespace CalvaTia.Proofing.Rules
         private bool IsMissing(IShape shapeOnSlide, IEnumerable<IShape> slideNumberPlaceholders, bool areSlideNumbersExpected)
         {
             var isPresent = Utils.IsNotNull(IsSlideNumberOnSlide(slideNumberPlaceholders, shapeOnSlide.SlideNumber.Index));
-            // The warning holds while presence matches the flag passed in, so one method serves
-            // both directions.
-            return isPresent == areSlideNumbersExpected;
+            // The warning holds while presence differs from the flag passed in, so one method
+            // serves both directions.
+            return isPresent != areSlideNumbersExpected;
         }
 
         private static IEnumerable<IShape> GetPresentationSlideNumbers(IPresentation presentation)
         {
-            // Only the first extraction result is used.
-            return SHAPES_SLIDE_NUMBER_EXTRACTOR.ExtractAndProcess(presentation.ToScalarArray()).First().Cast<IShape>();
+            // Only the first extraction result is used, and of it only the slide-number placeholders.
+            return SHAPES_SLIDE_NUMBER_EXTRACTOR.ExtractAndProcess(presentation.ToScalarArray()).First().Cast<IShape>()
+                .Where(shape => shape.PlaceholderType == Microsoft.Office.Interop.PowerPoint.PpPlaceholderType.ppPlaceholderSlideNumber);
         }
 
         private static IEnumerable<SlideItem> GetSlideItems(IEnumerable<IShape> slideNumberPlaceholders)

@@ -81,9 +81,8 @@ namespace CalvaTia.Proofing.Rules
 
         private bool IsOutside(IShape shape, PointF slideSize)
         {
-            // Returns true when the shape lies within the working area on every edge. Despite the
-            // name, it is the negation of the resolvers' IsOutside.
-            return Resolvers.None(resolver => resolver.IsOutside(shape, slideSize));
+            // True while any resolver still sees the shape outside the working area.
+            return Resolvers.Any(resolver => resolver.IsOutside(shape, slideSize));
         }
 
         private WarningNode CreateWarning(IShape shape, PointF slideSize)
@@ -98,8 +97,8 @@ namespace CalvaTia.Proofing.Rules
 
             node.AddCommand(node.CreateCommandsWrapper(commands));
             node.AddCommand(node.CreateHideCommand());
-            // The warning counts as valid only while no resolver still sees the shape outside.
-            // Once a fix moves it fully inside the working area, the warning is resolved.
+            // The warning counts as valid while a resolver still sees the shape outside. Once a
+            // fix moves it fully inside the working area, the warning is resolved.
             node.IsValidFunc = () => IsOutside(shape, slideSize);
             node.Details = this.CreateDetails(shape, slideSize);
 

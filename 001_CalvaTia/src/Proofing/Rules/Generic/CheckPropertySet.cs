@@ -17,11 +17,13 @@ namespace CalvaTia.Proofing.Rules.Generic
 	/// </summary>
 	public class CheckPropertySet : MelmeTor.Model.Base, IResource
 	{
+		private bool _runOnce;
+
 		/// <summary>
-		/// Toggles between Init and Exit so that a run-once setting is applied on one Init and
+		/// Set by Init and cleared by Exit, so that a run-once setting is applied on one Init and
 		/// restored on the following Exit only.
 		/// </summary>
-		private bool _runOnce;
+		private bool _applied;
 		
 		private string _warningCode;
 		
@@ -189,9 +191,9 @@ namespace CalvaTia.Proofing.Rules.Generic
 		    
 			foreach (var processor in FindProcessorsOf(root))
 			{
-				// Properties without a serialization attribute are rewritten on every Init;
-				// serialized ones only while RunOnce is still true.
-				if (IsRunOnceIgnored(processor) || RunOnce)
+				// Properties without a serialization attribute, and all of them when RunOnce is off,
+				// are rewritten on every Init; serialized ones otherwise only while not yet applied.
+				if (IsRunOnceIgnored(processor) || !RunOnce || !_applied)
 				{
 					// Sets original value.
 					OriginalValue = GetValue(processor);
@@ -201,9 +203,9 @@ namespace CalvaTia.Proofing.Rules.Generic
 				}
 			}
 			
-			// Cleared so that repeated Init calls do not overwrite OriginalValue with the
+			// Set so that repeated Init calls do not overwrite OriginalValue with the
 			// already-changed value.
-			this.RunOnce = false;
+			_applied = true;
 		}
 
 		public void Exit(object context)
@@ -212,14 +214,14 @@ namespace CalvaTia.Proofing.Rules.Generic
 		    
 			foreach (var processor in FindProcessorsOf(root))
 			{
-				// Restores only after an Init has run (RunOnce false), except for properties that
+				// Restores only after an Init has applied the value, except for properties that
 				// always ignore run-once.
-				if (IsRunOnceIgnored(processor) || !RunOnce)
+				if (IsRunOnceIgnored(processor) || _applied)
 					// Restores original value.
 					SetValue(processor, this.OriginalValue);
 			}
 			
-			this.RunOnce = true;
+			_applied = false;
 		}
 
 		/// <summary>

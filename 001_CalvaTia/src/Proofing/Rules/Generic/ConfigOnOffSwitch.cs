@@ -13,6 +13,8 @@ namespace CalvaTia.Proofing.Rules.Generic
 	public class ConfigOnOffSwitch : IResource
 	{
 		private bool _runOnce;
+
+		private bool _applied;
 		
 		private string _warningCode;
 
@@ -78,11 +80,12 @@ namespace CalvaTia.Proofing.Rules.Generic
 		
 		#region Implementation of IResource
 		/// <summary>
-		/// Applies IsEnabled once, then waits for Exit before it can apply again.
+		/// Applies IsEnabled once (on every Init when RunOnce is off), then waits for Exit before it
+		/// can apply again.
 		/// </summary>
 		public void Init(object context)
 		{
-			if (this.RunOnce)
+			if (!_applied || !this.RunOnce)
 			{
 				var root = context as TreeNode;
 
@@ -100,13 +103,13 @@ namespace CalvaTia.Proofing.Rules.Generic
 					processor.Config.IsEnabled.Value = this.IsEnabled;
 				}
 				
-				this.RunOnce = false;
+				_applied = true;
 			}
 		}
 
 		public void Exit(object context)
 		{
-			if (!this.RunOnce)
+			if (_applied)
 			{
 				var root = context as TreeNode;
 
@@ -119,7 +122,7 @@ namespace CalvaTia.Proofing.Rules.Generic
 				}
 				
 				_originalStates.Clear();
-				this.RunOnce = true;
+				_applied = false;
 			}
 		}
 		#endregion

@@ -34,8 +34,8 @@ namespace CalvaTia.Proofing.Rules.Groupers {
          }
       }
       /// <summary>
-      /// Filter needs the same palette lookup as Group and returns empty for empty input before
-      /// looking for a tree node.
+      /// Filter needs the same palette lookup as Group, leaves out the placeholders as Group does,
+      /// and returns empty for empty input before looking for a tree node.
       /// </summary>
       public IEnumerable<object> Filter(IEnumerable<object> items, GrouperContext context) {
          if(!items.Any()){
@@ -43,6 +43,7 @@ namespace CalvaTia.Proofing.Rules.Groupers {
          }
          var colorPalettes = items.OfType<TreeNode>().First().ParentOfType<IPresentation>().ColorPalettes;
          return items.OfType<IShape>()
+            .Where(shape => !Client.IsPlaceholder(shape.Id))
             .Where(shape => colorPalettes[shape.DesignName] == (context as Context).Value);
       }
       public GrouperContext Join(IEnumerable<GrouperContext> context) {
