@@ -180,6 +180,23 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void AnUnsavedDeckPublishedAsATemplateIsRefusedAsAFormatNotSupported()
+        {
+            var deck = start.App.Presentations.Add();
+            deck.Slides.AddSlide(1, deck.SlideMaster.CustomLayouts[2]);
+            var output = new FileInfo(Path.Combine(dir.FullName, "unsaved." + LibraryPart.FILE_SUFFIX));
+            try
+            {
+                // The template saver keeps a macro-free copy of it; no template entry comes of a deck in no template format.
+                Assert.Throws<PartBuilderException>(() => new PartBuilderPresentation(container).Build(new PublishTypeTemplate(container), deck, output, Enumerable.Empty<IndexEntryType>()));
+            }
+            finally
+            {
+                deck.Close();
+            }
+        }
+
+        [Fact]
         public void ADeckGetsItsInsertCommand()
         {
             var deck = new[] { new IndexEntry { Type = IndexEntryType.Deck }, new IndexEntry { Type = IndexEntryType.Deck } };

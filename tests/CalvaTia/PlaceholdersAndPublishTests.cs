@@ -89,6 +89,33 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void ADirectoryPublishedInSelectedSlidesModePublishesEachFile()
+        {
+            var container = start.Addin.Container;
+            var publish = container.ComponentByType<PublishDocument>();
+            var mode = publish.PublishMode;
+            var before = Tuple.Create(mode.Value, publish.PublishTypes.ValueByType);
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "PublishDirectory_" + Guid.NewGuid().ToString("N")));
+            try
+            {
+                start.Presentation.SaveCopyAs(Path.Combine(dir.FullName, "batch.pptx"));
+                mode.Value = PublishMode.SelectedSlides;
+
+                container.CommandByType<CommandPublishDirectory>().PublishFiles(dir.GetFiles());
+
+                // Each file of the folder is published next to it, whatever the publish pane's mode.
+                Assert.True(File.Exists(Path.Combine(dir.FullName, "batch." + LibraryPart.FILE_SUFFIX)));
+            }
+            finally
+            {
+                // The directory publish leaves the automatic publish type chosen.
+                mode.Value = before.Item1;
+                publish.PublishTypes.ValueByType = before.Item2;
+                try { dir.Delete(true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
         public void ADeckInALibrarySubfolderPublishesAndIsFound()
         {
             var container = start.Addin.Container;

@@ -106,8 +106,8 @@ namespace CalvaTia.Library.Commands
         public Presentation Presentation(object parameter)
         {
             // In selected-slides mode the source is a temporary copy holding only the selection,
-            // not the open presentation.
-            if (Container.ComponentByType<PublishDocument>().PublishMode.Value == PublishMode.SelectedSlides)
+            // not the open presentation; a Presentation passed as the parameter is always used.
+            if (!(parameter is Presentation) && Container.ComponentByType<PublishDocument>().PublishMode.Value == PublishMode.SelectedSlides)
             {
                 return SelectedSlidesPresentation();
             }

@@ -64,9 +64,9 @@ namespace CalvaTia.Library.Publishing
                 dir.Create();
             }
 
-            // Returns null when the presentation path ends in none of the listed extensions, such
-            // as an unsaved deck, and the next line then throws.
-            var masterconfig = MastertypeByPresentation(presentation);
+            // A path that ends in none of the listed extensions, such as an unsaved deck, gets the
+            // first (macro-free) entry.
+            var masterconfig = MastertypeByPresentation(presentation) ?? MasterTypes.First();
             var fileInfo = new FileInfo(Path.Combine(dir.FullName, masterconfig.Template));
 
             presentation.SaveCopyAs(fileInfo.FullName, masterconfig.FileType, MsoTriState.msoFalse);
