@@ -5,6 +5,7 @@ using MelmeTor;
 using MelmeTor.Application.Deployment;
 using MelmeTor.Application.Localization;
 using MelmeTor.Application.Preferences;
+using MelmeTor.Extensions;
 using MelmeTor.Model;
 using MelmeTor.Model.Commands;
 using MelmeTor.Os.Registry;
@@ -32,6 +33,16 @@ namespace Tests.MelmeTor
         [SerializeElement] public Inner Child { get; set; }
         [SerializeElements] public List<Inner> Items { get; set; }
     }
+
+    public class PathNoted
+    {
+        [SerializeElementText(PathXml = "Note.Text")] public string Note { get; set; }
+        [SerializeAttribute(PathXml = "Meta.at")] public int At { get; set; }
+    }
+
+    public interface IAutoPart { }
+    public class AutoPartA : IAutoPart { }
+    public class AutoPartB : IAutoPart { }
 
     public class CommandPing : CommandCallback
     {
@@ -87,6 +98,33 @@ namespace Tests.MelmeTor
             var back = XmlSerializer.FromXml<Outer>(container, xml.ToString());
             Assert.Equal(2, back.X);
             Assert.Empty(back.Items);
+        }
+
+        [Fact]
+        public void XmlSerializerWritesWherePathXmlReads()
+        {
+            ClassLoader.Instance.Init(typeof(FrameworkTests).Assembly);
+            var container = new Container();
+            var xml = new PathNoted { Note = "n", At = 4 }.ToXml(container);
+
+            var back = XmlSerializer.FromXml<PathNoted>(container, xml.ToString());
+            Assert.Equal("n", back.Note);
+            Assert.Equal(4, back.At);
+        }
+
+        [Fact]
+        public void FactoryAutoCreatesAnEnumerableOfAnInterface()
+        {
+            ClassLoader.Instance.Init(typeof(FrameworkTests).Assembly);
+            var parts = (IAutoPart[])new Factory().CreateByTypeAutoParameters(typeof(IEnumerable<IAutoPart>));
+            Assert.Equal(new[] { typeof(AutoPartA), typeof(AutoPartB) }, parts.Select(p => p.GetType()).OrderBy(t => t.Name));
+        }
+
+        [Fact]
+        public void SplitCamelCaseKeepsEveryWord()
+        {
+            Assert.Equal(new[] { "Rounded", "Rectangle" }, "RoundedRectangle".SplitCamelCase());
+            Assert.Equal(new[] { "Line", "Callout", "1", "Accent", "Bar" }, "LineCallout1AccentBar".SplitCamelCase());
         }
 
         [Fact]

@@ -460,29 +460,29 @@ namespace MelmeTor.Extensions
             const string numericLetter = @"[0-9]";
             const string otherCharacters = @"[,\s\-]";
 
-            // This pattern has a space inside the lookahead, so it only splits an uppercase letter
-            // that is followed by a space and then another uppercase letter.
-            const string upperWithUpperAfter = uppercaseLetter + @"(?= " + uppercaseLetter + ")";
-            const string upperWithLowerAfter = uppercaseLetter + @"(?=" + lowercaseLetter + ")";
-            const string lowerWithUpperAfter = lowercaseLetter + @"(?=" + uppercaseLetter + ")";
+            // A letter or digit before a split point is only looked at (lookbehind), so it stays in its piece;
+            // separators are consumed. This pattern splits at a space between two uppercase letters.
+            const string upperWithUpperAfter = "(?<=" + uppercaseLetter + @") (?=" + uppercaseLetter + ")";
+            // Splits before an uppercase letter that starts a word after uppercase letters ("HTMLParser").
+            const string upperWithLowerAfter = "(?<=" + uppercaseLetter + @")(?=" + uppercaseLetter + lowercaseLetter + ")";
+            const string lowerWithUpperAfter = "(?<=" + lowercaseLetter + @")(?=" + uppercaseLetter + ")";
             const string lowerWithLowerAfter = lowercaseLetter + @"(?=" + lowercaseLetter + ")";
-            const string upperWithNumberAfter = uppercaseLetter + @"(?=" + numericLetter + ")";
-            const string lowerWithNumberAfter = lowercaseLetter + @"(?=" + numericLetter + ")";
+            const string upperWithNumberAfter = "(?<=" + uppercaseLetter + @")(?=" + numericLetter + ")";
+            const string lowerWithNumberAfter = "(?<=" + lowercaseLetter + @")(?=" + numericLetter + ")";
 
-            const string numberWithUpperAfter = numericLetter + @"(?=" + uppercaseLetter + ")";
-            const string numberWithLowerAfter = numericLetter + @"(?=" + lowercaseLetter + ")";
+            const string numberWithUpperAfter = "(?<=" + numericLetter + @")(?=" + uppercaseLetter + ")";
+            const string numberWithLowerAfter = "(?<=" + numericLetter + @")(?=" + lowercaseLetter + ")";
             const string numberWithNumberAfter = numericLetter + @"(?=" + numericLetter + ")";
 
-            const string upperWithOtherAfter = uppercaseLetter + @"(?=" + otherCharacters + ")";
-            const string lowerWithOtherAfter = lowercaseLetter + @"(?=" + otherCharacters + ")";
-            const string numberWithOtherAfter = numericLetter + @"(?=" + otherCharacters + ")";
+            const string upperWithOtherAfter = "(?<=" + uppercaseLetter + ")" + otherCharacters;
+            const string lowerWithOtherAfter = "(?<=" + lowercaseLetter + ")" + otherCharacters;
+            const string numberWithOtherAfter = "(?<=" + numericLetter + ")" + otherCharacters;
             const string otherWithUpperAfter = otherCharacters + @"(?=" + uppercaseLetter + ")";
             const string otherWithLowerAfter = otherCharacters + @"(?=" + lowercaseLetter + ")";
             const string otherWithNumberAfter = otherCharacters + @"(?=" + numericLetter + ")";
 
-            // A split pattern with no capture group drops what it matched, so runs of two or more
-            // valid chars vanish from the output.
-            const string splitString = validchars + @"{2,}(?=" + validchars + @")";
+            // Runs of two or more characters that are not valid chars are dropped before a valid char.
+            const string splitString = @"[^a-zA-Z0-9]{2,}(?=" + validchars + @")";
 
             string[] s = Regex.Split(text, splitString);
 
@@ -493,7 +493,7 @@ namespace MelmeTor.Extensions
                 string[] upperSplit = Regex.Split(p, upperWithUpperAfter);
                 foreach (String q in upperSplit)
                 {
-                    string[] lower = Regex.Split(q, lowerWithLowerAfter);
+                    string[] lower = Regex.Split(q, lowerWithUpperAfter);
                     foreach (String r in lower)
                     {
                         string[] otherSplit = Regex.Split(r, otherWithLowerAfter);
@@ -514,7 +514,7 @@ namespace MelmeTor.Extensions
                                             string[] numberLower = Regex.Split(x, numberWithLowerAfter);
                                             foreach (String y in numberLower)
                                             {
-                                                string[] numberNumber = Regex.Split(y, numberWithNumberAfter);
+                                                string[] numberNumber = Regex.Split(y, numberWithOtherAfter);
                                                 foreach (String z in numberNumber)
                                                 {
                                                     string[] upperOther = Regex.Split(z, upperWithOtherAfter);

@@ -110,7 +110,8 @@ namespace MelmeTor.Model
 
 		public IEnumerable<Type> ResolveInterfaceAllTypes(Type type)
 		{
-			return Singleton<ClassLoader>.Instance.Types.Where(x => x.BaseType == type).ToArray();
+			// Matched as in ResolveInterfaceType, so an interface finds the concrete types implementing it.
+			return Singleton<ClassLoader>.Instance.Types.Where(x => x.BaseType == type || (!x.IsAbstract && x.GetInterfaces().Contains(type))).ToArray();
 		}
 
 		public void Add<T>(T item)

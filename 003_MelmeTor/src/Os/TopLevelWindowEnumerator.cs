@@ -159,11 +159,12 @@ namespace MelmeTor.Os
 				{
 					t.Abort();
 				}
+				// Still under the lock, so another enumeration's Current and Windows stay untouched.
+				Current = null;
+				// A copy is returned, so a later call clearing Windows does not change earlier
+				// results.
+				return Windows.ToArray();
 			}
-			Current = null;
-			// A copy is returned, so a later call clearing Windows does not change earlier
-			// results.
-			return Windows.ToArray();
 		}
 
 		/// <summary>

@@ -87,7 +87,7 @@ namespace MelmeTor.UI
 
         public virtual string ChooseWritePPTX(string recommendedName, string path)
         {
-            return ChooseWrite(recommendedName, FileUtils.POT, "PPTX files (*.pptx)|*.pptx|All files (*.*)|*.*", path);
+            return ChooseWrite(recommendedName, ".pptx", "PPTX files (*.pptx)|*.pptx|All files (*.*)|*.*", path);
         }
 
         /// <summary>

@@ -118,7 +118,12 @@ namespace MelmeTor.UI {
         }
 
         protected override void OnClosing(CancelEventArgs e) {
-            // Closing is always cancelled, so the window is only hidden or left to CommandClose.
+            // A hidden window closes: that is a view registry dropping it.
+            if (!IsVisible) {
+                base.OnClosing(e);
+                return;
+            }
+            // Closing a shown window is cancelled, so the window is only hidden or left to CommandClose.
             // When the command succeeds, visibility is not changed here.
             e.Cancel = true;
             if (CommandClose.IsNotNull()) {

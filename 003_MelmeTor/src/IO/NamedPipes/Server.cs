@@ -103,10 +103,10 @@ namespace MelmeTor.IO.NamedPipes
 
                 Started.FireOnce();
 
-                var result = WaitForConnection();
+                var result = WaitForConnection(outFile, inFile);
                 if (result == (int)Result.OutFile || result == (int)Result.InFile)
                 {
-                    var secondResult = WaitForConnection();
+                    var secondResult = WaitForConnection(outFile, inFile);
                     if (secondResult == (int)Result.OutFile || secondResult == (int)Result.InFile)
                     {
                         // Only two different indexes mean both pipes connected. The same index
@@ -167,16 +167,20 @@ namespace MelmeTor.IO.NamedPipes
             }
         }
 
-        private int WaitForConnection()
+        private int WaitForConnection(Microsoft.Win32.SafeHandles.SafeFileHandle outFile, Microsoft.Win32.SafeHandles.SafeFileHandle inFile)
         {
             // Blocks until either pipe's connect event or Terminating is signalled. Index 2 maps
             // to NotConnected.
             var index = WaitHandle.WaitAny(waitHandles);
             if (index == (int)Result.OutFile || index == (int)Result.InFile)
             {
-                // Codes 0 and 997 count as connected and 535 as not connected. Any other code
-                // throws, which ends the listen loop in RunServer.
-                var connectedResult = kern32.GetLastError();
+                // The signalled pipe's own connect result. Its manual-reset event is reset, so the
+                // next wait ends for the other pipe. A completed connect counts as connected, 535
+                // as not connected; any other code throws, which ends the listen loop in RunServer.
+                var overlap = index == (int)Result.OutFile ? outOverlap : inOverlap;
+                ((EventWaitHandle)overlap.Event).Reset();
+                uint transferred;
+                var connectedResult = kern32.GetOverlappedResult(index == (int)Result.OutFile ? outFile : inFile, overlap.NativeOverlap, out transferred, false) ? 0 : kern32.GetLastError();
                 switch (connectedResult)
                 {
                     case 0:

@@ -112,7 +112,15 @@ namespace MelmeTor.Serialization.Xml
                 {
                     return;
                 }
-                parent.AddAttribute(property.Property.Name, XmlSerializer.ToString(obj));
+                // Written where ValueFromPath reads it: PathXml, or the property name when unset.
+                string[] path = (string.IsNullOrEmpty(this.PathXml) ? property.Property.Name : this.PathXml).Split('.');
+                for (int i = 0; i < path.Length - 1; i++)
+                {
+                    System.Xml.Linq.XElement node = parent.Element(path[i]);
+                    if (node == null) parent.Add(node = new System.Xml.Linq.XElement(path[i]));
+                    parent = node;
+                }
+                parent.AddAttribute(path[path.Length - 1], XmlSerializer.ToString(obj));
             }
         }
 

@@ -16,8 +16,9 @@ namespace MelmeTor.Serialization.Xml
         }
 
         /// <summary>
-        /// Writes the property as a child element named after the property. A null value writes no
-        /// element, so reading it back leaves the default.
+        /// Writes the property as a child element at PathXml, where ValueFromPath reads it, or
+        /// named after the property when PathXml is not set. A null value writes no element, so
+        /// reading it back leaves the default.
         /// </summary>
         public override void Append(Model.Container container, XElement parent, SerializeProperty property, Object target)
         {
@@ -25,7 +26,14 @@ namespace MelmeTor.Serialization.Xml
 
             if (Utils.IsNotNull(value))
             {
-                parent.Add(new XElement(property.Property.Name) { Value = XmlSerializer.ToString(value) });
+                var path = (string.IsNullOrEmpty(PathXml) ? property.Property.Name : PathXml).Split('.');
+                for (int i = 0; i < path.Length - 1; i++)
+                {
+                    var node = parent.Element(path[i]);
+                    if (node == null) parent.Add(node = new XElement(path[i]));
+                    parent = node;
+                }
+                parent.Add(new XElement(path[path.Length - 1]) { Value = XmlSerializer.ToString(value) });
             }
         }
 

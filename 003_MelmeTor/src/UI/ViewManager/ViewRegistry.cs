@@ -118,12 +118,13 @@ namespace MelmeTor.UI.ViewManager
             var window = (WindowBase)windowRegistryEntry.Window;
 
             // The handlers are removed before Hide, so the visibility handler does not run for
-            // this hide. The window is dropped even when the entry would keep it.
+            // this hide. The window is closed and dropped even when the entry would keep it.
             window.Loaded -= WindowOnLoaded;
             window.IsVisibleChanged -= OnWindowIsVisibleChanged;
 
             window.Hide();
             window.DataContext = null;
+            window.Close();
             windowRegistryEntry.Window = null;
             windowRegistryEntry.Model = null;
         }
@@ -277,7 +278,8 @@ namespace MelmeTor.UI.ViewManager
 
         /// <summary>
         /// On hide, the handlers are always removed and the model link is always cleared.
-        /// DataContext and Window are cleared only when the entry's keep flags are off.
+        /// DataContext and Window are cleared only when the entry's keep flags are off; a window
+        /// that is not kept is closed.
         /// </summary>
         public void OnWindowIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -297,6 +299,8 @@ namespace MelmeTor.UI.ViewManager
                 if (!entry.KeepViewAfterHide)
                 {
                     entry.Window = null;
+                    // Closed once the hide is done, as the hide may come from the window's own closing.
+                    window.Dispatcher.BeginInvoke(new Action(window.Close));
                 }
 
                 entry.Model = null;

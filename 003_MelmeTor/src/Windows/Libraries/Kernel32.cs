@@ -38,6 +38,14 @@ namespace MelmeTor.Windows.Libraries
 		public static extern int ConnectNamedPipe(SafeFileHandle namedPipe, IntPtr overlapped);
 
 		/// <summary>
+		/// The outcome of the overlapped call last started with this overlap on this handle:
+		/// true when it succeeded; else GetLastError tells why.
+		/// </summary>
+		[DllImport("kernel32.dll", SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GetOverlappedResult(SafeFileHandle file, IntPtr overlapped, out uint transferred, [MarshalAs(UnmanagedType.Bool)] bool wait);
+
+		/// <summary>
 		/// The error code left by the last of these calls on this thread.
 		/// </summary>
 		public static int GetLastError()
