@@ -113,7 +113,7 @@ namespace MelmeTor.Serialization.Xml
                     return;
                 }
                 // Written where ValueFromPath reads it: PathXml, or the property name when unset.
-                string[] path = (string.IsNullOrEmpty(this.PathXml) ? property.Property.Name : this.PathXml).Split('.');
+                string[] path = property.getPathXml().Split('.');
                 for (int i = 0; i < path.Length - 1; i++)
                 {
                     System.Xml.Linq.XElement node = parent.Element(path[i]);

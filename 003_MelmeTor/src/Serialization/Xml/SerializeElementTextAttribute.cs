@@ -26,7 +26,7 @@ namespace MelmeTor.Serialization.Xml
 
             if (Utils.IsNotNull(value))
             {
-                var path = (string.IsNullOrEmpty(PathXml) ? property.Property.Name : PathXml).Split('.');
+                var path = property.getPathXml().Split('.');
                 for (int i = 0; i < path.Length - 1; i++)
                 {
                     var node = parent.Element(path[i]);

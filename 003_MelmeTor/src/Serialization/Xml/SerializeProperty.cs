@@ -104,7 +104,7 @@ namespace MelmeTor.Serialization.Xml
             return instance;
         }
 
-        private string getPathXml()
+        internal string getPathXml()
         {
             // Falls back to the property name when no XML path is set.
             if (string.IsNullOrEmpty(Serialize.PathXml)) return Property.Name;
