@@ -43,6 +43,7 @@ namespace Tests.MelmeTor
     public interface IAutoPart { }
     public class AutoPartA : IAutoPart { }
     public class AutoPartB : IAutoPart { }
+    public class AutoNamed { public AutoNamed(string name) { } }
 
     public class CommandPing : CommandCallback
     {
@@ -118,6 +119,7 @@ namespace Tests.MelmeTor
             ClassLoader.Instance.Init(typeof(FrameworkTests).Assembly);
             var parts = (IAutoPart[])new Factory().CreateByTypeAutoParameters(typeof(IEnumerable<IAutoPart>));
             Assert.Equal(new[] { typeof(AutoPartA), typeof(AutoPartB) }, parts.Select(p => p.GetType()).OrderBy(t => t.Name));
+            Assert.IsType<AutoNamed>(new Factory().CreateByTypeAutoParameters(typeof(AutoNamed)));   // a string parameter gets null
         }
 
         [Fact]
@@ -125,6 +127,16 @@ namespace Tests.MelmeTor
         {
             Assert.Equal(new[] { "Rounded", "Rectangle" }, "RoundedRectangle".SplitCamelCase());
             Assert.Equal(new[] { "Line", "Callout", "1", "Accent", "Bar" }, "LineCallout1AccentBar".SplitCamelCase());
+        }
+
+        [Fact]
+        public void TextHelpersCountWordsBreakLinesAndKnowPunctuation()
+        {
+            Assert.Equal(2, "ab cd".CountWords());
+            Assert.Equal("a b c d", "a\r\nb\rc\nd".RemoveLineBreaks());
+            Assert.Equal("a\nb", "  a  \n  b  ".TrimLines());
+            Assert.True("so…".HasPunctuationAt(2));
+            Assert.False("so".HasPunctuationAt(2));
         }
 
         [Fact]

@@ -46,19 +46,11 @@ namespace MelmeTor.Extensions
         public static readonly Char[] BRACKETS = new[] { '(', '[', '{', ')', ']', '}'};
         public static readonly Char[] QUOTES = new[] { '\"', '”', '“', '\'', '’' };
         public static readonly Char[] MATH = new[] { '-', '+', '/', '*'};
-        /// <summary>
-        /// ELLIPSIS is declared further down, so when this initializer runs that field still holds
-        /// '\0' and the array gets '\0' rather than '…'.
-        /// </summary>
         public static readonly Char[] SENTENCE = new [] { '.', ',', '?', '!', '-' , ':' , ';' , ELLIPSIS};
         public static readonly Char[] LINEBREAKS_C = new[] { '\r', '\n', '\xB','\u200F' };
 
-        public static readonly Char ELLIPSIS = '…';
+        public const Char ELLIPSIS = '…';
 
-        /// <summary>
-        /// Built from SENTENCE, which already holds '\0' in place of the ellipsis, so IsPunctuation
-        /// returns true for '\0'.
-        /// </summary>
         private static readonly Char[] PUNCTUATION = (SENTENCE.Concat(QUOTES).Concat(MATH).Concat(BRACKETS)).ToArray();
 
         /// <summary>
@@ -271,8 +263,8 @@ namespace MelmeTor.Extensions
 
         public static int CountWords(this string text)
         {
-            // Counts word boundaries, which is two per word, so "ab cd" gives 4.
-            var matches = Regex.Matches(text, @"\b");
+            // Counts runs of word characters, so "ab cd" gives 2.
+            var matches = Regex.Matches(text, @"\w+");
             return matches.Count;
         }
 
@@ -818,11 +810,10 @@ namespace MelmeTor.Extensions
 
         public static string RemoveLineBreaks(this string text)
         {
-            // Any break char, including a lone '\n', lets the loop run, but only CRLF pairs are
-            // turned into spaces.
+            // Each CRLF pair, then each lone '\r' or '\n', is turned into one space.
             if (!string.IsNullOrEmpty(text) && LINEBREAKS_C.Any(x => text.Contains(x)))
             {
-                foreach (var x in NEWLINE)
+                foreach (var x in NEWLINE.Concat(new[] { "\r", "\n" }))
                 {
                     text = text.Replace(x, " ");
                 }
@@ -952,8 +943,7 @@ namespace MelmeTor.Extensions
 
         public static Stream ToUtf8Stream(this string value)
         {
-            // Encoding.Default is the system ANSI code page, not UTF-8, despite the name.
-            return new MemoryStream(Encoding.Default.GetBytes(value));
+            return new MemoryStream(Encoding.UTF8.GetBytes(value));
         }
 
         #endregion
@@ -1010,9 +1000,9 @@ namespace MelmeTor.Extensions
             if (text.Contains('\n'))
             {
                 var builder = new StringBuilder();
-                // Split on CRLF only, though '\n' is the test; '\r' left over from a lone-LF split
-                // is removed by Trim. The output joins lines with '\n'.
-                var split = text.Split(NEWLINE, StringSplitOptions.None);
+                // Split on '\n'; the '\r' of a CRLF pair is removed by Trim. The output joins
+                // lines with '\n'.
+                var split = text.Split('\n');
                 for (var i = 0; i < split.Length; i++)
                 {
                     var part = split[i].Trim();

@@ -75,8 +75,9 @@ namespace MelmeTor.Model
 
 		public object CreateByTypeAutoParameters(Type type)
 		{
+			// A string or a non-generic collection has no generic argument and gets null.
 			if (type.IsImplementing<System.Collections.IEnumerable>())
-				return type.GetGenericArguments().Select(ResolveInterfaceAllTypes).Select(CreateByTypeArrayAutoParameters).First();
+				return type.GetGenericArguments().Select(ResolveInterfaceAllTypes).Select(CreateByTypeArrayAutoParameters).FirstOrDefault();
 			
 			if (type.IsInterface)
 				return CreateByTypeAutoParameters(ResolveInterfaceType(type));

@@ -77,7 +77,7 @@ namespace MelmeTor.UI
 
         public virtual string ChooseWriteXML()
         {
-            return ChooseWrite("", "*.xml", "XML files (*.xml)|*.xml|All files (*.*)|*.*", null);
+            return ChooseWrite("", ".xml", "XML files (*.xml)|*.xml|All files (*.*)|*.*", null);
         }
 
         public virtual string ChooseWritePDF(string recommendedName, string path)
