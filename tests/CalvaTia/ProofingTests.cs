@@ -160,6 +160,16 @@ namespace Tests.CalvaTia
             slide.HeadersFooters.SlideNumber.Visible = MsoTriState.msoTrue;
             deck.AddNode((TreeNode)Wrap(slide.Shapes.Cast<Shape>().Last()));
             Assert.False(warning.IsValid());
+
+            // Where no number is expected, the fix takes the slide's number off.
+            var undo = container.Factory.Create<global::CalvaTia.Common.Undo.UndoHistory>(container);
+            container.Components.AddNode(undo);
+            undo.StartTransaction();
+            var unexpected = InASet(new RuleSlideNumberMissing(container)).CreateWarning(shape, deck, false);
+            Assert.True(unexpected.IsValid());
+            unexpected.Commands.OfType<global::CalvaTia.Proofing.Nodes.CommandWarningWrapper>().Single().IsChecked = true;
+            Assert.Equal(MsoTriState.msoFalse, slide.HeadersFooters.SlideNumber.Visible);
+            Assert.False(unexpected.IsValid());
         }
 
         [Fact]
@@ -188,6 +198,8 @@ namespace Tests.CalvaTia
         public void TextRuleFlagsAMissingSpaceAfterAPeriodAndFixesASpaceBeforeAQuestionMark()
         {
             Assert.Equal(CheckResult.Invalid, new RuleText.MissingSpaceAfterPeriodParser().IsError(null, "Ende.Danach", 4));
+            Assert.Equal(CheckResult.Invalid, new RuleText.SpaceBeforePeriodParser().IsError(null, "Ende .", 5));
+            Assert.Equal(CheckResult.Valid, new RuleText.SpaceAndPeriodFlippedParser().IsError(null, "Ende .", 5));
 
             var undo = container.Factory.Create<global::CalvaTia.Common.Undo.UndoHistory>(container);  // as in a window's context
             container.Components.AddNode(undo);

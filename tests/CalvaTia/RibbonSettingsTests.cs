@@ -176,6 +176,17 @@ namespace Tests.CalvaTia
         }
 
         [Fact]
+        public void SolmerixPutsItsGroupAfterTheFillColourGroupAndNothingElseInTheTab()
+        {
+            XNamespace ns = CustomUi;
+            var tab = new XElement(ns + "tab", new XElement(ns + "group", new XAttribute("id", global::MelmeTor.Application.Commands.RibbonIdConstants.COMMAND_ID_SET_FILL_COLOR)));
+            var configuration = new global::CalvaTia.Configuration.Solmerix.Solmerix(NewContainer(new PreferencesMemory()));
+            foreach (var modifier in configuration.Items.OfType<global::CalvaTia.Configuration.Configurators.AddRibbonModifier>().SelectMany(a => a.RibbonModifiers))
+                modifier.Modify(tab);
+            Assert.Equal(new[] { "group", "group" }, tab.Elements().Select(e => e.Name.LocalName));
+        }
+
+        [Fact]
         public void SettingsTreeReadsAndWritesAPreference()
         {
             var preferences = new PreferencesMemory();

@@ -212,9 +212,8 @@ public class PresentationWrapper : MelmeTor.Model.TreeNode, CalvaTia.Common.Inte
   #region Methods
   private void SynchroniseSlides(Microsoft.Office.Interop.PowerPoint.Slide slide){
   var slidenumber = slide.SlideNumber;
-  // Removes the first slide shape whose SlideNumber equals the slide's number, not one chosen by
-  // placeholder type.
-  var wrapper = SlideShapes.OfType<ShapeWrapper>().FirstOrDefault(it => it.SlideNumber.Index == slidenumber);
+  // Removes the slide-number placeholder of the slide with that number.
+  var wrapper = SlideShapes.OfType<ShapeWrapper>().FirstOrDefault(it => it.SlideNumber.Index == slidenumber && it.PlaceholderType == PpPlaceholderType.ppPlaceholderSlideNumber);
   if (wrapper.IsNotNull()){
   Children.Remove(wrapper);
   }

@@ -49,10 +49,6 @@ namespace CalvaTia.Configuration.Solmerix
         };
 
         /// <summary>
-        /// Separator placed before the inserted group.
-        /// </summary>
-        private static readonly XElement _RIBBON_GROUP_SOLMERIX_ELEMENT_VERTICAL_SEPARATOR = XElement.Parse(string.Format(@"<menuSeparator xmlns=""{0}"" />", RibbonXmlUtils.NAMESPACE_CUSTOMUI));
-        /// <summary>
         /// Inserted after the fill-color group; visibility defers to the preference-driven
         /// callback, while the go-to-slide button uses the opposite override callback.
         /// </summary>
@@ -62,11 +58,6 @@ namespace CalvaTia.Configuration.Solmerix
                 <separator id=""separatorIndex"" />
                 <button id=""buttonNavigate"" label=""Go to slide"" screentip=""Go to slide"" supertip=""Move the cursor to the specified slide"" size=""normal"" getVisible=""EvvotixCore3_OverrideFalseByPreference"" imageMso=""TransparencyAssignGallery"" onAction=""OnButtonClickToGoToSlide"" />
             </group>", RibbonXmlUtils.NAMESPACE_CUSTOMUI));
-        /// <summary>
-        /// A separate instance from the first separator, since an XElement already placed in one
-        /// tree would be reparented or cloned when reused.
-        /// </summary>
-        private static readonly XElement _RIBBON_GROUP_SOLMERIX_ELEMENT_VERTICAL_SEPARATOR_AFTER = XElement.Parse(string.Format(@"<menuSeparator xmlns=""{0}"" />", RibbonXmlUtils.NAMESPACE_CUSTOMUI));
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Solmerix"/> class.
@@ -100,7 +91,7 @@ namespace CalvaTia.Configuration.Solmerix
                 }),
                 new AddRibbonModifier(new []
                 {
-                    new RibbonModifierInsertAfter(new XElementFinderByName("group", namespaceName: RibbonXmlUtils.NAMESPACE_CUSTOMUI, attributeNamePredicates: new XElementAttributePredicate("id", RibbonIdConstants.COMMAND_ID_SET_FILL_COLOR)), _RIBBON_GROUP_SOLMERIX_ELEMENT_VERTICAL_SEPARATOR, _RIBBON_GROUP_SLIDEPROOF_ELEMENT_GROUP, _RIBBON_GROUP_SOLMERIX_ELEMENT_VERTICAL_SEPARATOR_AFTER)
+                    new RibbonModifierInsertAfter(new XElementFinderByName("group", namespaceName: RibbonXmlUtils.NAMESPACE_CUSTOMUI, attributeNamePredicates: new XElementAttributePredicate("id", RibbonIdConstants.COMMAND_ID_SET_FILL_COLOR)), _RIBBON_GROUP_SLIDEPROOF_ELEMENT_GROUP)
                 }),
                 new SetPreference<RectF>(container, CalvaTia.Library.Models.ThumbnailPositioning.PREFERENCE_KEY_THUMBNAIL_OFFSET, new RectF(19.75f, 99.875f, 680.5f, 402.625f)),
                 new SetPreference<bool>(container, CalvaTia.Proofing.ProofingPreferences.PREFERENCE_FOCUS_CURRENT_SLIDE, false, true),

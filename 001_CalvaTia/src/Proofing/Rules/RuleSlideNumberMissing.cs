@@ -68,7 +68,12 @@ namespace CalvaTia.Proofing.Rules
             var description = areSlideNumbersExpected ? Texts.Message<RuleSlideNumberMissing>() : Texts.Message<RuleSlideShapesEndingMissing>();
             var warning = new WarningNode(this, description, new TreeNode[] { new ShapeNode(Container, shape) });
             warning.AddCommand(warning.CreateCommandsWrapper(
-                  warning.CreateFixCommand(() => shape.InsertSlideNumber(), CommandCaptions.Fix())
+                  warning.CreateFixCommand(() =>
+                  {
+                      // A missing number is inserted; an unexpected one is taken off its slide.
+                      if (areSlideNumbersExpected) shape.InsertSlideNumber();
+                      else ((PresentationWrapper)presentation).InsertOrRemoveSlideNumberPlaceholder(shape, false);
+                  }, CommandCaptions.Fix())
               ));
             warning.AddCommand(warning.CreateHideCommand());
             // Revalidation re-extracts the presentation's slide-number shapes each time, so edits

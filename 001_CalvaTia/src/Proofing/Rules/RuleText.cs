@@ -872,8 +872,9 @@ namespace CalvaTia.Proofing.Rules
 			public override CheckResult IsError(ITextFrame tr, String text, Int32 index)
 			{
 				// Ellipsis-like cases with a period two positions away are skipped. So are cases
-				// where the period is followed by something other than a space or punctuation.
-				if(text.HasWhitespaceAt(index - 2) || !text.HasCharAt(SPACE, index - 1) || !text.HasCharAt(PERIOD, index) || ((!text.HasCharAt(SPACE, index + 1) && !text.HasPunctuationAt(index + 1)) 
+				// where the period is followed by something other than a space, punctuation or the
+				// end of the text.
+				if(text.HasWhitespaceAt(index - 2) || !text.HasCharAt(SPACE, index - 1) || !text.HasCharAt(PERIOD, index) || ((!text.HasCharAt(SPACE, index + 1) && !text.HasPunctuationAt(index + 1) && text.HasCharAt(index + 1)) 
 					|| text.HasCharAt('.', index + 2) || text.HasCharAt('.', index - 2)))
 				{
 					return(CheckResult.Valid);
@@ -1080,10 +1081,11 @@ namespace CalvaTia.Proofing.Rules
 
 			public override CheckResult IsError(ITextFrame tr, String text, Int32 index)
 			{
-				// Skipped when the period is part of a file suffix or a run of periods.
+				// Skipped when the period is part of a file suffix or a run of periods, or ends the
+				// text.
 				if(text.HasWhitespaceAt(index - 2) || !text.HasCharAt(SPACE, index - 1) || !text.HasCharAt(PERIOD, index) || text.HasWhitespaceAt(index + 1) || text.HasCharAt('.', index + 1)
 					|| text.HasCharAt('.', index - 2)
-					|| text.HasPunctuationAt(index + 1)
+					|| text.HasPunctuationAt(index + 1) || !text.HasCharAt(index + 1)
 					|| text.ExtractWord(index).MightEndOnFileSuffix())
 				{
 					return(CheckResult.Valid);
